@@ -1,0 +1,1417 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using CodeModel;
+
+namespace App.Resources
+{
+    internal partial class ExpressionRewriter
+    {
+        internal delegate ContextBase ContextFactory(CodeConverter cdc, CodeStatementList cs, ExpressionRewriter.ContextVisitor walker);
+        internal delegate void ContextVisitor(ExpressionRewriter.ContextBase ic);
+        internal delegate ExpressionNode ExpressionTransform(ExpressionNode exp);
+        internal delegate ExpressionNode ExpressionMapper(ExpressionNode exp);
+        internal class ContextBase
+        {
+            #region Variables, Constructor
+            internal CodeConverter Host;
+            internal CodeStatementList Statements;
+            internal ExpressionRewriter.ContextVisitor Visitor;
+            internal int Index = 0;//position in collection Statements
+            #endregion
+            internal ContextBase(CodeConverter host, CodeStatementList statements, ExpressionRewriter.ContextVisitor visitor)
+            {
+                this.Host = host;
+                this.Statements = statements;
+                this.Visitor = visitor;
+            }
+
+            private List<StatementNode> PendingStatements;
+            internal List<StatementNode> GetPendingStatements()
+            {
+                if (PendingStatements == null)
+                    PendingStatements = new List<StatementNode>(1);
+                return PendingStatements;
+            }
+            private List<DeclarationStatementSource> PendingTargets;
+        }
+        internal class NestedRewriteContext : ContextBase
+        {
+            internal NestedRewriteContext(CodeConverter host, CodeStatementList statements, ContextVisitor visitor)
+                : base(host, statements, visitor)
+            { }
+        }
+
+        internal static class TypeArgumentReader
+        {
+            static string ExtractTypeArgument(string name)
+            {
+                int start = name.IndexOf('<');
+                int end = name.IndexOf('>');
+                // A result comes back only when both brackets exist and enclose at least one
+                // character. For "<ab>c", start is 0, end is 3, and the method returns "ab". For
+                // "<>" or a name without brackets it returns null.
+                if (start == -1 || end == -1 || end - start <= 1)
+                    return null;
+                // Length is end - (start + 1), so the brackets themselves are excluded. IndexOf
+                // finds the first '>', so nested brackets are cut at the innermost closing one.
+                return name.Substring(start + 1, end - (start + 1));
+            }
+        }
+        #region replacers
+        internal static partial class Contexts
+        {
+            internal static void RewriteBlock(CodeConverter decompiler, TypeDefinition td, __n67df21b268fabeed13b2f2e4 md, TypeDefinition memberData, __n67df21b268fabeed13b2f2e4 typeData, CodeStatementList coll)
+            {
+                // Every statement in coll is visited through RewriteStatementAt. bhi collects the
+                // compiler-name-to-id mappings made while rewriting.
+                TypeContext h = new TypeContext(decompiler, td, md, memberData, coll, new ContextVisitor(RewriteStatementAt), null);
+
+                ki(h, true);
+
+                // Each mapped id whose declaration has not yet been placed in a statement list
+                // (aim() is null) is inserted at position 0. Locals introduced by the rewrite are
+                // therefore declared before any use.
+                if (h.bhi.Count > 0)
+                {
+                    foreach (KeyValuePair<string, string> kvp in h.bhi)
+                    {
+                        DeclarationStatementSource declaration = Reporting.oj.nv.axl(kvp.Value);
+                        if (declaration != null && declaration.aim() == null)
+                            coll.pc(0, declaration);
+                    }
+                }
+                // Reporting.ot runs last, after the declarations have been inserted.
+                Reporting.ot();
+            }
+
+            /// <summary>
+            /// Scans both branch lists of the if, ajx and then ajy, for goto targets before the if
+            /// is blanked.
+            /// </summary>
+            private static void ProcessRewriteLists(IfStatementSource body)
+            {
+                ScanDeclarations(body.ajx());
+                ScanDeclarations(body.ajy());
+            }
+
+            /// <summary>
+            /// Visitor for one statement at walker.Index. It rewrites compiler-generated iterator
+            /// state patterns into yield statements, or blanks them with an empty statement so that
+            /// indexes of the other statements stay stable. It then rewrites the expressions of the
+            /// statement and of its direct children. Callers must pass a TypeContext whenever an
+            /// Assign, VariableDeclaration or Return may appear, because those branches cast to it.
+            /// </summary>
+            internal static void RewriteStatementAt(ContextBase walker)
+            {
+                StatementNode s = walker.Statements.pa(walker.Index);
+                if (s != null && s.aik() != StatementKind.Empty)
+                {
+                    switch (s.aik())
+                    {
+                        case StatementKind.Try:
+                            CodeWhileStatement tc = (CodeWhileStatement)s;
+                            foreach (dy current in tc.ant())
+                            {
+                                walker.Statements.pb(current.anz());
+                            }
+                            if (tc.anq().Count > 0)
+                                walker.Statements.pb(tc.anq());
+                            // The statement is replaced with an empty statement instead of being
+                            // removed. This keeps walker.Index and later positions valid while the
+                            // list is being walked.
+                            walker.Statements.pa(walker.Index, new dz());
+                            return;
+                        case StatementKind.Assign:
+                            CodeAssignmentStatement assignment = (CodeAssignmentStatement)s;
+                            ExpressionNode t = assignment.aiq();
+                            if (t.rd() == ExpressionKind.DelegateInvoke)
+                            {
+                                CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)t;
+                                TypeContext context = (TypeContext)walker;
+                                // Writing to the field named by bhg marks a state assignment that
+                                // has no counterpart in source, so the statement is blanked. A
+                                // null bhg disables this match.
+                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                {
+                                    walker.Statements.pa(walker.Index, new dz());
+                                    return;
+                                }
+                            }
+                            t = assignment.ais();
+                            if (t.rd() == ExpressionKind.DelegateInvoke)
+                            {
+                                CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)t;
+                                TypeContext context = (TypeContext)walker;
+                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                {
+                                    walker.Statements.pa(walker.Index, new dz());
+                                    // When the assigned target is an argument reference, it is
+                                    // reported through axt once its assignment has been dropped.
+                                    if (assignment.aiq() != null && assignment.aiq().rd() == ExpressionKind.ArgumentReference)
+                                    {
+                                        CodeArgumentReference argument = (CodeArgumentReference)assignment.aiq();
+                                        Reporting.oj.nv.axt(argument.xp());
+                                    }
+
+                                    //statement below happens in a case when yield return isn't written on same lines as conditional expression
+                                    //e.g. 
+                                    //if(x > 4) {
+                                    // yield return 4;
+                                    //}
+                                    if (walker.Index + 1 < walker.Statements.Count)
+                                    {
+                                        IfStatementSource nextIf = walker.Statements.pa(walker.Index + 1) as IfStatementSource;
+                                        if (nextIf != null && nextIf.ajw() != null && nextIf.ajw().rd() == ExpressionKind.BinaryOperator)
+                                        {
+                                            ag condition = (ag)nextIf.ajw();
+                                            // The match applies only when the next if-condition's
+                                            // left operand equals the target of this assignment.
+                                            // In that case the if body belongs to the yield and is
+                                            // folded into it.
+                                            if (ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(assignment.aiq(), condition.su()))
+                                            {
+                                                // delay all statements - in fact they are fitted to predicate as condition is part 
+                                                // of source expression
+                                                ProcessRewriteLists(nextIf);
+                                                //delete yield statement
+                                                walker.Statements.pa(walker.Index + 1, new dz());
+                                                return;
+                                            }
+                                        }
+                                    }
+                                    return;
+                                }
+                            }
+                            break;
+                        case StatementKind.VariableDeclaration:
+                            #region yield break;
+                            DeclarationStatementSource declaration = (DeclarationStatementSource)s;
+                            if (declaration.anh() != null && declaration.anh().rd() == ExpressionKind.DelegateInvoke)
+                            {
+                                CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)declaration.anh();
+                                TypeContext context = (TypeContext)walker;
+                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                {
+                                    walker.Statements.pa(walker.Index, new dz());
+                                    Reporting.oj.nv.axt(declaration.anj());
+                                    //statement below happens in a case when yield return isn't written on same lines as conditional expression
+                                    //e.g. 
+                                    //if(x > 4) {
+                                    // yield break;
+                                    //}
+                                    if (walker.Index + 1 < walker.Statements.Count)
+                                    {
+                                        IfStatementSource nextIf = walker.Statements.pa(walker.Index + 1) as IfStatementSource;
+                                        if (nextIf != null && nextIf.ajw() != null && nextIf.ajw().rd() == ExpressionKind.BinaryOperator)
+                                        {
+                                            var condition = nextIf.ajw() as ag;
+                                            var argument = condition != null ? condition.su() as CodeArgumentReference : null;
+                                            // The variable declared here is matched by reference
+                                            // against the argument on the left side of the next
+                                            // condition. No structural comparison is made.
+                                            if (argument != null && argument.xp() == declaration.anj())
+                                            {
+                                                // delay all statements - in fact they are fitted to predicate as condition is part 
+                                                // of source expression
+                                                ProcessRewriteLists(nextIf);
+                                                //delete yield statement
+                                                walker.Statements.pa(walker.Index + 1, new dz());
+                                                return;
+                                            }
+                                        }
+                                    }
+                                    return;
+                                }
+                            }
+                            #endregion
+                            break;
+                        case StatementKind.Return:
+                            ReturnStatementSource returnStatement = (ReturnStatementSource)s;
+                            if (returnStatement.amo() != null && returnStatement.amo().rd() == ExpressionKind.Primitive)
+                            {
+                                #region yield return false; 
+                                CodePrimitiveExpression value = (CodePrimitiveExpression)returnStatement.amo();
+                                // Both false and the integer 0 count as "stop". Generated iterator
+                                // methods may return either a bool or an int.
+                                if (value.wb() is bool && ((bool)value.wb()) == false ||
+                                    value.wb() is Int32 && ((int)value.wb()) == 0)
+                                {
+                                    // Inside a loop, the return has to stay as a yield break to
+                                    // end iteration. Outside any loop it is the normal end of the
+                                    // method and can be dropped.
+                                    if (ContainsJump(s))
+                                    {
+                                        returnStatement.amn(dr.YieldBreak);
+                                    }
+                                    else
+                                        walker.Statements.pa(walker.Index, new dz());
+                                    return;
+                                }
+                                #endregion
+                                //yield return true;
+                                else if (value.wb() is Boolean && ((bool)value.wb()) == true ||
+                                    value.wb() is Int32 && ((int)value.wb()) == 1)
+                                {
+                                    //find yield condition
+                                    if (walker.Index > 0)
+                                    {
+                                        // The search starts one statement back, so the return
+                                        // itself is never examined. The guard on Index > 0 avoids
+                                        // a start of -1.
+                                        CodeAssignmentStatement condition = FindPrecedingAssignment((TypeContext)walker, walker.Statements, walker.Index - 1);
+                                        if (condition != null)
+                                        {
+                                            returnStatement.amp(condition.ais());
+                                            returnStatement.amn(dr.YieldReturn);
+                                            //remove condition statement - it will be fitted to predicate
+                                            walker.Statements.pa(condition.__nd5405f4c6d4bc4d774deb62a(), new dz());
+                                        }
+                                    }
+                                }
+                            }
+                            break;
+                    }
+                    // The slot is read again because the switch above may have replaced it with an
+                    // empty statement.
+                    cw current = walker.Statements.pa(walker.Index);
+                    if (current != null)
+                    {
+                        for (int count = current.__n556ead8825057ccd717b37f6(), i = 0; i < count; i++)
+                        {
+                            StatementNode child = current.__n9c0684ecb805751dd49b4048(i) as StatementNode;
+                            if (child != null)
+                                RewriteChildStatements(walker, child);
+                        }
+                    }
+                    // The statement's own expressions are rewritten after its children. When the
+                    // slot was blanked earlier in this call, s is still the detached original
+                    // statement.
+                    RewriteChildStatements(walker, s);
+                }
+            }
+
+            static void RewriteChildStatements(ContextBase walker, StatementNode stmt)
+            {
+                ExpressionNode parent = null;
+                for (int s1 = stmt.__n6ff637ddee4d581332d4cd13(), s2 = 0; s2 < s1; s2++)
+                {
+                    ExpressionNode s3 = stmt.__n05e17ac4f68e284d61b690f5(s2);
+                    if (s3 != null)
+                    {
+                        // Only a changed or non-null top-level result is written back. Its
+                        // children are then rewritten in place before the slot is updated.
+                        parent = RewriteTypeReference(walker, s3);
+                        if (parent != null)
+                        {
+                            RewriteChildExpressions(parent, walker);
+                            stmt.__n15213c1d129d59b4b76a68b4(s2, parent);
+                            parent = null;
+                        }
+                    }
+                }
+            }
+            static void RewriteChildExpressions(ExpressionNode exp, ContextBase walker)
+            {
+                for (int s1 = exp.__n6ff637ddee4d581332d4cd13(), s2 = 0; s2 < s1; s2++)
+                {
+                    ExpressionNode s3 = exp.__n05e17ac4f68e284d61b690f5(s2);
+                    if (s3 != null)
+                    {
+                        // Children are rewritten before their parent slot is replaced. Every level
+                        // is visited bottom-up, and the replacement is stored even when it is the
+                        // same node.
+                        RewriteChildExpressions(s3, walker);
+                        ExpressionNode s4 = RewriteTypeReference(walker, s3);
+                        exp.__n15213c1d129d59b4b76a68b4(s2, s4);
+                    }
+                }
+            }
+            /// <summary>
+            /// Rewrites a delegate-invoke node whose name matches a known item into a variable or
+            /// argument reference. It returns the node unchanged when no rule applies. Callers
+            /// store the result back into the parent slot, so a non-null value is always returned
+            /// for non-null input.
+            /// </summary>
+            static ExpressionNode RewriteTypeReference(ContextBase walker, ExpressionNode exp)
+            {
+                if (exp != null && exp.rd() == ExpressionKind.DelegateInvoke)
+                {
+                    TypeContext context = (TypeContext)walker;
+                    CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)exp;
+                    string name = invoke.vb();
+
+                    // The names in bhf are checked before the bhi map and bracket parsing. A match
+                    // becomes a plain variable reference, not an argument reference tied to a
+                    // declaration.
+                    if (context.bhf != null)
+                        foreach (CustomAttribute attribute in context.bhf)
+                        {
+                            if (name == ((NamedItem)attribute).__nc555eab45d08845ae9f10d45())
+                                return new CodeVariableReference(((NamedItem)attribute).__nc555eab45d08845ae9f10d45());
+                        }
+                    string mapped = context.bhi.ContainsKey(name) ? context.bhi[name] : null;
+                    if (mapped != null)
+                    {
+                        return new CodeArgumentReference(Reporting.oj.nv.axl(mapped), true);
+                    }
+
+                    int open = name.IndexOf('<');
+                    int close = name.IndexOf('>');
+                    // A name holds an extractable id only when both angle brackets exist and at
+                    // least one character lies between them. For "<x>y", open is 0 and close is 2,
+                    // so the id is "x". A name like "<>y" gives close - open == 1 and is left
+                    // unchanged.
+                    if (open != -1 && close != -1 && close - open > 1)
+                    {
+                        string id = name.Substring(open + 1, close - (open + 1));
+                        if (Reporting.oj.nv.axo(id) && !context.bhi.ContainsKey(name))
+                            id = string.Concat(StringTable.DecodeTextAt6086Len4(), id);
+                        DeclarationStatementSource declaration = Reporting.oj.nv.axl(id);
+                        if (declaration == null)
+                        {
+                            __n67df21b268fabeed13b2f2e4 type = invoke.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                            declaration = Reporting.oj.nv.axl(type, id);
+                        }
+                        // The first mapping recorded for a name wins. Later calls find it through
+                        // the lookup above and return before reaching this point, so every use of
+                        // one generated name resolves to the same declaration.
+                        if (!context.bhi.ContainsKey(name))
+                            context.bhi[name] = id;
+                        return new CodeArgumentReference(declaration, true);
+                    }
+                }
+                return exp;
+            }
+
+            /// <summary>
+            /// The type of the value returned last in the list is taken as the enumerator type. The
+            /// member named by the decoded string is then searched for in its member list, and null
+            /// is returned when either lookup fails.
+            /// </summary>
+            internal static TypeDefinition FindMainMethod(CodeStatementList coll)
+            {
+                __n67df21b268fabeed13b2f2e4 type = FindTargetBinding(coll);
+                if (type != null)
+                {
+                    TypeDefinition[] members = type.__n084fed08b978af4d7d196a74();
+                    if (members != null && members.Length != 0)
+                    {
+                        foreach (TypeDefinition member in members)
+                        {
+                            if (((NamedItem)member).__nc555eab45d08845ae9f10d45() == StringTable.DecodeTextAt19626Len16())
+                                return member;
+                        }
+                    }
+                }
+                return null;
+            }
+
+            private static __n67df21b268fabeed13b2f2e4 FindTargetBinding(CodeStatementList coll)
+            {
+                if (coll != null && coll.Count > 0)
+                {
+                    ExpressionNode returned = null;
+                    // The scan runs from the end, so the last return statement decides the type.
+                    // Earlier returns are ignored.
+                    for (int i = coll.Count - 1; i >= 0; i--)
+                    {
+                        if (coll.pa(i).aik() == StatementKind.Return)
+                        {
+                            returned = ((ReturnStatementSource)coll.pa(i)).amo();
+                            break;
+                        }
+                    }
+                    if (returned != null)
+                    {
+                        __n67df21b268fabeed13b2f2e4 type = null;
+                        switch (returned.rd())
+                        {
+                            case ExpressionKind.ArrayCreate:
+                                type = ((ArrayCreate)returned).UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                break;
+                            case ExpressionKind.ArgumentReference:
+                                DeclarationStatementSource declaration = ((CodeArgumentReference)returned).xo();
+                                if (declaration != null)
+                                    type = declaration.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                break;
+                        }
+                        return type;
+                    }
+                }
+                return null;
+            }
+
+            /// <summary>
+            /// Recurses into every nested block and reports each goto target through
+            /// Reporting.oj.oe, so labels referenced inside the folded bodies are tracked.
+            /// </summary>
+            internal static void ScanDeclarations(CodeStatementList cs)
+            {
+                for (int i = 0; i < cs.Count; i++)
+                {
+                    cv block = cs.pa(i) as cv;
+                    if (block != null)
+                    {
+                        for (int count = block.__n5c7f804bdca21c4c3baa64e9(), j = 0; j < count; j++)
+                            ScanDeclarations(block.__nfe9faf011cabd3826886f6e8(j));
+                    }
+                    if (cs.pa(i).aik() == StatementKind.Goto)
+                    {
+                        GotoStatementSource jump = (GotoStatementSource)cs.pa(i);
+                        Reporting.oj.oe(jump.akf());
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Walks up the parent chain and returns true at the first enclosing for, foreach,
+            /// while or do-while. Other statement kinds and non-statement parents are passed over.
+            /// </summary>
+            internal static bool ContainsJump(StatementNode stmt)
+            {
+                for (cw parent = stmt.aim(); parent != null; parent = parent.__naa3c4974f4190d978a8e2914())
+                {
+                    StatementNode statement = parent as StatementNode;
+                    if (statement != null)
+                    {
+                        if (statement.aik() == StatementKind.For || statement.aik() == StatementKind.ForEach ||
+                            statement.aik() == StatementKind.While || statement.aik() == StatementKind.DoWhile)
+                            return true;
+                    }
+                }
+                return false;
+            }
+
+            /// <summary>
+            /// Searches backward from start down to index 0 inclusive for an assignment to the
+            /// field named by bhh. It returns null when start is negative or when bhh is null.
+            /// </summary>
+            internal static CodeAssignmentStatement FindPrecedingAssignment(TypeContext yc, CodeStatementList coll, int start)
+            {
+                if (start >= 0 && yc != null && yc.bhh != null)
+                {
+                    for (int i = start; i >= 0; i--)
+                    {
+                        if (coll.pa(i).aik() == StatementKind.Assign)
+                        {
+                            CodeAssignmentStatement assignment = (CodeAssignmentStatement)coll.pa(i);
+                            if (assignment.aiq() != null && assignment.aiq().rd() == ExpressionKind.DelegateInvoke &&
+                                ((CodeDelegateInvokeExpression)assignment.aiq()).vb() == ((NamedItem)yc.bhh).__nc555eab45d08845ae9f10d45())
+                                return assignment;
+                        }
+                    }
+                }
+                return null;
+            }
+        }
+        internal static partial class ExpressionBuilder
+        {
+            internal static readonly string SelectName;
+            internal static readonly string SelectManyName;
+            internal static readonly string WhereName;
+            internal static readonly string OrderByName;
+            internal static readonly string JoinName;
+
+            /// <summary>
+            /// Rebuilds a two-argument call whose second argument is a cast wrapping either a
+            /// lambda or a method call named by the decoded string. A seed that is a null literal
+            /// is passed on as a missing seed.
+            /// </summary>
+            private static ExpressionNode TryBuildAggregate(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call.vg().Count >= 2)
+                {
+                    ExpressionNode seed = blf(context, call.vg().pe(0), items);
+                    if (seed != null)
+                    {
+                        CodePrimitiveExpression primitive = seed as CodePrimitiveExpression;
+                        if (primitive != null && primitive.wb() == null)
+                            seed = null;
+                    }
+                    if (call.vg().pe(1).rd() == ExpressionKind.Cast)
+                    {
+                        CodeCastExpression cast = (CodeCastExpression)call.vg().pe(1);
+                        if (cast.tv() != null)
+                        {
+                            switch (cast.tv().rd())
+                            {
+                                case ExpressionKind.Lambda:
+                                    bs lambda = (bs)cast.tv();
+                                    if (lambda != null && lambda.xc() != null)
+                                        return avi(context, lambda.xc(), seed);
+                                    break;
+                                case ExpressionKind.MethodInvoke:
+                                    {
+                                        AttributeList inner = (AttributeList)cast.tv();
+                                        if (inner != null && inner.vf().vk() == StringTable.DecodeTextAt17366Len38() && inner.vg().Count > 0)
+                                        {
+                                            AttributeArgument argument = inner.vg().pe(0) as AttributeArgument;
+                                            return avi(context, argument, seed);
+                                        }
+                                    }
+                                    break;
+                            }
+                        }
+                    }
+                }
+                return null;
+            }
+
+            private static ExpressionNode BuildPairNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                ExpressionContext state = default(ExpressionContext);
+                state.Call = call;
+                state.Context = context;
+
+                // The lambda is read from the first argument of the call in state, not from par.
+                // par is used only to check that the first argument is a cast.
+                var first = TryBuildMemberAccess(state.Call.vg().pe(0), ref state);
+                if (first != null)
+                {
+                    var second = avu(state.Context, state.Call.vg().pe(1) as AttributeList, items);
+                    return new ah(first, second);
+                }
+
+                return null;
+            }
+
+            private static ExpressionNode BuildCollectionInit(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                // The result stays null unless the first argument is a matching cast or a typeof.
+                // In that case a second argument with elements would call vx() on null.
+                ArrayCreate creation = null;
+                switch (call.vg().pe(0).rd())
+                {
+                    case ExpressionKind.Cast:
+                        var inner = ((CodeCastExpression)call.vg().pe(0)).tv() as AttributeList;
+                        if (inner != null && inner.vf().vk() == StringTable.DecodeTextAt17366Len38() && inner.vg().pe(0) is AttributeArgument)
+                        {
+                            bv typeReference = inner.vg().pe(1) as bv;
+                            if (typeReference != null)
+                                creation = new ArrayCreate(typeReference.xl(), new ExpressionNode[0]);
+                        }
+                        break;
+                    case ExpressionKind.TypeOf:
+                        creation = new ArrayCreate(((bt)call.vg().pe(0)).xe(), new ExpressionNode[0]);
+                        break;
+                }
+
+                if (call.vg().Count >= 2)
+                {
+                    List<ExpressionNode> elements = ble(context, call.vg().pe(1), null);
+                    if (elements != null && elements.Count > 0)
+                        foreach (ExpressionNode element in elements)
+                            creation.vx().pe(element);
+                }
+                return creation;
+            }
+            private static ExpressionNode ProcessPairArgument(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call != null && call.vg().Count == 2 && call.vg().pe(0).rd() == ExpressionKind.MethodInvoke)
+                {
+                    avu(context, (AttributeList)call.vg().pe(0), items);
+                }
+                return null;
+            }
+            private static ExpressionNode BuildArrayCreation(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call != null && call.vg().Count == 2)
+                {
+                    ExpressionNode source = null;
+                    if (call.vg().pe(0).rd() == ExpressionKind.MethodInvoke)
+                    {
+                        source = avu(context, (AttributeList)(call.vg().pe(0)), items);
+                    }
+                    if (source != null)
+                    {
+                        System.CodeDom.CodeTypeReference type = avi(context, call.vg().pe(1), items);
+                        if (type != null)
+                        {
+                            // The call is rewritten as a cast of the source compared with 0 by
+                            // identity inequality.
+                            return new ag(new CodeCastExpression(type, source), CodeBinaryOperatorType.IdentityInequality, new CodePrimitiveExpression(0));
+                        }
+                    }
+                }
+                return null;
+            }
+
+            private static ExpressionNode BuildBinaryNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call != null && call.vg().Count == 2)
+                {
+                    ExpressionNode left = blf(context, call.vg().pe(0), items);
+                    ExpressionNode right = blf(context, call.vg().pe(1), items);
+                    if (left != null && right != null)
+                    {
+                        // The second argument becomes the single index applied to the first
+                        // argument.
+                        return new CodeArrayIndexerExpression(left, new ExpressionNode[] { right });
+                    }
+                }
+
+                return null;
+            }
+
+            private static ExpressionNode BuildTernaryNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call == null || call.vg().Count != 3)
+                    return null;
+
+                // Every part is built even when it comes back null, so the ternary may hold null
+                // operands.
+                return new ai(blf(context, call.vg().pe(0), items), blf(context, call.vg().pe(1), items), blf(context, call.vg().pe(2), items));
+            }
+
+            private static ExpressionNode BuildAssignmentNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
+            {
+                if (call != null && call.vg().Count == 2)
+                {
+                    // Argument 1 is the target and argument 0 is the value, the reverse of source
+                    // order. A value that is a null literal is not attached, which leaves the
+                    // target without an assigned value.
+                    CodeDelegateInvokeExpression target = blf(context, call.vg().pe(1), items) as CodeDelegateInvokeExpression;
+                    if (target != null)
+                    {
+                        ExpressionNode value = blf(context, call.vg().pe(0), items);
+                        if (value != null)
+                        {
+                            CodePrimitiveExpression primitive = value as CodePrimitiveExpression;
+                            if (primitive == null || primitive.wb() != null)
+                                target.__n091de35d8ce487aa7eceff46(value);
+                        }
+                        QueryRewriter.awo(context, target);
+                        return target;
+                    }
+                }
+                return null;
+            }
+
+            internal static void RewriteStatementTree(ContextBase context)
+            {
+                StatementNode statement = context.Statements.pa(context.Index);
+                if (statement != null && statement.aik() != StatementKind.Empty)
+                {
+                    ExpressionNode replacement = null;
+                    for (int count = statement.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                    {
+                        ExpressionNode element = statement.__n05e17ac4f68e284d61b690f5(i);
+                        if (element != null)
+                        {
+                            replacement = avi(context, element);
+                            if (replacement != null)
+                            {
+                                avi(replacement, context);
+                                statement.__n15213c1d129d59b4b76a68b4(i, replacement);
+                                replacement = null;
+                            }
+                        }
+                    }
+
+                    // Statements queued while rewriting are handed to bkg. Index is then reset to
+                    // wherever the current statement ended up, falling back to the last position
+                    // if it is gone, so the walk continues after the current statement.
+                    if (context.GetPendingStatements().Count > 0)
+                    {
+                        foreach (StatementNode pending in context.GetPendingStatements())
+                        {
+                            context.Statements.bkg(pending);
+                        }
+                        context.GetPendingStatements().Clear();
+                        context.Index = context.Statements.pc(statement);
+                        if (context.Index == -1) context.Index = context.Statements.Count - 1;
+                    }
+                }
+            }
+
+            static ExpressionBuilder()
+            {
+                SelectName = StringTable.DecodeTextAt3718Len68();
+                SelectManyName = StringTable.DecodeTextAt2530Len70();
+                WhereName = StringTable.DecodeTextAt19856Len86();
+                OrderByName = StringTable.DecodeTextAt31054Len74();
+                JoinName = StringTable.DecodeTextAt12296Len12();
+            }
+
+            internal static ExpressionNode TryBuildMemberAccess(ExpressionNode par, ref ExpressionContext state)
+            {
+                if (par != null && par.rd() == ExpressionKind.Cast)
+                {
+                    bs lambda = ((CodeCastExpression)state.Call.vg().pe(0)).tv() as bs;
+                    if (lambda != null && lambda.xc() != null)
+                        return avi(state.Context, lambda.xc(), lambda.xc().__n21281585af3a0258ae81cfb2());
+                }
+                return null;
+            }
+
+            /// <summary>
+            /// Builds nested array types from the outermost dimension inward, starting at curdim.
+            /// For dims [2, 1], index 0 gets rank 2 with an element type of rank 1 whose element is
+            /// elType. A dimension that is not an int literal keeps the default rank.
+            /// </summary>
+            internal static System.CodeDom.CodeTypeReference BuildArrayTypeReference(System.CodeDom.CodeTypeReference elType, List<ExpressionNode> dims, int curdim)
+            {
+                System.CodeDom.CodeTypeReference reference = new System.CodeDom.CodeTypeReference();
+                // The last entry in dims receives elType directly, so the recursion stops after
+                // dims.Count - curdim levels.
+                if (curdim + 1 < dims.Count)
+                    reference.ArrayElementType = BuildArrayTypeReference(elType, dims, curdim + 1);
+                else
+                    reference.ArrayElementType = elType;
+                CodePrimitiveExpression rank = dims[curdim] as CodePrimitiveExpression;
+                if (rank != null && rank.wb() is int)
+                    reference.ArrayRank = (int)rank.wb();
+                return reference;
+            }
+
+            /// <summary>
+            /// Returns the wrapped type for a marked EnumSymbol. It also returns the only type
+            /// argument when the name matches the decoded string and the check passes. Otherwise it
+            /// returns null, and also when the argument count is not exactly one.
+            /// </summary>
+            internal static __n67df21b268fabeed13b2f2e4 ResolveBoundTypeArgument(__n67df21b268fabeed13b2f2e4 td)
+            {
+                EnumSymbol symbol = td as EnumSymbol;
+                if (symbol != null && ((__n67df21b268fabeed13b2f2e4)symbol).__n31489056e0916d59fe3add79())
+                    return symbol.__n4b227777d4dd1fc61c6f884f() as __n67df21b268fabeed13b2f2e4;
+                if (td.__nf5ca38f748a1d6eaf726b8a4() == StringTable.DecodeTextAt1084Len52() && td.__n9781f95ff13548ddbe068ec3())
+                {
+                    object[] arguments = td.__nc555eab45d08845ae9f10d45();
+                    if (arguments != null && arguments.Length == 1)
+                        return arguments[0] as __n67df21b268fabeed13b2f2e4;
+                }
+                return null;
+            }
+
+            /// <summary>
+            /// Start and end expressions with their indexes. An index of -1 means the position is
+            /// not set.
+            /// </summary>
+            internal class PositionedNode
+            {
+                internal ExpressionNode Start;
+                internal ExpressionNode End;
+                internal int StartIndex = -1, EndIndex = -1;
+                internal PositionedNode(int startIndex, ExpressionNode start)
+                {
+                    StartIndex = startIndex;
+                    Start = start;
+                }
+                internal PositionedNode(int startIndex, ExpressionNode start, int endIndex, ExpressionNode end)
+                {
+                    StartIndex = startIndex;
+                    Start = start;
+                    EndIndex = endIndex;
+                    End = end;
+                }
+            }
+
+            [StructLayout(LayoutKind.Auto)]
+            internal struct ExpressionContext
+            {
+                public AttributeList Call;
+                public ContextBase Context;
+            }
+        }
+        #endregion
+
+        internal static class MethodRewriter
+        {
+            private static void RewriteNestedExpressions(ExpressionNode expression, ContextBase context)
+            {
+                for (int count = expression.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                {
+                    ExpressionNode element = expression.__n05e17ac4f68e284d61b690f5(i);
+                    if (element != null)
+                    {
+                        RewriteNestedExpressions(element, context);
+                        ExpressionNode replacement = RewriteExpressionNode(context, element);
+                        expression.__n15213c1d129d59b4b76a68b4(i, replacement);
+                    }
+                }
+            }
+
+            internal static void RewriteStatementChildren(ContextBase context)
+            {
+                var statement = context.Statements.pa(context.Index);
+                if (statement != null && statement.aik() != StatementKind.Empty)
+                {
+                    ExpressionNode replacement = null;
+                    for (int count = statement.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                    {
+                        ExpressionNode element = statement.__n05e17ac4f68e284d61b690f5(i);
+                        if (element != null)
+                        {
+                            replacement = RewriteExpressionNode(context, element);
+                            if (replacement != null)
+                            {
+                                RewriteNestedExpressions(replacement, context);
+                                statement.__n15213c1d129d59b4b76a68b4(i, replacement);
+                                replacement = null;
+                            }
+                        }
+                    }
+
+                    if (context.GetPendingStatements().Count > 0)
+                    {
+                        foreach (var t in context.GetPendingStatements())
+                        {
+                            context.Statements.bkg(t);
+                        }
+                        context.GetPendingStatements().Clear();
+                        // As with RewriteStatementTree, the cursor follows the original statement
+                        // after pending items are inserted, so already processed statements are
+                        // not visited again.
+                        context.Index = context.Statements.pc(statement);
+                        if (context.Index == -1) context.Index = context.Statements.Count - 1;
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Runs only while a member is being converted. Nested methods of a marked declaring
+            /// type are passed to bfn first, and bfm then runs once on the whole list.
+            /// </summary>
+            internal static void RegisterCapturedMethods(CodeConverter converter, CodeStatementList statements)
+            {
+                if (converter.currentMember != null)
+                {
+                    CodeMethodDeclaration current = converter.currentMember as CodeMethodDeclaration;
+                    if (current != null && current.adr())
+                    {
+                        foreach (CodeMethodDeclaration method in current.adq().adg())
+                        {
+                            TypeDefinition member = method.UserData[UserDataKey.Member] as TypeDefinition;
+                            if (member != null)
+                            {
+                                __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                                if (declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0())
+                                    Reporting.Adapters.bfn(statements, declaringType);
+                            }
+                        }
+                    }
+                    Reporting.Adapters.bfm(statements);
+                }
+            }
+
+            private static bool HasSpecialOpcode(TypeDefinition member)
+            {
+                MethodDefinition method = member.__nc555eab45d08845ae9f10d45();
+                if (method != null && method.__nc555eab45d08845ae9f10d45() != null && method.__nc555eab45d08845ae9f10d45().Length != 0)
+                {
+                    // The member counts as special when any instruction code of its body appears
+                    // in this set. Only then are its parameters kept.
+                    ushort[] codes = { 2, 3, 4, 5, 14, 15, 16, 65035 };
+                    foreach (__nfe09cbf95619345cde91e0de item in method.__nc555eab45d08845ae9f10d45())
+                    {
+                        if (Array.IndexOf<ushort>(codes, (ushort)item.__nc555eab45d08845ae9f10d45.__n4b227777d4dd1fc61c6f884f()) != -1)
+                            return true;
+                    }
+                }
+                return false;
+            }
+
+            /// <summary>
+            /// Strips owner-based prefix and suffix forms from b.Name and cuts it at the first '|'.
+            /// Without an owner, the name is cut at '|' and then at the decoded marker instead.
+            /// </summary>
+            private static void CleanMethodName(CodeMethodDeclaration a, CodeMethodDeclaration b)
+            {
+                var owner = a != null ? a.adq() as TypeDefinition : null;
+                string name = b.Name;
+                if (owner != null)
+                {
+                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).__nc555eab45d08845ae9f10d45(), StringTable.DecodeTextAt29756Len8()), string.Empty);
+                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).__nc555eab45d08845ae9f10d45(), StringTable.DecodeTextAt3828Len2()), string.Empty);
+                    int index = name.IndexOf('|');
+                    if (index != -1)
+                        name = name.Substring(0, index);
+                    b.Name = name;
+                }
+                else
+                {
+                    int index = name.IndexOf('|');
+                    if (index != -1)
+                        name = name.Substring(0, index);
+
+                    index = name.IndexOf(StringTable.DecodeTextAt29756Len8());
+                    if (index != -1)
+                        name = name.Substring(0, index);
+
+                    b.Name = name;
+                }
+            }
+            /// <summary>
+            /// Reuses an already converted nested method for the member when the owner has one, so
+            /// the same lambda is never added twice.
+            /// </summary>
+            private static CodeMethodDeclaration CreateLambdaMethod(ContextBase context, AttributeArgument argument)
+            {
+                if (argument != null)
+                {
+                    var member = argument.UserData[UserDataKey.LambdaMethod] as TypeDefinition;
+                    if (member != null && member.__n15a0a278f5e015f33f6b783f())
+                    {
+                        var owner = context.Host.FindMethodFor(member);
+                        if (owner != null && owner.adr())
+                        {
+                            var existing = owner.adq().bkr(member);
+                            if (existing != null) return existing;
+                        }
+                        __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                        var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
+                        var handler = new CodeConverter.StatementHandler(statements => Reporting.Adapters.bfl(statements, declaringType));
+                        var method = context.Host.ConvertMember(null, member, false, hasHandler ? handler : null) as CodeMethodDeclaration;
+                        // Parameters are dropped unless the body uses one of the opcodes from
+                        // HasSpecialOpcode.
+                        if (method.Parameters.Count > 0 && !HasSpecialOpcode(member))
+                            method.Parameters.Clear();
+                        if (owner != null)
+                        {
+                            CleanMethodName(context.Host.GetCurrentMethod(), method);
+                            // The new method is attached to the owner's nested list and linked
+                            // back to it. Without an owner the method stays detached.
+                            owner.adq().adg().Add(method);
+                            method.ParentMethod = owner;
+                        }
+                        return method;
+                    }
+                }
+                return null;
+            }
+
+            internal static CodeMethodDeclaration CreateAnonymousMethod(ContextBase context, CodeObjectCreateExpression creation)
+            {
+                if (creation != null)
+                {
+                    var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                    if (member != null)
+                    {
+                        __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                        var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
+                        // The handler runs bfl and then os on the converted body. It is passed
+                        // only when the declaring type is marked.
+                        var handler = new CodeConverter.StatementHandler(statements =>
+                        {
+                            Reporting.Adapters.bfl(statements, declaringType);
+                            Reporting.os(statements);
+                        });
+
+                        var method = context.Host.ConvertMember(null, member, false, hasHandler ? handler : null) as CodeMethodDeclaration;
+                        if (method.Parameters.Count > 0 && !HasSpecialOpcode(member))
+                            method.Parameters.Clear();
+
+                        return method;
+                    }
+                }
+                return null;
+            }
+
+            static CodeMethodDeclaration FindPrecedingDelegateCall(ContextBase context, CodeDelegateInvokeExpression call)
+            {
+                for (int i = context.Index; i >= 0; i--)
+                {
+                    IfStatementSource check = context.Statements.pa(i) as IfStatementSource;
+                    if (check != null)
+                    {
+                        var condition = check.ajw() as ag;
+                        // The search matches the pattern "if (field == call) field = new
+                        // Delegate(...)", a cached delegate initialised once. The if must contain
+                        // exactly that one assignment.
+                        if (condition != null && condition.su().__nd76b075ca4b70814817e8076(call) && check.ajx().Count == 1)
+                        {
+                            CodeAssignmentStatement assignment = check.ajx().pa(0) as CodeAssignmentStatement;
+                            if (assignment != null && assignment.aiq().__nd76b075ca4b70814817e8076(call))
+                            {
+                                CodeObjectCreateExpression creation = assignment.ais() as CodeObjectCreateExpression;
+                                if (creation != null)
+                                {
+                                    CodeMethodDeclaration method = CreateAnonymousMethod(context, creation);
+                                    if (method != null)
+                                    {
+                                        // The cache check is queued as pending. After rewriting,
+                                        // it is moved out of its position through bkg.
+                                        context.GetPendingStatements().Add(check);
+                                        return method;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                return null;
+            }
+
+            private static ExpressionNode RewriteExpressionNode(ContextBase context, ExpressionNode expression)
+            {
+                if (expression != null)
+                {
+                    switch (expression.rd())
+                    {
+                        case ExpressionKind.ObjectCreate:
+                            CodeObjectCreateExpression creation = (CodeObjectCreateExpression)expression;
+                            if (creation != null && creation.__n21281585af3a0258ae81cfb2() != null)
+                            {
+                                var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                                if (member != null)
+                                {
+                                    if (((NamedItem)((SymbolSource)member).__n2f0fd1e89b8de1d57292742e()).__n67586e98fad27da0b9968bc0() ||
+                                        ((NamedItem)member).__n67586e98fad27da0b9968bc0())
+                                    {
+                                        var method = CreateAnonymousMethod(context, creation);
+                                        if (method != null)
+                                        {
+                                            // A body that is a single return statement becomes a
+                                            // lambda of method and returned expression. Any other
+                                            // body becomes an anonymous method node.
+                                            if (method.Statements.Count == 1)
+                                            {
+                                                ReturnStatementSource single = method.Statements[0] as ReturnStatementSource;
+                                                if (single != null)
+                                                    return new ax
+                                                    {
+                                                        Left = new al(method),
+                                                        Right = single.amo()
+                                                    };
+                                            }
+                                            return new am(method);
+                                        }
+                                    }
+                                }
+                            }
+                            break;
+                        case ExpressionKind.AnonymousMethod:
+                            AttributeArgument argument = (AttributeArgument)expression;
+                            if (argument.UserData.Contains(UserDataKey.LambdaMarker))
+                            {
+                                CodeMethodDeclaration lambda = CreateLambdaMethod(context, argument);
+                                if (lambda != null)
+                                {
+                                    argument.UserData[UserDataKey.ConvertedMethod] = lambda;
+                                    // The argument's target is cleared and its name set to the
+                                    // nested method's name, which is stored under ConvertedMethod.
+                                    argument.__n091de35d8ce487aa7eceff46(null);
+                                    argument.vl(lambda.Name);
+                                }
+                            }
+                            break;
+                        case ExpressionKind.DelegateInvoke:
+                            CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)expression;
+                            if (invoke != null)
+                            {
+                                CodeMethodDeclaration method = FindPrecedingDelegateCall(context, invoke);
+                                if (method != null)
+                                {
+                                    if (method.Statements.Count == 1)
+                                    {
+                                        ReturnStatementSource single = method.Statements[0] as ReturnStatementSource;
+                                        if (single != null)
+                                            return new ax
+                                            {
+                                                Left = new al(method),
+                                                Right = single.amo()
+                                            };
+                                    }
+                                    return new am(method);
+                                }
+                            }
+                            break;
+                    }
+                }
+                return expression;
+            }
+
+            private static ExpressionNode TryInlineDelegateCall(ContextBase context, CodeObjectCreateExpression creation)
+            {
+                if (creation != null)
+                {
+                    __n67df21b268fabeed13b2f2e4 targetType = null;
+                    if (creation.__n21281585af3a0258ae81cfb2() != null)
+                    {
+                        switch (creation.__n21281585af3a0258ae81cfb2().rd())
+                        {
+                            case ExpressionKind.TypeReference:
+                                bv typeReference = (bv)creation.__n21281585af3a0258ae81cfb2();
+                                targetType = typeReference != null && typeReference.xl() != null
+                                    ? typeReference.xl().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4
+                                    : null;
+                                break;
+                            case ExpressionKind.ArgumentReference:
+                                CodeArgumentReference reference = (CodeArgumentReference)creation.__n21281585af3a0258ae81cfb2();
+                                targetType = reference != null ? reference.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4 : null;
+                                break;
+                        }
+                    }
+                    if (targetType != null && ((NamedItem)targetType).__n67586e98fad27da0b9968bc0())
+                    {
+                        var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                        if (member != null)
+                        {
+                            CodeStatementList body = context.Host.DecompileMethodBody(member, context.Host.namingConventions);
+                            if (body.Count == 1)
+                            {
+                                ReturnStatementSource single = body.pa(0) as ReturnStatementSource;
+                                if (single != null)
+                                {
+                                    // The body must consist of a single return of a delegate
+                                    // invoke. The assignment to the same member on the same owner
+                                    // is then searched for, going backward from the current
+                                    // statement.
+                                    CodeDelegateInvokeExpression call = QueryRewriter.blh(single.amo());
+                                    for (int i = context.Index; i >= 0; i--)
+                                    {
+                                        CodeAssignmentStatement assignment = context.Statements.pa(i) as CodeAssignmentStatement;
+                                        if (assignment != null)
+                                        {
+                                            CodeDelegateInvokeExpression target = assignment.aiq() as CodeDelegateInvokeExpression;
+                                            if (target != null && call != null && target.vb() == call.vb() &&
+                                                target.__n21281585af3a0258ae81cfb2() != null && call.__n21281585af3a0258ae81cfb2() != null)
+                                            {
+                                                var targetOwner = target.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                                var callOwner = call.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                                // Owners are compared by
+                                                // __n256a2d446617520b51321ac4. Both are cast without
+                                                // a null check, so both must carry a type.
+                                                if (((NamedItem)targetOwner).__n256a2d446617520b51321ac4() == ((NamedItem)callOwner).__n256a2d446617520b51321ac4())
+                                                {
+                                                    CodeArgumentReference argument = target.__n21281585af3a0258ae81cfb2() as CodeArgumentReference;
+                                                    if (argument != null)
+                                                    {
+                                                        DeclarationStatementSource declaration = argument.xo();
+                                                        if (declaration != null && (object)declaration.aim() == context.Statements)
+                                                        {
+                                                            // With one use or fewer, the assignment and its
+                                                            // declaration are queued as pending and the value is
+                                                            // inlined. With more uses, the call is redirected to
+                                                            // the local and the declaration is kept.
+                                                            if (Reporting.gr.bdc(context.Statements, declaration.anj(), context.Index, -1) <= 1)
+                                                            {
+                                                                context.GetPendingStatements().Add(assignment);
+                                                                context.GetPendingStatements().Add(declaration);
+                                                                return QueryRewriter.awo(single.amo(), call, assignment.ais());
+                                                            }
+                                                            call.__n091de35d8ce487aa7eceff46(target.__n21281585af3a0258ae81cfb2());
+                                                            return single.amo();
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                return null;
+            }
+        }
+
+        internal static partial class QueryRewriter
+        {
+            internal static readonly string QueryMarkerName;
+
+            private static string[] QueryTypeNames;
+
+            /// <summary>
+            /// After awo runs, pending statements go to bkg. The cursor returns to the original
+            /// statement, and unlike the other passes it has no -1 fallback.
+            /// </summary>
+            internal static void RewriteQueryStatement(ContextBase replacerParameters)
+            {
+                var s = replacerParameters.Statements.pa(replacerParameters.Index);
+                awo((NestedRewriteContext)replacerParameters);
+                if (replacerParameters.GetPendingStatements().Count > 0)
+                {
+                    foreach (var t in replacerParameters.GetPendingStatements())
+                    {
+                        replacerParameters.Statements.bkg(t);
+                    }
+                    replacerParameters.GetPendingStatements().Clear();
+                    replacerParameters.Index = replacerParameters.Statements.pc(s);
+                }
+            }
+
+            private static void AppendQueryClause(AttributeList callToBeProcessed, NestedRewriteContext replacerParameters, QueryBuilderState qItem)
+            {
+                awo(replacerParameters, qItem, callToBeProcessed.vg().pe(0));
+                // Argument 0 is processed first as the source, and argument 1 is appended to the
+                // clause arguments in call order.
+                qItem.GetArguments().Add(callToBeProcessed.vg().pe(1));
+            }
+
+            #region Overloads
+            /// <summary>
+            /// Returns the single item collected by awo. With zero or several items, the original
+            /// expression is returned.
+            /// </summary>
+            private static ExpressionNode SimplifyQueryExpression(ExpressionNode statement)
+            {
+                List<ExpressionNode> t = new List<ExpressionNode>();
+                awo(statement, t);
+                if (t.Count == 1)
+                    return t[0];
+                return statement;
+            }
+
+            /// <summary>
+            /// Follows the target chain of cg calls until a call whose target is query-marked. It
+            /// returns null as soon as a link is not a cg call.
+            /// </summary>
+            internal static ExpressionNode FindQueryRoot(ExpressionNode stmt)
+            {
+                while (stmt != null)
+                {
+                    cg call = stmt as cg;
+                    if (call == null) return null;
+                    if (IsQueryMarked(call.__n21281585af3a0258ae81cfb2())) return stmt;
+                    stmt = call.__n21281585af3a0258ae81cfb2();
+                }
+                return null;
+            }
+            #endregion
+
+            static QueryRewriter()
+            {
+                QueryMarkerName = StringTable.DecodeTextAt28254Len44();
+                // The names follow declaration order, so index 0 is "None".
+                QueryTypeNames = Enum.GetNames(typeof(QueryType));
+            }
+
+            internal static bool IsQueryMarked(ExpressionNode atexp)
+            {
+                var type = atexp != null ? atexp.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4 : null;
+
+                return type != null && ((NamedItem)type).__n67586e98fad27da0b9968bc0();
+            }
+
+            /// <summary>
+            /// Only joined clauses with a snippet item of the same text and an equal source are
+            /// counted as matches.
+            /// </summary>
+            internal static bool HasMatchingFromClause(List<FromClauseInfo> fromClauses, string fromItemClause, ExpressionNode fromCollectionClause)
+            {
+                foreach (FromClauseInfo h in fromClauses)
+                {
+                    if (h.IsJoined && h.FromItem != null && h.FromItem.rd() == ExpressionKind.Snippet &&
+                        ((SnippetExpression)h.FromItem).wk() == fromItemClause &&
+                        ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(h.FromSource, fromCollectionClause))
+                        return true;
+                }
+                return false;
+            }
+
+            //returns -1 if fromClause with fromCollectionClause isn't found
+            internal static int FindFromClauseIndex(List<FromClauseInfo> fromClauses, ExpressionNode fromCollectionClause)
+            {
+                AttributeList fromCollectionAsAssignment = fromCollectionClause.rd() == ExpressionKind.MethodInvoke ? fromCollectionClause as AttributeList : null;
+                // For a method call, only its target is used to resolve the source. Joined clauses
+                // are skipped when searching.
+                var source = Reporting.om(fromCollectionAsAssignment != null ? fromCollectionAsAssignment.vf() : fromCollectionClause);
+                if (source != null)
+                    for (int i = 0; i < fromClauses.Count; i++)
+                    {
+                        FromClauseInfo clause = fromClauses[i];
+                        if (clause != null && !clause.IsJoined && ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(source, clause.FromItem))
+                            return i;
+                    }
+                return -1;
+            }
+
+            internal class FromClauseInfo
+            {
+                internal ExpressionNode FromSource;
+                internal ExpressionNode FromItem;
+                internal bool IsJoined;
+            }
+
+            internal class JoinInfo
+            {
+                internal QueryBuilderState LeftClause;
+                internal QueryBuilderState RightClause;
+                internal ExpressionNode LeftExpression;
+                internal ExpressionNode RightExpression;
+                internal ExpressionNode LeftSelector;
+                internal ExpressionNode RightSelector;
+            }
+
+            internal class GroupJoinInfo : JoinInfo
+            {
+                internal ExpressionNode GroupIntoTarget;
+            }
+
+            internal class SelectInfo
+            {
+                internal QueryBuilderState Clause;
+                internal ExpressionNode Predicate;
+                internal ExpressionNode KeySelector;
+                internal ExpressionNode ResultSelector;
+                internal ExpressionNode OrderSelector;
+            }
+
+            internal class QueryBuilderState
+            {
+                internal ExpressionNode SourceExpression;
+                private List<ExpressionNode> ArgumentList;
+                internal ExpressionNode OuterResultSelector;
+                internal bool IsDistinct;
+                private List<FromClauseInfo> FromClauses;
+                private List<CodeVariableReference> OrderClauses;
+
+                #region Child Objects
+                /// <summary>
+                /// The lists are created on first access, so callers never see null. HasNoOrderings
+                /// checks without allocating.
+                /// </summary>
+                internal List<ExpressionNode> GetArguments()
+                {
+                    if (ArgumentList == null)
+                        ArgumentList = new List<ExpressionNode>();
+                    return ArgumentList;
+                }
+
+                internal List<FromClauseInfo> GetFromClauses()
+                {
+                    if (FromClauses == null)
+                        FromClauses = new List<FromClauseInfo>();
+                    return FromClauses;
+                }
+
+                internal bool HasNoOrderings()
+                {
+                    return OrderClauses == null || OrderClauses.Count == 0;
+                }
+
+                internal List<CodeVariableReference> GetOrderClauses()
+                {
+                    if (OrderClauses == null)
+                        OrderClauses = new List<CodeVariableReference>();
+                    return OrderClauses;
+                }
+                #endregion
+            }
+
+            internal enum QueryType
+            {
+                None,
+
+                Select,
+
+                SelectMany,
+
+                Where,
+
+                OrderBy,
+
+                OrderByDescending,
+
+                Join,
+
+                GroupJoin,
+
+                GroupBy
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace App.Resources {
+    /// <summary>
+    /// Zero is the default.
+    /// </summary>
+    public enum SortChoice : int {
+        Choice0 = 0,
+        Choice1 = 1,
+        Choice2 = 2,
+    }
+}

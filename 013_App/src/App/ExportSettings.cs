@@ -1,0 +1,12 @@
+namespace App
+{
+	/// <summary>
+	/// Holds no settings; the constructor does nothing.
+	/// </summary>
+	public class ExportSettings
+	{
+		public ExportSettings()
+		{
+		}
+	}
+}

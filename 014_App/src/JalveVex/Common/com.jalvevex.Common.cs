@@ -1,0 +1,18 @@
+namespace JalveVex.Common
+{
+    /// <summary>
+    /// Members keep lower-case names; renaming them changes their string form.
+    /// </summary>
+    public enum SyntaxId
+    {
+        defaulttext,
+        idents,
+        strings,
+        numbers,
+        comments,
+        reswords,
+        symbol,
+        whitespace,
+        directives
+    }
+}
