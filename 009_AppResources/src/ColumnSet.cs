@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Ten packed ushorts, 20 bytes; field order is the byte order.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     public struct ColumnSet {
         public ushort Column1;
         public ushort Column2;

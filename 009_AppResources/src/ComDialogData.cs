@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Path is marshalled as a pointer to a UTF-16 string.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     internal struct ComDialogData {
         internal int Width;
         internal int Height;

@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Pack = 1 removes padding, so the five uints take exactly 20 bytes.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct ControlBlock {
         internal uint Checksum;
         internal uint Flags;

@@ -9,7 +9,7 @@ namespace App.Resources {
     /// <summary>
     /// Unicode CharSet marshals both strings as UTF-16.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     internal struct DialogInfo {
         internal int Size;
         internal int Flags;

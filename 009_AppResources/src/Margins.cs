@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Four packed ushorts, eight bytes.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     public struct Margins {
         public ushort Left;
         public ushort Top;

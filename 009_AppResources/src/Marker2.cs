@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Packed four-byte tag.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct Marker2 {
         internal uint Tag;
     }

@@ -9,7 +9,7 @@ namespace App.Resources {
     /// Packed layout: 14 cells of 28 bytes, then Margins of 8, Width and Height of 4, Columns of 20
     /// and Flags of 4, 64 bytes in total.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     public struct PageLayout {
         public ushort Cell1;
         public ushort Cell2;

@@ -9,7 +9,7 @@ namespace App.Resources {
     /// Packed so the layout matches the bytes on disk: int, two ushorts, then Span and uint fields
     /// with no gaps.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct ResourceTable {
         public int Version;
         public ushort Count;

@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// The bool comes first, so the marshalled size depends on how bool is marshalled.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct Segment {
         internal bool IsLoaded;
         internal SegmentHeader Header;

@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Packed header: id, then the file header and table header in order.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct SegmentHeader {
         public uint Id;
         public FileHeader Info;

@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Sixteen packed Spans of eight bytes each, 128 bytes.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct SlotGrid {
         internal Span Slot1;
         internal Span Slot2;

@@ -8,7 +8,7 @@ namespace App.Resources {
     /// <summary>
     /// Packed pair of uints, eight bytes, reused by other packed layouts.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct Span {
         public uint Low;
         public uint High;

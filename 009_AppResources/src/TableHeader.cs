@@ -9,7 +9,7 @@ namespace App.Resources {
     /// Packed header; field order and widths fix the byte offsets, and Slots takes the last 128
     /// bytes.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct TableHeader {
         /// <summary>
         /// Read first; the byte offsets of every later field follow from this one.

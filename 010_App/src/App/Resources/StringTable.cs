@@ -4,7 +4,7 @@ namespace App.Resources
 	/// Holds every interface text of the tool as one UTF-16 byte block. Each accessor cuts one text
 	/// out of it by a fixed byte offset and byte length.
 	/// </summary>
-	internal sealed class StringTable
+	internal sealed partial class StringTable
 	{
 		/// <summary>
 		/// Declared as object, so each accessor casts it to byte[]. Assigning anything other than a
