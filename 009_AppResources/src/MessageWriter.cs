@@ -1,6 +1,7 @@
 using System.Collections;
 using JalveVex.ILOMD;
 using JalveVex.ILOMD.Options;
+using App.Shared;
 
 namespace App.Resources
 {

@@ -1,6 +1,7 @@
 namespace App.Resources {
     /// <summary>
-    /// Steps 0 to 9, passed to IEditableView.Append.
+    /// Steps 0 to 9, passed to IEditableView.Append; the first five are named by the colour a message
+    /// of that severity is shown in.
     /// </summary>
     public enum Step : int {
         Step0 = 0,
@@ -13,5 +14,10 @@ namespace App.Resources {
         Step7 = 7,
         Step8 = 8,
         Step9 = 9,
+        Gray = Step0,
+        Black = Step1,
+        Red = Step2,
+        DarkRed = Step3,
+        Magenta = Step4,
     }
 }

@@ -51,6 +51,11 @@ namespace App
 			base.Clear();
 		}
 
+		public bool IsRtf
+		{
+			get { return true; }
+		}
+
 		public void BeginUpdate()
 		{
 		}

@@ -24,5 +24,9 @@ namespace JalveVex.ILOMD {
 		/// </summary>
 		void BeginUpdate();
 		void EndUpdate();
+		/// <summary>
+		/// True where the output shows formatted text, so writers send it through AddFormatted.
+		/// </summary>
+		bool IsRtf { get; }
 	}
 }

@@ -13,6 +13,14 @@ namespace JalveVex.Common
         reswords,
         symbol,
         whitespace,
-        directives
+        directives,
+        Null = defaulttext,
+        Keyword = reswords,
+        String = strings,
+        Comment = comments,
+        Type,
+        XmlAttribute,
+        XmlValue,
+        NoStringString
     }
 }
