@@ -6,12 +6,12 @@ namespace App.Resources {
     #endregion
 
     /// <summary>
-    /// Packed header: id, then the file header and table header in order.
+    /// Packed PE32 NT headers: signature, then the file header and the optional header in order.
     /// </summary>
     [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct SegmentHeader {
-        public uint Id;
-        public FileHeader Info;
-        public TableHeader Details;
+        public uint Signature;
+        public FileHeader FileHeader;
+        public TableHeader OptionalHeader;
     }
 }

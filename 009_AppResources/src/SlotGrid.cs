@@ -11,11 +11,11 @@ namespace App.Resources {
     [StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     internal struct SlotGrid {
         internal Span Slot1;
-        internal Span Slot2;
+        internal Span ImportTable;
         internal Span Slot3;
         internal Span Slot4;
         internal Span Slot5;
-        internal Span Slot6;
+        internal Span BaseRelocationTable;
         internal Span Slot7;
         internal Span Slot8;
         internal Span Slot9;
@@ -24,7 +24,7 @@ namespace App.Resources {
         internal Span Slot12;
         internal Span Slot13;
         internal Span Slot14;
-        internal Span Slot15;
+        internal Span ClrHeader;
         internal Span Slot16;
     }
 }
