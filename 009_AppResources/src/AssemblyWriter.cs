@@ -265,12 +265,12 @@ namespace App.Resources
             int position = (int)heapWriter.BaseStream.Position;
             // One is subtracted from the stream position before the token is built, as this line
             // shows.
-            int token = MetadataModule.MetadataTables.fxj(MetadataModule.MetadataTables.TableKind.UserString, position - 1);
+            int token = PeFile.MetadataReader.fxj(PeFile.MetadataReader.TableKind.UserString, position - 1);
             byte terminator = 0;
             // Each character takes two UTF-16 bytes; with the trailing byte the written length is
             // bytes + 1, e.g. "ab" gives 4 + 1 = 5.
             byte[] bytes = Encoding.Unicode.GetBytes(value);
-            heapWriter.Write(MetadataModule.MetadataTables.gmb(bytes.Length + 1));
+            heapWriter.Write(PeFile.MetadataReader.CompressUInt(bytes.Length + 1));
             heapWriter.Write(bytes);
             // The extra byte after the characters is counted in the length prefix written above.
             heapWriter.Write(terminator);
@@ -278,7 +278,7 @@ namespace App.Resources
             return token;
         }
 
-        public void RemoveStringEntry(MetadataModule.MetadataTables.ss key)
+        public void RemoveStringEntry(PeFile.MetadataReader.ss key)
         {
             // Does nothing when no entry was ever added, so calling it early does not create the
             // table.
@@ -288,7 +288,7 @@ namespace App.Resources
             }
         }
 
-        public void SetStringEntry(MetadataModule.MetadataTables.ss key, string value)
+        public void SetStringEntry(PeFile.MetadataReader.ss key, string value)
         {
             if (stringEntries == null)
             {

@@ -334,7 +334,7 @@ namespace App.Resources
 
         public static BoxedValue LoadReferencedAssembly(AssemblyReference a)
         {
-            return ValueBoxer.LoadAssembly(a, (JalveVex.ILOMD.Options.Project)null);
+            return ValueBoxer.LoadAssembly(a);
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace App.Resources
         {
             if (a != null)
             {
-                return FromFile(a.GetStream().Owner.FilePath());
+                return FromFile(a.GetTableSet().Owner.FilePath());
             }
             return null;
         }
@@ -398,7 +398,7 @@ namespace App.Resources
         {
             if (a != null)
             {
-                return FromFile(a.Table().GetStream().Owner.FilePath());
+                return FromFile(a.Table().GetTableSet().Owner.FilePath());
             }
             return null;
         }
@@ -422,7 +422,7 @@ namespace App.Resources
                 TableEntry entry = ResolveReference(a);
                 if (entry != null)
                 {
-                    switch (entry.GetKind())
+                    switch (entry.Kind())
                     {
                         case MetadataKind.Assembly:
                             {
@@ -443,7 +443,7 @@ namespace App.Resources
                             {
                                 // A ModuleRef names a file beside this assembly. The path is this
                                 // assembly's directory, NestedSeparator and the module name.
-                                file = Path.GetDirectoryName(Location()) + StringTable.NestedSeparator() + entry.GetName();
+                                file = Path.GetDirectoryName(Location()) + StringTable.NestedSeparator() + entry.Name();
                             }
                             break;
                     }
@@ -521,7 +521,7 @@ namespace App.Resources
                     {
                         found = assembly.FindExportedType(type);
                     }
-                    if (found == null && a.GetOwner() != assembly)
+                    if (found == null && a.Module() != assembly)
                     {
                         TypeReference tr = (TypeReference)assembly.FindTypeReference(type);
                         if (tr != null)
@@ -548,23 +548,23 @@ namespace App.Resources
                 }
                 // Anything other than a MethodRef is already a definition and is returned
                 // unchanged.
-                if (a.GetKind() != MetadataKind.MethodRef)
+                if (a.Kind() != MetadataKind.MethodRef)
                 {
                     return a;
                 }
-                var type = a.GetOwnerKind();
+                var type = a.OuterType();
                 var reference = type as TypeReference;
                 MetadataType dec = (reference != null) ? ResolveType(reference) : type;
                 if (dec != null)
                 {
-                    object[] var = dec.GetGenericArguments();
+                    object[] var = dec.GenericArguments();
                     // The declaring type temporarily takes the reference's generic arguments, so
                     // that the NativeFull name built from a matches the definition's. The finally
                     // block restores the previous arguments only when there were some. With null
                     // before, the substituted ones stay.
                     if (dec.HasGenericArguments() && reference != null && reference.HasGenericArguments())
                     {
-                        dec.SetGenericArguments(reference.GetGenericArguments());
+                        dec.SetGenericArguments(reference.GenericArguments());
                     }
                     try
                     {
@@ -586,11 +586,11 @@ namespace App.Resources
         {
             lock (this)
             {
-                MetadataType declaring = a.GetOwnerKind();
+                MetadataType declaring = a.OuterType();
                 if (declaring != null)
                 {
                     MetadataType assembly = null;
-                    if (declaring.GetKind() == MetadataKind.TypeRef)
+                    if (declaring.Kind() == MetadataKind.TypeRef)
                     {
                         assembly = this.ResolveType(declaring as TypeReference);
                     }
@@ -664,13 +664,13 @@ namespace App.Resources
             {
                 if (IsLoaded())
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
                     // Cell 7 supplies the name only when there is exactly one AssemblyDef row.
                     // Otherwise the file name without extension is used, and without debug data
                     // the full path.
-                    if (table.Count() == 1)
+                    if (table.RowCount() == 1)
                     {
-                        return table.Row(table.Count() - 1).Cell(7).GetString();
+                        return table.RowAt(table.RowCount() - 1).GetCell(7).AsString();
                     }
                     return Path.GetFileNameWithoutExtension(Location());
                 }
@@ -687,12 +687,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
                 // The last AssemblyDef row is read, and cells 1 to 4 are joined with Dot: 4, 0, 0,
                 // 0 gives 4 Dot 0 Dot 0 Dot 0. With no row the result is an empty string.
-                var row = table.Count() > 0 ? table.Row(table.Count() - 1) : null;
+                var row = table.RowCount() > 0 ? table.RowAt(table.RowCount() - 1) : null;
                 return row != null
-                    ? string.Concat(new string[] { row.Cell(1).GetValue().ToString(), StringTable.Dot(), row.Cell(2).GetValue().ToString(), StringTable.Dot(), row.Cell(3).GetValue().ToString(), StringTable.Dot(), row.Cell(4).GetValue().ToString() })
+                    ? string.Concat(new string[] { row.GetCell(1).AsInt32().ToString(), StringTable.Dot(), row.GetCell(2).AsInt32().ToString(), StringTable.Dot(), row.GetCell(3).AsInt32().ToString(), StringTable.Dot(), row.GetCell(4).AsInt32().ToString() })
                     : string.Empty;
             }
         }
@@ -724,14 +724,14 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
-                var row = table.Count() > 0 ? table.Row(table.Count() - 1) : null;
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                var row = table.RowCount() > 0 ? table.RowAt(table.RowCount() - 1) : null;
                 if (row != null)
                 {
                     // This returns the eight-byte token computed from the key blob, not the blob
                     // itself; GetPublicKeyRaw returns the blob. It is null when there is no
                     // AssemblyDef row or no key.
-                    return ComputeKeyToken(row.Cell(6).GetBlob());
+                    return ComputeKeyToken(row.GetCell(6).AsBlob());
                 }
                 return null;
             }
@@ -741,9 +741,9 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
-                var row = table.Count() > 0 ? table.Row(table.Count() - 1) : null;
-                return row != null ? row.Cell(6).GetBlob() : null;
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                var row = table.RowCount() > 0 ? table.RowAt(table.RowCount() - 1) : null;
+                return row != null ? row.GetCell(6).AsBlob() : null;
             }
         }
 
@@ -751,13 +751,13 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
-                var row = table.Count() > 0 ? table.Row(table.Count() - 1) : null;
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                var row = table.RowCount() > 0 ? table.RowAt(table.RowCount() - 1) : null;
                 if (row == null)
                 {
                     return string.Empty;
                 }
-                string culture = row.Cell(8).GetString();
+                string culture = row.GetCell(8).AsString();
                 if (culture == null)
                 {
                     culture = string.Empty;
@@ -772,15 +772,15 @@ namespace App.Resources
             {
                 if (IsLoaded())
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
-                    if (table.Count() > 0)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+                    if (table.RowCount() > 0)
                     {
-                        var row = table.Row(table.Count() - 1);
+                        var row = table.RowAt(table.RowCount() - 1);
                         string name = AssemblyName();
                         // Example: name Lib with version cells 1, 0, 2 and 7 becomes Lib +
                         // VersionPrefix + 1 + Dot + 0 + Dot + 2 + Dot + 7.
-                        name = string.Concat(new string[] { name, StringTable.VersionPrefix(), row.Cell(1).GetValue().ToString(), StringTable.Dot(), row.Cell(2).GetValue().ToString(), StringTable.Dot(), row.Cell(3).GetValue().ToString(), StringTable.Dot(), row.Cell(4).GetValue().ToString() });
-                        string culture = row.Cell(8).GetString();
+                        name = string.Concat(new string[] { name, StringTable.VersionPrefix(), row.GetCell(1).AsInt32().ToString(), StringTable.Dot(), row.GetCell(2).AsInt32().ToString(), StringTable.Dot(), row.GetCell(3).AsInt32().ToString(), StringTable.Dot(), row.GetCell(4).AsInt32().ToString() });
+                        string culture = row.GetCell(8).AsString();
                         if (culture == null || culture == string.Empty)
                         {
                             // An empty or missing culture cell is written as the neutral culture
@@ -845,14 +845,14 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ManifestResource);
-                for (int i = 0; i < table.Count(); i++)
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ManifestResource);
+                for (int i = 0; i < table.RowCount(); i++)
                 {
                     // The first row whose name cell matches wins, and its row index is what
                     // GetResourceStream takes. Null is returned when nothing matches.
-                    if (table.Row(i).Cell(2).GetString() == a)
+                    if (table.RowAt(i).GetCell(2).AsString() == a)
                     {
-                        return MetadataReader().Headers().GetResourceStream(i);
+                        return MetadataReader().Metadata().GetResourceStream(i);
                     }
                 }
                 return null;
@@ -868,12 +868,12 @@ namespace App.Resources
                 if (mResourceNames == null)
                 {
                     var list = new ArrayList();
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ManifestResource);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ManifestResource);
                     if (table != null)
                     {
-                        for (int i = 0; i < table.Count(); i++)
+                        for (int i = 0; i < table.RowCount(); i++)
                         {
-                            list.Add(table.Row(i).Cell(2).GetString());
+                            list.Add(table.RowAt(i).GetCell(2).AsString());
                         }
                     }
                     mResourceNames = (string[])list.ToArray(typeof(string));
@@ -886,7 +886,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                int token = MetadataReader().ImageHeaders.PdbInfo.EntryPointToken;
+                int token = MetadataReader().ImageHeaders.PdbInfo.DataSize;
                 // A zero token, or a token from any table other than MethodDef, yields null.
                 if (token == 0 || PeFile.MetadataReader.GetTableKind(token) != PeFile.MetadataReader.TableKind.MethodDef)
                 {
@@ -900,18 +900,18 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
                 if (table != null)
                 {
                     var list = new ArrayList();
-                    int token = a.GetToken();
-                    for (int i = 0; i < table.Count(); i++)
+                    int token = a.MetadataToken();
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        var row = table.Row(i);
+                        var row = table.RowAt(i);
                         // In ImplMap, cell 3 is the import scope and cell 1 the forwarded member.
-                        if (row.Cell(3).GetIndex() == token)
+                        if (row.GetCell(3).AsInt32() == token)
                         {
-                            list.Add(GetItem(row.Cell(1).GetIndex()));
+                            list.Add(GetItem(row.GetCell(1).AsInt32()));
                         }
                     }
                     return (TableEntry[])list.ToArray(typeof(TableEntry));
@@ -924,11 +924,11 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ModuleRef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ModuleRef);
                 if (table != null)
                 {
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -944,11 +944,11 @@ namespace App.Resources
             {
                 // Each row becomes a cached item by token. An absent table gives an empty array,
                 // not null.
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyRef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyRef);
                 if (table != null)
                 {
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -962,11 +962,11 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
                 if (table != null)
                 {
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -980,11 +980,11 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
                 if (table != null)
                 {
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -998,7 +998,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ModuleDef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ModuleDef);
                 if (table != null)
                 {
                     var list = new ArrayList();
@@ -1023,18 +1023,18 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.GenericParamConstraint);
-                int token = a.GetToken();
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.GenericParamConstraint);
+                int token = a.MetadataToken();
                 var list = new ArrayList();
                 bool found = false;
-                if (table != null && table.Count() > 0)
+                if (table != null && table.RowCount() > 0)
                 {
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        if (table.Row(i).Cell(0).GetIndex() == token)
+                        if (table.RowAt(i).GetCell(0).AsInt32() == token)
                         {
                             found = true;
-                            list.Add(GetItem(table.Row(i).Cell(1).GetIndex()) as MetadataType);
+                            list.Add(GetItem(table.RowAt(i).GetCell(1).AsInt32()) as MetadataType);
                         }
                         else if (found)
                         {
@@ -1056,17 +1056,17 @@ namespace App.Resources
             lock (this)
             {
                 var list = new ArrayList();
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.GenericParam);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.GenericParam);
                 bool found = false;
-                int token = a.GetToken();
-                if (table != null && table.Count() > 0)
+                int token = a.MetadataToken();
+                if (table != null && table.RowCount() > 0)
                 {
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        if (table.Row(i).Cell(2).GetIndex() == token)
+                        if (table.RowAt(i).GetCell(2).AsInt32() == token)
                         {
                             found = true;
-                            var param = new GenericParamItem(this, a, table.Row(i), PeFile.MetadataReader.MakeToken(table.Kind(), i));
+                            var param = new GenericParamItem(this, a, table.RowAt(i), PeFile.MetadataReader.MakeToken(table.Kind(), i));
                             list.Add(param);
                         }
                         else if (found)
@@ -1083,17 +1083,17 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodImpl);
-                int token = a.GetToken();
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodImpl);
+                int token = a.MetadataToken();
                 if (table != null)
                 {
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         // Only the first MethodImpl row whose body (cell 1) is a counts, and its
                         // declaration (cell 2) is returned.
-                        if (table.Row(i).Cell(1).GetIndex() == token)
+                        if (table.RowAt(i).GetCell(1).AsInt32() == token)
                         {
-                            int declaration = table.Row(i).Cell(2).GetIndex();
+                            int declaration = table.RowAt(i).GetCell(2).AsInt32();
                             return GetItem(declaration) as MethodEntity;
                         }
                     }
@@ -1106,18 +1106,18 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.InterfaceImpl);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.InterfaceImpl);
                 if (table != null)
                 {
                     bool found = false;
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        if (a.GetToken() == table.Row(i).Cell(0).GetIndex())
+                        if (a.MetadataToken() == table.RowAt(i).GetCell(0).AsInt32())
                         {
                             found = true;
-                            int token = table.Row(i).Cell(1).GetIndex();
-                            MetadataReader().Headers().GetRow(token);
+                            int token = table.RowAt(i).GetCell(1).AsInt32();
+                            MetadataReader().Metadata().GetRow(token);
                             MetadataType face = GetItem(token) as MetadataType;
                             // The interface object comes from the shared item cache, so these
                             // assignments change it for every user. A generic interface that is
@@ -1197,11 +1197,11 @@ namespace App.Resources
                 // reopening the file.
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        string space = table.Row(i).Cell(2).GetString();
-                        string name = table.Row(i).Cell(1).GetString();
+                        string space = table.RowAt(i).GetCell(2).AsString();
+                        string name = table.RowAt(i).GetCell(1).AsString();
                         // TypeRef cell 1 is the name and cell 2 the namespace. The first row whose
                         // joined name equals a wins.
                         if ((space != null && space != string.Empty ? space + StringTable.Dot() + name : name) == a)
@@ -1220,10 +1220,10 @@ namespace App.Resources
         /// </summary>
         internal MetadataType ResolveMemberByToken(int a)
         {
-            var row = MetadataReader().Headers().GetRow(a);
-            string name = row.Cell(2).GetString();
-            string space = row.Cell(3).GetString();
-            int implementation = row.Cell(4).GetIndex();
+            var row = MetadataReader().Metadata().GetRow(a);
+            string name = row.GetCell(2).AsString();
+            string space = row.GetCell(3).AsString();
+            int implementation = row.GetCell(4).AsInt32();
             var kind = PeFile.MetadataReader.GetTableKind(implementation);
             if (kind == PeFile.MetadataReader.TableKind.AssemblyRef)
             {
@@ -1238,7 +1238,7 @@ namespace App.Resources
                         // are looked up there through TypeNameFormat.
                         if (string.IsNullOrEmpty(name) && string.IsNullOrEmpty(space))
                         {
-                            int typeToken = row.Cell(1).GetIndex();
+                            int typeToken = row.GetCell(1).AsInt32();
                             var type = assembly.GetItem(typeToken) as MetadataType;
                             if (type != null)
                             {
@@ -1263,9 +1263,9 @@ namespace App.Resources
                 MetadataType outer = ResolveMemberByToken(implementation);
                 if (outer != null)
                 {
-                    foreach (MetadataType nested in outer.DeclaringType())
+                    foreach (MetadataType nested in outer.NestedTypes())
                     {
-                        if (nested.GetName() == name)
+                        if (nested.Name() == name)
                         {
                             return nested;
                         }
@@ -1281,13 +1281,13 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ExportedType);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ExportedType);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         int token = PeFile.MetadataReader.MakeToken(table.Kind(), i);
-                        var row = MetadataReader().Headers().GetRow(token);
-                        string name = DiagnosticsHost.ByteFormat.CleanName(row.Cell(2).GetString());
-                        string space = DiagnosticsHost.ByteFormat.CleanName(row.Cell(3).GetString());
+                        var row = MetadataReader().Metadata().GetRow(token);
+                        string name = DiagnosticsHost.ByteFormat.CleanName(row.GetCell(2).AsString());
+                        string space = DiagnosticsHost.ByteFormat.CleanName(row.GetCell(3).AsString());
                         // Names are cleaned before joining, and an empty namespace gives just the
                         // name: namespace "" and name Foo give Foo. The first exported type with
                         // an equal full name is resolved.
@@ -1309,8 +1309,8 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         // Rows that fail to load are skipped, because TryGetItemFromTable swallows
                         // the error and returns null. Matching uses QualifiedRawName, while
@@ -1332,11 +1332,11 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         var type = GetItemFromTable(table, i) as MetadataType;
-                        if (type != null && type.GetName() == a)
+                        if (type != null && type.Name() == a)
                         {
                             return type;
                         }
@@ -1352,20 +1352,20 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.InterfaceImpl);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.InterfaceImpl);
                     if (table == null)
                     {
                         return null;
                     }
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        var row = table.Row(i);
+                        var row = table.RowAt(i);
                         // In InterfaceImpl, cell 1 is the interface and cell 0 the implementing
                         // class. The result lists the classes that implement a.
-                        if (row.Cell(1).GetIndex() == a)
+                        if (row.GetCell(1).AsInt32() == a)
                         {
-                            list.Add((int)row.Cell(0).GetIndex());
+                            list.Add((int)row.GetCell(0).AsInt32());
                         }
                     }
                     return (int[])list.ToArray(typeof(int));
@@ -1380,13 +1380,13 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
                     if (table == null)
                     {
                         return null;
                     }
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         TypeReference reference = (TypeReference)GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i));
                         list.Add(reference);
@@ -1403,13 +1403,13 @@ namespace App.Resources
             {
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
                     if (table == null)
                     {
                         return null;
                     }
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         MetadataType type = (MetadataType)GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i));
                         // a true keeps nested types; false keeps only top-level ones.
@@ -1434,25 +1434,25 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
                 if (table == null)
                 {
                     return null;
                 }
                 int i = 0;
                 int space = 0;
-                for (; i < table.Count(); i++)
+                for (; i < table.RowCount(); i++)
                 {
-                    if (DiagnosticsHost.ByteFormat.CleanName(table.Row(i).Cell(2).GetString()) == a)
+                    if (DiagnosticsHost.ByteFormat.CleanName(table.RowAt(i).GetCell(2).AsString()) == a)
                     {
-                        space = table.Row(i).Cell(2).GetValue();
+                        space = table.RowAt(i).GetCell(2).AsInt32();
                         break;
                     }
                 }
                 var list = new ArrayList();
-                for (; i < table.Count(); i++)
+                for (; i < table.RowCount(); i++)
                 {
-                    if (table.Row(i).Cell(2).GetValue() == space)
+                    if (table.RowAt(i).GetCell(2).AsInt32() == space)
                     {
                         var type = GetItemFromTable(table, i) as MetadataType;
                         if (b || !type.IsNested())
@@ -1476,15 +1476,15 @@ namespace App.Resources
                 }
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
                     if (table == null)
                     {
                         return null;
                     }
                     var list = new ArrayList();
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        int space = table.Row(i).Cell(2).GetValue();
+                        int space = table.RowAt(i).GetCell(2).AsInt32();
                         // Offset 0 is the empty string of the strings heap, so the global
                         // namespace is left out. Entries are deduplicated by offset, so two
                         // offsets holding the same text give two equal names.
@@ -1495,7 +1495,7 @@ namespace App.Resources
                     }
                     for (int i = 0; i < list.Count; i++)
                     {
-                        string name = DiagnosticsHost.ByteFormat.CleanName(MetadataReader().Headers().GetString((int)list[i]));
+                        string name = DiagnosticsHost.ByteFormat.CleanName(MetadataReader().Metadata().GetString((int)list[i]));
                         list[i] = name;
                     }
                     mTypeNames = (string[])list.ToArray(typeof(string));
@@ -1517,17 +1517,17 @@ namespace App.Resources
                     return mStatistics;
                 }
                 mStatistics = new MetadataCache();
-                mStatistics.TypeCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef).Count();
-                mStatistics.TypeReferenceCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeRef).Count();
-                mStatistics.AssemblyReferenceCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.AssemblyRef).Count();
-                mStatistics.EventCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.EventDef).Count();
-                mStatistics.FieldCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldDef).Count();
-                mStatistics.ResourceCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ManifestResource).Count();
-                mStatistics.MemberReferenceCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MemberRef).Count();
-                mStatistics.MethodCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodDef).Count();
-                mStatistics.PropertyCount = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.PropertyDef).Count();
+                mStatistics.TypeCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef).RowCount();
+                mStatistics.TypeReferenceCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeRef).RowCount();
+                mStatistics.AssemblyReferenceCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyRef).RowCount();
+                mStatistics.EventCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.EventDef).RowCount();
+                mStatistics.FieldCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldDef).RowCount();
+                mStatistics.ResourceCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ManifestResource).RowCount();
+                mStatistics.MemberReferenceCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MemberRef).RowCount();
+                mStatistics.MethodCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodDef).RowCount();
+                mStatistics.PropertyCount = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.PropertyDef).RowCount();
                 mStatistics.NamespaceCount = GetTypeNames().Length;
-                mStatistics.MetadataVersion = MetadataReader().Headers().Root.Header.Version;
+                mStatistics.MetadataVersion = MetadataReader().Metadata().GetRoot().VersionText();
                 return mStatistics;
             }
         }
@@ -1539,8 +1539,8 @@ namespace App.Resources
                 var list = new ArrayList();
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -1556,8 +1556,8 @@ namespace App.Resources
                 var list = new ArrayList();
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -1573,8 +1573,8 @@ namespace App.Resources
                 var list = new ArrayList();
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.PropertyDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.PropertyDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -1590,8 +1590,8 @@ namespace App.Resources
                 var list = new ArrayList();
                 if (mStream != null)
                 {
-                    var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.EventDef);
-                    for (int i = 0; i < table.Count(); i++)
+                    var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.EventDef);
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
                     }
@@ -1624,8 +1624,8 @@ namespace App.Resources
                     int index = -1;
                     if (a == null)
                     {
-                        table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
-                        row = table.Row(0);
+                        table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                        row = table.RowAt(0);
                         index = 0;
                     }
                     else
@@ -1636,7 +1636,7 @@ namespace App.Resources
                         {
                             return null;
                         }
-                        index = PeFile.MetadataReader.GetRowIndex(a.GetToken());
+                        index = PeFile.MetadataReader.GetRowIndex(a.MetadataToken());
                     }
                     if (row == null)
                     {
@@ -1644,37 +1644,37 @@ namespace App.Resources
                     }
                     if (row.Table().Kind() == PeFile.MetadataReader.TableKind.TypeDef)
                     {
-                        var methods = MetadataReader().Headers().GetTableForToken(row.Cell(5).GetIndex());
-                        int first = row.Cell(5).GetIndex();
+                        var methods = MetadataReader().Metadata().Tables.GetTable(row.GetCell(5).AsInt32());
+                        int first = row.GetCell(5).AsInt32();
                         int last = -1;
-                        if (index < table.Count() - 1)
+                        if (index < table.RowCount() - 1)
                         {
-                            last = table.Row(index + 1).Cell(5).GetIndex();
+                            last = table.RowAt(index + 1).GetCell(5).AsInt32();
                         }
                         else
                         {
                             // This is one past the last row, so the exclusive loop end still
                             // covers the final method.
-                            last = PeFile.MetadataReader.MakeToken(methods.Kind(), methods.Count());
+                            last = PeFile.MetadataReader.MakeToken(methods.Kind(), methods.RowCount());
                         }
-                        var pointers = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodPtr);
+                        var pointers = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodPtr);
                         for (int token = first; token < last; token++)
                         {
                             int methodToken = token;
                             // When a MethodPtr table has rows, the list indices point into it, and
                             // each entry holds the real MethodDef token.
-                            if (pointers.Count() > 0)
+                            if (pointers.RowCount() > 0)
                             {
-                                methodToken = pointers.Row(PeFile.MetadataReader.GetRowIndex(token)).Cell(0).GetIndex();
+                                methodToken = pointers.RowAt(PeFile.MetadataReader.GetRowIndex(token)).GetCell(0).AsInt32();
                             }
-                            var methodRow = MetadataReader().Headers().GetRow(methodToken);
+                            var methodRow = MetadataReader().Metadata().GetRow(methodToken);
                             // With a filter, a constructor is kept only when all Constructors bits
                             // are set in b, and any other method only when some Methods bit is
                             // set. Permissions.None keeps everything.
                             if (b != Permissions.None)
                             {
-                                string name = methodRow.Cell(3).GetString();
-                                var attributes = (MethodAttributes)methodRow.Cell(2).GetValue();
+                                string name = methodRow.GetCell(3).AsString();
+                                var attributes = (MethodAttributes)methodRow.GetCell(2).AsInt32();
                                 var constructors = b & Permissions.Constructors;
                                 var others = b & Permissions.Methods;
                                 if (IsConstructorName(name, attributes) && constructors != Permissions.Constructors || !IsConstructorName(name, attributes) && others == Permissions.None)
@@ -1687,11 +1687,11 @@ namespace App.Resources
                     }
                     else if (row.Table().Kind() == PeFile.MetadataReader.TableKind.TypeRef)
                     {
-                        var references = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
-                        int token = a.GetToken();
-                        for (int i = 0; i < references.Count(); i++)
+                        var references = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
+                        int token = a.MetadataToken();
+                        for (int i = 0; i < references.RowCount(); i++)
                         {
-                            if (references.Row(i).Cell(0).GetIndex() == token && PeFile.MetadataReader.GetCallingConvention(references.Row(i).Cell(2).GetBlob()) != 6)
+                            if (references.RowAt(i).GetCell(0).AsInt32() == token && PeFile.MetadataReader.GetCallingConvention(references.RowAt(i).GetCell(2).AsBlob()) != 6)
                             {
                                 list.Add(GetItemByToken(a, PeFile.MetadataReader.MakeToken(references.Kind(), i)));
                             }
@@ -1710,7 +1710,7 @@ namespace App.Resources
                 // one named b wins.
                 foreach (MethodEntity method in GetMethodsOfType(a, Permissions.Constructors))
                 {
-                    if (method.GetName() == b)
+                    if (method.Name() == b)
                     {
                         return method;
                     }
@@ -1736,8 +1736,8 @@ namespace App.Resources
                     int index = -1;
                     if (a == null)
                     {
-                        table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
-                        row = table.Row(0);
+                        table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+                        row = table.RowAt(0);
                         index = 0;
                     }
                     else
@@ -1748,7 +1748,7 @@ namespace App.Resources
                         {
                             return null;
                         }
-                        index = PeFile.MetadataReader.GetRowIndex(a.GetToken());
+                        index = PeFile.MetadataReader.GetRowIndex(a.MetadataToken());
                     }
                     if (row == null)
                     {
@@ -1756,34 +1756,34 @@ namespace App.Resources
                     }
                     if (row.Table().Kind() == PeFile.MetadataReader.TableKind.TypeDef)
                     {
-                        var fields = MetadataReader().Headers().GetTableForToken(row.Cell(4).GetIndex());
-                        int first = row.Cell(4).GetIndex();
+                        var fields = MetadataReader().Metadata().Tables.GetTable(row.GetCell(4).AsInt32());
+                        int first = row.GetCell(4).AsInt32();
                         int last = -1;
-                        if (index < table.Count() - 1)
+                        if (index < table.RowCount() - 1)
                         {
-                            last = table.Row(index + 1).Cell(4).GetIndex();
+                            last = table.RowAt(index + 1).GetCell(4).AsInt32();
                         }
                         else
                         {
-                            last = PeFile.MetadataReader.MakeToken(fields.Kind(), fields.Count());
+                            last = PeFile.MetadataReader.MakeToken(fields.Kind(), fields.RowCount());
                         }
-                        var pointers = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldPtr);
+                        var pointers = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldPtr);
                         for (int token = first; token < last; token++)
                         {
                             int fieldToken = token;
-                            if (pointers.Count() > 0)
+                            if (pointers.RowCount() > 0)
                             {
-                                fieldToken = pointers.Row(PeFile.MetadataReader.GetRowIndex(token)).Cell(0).GetIndex();
+                                fieldToken = pointers.RowAt(PeFile.MetadataReader.GetRowIndex(token)).GetCell(0).AsInt32();
                             }
                             list.Add(GetItem(fieldToken));
                         }
                     }
                     else if (row.Table().Kind() == PeFile.MetadataReader.TableKind.TypeRef)
                     {
-                        var references = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
-                        for (int i = 0; i < references.Count(); i++)
+                        var references = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
+                        for (int i = 0; i < references.RowCount(); i++)
                         {
-                            if (references.Row(i).Cell(0).GetIndex() == a.GetToken() && PeFile.MetadataReader.GetCallingConvention(references.Row(i).Cell(2).GetBlob()) == 6)
+                            if (references.RowAt(i).GetCell(0).AsInt32() == a.MetadataToken() && PeFile.MetadataReader.GetCallingConvention(references.RowAt(i).GetCell(2).AsBlob()) == 6)
                             {
                                 list.Add(GetItemByToken(a, PeFile.MetadataReader.MakeToken(references.Kind(), i)));
                             }
@@ -1936,10 +1936,10 @@ namespace App.Resources
         {
             lock (this)
             {
-                int token = a.GetToken();
-                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldRVA))
+                int token = a.MetadataToken();
+                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldRVA))
                 {
-                    if (row.Cell(1).GetIndex() == token)
+                    if (row.GetCell(1).AsInt32() == token)
                     {
                         return true;
                     }
@@ -1952,12 +1952,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                int token = a.GetToken();
-                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldRVA))
+                int token = a.MetadataToken();
+                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldRVA))
                 {
-                    if (row.Cell(1).GetIndex() == token)
+                    if (row.GetCell(1).AsInt32() == token)
                     {
-                        return row.Cell(0).GetValue();
+                        return row.GetCell(0).AsInt32();
                     }
                 }
                 // Zero means no FieldRVA row, and GetFieldData and GetFieldValue treat any value
@@ -2052,12 +2052,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                int token = a.GetToken();
-                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.Constant))
+                int token = a.MetadataToken();
+                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Constant))
                 {
-                    if (token == row.Cell(1).GetIndex())
+                    if (token == row.GetCell(1).AsInt32())
                     {
-                        return (byte)row.Cell(0).GetIndex();
+                        return (byte)row.GetCell(0).AsInt32();
                     }
                 }
                 // 255 marks that no Constant row exists; it is not one of the codes
@@ -2070,13 +2070,13 @@ namespace App.Resources
         {
             lock (this)
             {
-                int token = a.GetToken();
-                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.Constant))
+                int token = a.MetadataToken();
+                foreach (PeFile.MetadataReader.TableRow row in MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Constant))
                 {
-                    if (token == row.Cell(1).GetIndex())
+                    if (token == row.GetCell(1).AsInt32())
                     {
-                        byte type = (byte)row.Cell(0).GetIndex();
-                        byte[] blob = row.Cell(2).GetBlob();
+                        byte type = (byte)row.GetCell(0).AsInt32();
+                        byte[] blob = row.GetCell(2).AsBlob();
                         // A row with no blob ends the table search and falls through to the
                         // attribute fallback below.
                         if (blob == null)
@@ -2089,11 +2089,11 @@ namespace App.Resources
                 // Fallback: an attribute whose type name equals ConstantAttributeName supplies its
                 // first argument as the value. The first such attribute decides, and with no
                 // arguments it yields null.
-                foreach (CustomAttribute attribute in a.GetAttributeList())
+                foreach (CustomAttribute attribute in a.GetCustomAttributes())
                 {
-                    if (attribute.GetOwnerKind().GetName() == StringTable.ConstantAttributeName())
+                    if (attribute.OuterType().Name() == StringTable.ConstantAttributeName())
                     {
-                        CustomAttribute.CustomAttributeArgument[] arguments = attribute.GetArguments();
+                        CustomAttribute.CustomAttributeArgument[] arguments = attribute.Arguments();
                         if (arguments != null && arguments.Length != 0)
                         {
                             return arguments[0].Value;
@@ -2124,13 +2124,13 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.Permission);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Permission);
                 var list = new ArrayList();
-                for (int i = 0; i < table.Count(); i++)
+                for (int i = 0; i < table.RowCount(); i++)
                 {
-                    if (table.Row(i).Cell(1).GetIndex() == a.GetToken())
+                    if (table.RowAt(i).GetCell(1).AsInt32() == a.MetadataToken())
                     {
-                        list.Add(new RawValueBlock(table.Row(i).Cell(0).GetIndex(), table.Row(i).Cell(2).GetBlob()));
+                        list.Add(new RawValueBlock(table.RowAt(i).GetCell(0).AsInt32(), table.RowAt(i).GetCell(2).AsBlob()));
                     }
                 }
                 // The result is null, not an empty array, when a has no rows. Cell 0 is the action
@@ -2147,13 +2147,13 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodSemantics);
-                for (int i = 0; i < table.Count(); i++)
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodSemantics);
+                for (int i = 0; i < table.RowCount(); i++)
                 {
-                    var row = table.Row(i);
-                    if (a.GetToken() == row.Cell(1).GetIndex())
+                    var row = table.RowAt(i);
+                    if (a.MetadataToken() == row.GetCell(1).AsInt32())
                     {
-                        return (PermissionFlags)row.Cell(0).GetIndex();
+                        return (PermissionFlags)row.GetCell(0).AsInt32();
                     }
                 }
                 return PermissionFlags.None;
@@ -2164,16 +2164,16 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodSemantics);
-                for (int i = 0; i < table.Count(); i++)
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodSemantics);
+                for (int i = 0; i < table.RowCount(); i++)
                 {
-                    var row = table.Row(i);
+                    var row = table.RowAt(i);
                     // The first row for the method wins. With none, the pair carries
                     // PermissionFlags.None and a null item.
-                    if (a.GetToken() == row.Cell(1).GetIndex())
+                    if (a.MetadataToken() == row.GetCell(1).AsInt32())
                     {
-                        int association = row.Cell(2).GetIndex();
-                        int semantics = row.Cell(0).GetIndex();
+                        int association = row.GetCell(2).AsInt32();
+                        int semantics = row.GetCell(0).AsInt32();
                         TableEntry item = GetItem(association);
                         return new MethodSemanticsPair((PermissionFlags)semantics, item);
                     }
@@ -2411,18 +2411,18 @@ namespace App.Resources
                 var row = a.GetRow();
                 if (row.Table().Kind() == PeFile.MetadataReader.TableKind.MethodDef)
                 {
-                    var parameters = MetadataReader().Headers().GetTableForToken(row.Cell(5).GetIndex());
-                    if (parameters.Count() == 0)
+                    var parameters = MetadataReader().Metadata().Tables.GetTable(row.GetCell(5).AsInt32());
+                    if (parameters.RowCount() == 0)
                     {
                         return null;
                     }
                     int index = PeFile.MetadataReader.GetRowIndex(a.Index());
-                    int first = PeFile.MetadataReader.GetRowIndex(row.Cell(5).GetIndex());
-                    int last = index < row.Table().Count() - 1 ? PeFile.MetadataReader.GetRowIndex(row.Table().Row(index + 1).Cell(5).GetIndex()) : parameters.Count();
+                    int first = PeFile.MetadataReader.GetRowIndex(row.GetCell(5).AsInt32());
+                    int last = index < row.Table().RowCount() - 1 ? PeFile.MetadataReader.GetRowIndex(row.Table().RowAt(index + 1).GetCell(5).AsInt32()) : parameters.RowCount();
                     var rows = new PeFile.MetadataReader.TableRow[last - first];
                     for (int i = first; i < last; i++)
                     {
-                        rows[i - first] = parameters.Row(i);
+                        rows[i - first] = parameters.RowAt(i);
                     }
                     return rows;
                 }
@@ -2490,7 +2490,7 @@ namespace App.Resources
                 PeFile.MetadataReader.TableRow methodRow = null;
                 if (a != null)
                 {
-                    methodRow = MetadataReader().Headers().GetRow(a.Index());
+                    methodRow = MetadataReader().Metadata().GetRow(a.Index());
                 }
                 parameters = new ParameterItem[count];
                 if (methodRow != null && methodRow.Table().Kind() == PeFile.MetadataReader.TableKind.MethodDef)
@@ -2505,7 +2505,7 @@ namespace App.Resources
                     // kept from it.
                     if (rows != null && count < rows.Length)
                     {
-                        var returnParameter = new ParameterItem(this, a, rows[0], 0, methodRow.Cell(5).GetIndex(), returnType);
+                        var returnParameter = new ParameterItem(this, a, rows[0], 0, methodRow.GetCell(5).AsInt32(), returnType);
                         if (returnParameter.HasFieldMarshal())
                         {
                             marshal = returnParameter.GetMarshalBlob();
@@ -2526,7 +2526,7 @@ namespace App.Resources
                             }
                             else
                             {
-                                parameters[i] = new ParameterItem(this, a, rows[i - (count - rows.Length)], i, methodRow.Cell(5).GetIndex() + i - (count - rows.Length), parameterType);
+                                parameters[i] = new ParameterItem(this, a, rows[i - (count - rows.Length)], i, methodRow.GetCell(5).AsInt32() + i - (count - rows.Length), parameterType);
                             }
                         }
                         else if (count < rows.Length)
@@ -2536,12 +2536,12 @@ namespace App.Resources
                             // 0 and 1 take rows[1] and rows[2], with tokens ParamList+1 and
                             // ParamList+2.
                             int skip = rows.Length - count;
-                            parameters[i] = new ParameterItem(this, a, rows[i + skip], i, methodRow.Cell(5).GetIndex() + i + skip, parameterType);
+                            parameters[i] = new ParameterItem(this, a, rows[i + skip], i, methodRow.GetCell(5).AsInt32() + i + skip, parameterType);
                         }
                         else
                         {
                             // With equal counts, parameter i takes row i and token ParamList+i.
-                            parameters[i] = new ParameterItem(this, a, rows[i], i, methodRow.Cell(5).GetIndex() + i, parameterType);
+                            parameters[i] = new ParameterItem(this, a, rows[i], i, methodRow.GetCell(5).AsInt32() + i, parameterType);
                         }
                     }
                 }
@@ -2603,12 +2603,12 @@ namespace App.Resources
                 {
                     return null;
                 }
-                var row = MetadataReader().Headers().GetRow(b);
+                var row = MetadataReader().Metadata().GetRow(b);
                 if (row == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message18, PeFile.MetadataReader.FormatToken(b)));
                 }
-                var stream = new MemoryStream(row.Cell(0).GetBlob());
+                var stream = new MemoryStream(row.GetCell(0).AsBlob());
                 var reader = new BinaryReader(stream);
                 // The blob must start with 7, followed by the local count and then one type per
                 // local.
@@ -2632,7 +2632,7 @@ namespace App.Resources
             // The type is expected at byte offset 2, so the two bytes before it are skipped
             // without being checked.
             b.BaseStream.Position = 2L;
-            MetadataType type = DecodeType(b, a.GetOwnerKind());
+            MetadataType type = DecodeType(b, a.OuterType());
             if (type == null)
             {
                 throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message17, a.Name()));
@@ -2644,14 +2644,14 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.FieldMarshal);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldMarshal);
                 if (table != null)
                 {
-                    for (int i = 0; i < table.Count(); i++)
+                    for (int i = 0; i < table.RowCount(); i++)
                     {
-                        if (table.Row(i).Cell(0).GetIndex() == a)
+                        if (table.RowAt(i).GetCell(0).AsInt32() == a)
                         {
-                            return table.Row(i).Cell(1).GetBlob();
+                            return table.RowAt(i).GetCell(1).AsBlob();
                         }
                     }
                 }
@@ -2748,7 +2748,7 @@ namespace App.Resources
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message17, a.Name()));
                 }
-                MetadataType type = DecodeType(b, a.GetOwnerKind());
+                MetadataType type = DecodeType(b, a.OuterType());
                 if (type == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message17, a.Name()));
@@ -2773,7 +2773,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                if (MetadataReader().Headers().GetRow(a) == null)
+                if (MetadataReader().Metadata().GetRow(a) == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message54, PeFile.MetadataReader.FormatToken(a)));
                 }
@@ -2785,7 +2785,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                if (MetadataReader().Headers().GetRow(a) == null)
+                if (MetadataReader().Metadata().GetRow(a) == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message62, PeFile.MetadataReader.FormatToken(a)));
                 }
@@ -2797,12 +2797,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                var row = MetadataReader().Headers().GetRow(a);
+                var row = MetadataReader().Metadata().GetRow(a);
                 if (row == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message39, PeFile.MetadataReader.FormatToken(a)));
                 }
-                byte[] blob = row.Cell(0).GetBlob();
+                byte[] blob = row.GetCell(0).AsBlob();
                 if (blob == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message40, PeFile.MetadataReader.FormatToken(a)));
@@ -2823,7 +2823,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                if (MetadataReader().Headers().GetRow(a) == null)
+                if (MetadataReader().Metadata().GetRow(a) == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message62, PeFile.MetadataReader.FormatToken(a)));
                 }
@@ -2842,7 +2842,7 @@ namespace App.Resources
                 {
                     return null;
                 }
-                var kind = MetadataReader().Headers().GetTableForToken(a).Kind();
+                var kind = MetadataReader().Metadata().Tables.GetTable(a).Kind();
                 MetadataType type = null;
                 switch (kind)
                 {
@@ -2868,7 +2868,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                if (MetadataReader().Headers().GetRow(a) == null)
+                if (MetadataReader().Metadata().GetRow(a) == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message38, PeFile.MetadataReader.FormatToken(a)));
                 }
@@ -2880,7 +2880,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                if (MetadataReader().Headers().GetRow(a) == null)
+                if (MetadataReader().Metadata().GetRow(a) == null)
                 {
                     throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message38, PeFile.MetadataReader.FormatToken(a)));
                 }
@@ -2894,12 +2894,12 @@ namespace App.Resources
             {
                 // A standalone signature has no item of its own, so a synthetic method is built
                 // from its blob on every call.
-                if (MetadataReader().Headers().GetTableForToken(a).Kind() == PeFile.MetadataReader.TableKind.Signature)
+                if (MetadataReader().Metadata().Tables.GetTable(a).Kind() == PeFile.MetadataReader.TableKind.Signature)
                 {
-                    byte[] blob = MetadataReader().Headers().GetRow(a).Cell(0).GetBlob();
+                    byte[] blob = MetadataReader().Metadata().GetRow(a).GetCell(0).AsBlob();
                     return new SyntheticMethod(DecodeMethodSignature(null, blob), string.Empty, MessageKind.None);
                 }
-                MetadataReader().Headers().GetRow(a);
+                MetadataReader().Metadata().GetRow(a);
                 return GetItem(a);
             }
         }
@@ -2918,12 +2918,12 @@ namespace App.Resources
         {
             lock (typeof(BoxedValue))
             {
-                CustomAttribute[] attributes = a.GetAttributeList();
+                CustomAttribute[] attributes = a.GetCustomAttributes();
                 if (attributes != null && attributes.Length != 0)
                 {
                     foreach (CustomAttribute attribute in attributes)
                     {
-                        if (attribute.GetOwnerKind().GetName() == b)
+                        if (attribute.OuterType().Name() == b)
                         {
                             return true;
                         }
@@ -2969,15 +2969,15 @@ namespace App.Resources
                     }
                     if (baseType != null)
                     {
-                        MethodEntity[] methods = baseType.GetMethods();
+                        MethodEntity[] methods = baseType.Methods();
                         if (methods != null && methods.Length != 0)
                         {
-                            string name = a.GetName();
+                            string name = a.Name();
                             var request = new SignatureMatcher.MatchRequest(baseType, b);
                             request.Target = a;
                             foreach (MethodEntity method in methods)
                             {
-                                if (name == method.GetName())
+                                if (name == method.Name())
                                 {
                                     request.Candidate = method;
                                     if (SignatureMatcher.Matches(request))
@@ -3008,7 +3008,7 @@ namespace App.Resources
         {
             lock (this)
             {
-                MetadataType declaring = a.GetOwnerKind();
+                MetadataType declaring = a.OuterType();
                 if (declaring != null)
                 {
                     return ResolveMethodOverride(a, declaring);
@@ -3026,25 +3026,25 @@ namespace App.Resources
         {
             lock (this)
             {
-                MetadataType declaring = a.GetOwnerKind();
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodImpl);
+                MetadataType declaring = a.OuterType();
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodImpl);
                 int index = 0;
-                for (; index < table.Count(); index++)
+                for (; index < table.RowCount(); index++)
                 {
-                    if (table.Row(index).Cell(0).GetIndex() == declaring.GetToken())
+                    if (table.RowAt(index).GetCell(0).AsInt32() == declaring.MetadataToken())
                     {
                         break;
                     }
                 }
-                for (; index < table.Count(); index++)
+                for (; index < table.RowCount(); index++)
                 {
-                    if (table.Row(index).Cell(1).GetIndex() == a.GetToken())
+                    if (table.RowAt(index).GetCell(1).AsInt32() == a.MetadataToken())
                     {
-                        int token = table.Row(index).Cell(2).GetIndex();
-                        MetadataReader().Headers().GetRow(token);
+                        int token = table.RowAt(index).GetCell(2).AsInt32();
+                        MetadataReader().Metadata().GetRow(token);
                         return (MethodEntity)GetItem(token);
                     }
-                    if (table.Row(index).Cell(0).GetIndex() != declaring.GetToken())
+                    if (table.RowAt(index).GetCell(0).AsInt32() != declaring.MetadataToken())
                     {
                         break;
                     }
@@ -3077,7 +3077,7 @@ namespace App.Resources
                 MetadataKind kind = a.Kind();
                 if (kind == MetadataKind.MethodRef || kind == MetadataKind.FieldRef)
                 {
-                    MetadataType declaring = a.GetOwnerKind();
+                    MetadataType declaring = a.OuterType();
                     if (declaring == null)
                     {
                         return null;
@@ -3096,7 +3096,7 @@ namespace App.Resources
                 }
                 if (row == null)
                 {
-                    throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message62, PeFile.MetadataReader.FormatToken(GetToken())));
+                    throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.Message62, PeFile.MetadataReader.FormatToken(MetadataToken())));
                 }
                 // BaseType stands for no scope found. A row from any table other than TypeDef,
                 // TypeRef or TypeSpec keeps this value and ends in null.
@@ -3111,17 +3111,17 @@ namespace App.Resources
                 else if (rowKind == PeFile.MetadataReader.TableKind.TypeRef)
                 {
                     // Cell 0 of a TypeRef row is its resolution scope token.
-                    token = row.Cell(0).GetIndex();
-                    scope = MetadataReader().Headers().GetTableForToken(token).Kind();
+                    token = row.GetCell(0).AsInt32();
+                    scope = MetadataReader().Metadata().Tables.GetTable(token).Kind();
                 }
                 else if (rowKind == PeFile.MetadataReader.TableKind.TypeSpec)
                 {
                     // A TypeSpec is decoded, and the decoded type's own token picks the branch
                     // below. A TypeDef token resolves to this assembly, and a TypeRef token goes
                     // through the nested-reference walk.
-                    var reader = new BinaryReader(new MemoryStream(row.Cell(0).GetBlob()));
-                    token = DecodeType(reader, a.GetOwnerKind()).GetToken();
-                    scope = MetadataReader().Headers().GetTableForToken(token).Kind();
+                    var reader = new BinaryReader(new MemoryStream(row.GetCell(0).AsBlob()));
+                    token = DecodeType(reader, a.OuterType()).MetadataToken();
+                    scope = MetadataReader().Metadata().Tables.GetTable(token).Kind();
                 }
                 // A TypeDef scope, or the table kind's default value, means the type lives in this
                 // assembly.
@@ -3131,7 +3131,7 @@ namespace App.Resources
                 }
                 if (scope == PeFile.MetadataReader.TableKind.ModuleRef)
                 {
-                    MetadataReader().Headers().GetRow(token);
+                    MetadataReader().Metadata().GetRow(token);
                     return GetItem(token);
                 }
                 if (scope == PeFile.MetadataReader.TableKind.AssemblyRef)
@@ -3143,11 +3143,11 @@ namespace App.Resources
                 // on the chain must be a TypeReference, or the cast throws.
                 if (scope == PeFile.MetadataReader.TableKind.TypeRef)
                 {
-                    MetadataType type = a.GetOwnerKind();
+                    MetadataType type = a.OuterType();
                     if (type != null)
                     {
                         TypeReference outer = (TypeReference)type;
-                        for (; type != null; type = type.GetOwnerKind())
+                        for (; type != null; type = type.OuterType())
                         {
                             outer = (TypeReference)type;
                         }
@@ -3198,25 +3198,25 @@ namespace App.Resources
         {
             lock (this)
             {
-                var methods = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
-                var parameters = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.ParamDef);
-                if (methods.Count() > 0)
+                var methods = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
+                var parameters = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ParamDef);
+                if (methods.RowCount() > 0)
                 {
                     int first, last;
-                    for (int i = 0; i < methods.Count() - 1; i++)
+                    for (int i = 0; i < methods.RowCount() - 1; i++)
                     {
-                        first = methods.Row(i).Cell(5).GetIndex();
-                        last = methods.Row(i + 1).Cell(5).GetIndex();
+                        first = methods.RowAt(i).GetCell(5).AsInt32();
+                        last = methods.RowAt(i + 1).GetCell(5).AsInt32();
                         if (a >= first && a < last)
                         {
                             return GetItemFromTable(methods, i) as MethodEntity;
                         }
                     }
-                    first = methods.Row(methods.Count() - 1).Cell(5).GetIndex();
-                    last = PeFile.MetadataReader.MakeToken(parameters.Kind(), parameters.Count());
+                    first = methods.RowAt(methods.RowCount() - 1).GetCell(5).AsInt32();
+                    last = PeFile.MetadataReader.MakeToken(parameters.Kind(), parameters.RowCount());
                     if (a >= first && a < last)
                     {
-                        return GetItemFromTable(methods, methods.Count() - 1) as MethodEntity;
+                        return GetItemFromTable(methods, methods.RowCount() - 1) as MethodEntity;
                     }
                 }
                 return null;
@@ -3245,7 +3245,7 @@ namespace App.Resources
                         return item;
                     }
                 }
-                var row = MetadataReader().Headers().GetRow(b);
+                var row = MetadataReader().Metadata().GetRow(b);
                 // A token with no row yields null rather than an exception. A row from a table
                 // with no case below ends in BadImageException instead.
                 if (row == null)
@@ -3285,8 +3285,8 @@ namespace App.Resources
                             // The generic method is fetched uncached because SetInstantiation
                             // changes it. The result is then cached under the MethodSpec token b,
                             // never under the method's own token.
-                            var method = GetItemWithCache(row.Cell(0).GetIndex(), true) as MethodEntity;
-                            method.SetInstantiation(row.Cell(1).GetBlob());
+                            var method = GetItemWithCache(row.GetCell(0).AsInt32(), true) as MethodEntity;
+                            method.SetInstantiation(row.GetCell(1).AsBlob());
                             item = method;
                         }
                         break;
@@ -3297,7 +3297,7 @@ namespace App.Resources
                         // A MemberRef whose signature calling convention is 6 is a field, and
                         // every other value is treated as a method. GetMethodsOfType and
                         // GetFieldsOfType split MemberRef rows by the same test.
-                        if (PeFile.MetadataReader.GetCallingConvention(row.Cell(2).GetBlob()) == 6)
+                        if (PeFile.MetadataReader.GetCallingConvention(row.GetCell(2).AsBlob()) == 6)
                         {
                             item = new FieldReference(this, a, row, b);
                         }
@@ -3319,7 +3319,7 @@ namespace App.Resources
                         {
                             // Sequence numbers count the first parameter as 1, hence the minus one
                             // when indexing GetParameters.
-                            int sequence = row.Cell(1).GetIndex();
+                            int sequence = row.GetCell(1).AsInt32();
                             MethodEntity owner = FindOwningMethod(b);
                             if (owner != null)
                             {
@@ -3329,7 +3329,7 @@ namespace App.Resources
                         break;
                     case PeFile.MetadataReader.TableKind.TypeSpec:
                         {
-                            var reader = new BinaryReader(new MemoryStream(row.Cell(0).GetBlob()));
+                            var reader = new BinaryReader(new MemoryStream(row.GetCell(0).AsBlob()));
                             item = DecodeType(reader, a);
                             // Decoded TypeSpecs are never cached, so each request decodes the blob
                             // again. This keeps the changes DecodeType makes to the decoded object
@@ -3354,12 +3354,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
-                CustomAttribute[] attributes = new CustomAttribute[table.Count()];
-                for (int i = 0; i < table.Count(); i++)
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
+                CustomAttribute[] attributes = new CustomAttribute[table.RowCount()];
+                for (int i = 0; i < table.RowCount(); i++)
                 {
                     attributes[i] = GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)) as CustomAttribute;
-                    int parent = table.Row(i).Cell(0).GetIndex();
+                    int parent = table.RowAt(i).GetCell(0).AsInt32();
                     // SetOwner writes to the cached attribute object, so the owner seen by every
                     // other user of that item changes too.
                     attributes[i].SetOwner(GetItem(parent));
@@ -3372,12 +3372,12 @@ namespace App.Resources
         {
             lock (this)
             {
-                var table = MetadataReader().Headers().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
+                var table = MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
                 var list = new ArrayList();
-                int token = a.GetToken();
-                for (int i = 0; i < table.Count(); i++)
+                int token = a.MetadataToken();
+                for (int i = 0; i < table.RowCount(); i++)
                 {
-                    int parent = table.Row(i).Cell(0).GetIndex();
+                    int parent = table.RowAt(i).GetCell(0).AsInt32();
                     if (token == parent)
                     {
                         list.Add(GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)));
@@ -3433,7 +3433,7 @@ namespace App.Resources
                 {
                     foreach (TableEntry item in items)
                     {
-                        if (item.GetItemKey() == a)
+                        if (item.Identity() == a)
                         {
                             return item;
                         }
@@ -3657,7 +3657,7 @@ namespace App.Resources
 
                     if (c.IsNested())
                     {
-                        name = GetPlainTypeName(c.GetOwnerKind()) + StringTable.NestedSeparator() + name;
+                        name = GetPlainTypeName(c.OuterType()) + StringTable.NestedSeparator() + name;
                     }
                     else
                     {
@@ -3677,11 +3677,11 @@ namespace App.Resources
                     object[] o = null;
                     if (d != null)
                     {
-                        o = d.GetGenericArguments();
+                        o = d.GenericArguments();
                     }
                     else
                     {
-                        o = c.GetGenericArguments();
+                        o = c.GenericArguments();
                     }
                     string format = string.Empty;
                     // The open and close markers are written even when o is null, so a non-generic
@@ -3718,7 +3718,7 @@ namespace App.Resources
 
                     if (c.IsNested())
                     {
-                        return FormatTypeAs(c.GetOwnerKind(), null, e) + StringTable.NestedSeparator() + c.RawName() + format;
+                        return FormatTypeCore(c.OuterType(), null, e) + StringTable.NestedSeparator() + c.RawName() + format;
                     }
                     else
                     {
@@ -3733,11 +3733,11 @@ namespace App.Resources
                     // branch above.
                     if (c != null && c.HasGenericArguments())
                     {
-                        o = c.GetGenericArguments();
+                        o = c.GenericArguments();
                     }
                     else if (d != null && d.HasGenericArguments())
                     {
-                        o = d.GetGenericArguments();
+                        o = d.GenericArguments();
                     }
                     if (o != null)
                     {
@@ -3758,15 +3758,15 @@ namespace App.Resources
                             }
                             if (o[i] is GenericTypeParameter)
                             {
-                                name += ((GenericTypeParameter)o[i]).GetName();
+                                name += ((GenericTypeParameter)o[i]).Name();
                             }
                             else if (o[i] is MetadataType)
                             {
-                                name += ((MetadataType)o[i]).GetName();
+                                name += ((MetadataType)o[i]).Name();
                             }
                             else if (o[i] is GenericParamItem)
                             {
-                                name += ((GenericParamItem)o[i]).GetName();
+                                name += ((GenericParamItem)o[i]).Name();
                             }
                         }
                         name += StringTable.GenericClose();
@@ -3778,11 +3778,11 @@ namespace App.Resources
                     object[] g = null;
                     if (d != null)
                     {
-                        g = d.GetGenericArguments();
+                        g = d.GenericArguments();
                     }
                     else
                     {
-                        g = c.GetGenericArguments();
+                        g = c.GenericArguments();
                     }
                     string format = string.Empty;
                     format += StringTable.GenericArgsOpen();
@@ -3807,7 +3807,7 @@ namespace App.Resources
 
                     if (c.IsNested())
                     {
-                        return FormatTypeAs(c.GetOwnerKind(), null, e) + StringTable.NestedSeparator() + name + format;
+                        return FormatTypeCore(c.OuterType(), null, e) + StringTable.NestedSeparator() + name + format;
                     }
                     else
                     {
@@ -3818,7 +3818,7 @@ namespace App.Resources
                 {
                     if (c.IsNested())
                     {
-                        return FormatTypeAs(c.GetOwnerKind(), null, e) + StringTable.NestedSeparator() + c.RawName();
+                        return FormatTypeCore(c.OuterType(), null, e) + StringTable.NestedSeparator() + c.RawName();
                     }
                     else
                     {
@@ -3828,7 +3828,7 @@ namespace App.Resources
                 else
                 {
                     // Any other style falls back to the plain name.
-                    return c.GetName();
+                    return c.Name();
                 }
             }
 
@@ -3863,7 +3863,7 @@ namespace App.Resources
                                 MetadataType t = type.EnclosingType();
                                 if (t != null)
                                 {
-                                    r += StringTable.ReturnTypeSeparator() + FormatTypeAs(t, type, ValueTypeCode.Reference);
+                                    r += StringTable.ReturnTypeSeparator() + FormatTypeCore(t, type, ValueTypeCode.Reference);
                                 }
                             }
                         }
@@ -3878,42 +3878,42 @@ namespace App.Resources
                             {
                                 var property = a as PropertyDefinition;
                                 declaring = property.GetDeclaringType();
-                                ars = property.GetOwnerKind();
-                                r = property.GetName();
+                                ars = property.OuterType();
+                                r = property.Name();
                             }
                             else if (kind == MetadataKind.Event)
                             {
                                 var evt = a as EventDefinition;
                                 declaring = evt.GetEventType();
-                                ars = evt.GetOwnerKind();
-                                r = evt.GetName();
+                                ars = evt.OuterType();
+                                r = evt.Name();
                             }
                             else
                             {
                                 var field = a as FieldDefinition;
                                 declaring = field.FieldType();
-                                ars = field.GetOwnerKind();
-                                r = field.GetName();
+                                ars = field.OuterType();
+                                r = field.Name();
                             }
-                            r += StringTable.ReturnTypeSeparator() + FormatTypeAs(declaring, ars, ValueTypeCode.Reference);
+                            r += StringTable.ReturnTypeSeparator() + FormatTypeCore(declaring, ars, ValueTypeCode.Reference);
                         }
                         break;
                     case MetadataKind.CustomAttribute:
                         {
                             var ca = a as CustomAttribute;
                             var md = ca.Constructor() as MethodEntity;
-                            MetadataType declaring1 = md.GetOwnerKind();
-                            r = StringTable.CustomAttributePrefix() + FormatTypeAs(declaring1, null, ValueTypeCode.Reference);
+                            MetadataType declaring1 = md.OuterType();
+                            r = StringTable.CustomAttributePrefix() + FormatTypeCore(declaring1, null, ValueTypeCode.Reference);
                             r += StringTable.OpenParen();
                             ParameterItem[] prs = md.GetParameters();
                             CustomAttribute.CustomAttributeArgument[] vals = null;
                             if (ca.ValueBlob() != null && ca.ValueBlob().Length != 0)
                             {
-                                vals = ca.GetArguments();
+                                vals = ca.Arguments();
                             }
                             for (int i = 0; i < prs.Length; i++)
                             {
-                                string arsString = FormatTypeAs(prs[i].Attributes(), declaring1, ValueTypeCode.Reference);
+                                string arsString = FormatTypeCore(prs[i].ParameterType(), declaring1, ValueTypeCode.Reference);
                                 if (vals.Length > i && vals[i] != null && vals[i].Value != null)
                                 {
                                     r += StringTable.OpenParen() + arsString + StringTable.CloseParen();
@@ -3940,23 +3940,23 @@ namespace App.Resources
                     case MetadataKind.MethodRef:
                         {
                             var method = a as MethodEntity;
-                            declaring = method.GetOwnerKind();
+                            declaring = method.OuterType();
                             ars = method.ReturnType();
-                            r = method.GetName();
+                            r = method.Name();
 
                             r += StringTable.OpenParen();
                             ParameterItem[] prs = method.GetParameters();
                             for (int i = 0; i < prs.Length; i++)
                             {
-                                MetadataType signature = prs[i].Attributes();
-                                r += FormatTypeAs(signature, declaring, ValueTypeCode.Reference);
+                                MetadataType signature = prs[i].ParameterType();
+                                r += FormatTypeCore(signature, declaring, ValueTypeCode.Reference);
                                 if (i < prs.Length - 1)
                                 {
                                     r += StringTable.ListSeparator();
                                 }
                             }
                             r += StringTable.CloseParen();
-                            r += StringTable.ReturnTypeSeparator() + FormatTypeAs(ars, declaring, ValueTypeCode.Reference);
+                            r += StringTable.ReturnTypeSeparator() + FormatTypeCore(ars, declaring, ValueTypeCode.Reference);
                         }
                         break;
                 }
@@ -4084,16 +4084,16 @@ namespace App.Resources
                 string r = string.Empty;
 
                 var md = a as MethodEntity;
-                MetadataType declaring = md.GetOwnerKind();
-                r += declaring.GetName() + StringTable.Dot();
-                r += md.GetName();
+                MetadataType declaring = md.OuterType();
+                r += declaring.Name() + StringTable.Dot();
+                r += md.Name();
 
                 r += StringTable.OpenParen();
 
                 ParameterItem[] prs = md.GetParameters();
                 for (int i = 0; i < prs.Length; i++)
                 {
-                    MetadataType signature = prs[i].Attributes();
+                    MetadataType signature = prs[i].ParameterType();
                     if (signature != null)
                     {
                         if (signature.Kind() == MetadataKind.CorType)
@@ -4175,7 +4175,7 @@ namespace App.Resources
                     // Unnamed parameters still get the trailing Space.
                     if (!prs[i].IsUnnamed())
                     {
-                        r += prs[i].GetName();
+                        r += prs[i].Name();
                     }
                     if (i < prs.Length - 1)
                     {
@@ -4200,13 +4200,13 @@ namespace App.Resources
                 // the other member formatters.
                 lock (typeof(BoxedValue.NameFormatter))
                 {
-                    MetadataType signature = fld.GetOwnerKind();
-                    r += FormatTypeAs(declaring, signature, ValueTypeCode.GenericType) + StringTable.Space();
+                    MetadataType signature = fld.OuterType();
+                    r += FormatTypeCore(declaring, signature, ValueTypeCode.GenericType) + StringTable.Space();
                     if (withName)
                     {
-                        r += FormatTypeAs(signature, null, ValueTypeCode.GenericType) + StringTable.MemberSeparator();
+                        r += FormatTypeCore(signature, null, ValueTypeCode.GenericType) + StringTable.MemberSeparator();
                     }
-                    r += fld.GetName();
+                    r += fld.Name();
                 }
                 return r;
             }
@@ -4217,13 +4217,13 @@ namespace App.Resources
                 lock (typeof(BoxedValue.NameFormatter))
                 {
                     ValueTypeCode type = full ? ValueTypeCode.NativeFull : ValueTypeCode.Native;
-                    MetadataType signature = fld.GetOwnerKind();
-                    r += FormatTypeAs(declaring, signature, type) + StringTable.Space();
+                    MetadataType signature = fld.OuterType();
+                    r += FormatTypeCore(declaring, signature, type) + StringTable.Space();
                     if (withName)
                     {
-                        r += FormatTypeAs(signature, null, type) + StringTable.MemberSeparator();
+                        r += FormatTypeCore(signature, null, type) + StringTable.MemberSeparator();
                     }
-                    r += fld.GetName();
+                    r += fld.Name();
                 }
                 return r;
             }
@@ -4234,13 +4234,13 @@ namespace App.Resources
                 lock (typeof(BoxedValue.NameFormatter))
                 {
                     MetadataType returnType = signature.TypeRef;
-                    r += FormatTypeAs(returnType, null, ValueTypeCode.Native) + StringTable.Space();
+                    r += FormatTypeCore(returnType, null, ValueTypeCode.Native) + StringTable.Space();
                     r += name + StringTable.OpenParen();
                     ParameterItem[] prs = signature.Parameters;
                     for (int i = 0; i < prs.Length; i++)
                     {
-                        MetadataType arsSignature = prs[i].Attributes();
-                        r += FormatTypeAs(arsSignature, null, ValueTypeCode.Native);
+                        MetadataType arsSignature = prs[i].ParameterType();
+                        r += FormatTypeCore(arsSignature, null, ValueTypeCode.Native);
                         if (i < prs.Length - 1)
                         {
                             r += StringTable.ListSeparator();
@@ -4256,19 +4256,19 @@ namespace App.Resources
                 string r = string.Empty;
 
                 MetadataType signature = mds.ReturnType();
-                MetadataType declaring = mds.GetOwnerKind();
-                r += FormatTypeAs(signature, declaring, ValueTypeCode.GenericType) + StringTable.Space();
+                MetadataType declaring = mds.OuterType();
+                r += FormatTypeCore(signature, declaring, ValueTypeCode.GenericType) + StringTable.Space();
                 if (isStatic)
                 {
-                    r += FormatTypeAs(declaring, declaring, ValueTypeCode.GenericType) + StringTable.MemberSeparator();
+                    r += FormatTypeCore(declaring, declaring, ValueTypeCode.GenericType) + StringTable.MemberSeparator();
                 }
-                r += mds.GetName();
+                r += mds.Name();
                 r += StringTable.OpenParen();
                 ParameterItem[] prs = mds.GetParameters();
                 for (int i = 0; i < prs.Length; i++)
                 {
-                    MetadataType arsSignature = prs[i].Attributes();
-                    r += FormatTypeAs(arsSignature, declaring, ValueTypeCode.GenericType);
+                    MetadataType arsSignature = prs[i].ParameterType();
+                    r += FormatTypeCore(arsSignature, declaring, ValueTypeCode.GenericType);
                     if (i < prs.Length - 1)
                     {
                         r += StringTable.ListSeparator();
@@ -4283,20 +4283,20 @@ namespace App.Resources
             {
                 string r = string.Empty;
                 MetadataType signature = fld.ReturnType();
-                MetadataType declaring = fld.GetOwnerKind();
+                MetadataType declaring = fld.OuterType();
                 ValueTypeCode type = full ? ValueTypeCode.NativeFull : ValueTypeCode.Native;
-                r += FormatTypeAs(signature, declaring, type) + StringTable.Space();
+                r += FormatTypeCore(signature, declaring, type) + StringTable.Space();
                 if (isDbStatic)
                 {
-                    r += FormatTypeAs(declaring, declaring, type) + StringTable.MemberSeparator();
+                    r += FormatTypeCore(declaring, declaring, type) + StringTable.MemberSeparator();
                 }
-                r += fld.GetName();
+                r += fld.Name();
                 r += StringTable.OpenParen();
                 ParameterItem[] prs = fld.GetParameters();
                 for (int i = 0; i < prs.Length; i++)
                 {
-                    MetadataType arsSignature = prs[i].Attributes();
-                    r += FormatTypeAs(arsSignature, declaring, type);
+                    MetadataType arsSignature = prs[i].ParameterType();
+                    r += FormatTypeCore(arsSignature, declaring, type);
                     if (i < prs.Length - 1)
                     {
                         r += StringTable.ListSeparator();
@@ -4328,7 +4328,7 @@ namespace App.Resources
                     case MetadataKind.TypeRef:
                         {
                             var type = a as MetadataType;
-                            r += FormatTypeAs(type, type, ValueTypeCode.GenericType);
+                            r += FormatTypeCore(type, type, ValueTypeCode.GenericType);
                         }
                         break;
                     case MetadataKind.Field:
@@ -4356,14 +4356,14 @@ namespace App.Resources
                         {
                             var ca = a as CustomAttribute;
                             md = ca.Constructor() as MethodEntity;
-                            var declaring1 = md.GetOwnerKind();
-                            r = FormatTypeAs(declaring1, null, ValueTypeCode.GenericType) + StringTable.MemberSeparator() + md.GetName();
+                            var declaring1 = md.OuterType();
+                            r = FormatTypeCore(declaring1, null, ValueTypeCode.GenericType) + StringTable.MemberSeparator() + md.Name();
                             r += StringTable.OpenParen();
                             ParameterItem[] prs = md.GetParameters();
                             for (int i = 0; i < prs.Length; i++)
                             {
-                                MetadataType signature = prs[i].Attributes();
-                                r += FormatTypeAs(signature, declaring1, ValueTypeCode.GenericType);
+                                MetadataType signature = prs[i].ParameterType();
+                                r += FormatTypeCore(signature, declaring1, ValueTypeCode.GenericType);
                                 if (i < prs.Length - 1)
                                 {
                                     r += StringTable.ListSeparator();
@@ -4388,7 +4388,7 @@ namespace App.Resources
                         break;
                     case MetadataKind.GenericVarType:
                         {
-                            r = (a as GenericTypeParameter).GetName();
+                            r = (a as GenericTypeParameter).Name();
                             break;
                         }
                 }
@@ -4418,7 +4418,7 @@ namespace App.Resources
                     case MetadataKind.TypeRef:
                         {
                             var item = a as MetadataType;
-                            r += FormatTypeAs(item, item, type);
+                            r += FormatTypeCore(item, item, type);
                         }
                         break;
                     case MetadataKind.Field:
@@ -4446,14 +4446,14 @@ namespace App.Resources
                         {
                             var ca = a as CustomAttribute;
                             md = ca.Constructor() as MethodEntity;
-                            var declaring1 = md.GetOwnerKind();
-                            r = FormatTypeAs(declaring1, null, type) + StringTable.MemberSeparator() + md.GetName();
+                            var declaring1 = md.OuterType();
+                            r = FormatTypeCore(declaring1, null, type) + StringTable.MemberSeparator() + md.Name();
                             r += StringTable.OpenParen();
                             ParameterItem[] prs = md.GetParameters();
                             for (int i = 0; i < prs.Length; i++)
                             {
-                                MetadataType signature = prs[i].Attributes();
-                                r += FormatTypeAs(signature, declaring1, type);
+                                MetadataType signature = prs[i].ParameterType();
+                                r += FormatTypeCore(signature, declaring1, type);
                                 if (i < prs.Length - 1)
                                 {
                                     r += StringTable.ListSeparator();
@@ -4544,7 +4544,7 @@ namespace App.Resources
                 {
                     case MetadataKind.Assembly:
                         {
-                            r = a.GetName();
+                            r = a.Name();
                         }
                         break;
                     case MetadataKind.Module:
@@ -4571,42 +4571,42 @@ namespace App.Resources
                             {
                                 var property = a as PropertyDefinition;
                                 declaring = property.GetDeclaringType();
-                                owner = decl != null ? decl : property.GetOwnerKind();
-                                r = property.GetName();
+                                owner = decl != null ? decl : property.OuterType();
+                                r = property.Name();
                             }
                             else if (kind == MetadataKind.Event)
                             {
                                 var evt = a as EventDefinition;
                                 declaring = evt.GetEventType();
-                                owner = decl != null ? decl : evt.GetOwnerKind();
-                                r = evt.GetName();
+                                owner = decl != null ? decl : evt.OuterType();
+                                r = evt.Name();
                             }
                             else
                             {
                                 var field = a as FieldDefinition;
                                 declaring = field.FieldType();
-                                owner = decl != null ? decl : field.GetOwnerKind();
-                                r = field.GetName();
+                                owner = decl != null ? decl : field.OuterType();
+                                r = field.Name();
                             }
-                            r += StringTable.ReturnTypeSeparator() + FormatTypeAs(declaring, owner, cSharp);
+                            r += StringTable.ReturnTypeSeparator() + FormatTypeCore(declaring, owner, cSharp);
                         }
                         break;
                     case MetadataKind.CustomAttribute:
                         {
                             var ca = a as CustomAttribute;
                             md = ca.Constructor() as MethodEntity;
-                            var declaring1 = md.GetOwnerKind();
-                            r = StringTable.CustomAttributePrefix() + FormatTypeAs(declaring1, null, cSharp);
+                            var declaring1 = md.OuterType();
+                            r = StringTable.CustomAttributePrefix() + FormatTypeCore(declaring1, null, cSharp);
                             r += StringTable.OpenParen();
                             ParameterItem[] prs = md.GetParameters();
                             object[] vals = null;
                             if (ca.ValueBlob() != null && ca.ValueBlob().Length != 0)
                             {
-                                vals = ca.GetArguments();
+                                vals = ca.Arguments();
                             }
                             for (int i = 0; i < prs.Length; i++)
                             {
-                                string arsString = FormatTypeAs(prs[i].Attributes(), declaring1, cSharp);
+                                string arsString = FormatTypeCore(prs[i].ParameterType(), declaring1, cSharp);
                                 if (vals.Length > i && vals[i] != null)
                                 {
                                     // A Type value is written as TypeOfOpen, the value and
@@ -4646,13 +4646,13 @@ namespace App.Resources
                     case MetadataKind.MethodRef:
                         {
                             md = a as MethodEntity;
-                            declaring = decl != null ? decl : md.GetOwnerKind();
+                            declaring = decl != null ? decl : md.OuterType();
                             MetadataType csharp = md.ReturnType();
-                            r = md.GetName();
+                            r = md.Name();
                             // Generic arguments are written only for methods that report HasThis.
                             if (md.HasThis())
                             {
-                                object[] types = md.GetGenericArguments();
+                                object[] types = md.GenericArguments();
                                 if (types.Length != 0)
                                 {
                                     r += StringTable.GenericOpen();
@@ -4689,8 +4689,8 @@ namespace App.Resources
                             {
                                 for (int i = 0; i < prs.Length; i++)
                                 {
-                                    MetadataType signature = prs[i].Attributes();
-                                    r += FormatTypeAs(signature, declaring, cSharp);
+                                    MetadataType signature = prs[i].ParameterType();
+                                    r += FormatTypeCore(signature, declaring, cSharp);
                                     if (i < prs.Length - 1)
                                     {
                                         r += StringTable.Comma();
@@ -4719,7 +4719,7 @@ namespace App.Resources
                             // The return type is appended only when deCallvInSignature is set.
                             if (deCallvInSignature)
                             {
-                                r += StringTable.ReturnTypeSeparator() + FormatTypeAs(csharp, declaring, cSharp);
+                                r += StringTable.ReturnTypeSeparator() + FormatTypeCore(csharp, declaring, cSharp);
                             }
                         }
                         break;
@@ -4740,7 +4740,7 @@ namespace App.Resources
                         // Styles without a case here, such as Escaped, give an empty string.
                         case ValueTypeCode.Raw:
                             {
-                                r = a.GetName();
+                                r = a.Name();
                             }
                             break;
                         case ValueTypeCode.GenericParam:

@@ -32,7 +32,7 @@ namespace App.Resources
 
 		public void Add (string msg)
 		{
-			buffer.Append(DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942(msg));
+			buffer.Append(DiagnosticsHost.ByteFormat.CleanName(msg));
 		}
 
 		public void Clear ()

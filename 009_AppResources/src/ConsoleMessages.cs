@@ -71,7 +71,7 @@ namespace App.Resources
 
 		public void AddLine (string msg)
 		{
-			Console.WriteLine(convert ? DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942(msg) : msg);
+			Console.WriteLine(convert ? DiagnosticsHost.ByteFormat.CleanName(msg) : msg);
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace App.Resources
 
 		public void Add (string msg)
 		{
-			Console.Write(convert ? DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942(msg) : msg);
+			Console.Write(convert ? DiagnosticsHost.ByteFormat.CleanName(msg) : msg);
 		}
 
 		public void Clear ()

@@ -46,7 +46,7 @@ namespace App.Resources
             return -1;
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             if (ownerMethod == null)
             {
@@ -120,7 +120,7 @@ namespace App.Resources
             {
                 object[] arguments;
                 object argument;
-                arguments = ownerMethod.TypeArguments();
+                arguments = ownerMethod.GenericArguments();
                 // Indexing by position assumes the argument array is longer than the position. A
                 // shorter non-empty array throws.
                 argument = arguments != null && arguments.Length > 0 ? arguments[position] : null;
@@ -134,7 +134,7 @@ namespace App.Resources
                 }
                 else if (argument is GenericParamItem)
                 {
-                    result += ((DebugMethodImpl)(argument as GenericParamItem)).GetFullText();
+                    result += ((TableEntry)(argument as GenericParamItem)).FullName();
                 }
                 else
                 {

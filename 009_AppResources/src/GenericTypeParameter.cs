@@ -21,7 +21,7 @@ namespace App.Resources
             argumentType = type;
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             if (argumentType == null)
             {
@@ -68,7 +68,7 @@ namespace App.Resources
                     }
                     if (argument is GenericParamItem)
                     {
-                        return ((DebugMethodImpl)(argument as GenericParamItem)).GetFullText();
+                        return ((TableEntry)(argument as GenericParamItem)).FullName();
                     }
                     return (string)StringTable.GenericMarker() + argument.ToString();
                 }

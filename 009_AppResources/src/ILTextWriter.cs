@@ -220,7 +220,7 @@ namespace App.Resources
 
                 }                
                 // Generic parameters get their name after any constraints.
-                Output.Append(((TableEntry)para[i]).bpc());
+                Output.Append(((TableEntry)para[i]).Name());
             }
 
             Output.Append(" \n) \n");
@@ -235,7 +235,7 @@ namespace App.Resources
 			Output.SetPosition(Output.GetPosition() + 1);
 			for(int i=0; i<flags.Length; i++)
 			{
-                PermissionFlags info = flags[i].bnh;
+                PermissionFlags info = flags[i].Semantics;
 				// Only getters and setters get a prefix; other semantics are written without one.
 				if( info == PermissionFlags.Setter )
 				{
@@ -246,7 +246,7 @@ namespace App.Resources
 					Output.Focus(getterPrefix);								
 				}
 
-				this.__nc555eab45d08845ae9f10d45(flags[i].bni, false, false, true, true, false);
+				this.__nc555eab45d08845ae9f10d45(flags[i].Method, false, false, true, true, false);
 				Output.Refresh();
 			}
 
@@ -257,13 +257,13 @@ namespace App.Resources
 		protected override void WriteEvent(EventDefinition eventDef)
 		{
 			string prefix = string.Empty;
-            MethodSemanticsPair[] events = eventDef.gkh();
+            MethodSemanticsPair[] events = eventDef.GetMethodSemantics();
 			for(int i=0; i<events.Length; i++)
 			{
 				// Resets each pass so one accessor's prefix never carries over to the next.
 				prefix = string.Empty;
 
-				switch(events[i].bnh)
+				switch(events[i].Semantics)
 				{
                     case PermissionFlags.Fire:
 						prefix += firePrefix;
@@ -284,8 +284,8 @@ namespace App.Resources
 				// back to where it started.
 				Output.SetPosition(Output.GetPosition() + 1);
 				Output.Focus(prefix);					
-				events[i].bni.__n2f0fd1e89b8de1d57292742e();
-				this.__nc555eab45d08845ae9f10d45(events[i].bni, false, false, true, false, false);
+				events[i].Method.__n2f0fd1e89b8de1d57292742e();
+				this.__nc555eab45d08845ae9f10d45(events[i].Method, false, false, true, false, false);
 				Output.SetPosition(Output.GetPosition() - 1);
                 Output.Refresh();
             }

@@ -1,10 +1,10 @@
 namespace App.Resources
 {
 	public partial class EventDefinition : MemberItem {
-		internal EventDefinition(BoxedValue module, MetadataModule.MetadataTables.TableRow row, int index)
+		internal EventDefinition(BoxedValue module, PeFile.MetadataReader.TableRow row, int index)
 			: base(module, row, index) {
 		}
-		internal EventDefinition(BoxedValue module, MetadataType owner, MetadataModule.MetadataTables.TableRow row, int index)
+		internal EventDefinition(BoxedValue module, MetadataType owner, PeFile.MetadataReader.TableRow row, int index)
 			: base(module, owner, row, index) {
 		}
 
@@ -56,6 +56,11 @@ namespace App.Resources
 			this.FlowControl = type_fn;
 			this.IsPseudo = rs;
 			this.Code = ind;
+		}
+
+		public static explicit operator OpCode(System.Reflection.Emit.OpCode op) {
+			// Single-byte opcodes keep 0xFF in Byte1, as two-byte ones keep their 0xFE prefix.
+			return new OpCode(op.Name, op.StackBehaviourPop, op.StackBehaviourPush, op.OperandType, op.OpCodeType, op.Size, op.Size == 2 ? (byte)(op.Value >> 8) : (byte)255, (byte)op.Value, op.FlowControl, false, (int)(ushort)op.Value);
 		}
 
 		internal int GetCode()

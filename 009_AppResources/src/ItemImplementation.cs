@@ -3,27 +3,27 @@ namespace App.Resources {
         private byte[] initialValue;
         private bool initialValueLoaded;
 
-        internal FieldDefinition(BoxedValue module, MetadataModule.MetadataTables.TableRow row, int index)
+        internal FieldDefinition(BoxedValue module, PeFile.MetadataReader.TableRow row, int index)
             : base(module, row, index) {
         }
 
-        internal FieldDefinition(BoxedValue module, MetadataType owner, MetadataModule.MetadataTables.TableRow row, int index)
+        internal FieldDefinition(BoxedValue module, MetadataType owner, PeFile.MetadataReader.TableRow row, int index)
             : base(module, owner, row, index) {
         }
 
         public override byte[] RawSignature()
         {
-            return Row.GetColumn(2).GetBlob();
+            return Row.GetCell(2).AsBlob();
         }
 
         public virtual string GetFullName() {
             string s = Name();
             // Stores the resolved owner in Signature as a side effect, so later reads of Signature
             // see the owner and not a signature blob.
-            this.Signature = ResolveOwner();
+            this.Signature = OuterType();
             if (this.Signature != null) {
                 // Owner name comes first, then the name separator, then the field name.
-                s = ((TableEntry)this.Signature).GetName() + (string)StringTable.GetNameSeparator() + s;
+                s = ((TableEntry)this.Signature).Name() + (string)StringTable.GetNameSeparator() + s;
             }
             return s;
         }
@@ -90,35 +90,63 @@ namespace App.Resources {
                 // The parent entry reads the field data by this row index, and the result is
                 // cached even when it is null, so a field without initial data is looked up only
                 // once.
-                initialValue = ((TableEntry)this).GetParent().ReadFieldData(GetRowIndex());
+                initialValue = Module().GetFieldData(this);
                 initialValueLoaded = true;
             }
             return initialValue;
         }
+
+        /// <summary>
+        /// Column 0 of a Field row.
+        /// </summary>
+        public virtual System.Reflection.FieldAttributes GetAttributes()
+        {
+            return (System.Reflection.FieldAttributes)(ushort)Row.GetCell(0).AsInt16();
+        }
+
+        /// <summary>
+        /// The type decoded from the field signature.
+        /// </summary>
+        public MetadataType FieldType()
+        {
+            return Module2.DecodeFieldSignature(this, RawSignature());
+        }
+
+        /// <summary>
+        /// A field made without its type is owned by the TypeDef whose field list holds it.
+        /// </summary>
+        public override MetadataType OuterType()
+        {
+            if (Signature == null && Row != null && Row.Table().Kind() == PeFile.MetadataReader.TableKind.FieldDef)
+            {
+                Signature = Module2.FindDeclaringType(MetadataToken(), 4);
+            }
+            return Signature;
+        }
     }
 
     public class FieldReference : FieldDefinition {
-        internal FieldReference(BoxedValue module, MetadataModule.MetadataTables.TableRow row, int index) 
+        internal FieldReference(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) 
             : base(module, row, index) {
         }
         
-        internal FieldReference(BoxedValue module, MetadataType owner, MetadataModule.MetadataTables.TableRow row, int index)
+        internal FieldReference(BoxedValue module, MetadataType owner, PeFile.MetadataReader.TableRow row, int index)
             : base(module, owner, row, index) {
         }
 
-        protected override MetadataKind GetOwnerKind()
+        protected override MetadataKind DefinitionKind()
         {
             return MetadataKind.Field;
         }
 
         public override byte[] RawSignature()
         {
-            return Row.GetColumn(2).GetBlob();
+            return Row.GetCell(2).AsBlob();
         }
 
         public override string Name()
         {
-            return DiagnosticsHost.ByteFormat.ToText(Row.GetColumn(1).GetStringBytes());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -136,31 +164,31 @@ namespace App.Resources {
         
         public override string FullName() {
             string s = Name();
-            this.Signature = ResolveOwner();
+            this.Signature = OuterType();
             if (this.Signature != null) {
                 // Appends the owner's kind, not its name, after the separator.
-                s += (string)StringTable.GetSeparator() + ((TableEntry)this.Signature).GetKind();
+                s += (string)StringTable.GetSeparator() + ((TableEntry)this.Signature).Kind();
             }
             TableEntry t = null;
             if (this.Signature != null) {
                 // For reference-kind owners the real owner is resolved through the module; for
                 // type or method owners the parent entry is used. Any other kind adds nothing
                 // more.
-                if (((TableEntry)this.Signature).GetKind() == MetadataKind.TypeRef || ((TableEntry)this.Signature).GetKind() == MetadataKind.ModuleRef || ((TableEntry)this.Signature).GetKind() == MetadataKind.AssemblyRef) {
+                if (((TableEntry)this.Signature).Kind() == MetadataKind.TypeRef || ((TableEntry)this.Signature).Kind() == MetadataKind.ModuleRef || ((TableEntry)this.Signature).Kind() == MetadataKind.AssemblyRef) {
                     t = this.GetResolvedOwner();
                 }
-                else if (((TableEntry)this.Signature).GetKind() == MetadataKind.Type || ((TableEntry)this.Signature).GetKind() == MetadataKind.Method) {
-                    t = ((TableEntry)this).GetParent();
+                else if (((TableEntry)this.Signature).Kind() == MetadataKind.Type || ((TableEntry)this.Signature).Kind() == MetadataKind.Method) {
+                    t = Module();
                 }
             }
             if (t != null) {
-                s += (string)StringTable.GetSeparator() + t.GetDisplayName();
+                s += (string)StringTable.GetSeparator() + t.GetDisplayText();
             }
             return s;
         }
 
         public TableEntry GetResolvedOwner() {
-            return Module2.ResolveMemberOwner(this);
+            return Module2.ResolveReference(this);
         }
     }
 }

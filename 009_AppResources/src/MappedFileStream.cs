@@ -118,9 +118,9 @@ namespace App.Resources
 
 		public override long Seek(long offset, SeekOrigin origin) 
 		{
-			// Negative offsets are refused for every origin, so moving backwards is done through
-			// SeekOrigin.End or by setting Position.
-			if (offset < 0)
+			// Only a negative position from Begin is refused; Current and End move by a signed
+			// offset.
+			if (offset < 0 && origin == SeekOrigin.Begin)
 				throw new ArgumentOutOfRangeException(Messages.OffsetRangeMessage);
 			switch (origin) 
 			{
@@ -128,14 +128,13 @@ namespace App.Resources
 					CurrentOffset = (uint)offset;
 					break;
 				case SeekOrigin.Current:
-					// The unsigned addition wraps silently on overflow, and the result is not
-					// checked against Length.
-					CurrentOffset += (uint)offset;
+					// The result is not checked against Length.
+					CurrentOffset = (uint)(CurrentOffset + offset);
 					break;
 				case SeekOrigin.End:
-					// Counts back from the end, e.g. a length of 100 and an offset of 10 gives
+					// Counts from the end, e.g. a length of 100 and an offset of -10 gives
 					// position 90.
-					CurrentOffset = (uint)m_ulLength - (uint)offset;
+					CurrentOffset = (uint)(m_ulLength + offset);
 					break;
 			}
 			return CurrentOffset;
@@ -154,8 +153,7 @@ namespace App.Resources
 			int ImagicToCopy = ((CurrentOffset + count) > m_ulLength ?
 				(int)m_ulLength - (int)CurrentOffset :
 				count);
-			// The base address is cut to 32 bits before the current offset is added.
-			Marshal.Copy(new IntPtr((int)GetImagereadPosition() + CurrentOffset),
+			Marshal.Copy(new IntPtr(GetImagereadPosition().ToInt64() + CurrentOffset),
 				bytes, offSet, ImagicToCopy);
 			// Moves forward only by what was copied, so at the end of the file Read returns zero.
 			CurrentOffset += (uint)ImagicToCopy;

@@ -2,21 +2,21 @@ namespace App.Resources {
     /// <summary>
     /// Describes an entity that can be referenced in a module using a token
     /// </summary>
-    public class MetadataItem : DebugMethodImpl {
-        internal CodeStore Module2;
-        internal MetadataModule.MetadataTables.TableRow Row;
+    public class MetadataItem : TableEntry {
+        internal BoxedValue Module2;
+        internal PeFile.MetadataReader.TableRow Row;
         internal int Index2 = -1;
         /// <summary>
         /// Creates an item that is not bound to a module row
         /// </summary>
         public MetadataItem() {
         }
-        internal MetadataItem(CodeStore module, MetadataModule.MetadataTables.TableRow row, int index) {
+        internal MetadataItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) {
             Module2 = module;
             Row = row;
             Index2 = index;
         }
-        public MetadataModule.MetadataTables.TableRow GetRow() {
+        public PeFile.MetadataReader.TableRow GetRow() {
             return Row;
         }
         /// <summary>Returns a row identifier for an entity, or -1 if not defined</summary>
@@ -28,7 +28,7 @@ namespace App.Resources {
         /// <summary>Returns a module item</summary>
         ///
         /// <returns>a module item</returns>
-        public override CodeStore Module() {
+        public override BoxedValue Module() {
             return Module2;
         }
         /// <summary>
@@ -55,7 +55,7 @@ namespace App.Resources {
             if (Module2 != null) {
                 // Without a module there is nothing to build the display name from, so an empty
                 // string is returned.
-                return Module2.brg((DebugMethodImpl)this);
+                return Module2.FormatItemNameDefault(this);
             }
             return string.Empty;
         }
@@ -64,26 +64,26 @@ namespace App.Resources {
     /// Describes a module record.
     /// </summary>
     public class ModuleItem : MetadataItem {
-        internal ModuleItem(CodeStore module, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal ModuleItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }
         /// <summary>Returns the module version identifier</summary>
         ///
         /// <returns>The identifier value</returns>
         public System.Guid Mvid() {
-            return Row.gfb(4).gfl();
+            return Row.GetCell(4).AsGuid();
         }
     }
     /// <summary>
     /// Describes a reference to a module.
     /// </summary>
     public class ModuleRefItem : MetadataItem {
-        internal ModuleRefItem(CodeStore module, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal ModuleRefItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }
         /// <summary>Implements <see cref="MetadataItem"/> entity name</summary>
         ///
         /// <returns>The module name</returns>
         public override string Name() {
-            return DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942(Row.gfb(0).gfj());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(0).AsString());
         }
         /// <summary>Implements <see cref="MetadataItem"/> entity full name</summary>
         ///
@@ -100,12 +100,12 @@ namespace App.Resources {
         /// <summary>Returns an array of entities of a module</summary>
         ///
         /// <returns>The entity array</returns>
-        public DebugMethodImpl[] Resolve() {
+        public TableEntry[] Resolve() {
             if (Module2 == null) {
                 // Without a module there is nothing to resolve against.
                 return null;
             }
-            return Module2.brg(this);
+            return Module2.GetPInvokeTargets(this);
         }
     }
     /// <summary>
@@ -120,7 +120,7 @@ namespace App.Resources {
         /// </summary>
         public GenericParamItem() {
         }
-        internal GenericParamItem(CodeStore module, MemberItem owner, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal GenericParamItem(BoxedValue module, MemberItem owner, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
             this.owner = owner;
         }
         /// <summary>
@@ -130,7 +130,7 @@ namespace App.Resources {
         /// <returns>The column value, or -1 if the item has no record</returns>
         public int ParameterCount() {
             if (Row != null) {
-                return Row.gfb(0).gfi();
+                return Row.GetCell(0).AsInt32();
             }
             return -1;
         }
@@ -149,7 +149,7 @@ namespace App.Resources {
         /// </summary>
         public ParameterItem() {
         }
-        internal ParameterItem(CodeStore module, MethodEntity method, MetadataModule.MetadataTables.TableRow row, int sequence, int index, MetadataType parameterType) : base(module, row, index) {
+        internal ParameterItem(BoxedValue module, MethodEntity method, PeFile.MetadataReader.TableRow row, int sequence, int index, MetadataType parameterType) : base(module, row, index) {
             this.parameterType = parameterType;
             this.method = method;
             this.sequence = sequence;
@@ -169,7 +169,7 @@ namespace App.Resources {
         /// <returns>true - if the parameter has empty name</returns>
         public bool IsUnnamed() {
             if (Row != null) {
-                string name = Row.gfb(2).gfj();
+                string name = Row.GetCell(2).AsString();
                 // A missing record counts as unnamed.
                 return name == null || name == string.Empty;
             }
@@ -183,7 +183,7 @@ namespace App.Resources {
         public override string Name() {
             string name = null;
             if (Row != null) {
-                name = DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942(Row.gfb(2).gfj());
+                name = DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
             }
             if (name == null || name == string.Empty) {
                 // An empty name is replaced by a prefix from the string table followed by the
@@ -200,7 +200,7 @@ namespace App.Resources {
         public override string FullName() {
             // Uses parameterType directly, so this throws for an item made with the parameterless
             // constructor.
-            return parameterType.bpd() + (string)StringTable.gnw() + Name();
+            return parameterType.FullName() + (string)StringTable.gnw() + Name();
         }
         /// <summary>
         /// <see cref="MetadataKind.Parameter"/>
@@ -227,7 +227,7 @@ namespace App.Resources {
         /// <returns>The raw flags</returns>
         public System.Reflection.ParameterAttributes Attributes() {
             if (Row != null) {
-                return (System.Reflection.ParameterAttributes)Row.gfb(0).gfi();
+                return (System.Reflection.ParameterAttributes)Row.GetCell(0).AsInt32();
             }
             return System.Reflection.ParameterAttributes.None;
         }
@@ -286,7 +286,7 @@ namespace App.Resources {
         /// <returns>The default value byte, or 0xff if the parameter has no default</returns>
         public byte GetDefaultByte() {
             if ((Attributes() & System.Reflection.ParameterAttributes.HasDefault) != 0 && Module2 != null) {
-                return Module2.brg((MetadataItem)this);
+                return Module2.GetConstantType(this);
             }
             // 0xff is returned when there is no default or no module.
             return 0xff;
@@ -298,7 +298,7 @@ namespace App.Resources {
         /// <returns>The default value object</returns>
         public object DefaultValue() {
             if ((Attributes() & System.Reflection.ParameterAttributes.HasDefault) != 0 && Module2 != null) {
-                return Module2.gje((MetadataItem)this);
+                return Module2.GetConstantValue(this);
             }
             return null;
         }
@@ -319,7 +319,7 @@ namespace App.Resources {
             if (!marshalBlobLoaded) {
                 // The blob is looked up once and cached, including a null result, so later calls
                 // do not repeat the lookup.
-                marshalBlob = ((DebugMethodImpl)this).bpc().giv(bpg());
+                marshalBlob = Module().GetFieldMarshal(MetadataToken());
                 marshalBlobLoaded = true;
             }
             return marshalBlob;
@@ -333,13 +333,13 @@ namespace App.Resources {
             // The blob is loaded here the same way as in GetMarshalBlob, sharing its cache flag; a
             // null blob gives a null attribute.
             if (!marshalBlobLoaded) {
-                marshalBlob = ((DebugMethodImpl)this).bpc().giv(bpg());
+                marshalBlob = Module().GetFieldMarshal(MetadataToken());
                 marshalBlobLoaded = true;
             }
             if (marshalBlob == null) {
                 return null;
             }
-            return CodeStore.gif(marshalBlob);
+            return BoxedValue.DecodeMarshalAs(marshalBlob);
         }
     }
     /// <summary>
@@ -347,9 +347,9 @@ namespace App.Resources {
     /// </summary>
     public class MemberItem : MetadataItem {
         internal MetadataType Signature;
-        internal MemberItem(CodeStore module, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal MemberItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }
-        internal MemberItem(CodeStore module, MetadataType signature, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal MemberItem(BoxedValue module, MetadataType signature, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
             Signature = signature;
         }
         /// <summary>
@@ -360,17 +360,32 @@ namespace App.Resources {
         public virtual string DisplayName() {
             return Name();
         }
+        /// <summary>
+        /// The type that declares the member, as the model was given it.
+        /// </summary>
+        public virtual MetadataType OuterType() {
+            return Signature;
+        }
+        public virtual MetadataType GetOwnerType() {
+            return OuterType();
+        }
+        public virtual bool HasHiddenAccessor() {
+            return false;
+        }
+        protected virtual MetadataKind DefinitionKind() {
+            return Kind();
+        }
     }
     /// <summary>
     /// Describes a custom attribute record
     /// </summary>
     public partial class CustomAttribute : MemberItem {
-        private DebugMethodImpl parentEntity;
-        private DebugMethodImpl constructorEntity;
+        private TableEntry parentEntity;
+        private TableEntry constructorEntity;
         private static readonly string resourceText;
-        internal CustomAttribute(CodeStore module, MetadataModule.MetadataTables.TableRow row, int index) : base(module, row, index) {
+        internal CustomAttribute(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }
-        internal CustomAttribute(CodeStore module, MetadataType signature, MetadataModule.MetadataTables.TableRow row, int index) : base(module, signature, row, index) {
+        internal CustomAttribute(BoxedValue module, MetadataType signature, PeFile.MetadataReader.TableRow row, int index) : base(module, signature, row, index) {
         }
         static CustomAttribute() {
             resourceText = (string)StringTable.hht();
@@ -433,7 +448,7 @@ namespace App.Resources {
         /// </summary>
         private class CustomAttributeSerializer {
             private static string ReadString(System.IO.BinaryReader reader) {
-                int length = CustomAttribute.btq(reader);
+                int length = CustomAttribute.ReadPackedLength(reader);
                 string result = null;
                 if (length == 0) {
                     return string.Empty;
@@ -482,7 +497,7 @@ namespace App.Resources {
                 // Fixed arguments can only be parsed when the constructor is known, because their
                 // types come from its parameter list rather than from the blob.
                 if (method != null) {
-                    ParameterItem[] parameters = method.bww();
+                    ParameterItem[] parameters = method.GetParameters();
                     if (parameters != null && parameters.Length > 0) {
                         CustomAttributeArgument[] fixedArguments = ReadFixedArguments(reader, method, parameters);
                         arguments.AddRange(fixedArguments);
@@ -535,7 +550,7 @@ namespace App.Resources {
                         // Type references are resolved first so that an enum or primitive defined
                         // elsewhere is recognised by the checks below; if resolution fails the
                         // reference itself is used.
-                        MetadataType resolved = reference.gjx().brt(reference);
+                        MetadataType resolved = reference.ResolvedType();
                         if (resolved != null) {
                             type = resolved;
                         }
@@ -605,7 +620,7 @@ namespace App.Resources {
                             result[i].Value = ReadString(reader);
                             continue;
                         default:
-                            throw new MetadataModule.MetadataException((string)StringTable.guv() + type.bpd());
+                            throw new PeFile.BadImageException((string)StringTable.guv() + type.FullName());
                         }
                     } else if (type.IsEnum()) {
                         result[i].ElementType = CustomAttributeElementType.Enum;
@@ -620,27 +635,27 @@ namespace App.Resources {
                         // The enum's underlying type is taken from the type of the field whose
                         // name equals StringTable.gus(); without such a field the value bytes are
                         // not consumed, and later arguments would be read from the wrong position.
-                        FieldDefinition[] fields = type.bui();
+                        FieldDefinition[] fields = type.Fields();
                         FieldDefinition valueField = null;
                         for (int f = 0; f < fields.Length; f++) {
-                            if (((DebugMethodImpl)fields[f]).bpc() == (string)StringTable.gus()) {
+                            if (((TableEntry)fields[f]).Name() == (string)StringTable.gus()) {
                                 valueField = fields[f];
                                 break;
                             }
                         }
                         if (valueField != null) {
-                            PrimitiveTypeSignature underlying = valueField.__ndbc1b4c900ffe48d575b5da5() as PrimitiveTypeSignature;
+                            PrimitiveTypeSignature underlying = valueField.FieldType() as PrimitiveTypeSignature;
                             if (underlying != null) {
                                 byte code = underlying.ElementTypeCode();
                                 result[i].EnumUnderlyingType = (CustomAttributeElementType)code;
-                                result[i].Value = CodeStore.brg(reader, code);
+                                result[i].Value = BoxedValue.ReadConstantValue(reader, code);
                                 // A runtime type is looked up first by the enum's full name and
                                 // then by its underlying type name, so the value is boxed as the
                                 // enum when it can be loaded and otherwise converted to the plain
                                 // primitive.
-                                System.Type runtimeType = CodeStore.brg(type.bpd());
+                                System.Type runtimeType = BoxedValue.ResolveSystemType(type.FullName());
                                 if (runtimeType == null) {
-                                    runtimeType = CodeStore.brg(((DebugMethodImpl)underlying).bpc());
+                                    runtimeType = BoxedValue.ResolveSystemType(((TableEntry)underlying).Name());
                                 }
                                 if (runtimeType != null) {
                                     if (runtimeType.IsEnum) {
@@ -651,7 +666,7 @@ namespace App.Resources {
                                 }
                             }
                         }
-                    } else if (type.__n31489056e0916d59fe3add79()) {
+                    } else if (type.IsArray()) {
                         result[i].ElementType = CustomAttributeElementType.Array;
                         int count = ReadArrayCount(reader);
                         // A count of -1 stands for a null array; nothing else is read for it and
@@ -676,16 +691,16 @@ namespace App.Resources {
                                         }
                                         if (elementType != null) {
                                             if (elementType.IsEnum()) {
-                                                FieldDefinition[] enumFields = elementType.bui();
+                                                FieldDefinition[] enumFields = elementType.Fields();
                                                 FieldDefinition enumValueField = null;
                                                 for (int f = 0; f < enumFields.Length; f++) {
-                                                    if (((DebugMethodImpl)enumFields[f]).bpc() == (string)StringTable.gus()) {
+                                                    if (((TableEntry)enumFields[f]).Name() == (string)StringTable.gus()) {
                                                         enumValueField = enumFields[f];
                                                         break;
                                                     }
                                                 }
                                                 if (enumValueField != null) {
-                                                    PrimitiveTypeSignature enumUnderlying = enumValueField.__ndbc1b4c900ffe48d575b5da5() as PrimitiveTypeSignature;
+                                                    PrimitiveTypeSignature enumUnderlying = enumValueField.FieldType() as PrimitiveTypeSignature;
                                                     if (enumUnderlying != null) {
                                                         object[] enumValues = new object[count];
                                                         result[i].ArrayElementType = (CustomAttributeElementType)enumUnderlying.ElementTypeCode();
@@ -695,23 +710,23 @@ namespace App.Resources {
                                                         result[i].Value = enumValues;
                                                     }
                                                 } else {
-                                                    throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.bpd()));
+                                                    throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.FullName()));
                                                 }
-                                            } else if (elementType.bpd() == (string)StringTable.gut()) {
+                                            } else if (elementType.FullName() == (string)StringTable.gut()) {
                                                 object[] objects = new object[count];
                                                 CustomAttributeElementType tag = (CustomAttributeElementType)reader.ReadByte();
                                                 if (tag == CustomAttributeElementType.Enum) {
                                                     string enumName = ReadString(reader);
-                                                    FieldDefinition[] taggedFields = ResolveTypeName(method, enumName).bui();
+                                                    FieldDefinition[] taggedFields = ResolveTypeName(method, enumName).Fields();
                                                     FieldDefinition taggedValueField = null;
                                                     for (int f = 0; f < taggedFields.Length; f++) {
-                                                        if (((DebugMethodImpl)taggedFields[f]).bpc() == (string)StringTable.gus()) {
+                                                        if (((TableEntry)taggedFields[f]).Name() == (string)StringTable.gus()) {
                                                             taggedValueField = taggedFields[f];
                                                             break;
                                                         }
                                                     }
                                                     if (taggedValueField != null) {
-                                                        PrimitiveTypeSignature taggedUnderlying = taggedValueField.__ndbc1b4c900ffe48d575b5da5() as PrimitiveTypeSignature;
+                                                        PrimitiveTypeSignature taggedUnderlying = taggedValueField.FieldType() as PrimitiveTypeSignature;
                                                         if (taggedUnderlying != null) {
                                                             result[i].ArrayElementType = (CustomAttributeElementType)taggedUnderlying.ElementTypeCode();
                                                             for (int k = 0; k < count; k++) {
@@ -719,7 +734,7 @@ namespace App.Resources {
                                                             }
                                                         }
                                                     } else {
-                                                        throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.bpd()));
+                                                        throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.FullName()));
                                                     }
                                                 } else if (tag >= CustomAttributeElementType.Boolean && tag <= CustomAttributeElementType.String) {
                                                     for (int k = 0; k < count; k++) {
@@ -733,17 +748,17 @@ namespace App.Resources {
                                                 result[i].Value = objects;
                                             }
                                         } else {
-                                            throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.bpd()));
+                                            throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.FullName()));
                                         }
                                     }
                                 } else {
-                                    throw new System.ApplicationException(string.Format((string)StringTable.gux(), wrapper.bpd()));
+                                    throw new System.ApplicationException(string.Format((string)StringTable.gux(), wrapper.FullName()));
                                 }
                             } else {
-                                throw new System.ApplicationException(string.Format((string)StringTable.guy(), type.bpd()));
+                                throw new System.ApplicationException(string.Format((string)StringTable.guy(), type.FullName()));
                             }
                         }
-                    } else if (((DebugMethodImpl)type).bpc() == (string)StringTable.guz()) {
+                    } else if (((TableEntry)type).Name() == (string)StringTable.guz()) {
                         result[i].ElementType = CustomAttributeElementType.Type;
                         result[i].Value = ReadString(reader);
                     } else {
@@ -771,11 +786,11 @@ namespace App.Resources {
                     // definition and then as a reference that is resolved; with a comma the rest
                     // of the name is treated as an assembly name.
                     if (parts != null && parts.Length == 1) {
-                        CodeStore module = method != null ? method.Module2 : null;
+                        BoxedValue module = method != null ? method.Module2 : null;
                         if (module != null) {
-                            MetadataType type = module.bsa(typeName);
+                            MetadataType type = module.FindTypeByFullName(typeName);
                             if (type == null) {
-                                MetadataType found = module.brt(typeName);
+                                MetadataType found = module.FindTypeReference(typeName);
                                 if (found != null) {
                                     TypeReference reference = found as TypeReference;
                                     if (reference != null) {
@@ -787,23 +802,23 @@ namespace App.Resources {
                         }
                     } else {
                         int comma = typeName.IndexOf(',');
-                        CodeStore methodModule = method != null ? method.Module() : null;
+                        BoxedValue methodModule = method != null ? method.Module() : null;
                         string directory = null;
                         if (methodModule != null) {
                             try {
                                 // The module's directory is used to locate the named assembly; if
                                 // the path cannot be turned into a directory the lookup goes on
                                 // with null.
-                                directory = System.IO.Path.GetDirectoryName(methodModule.brk());
+                                directory = System.IO.Path.GetDirectoryName(methodModule.Location());
                             } catch {
                                 directory = null;
                             }
                         }
                         if (comma != -1) {
-                            CodeStore assembly = MetadataTypes.bou(typeName.Substring(comma + 1), directory, (JalveVex.ILOMD.Options.Project)null);
+                            BoxedValue assembly = ValueBoxer.box(typeName.Substring(comma + 1));
                             if (assembly != null) {
                                 string shortName = typeName.Substring(0, comma);
-                                MetadataType found = assembly.bsa(shortName);
+                                MetadataType found = assembly.FindTypeByFullName(shortName);
                                 if (found != null) {
                                     result = found;
                                 }
@@ -813,9 +828,9 @@ namespace App.Resources {
                         // type name, and the type is then read from the metadata of the assembly
                         // file that type was loaded from.
                         if (result == null) {
-                            System.Type runtimeType = CodeStore.brg(typeName);
+                            System.Type runtimeType = BoxedValue.ResolveSystemType(typeName);
                             if (runtimeType != null) {
-                                MetadataType loaded = CodeStore.gho(runtimeType.Assembly.Location).bsa(runtimeType.FullName);
+                                MetadataType loaded = ValueBoxer.LoadAssembly(runtimeType.Assembly.Location).FindTypeByFullName(runtimeType.FullName);
                                 if (loaded != null) {
                                     result = loaded;
                                 }
@@ -875,11 +890,11 @@ namespace App.Resources {
                     // Enum values need the attribute type: a named field or property is looked up
                     // on it to find the enum type, and if that member's type is the one named by
                     // StringTable.gut() the type name from the header is used instead.
-                    MetadataType ownerType = method.__n2f0fd1e89b8de1d57292742e();
+                    MetadataType ownerType = method.OuterType();
                     MetadataType memberType = null;
                     if (argument.FieldName != null && argument.FieldName != string.Empty) {
                         memberType = FindMemberType(argument.FieldName, ownerType, argument.Kind);
-                        if (((DebugMethodImpl)memberType).bpc() == (string)StringTable.gut()) {
+                        if (((TableEntry)memberType).Name() == (string)StringTable.gut()) {
                             memberType = ResolveTypeName(method, argument.TypeName);
                         }
                     } else {
@@ -946,21 +961,21 @@ namespace App.Resources {
                 default:
                     // Unknown element types stop parsing, since the width of the value, and so the
                     // position of everything after it, cannot be worked out.
-                    throw new System.ApplicationException(string.Format((string)StringTable.guu(), (byte)argument.ElementType, method.bpg(), CodeStore.brg((DebugMethodImpl)method, 0)));
+                    throw new System.ApplicationException(string.Format((string)StringTable.guu(), (byte)argument.ElementType, method.MetadataToken(), BoxedValue.FormatItemName((TableEntry)method, 0)));
                 }
             }
             internal static CustomAttributeElementType GetElementType(MetadataType type) {
                 FieldDefinition valueField = null;
                 if (type != null) {
-                    FieldDefinition[] fields = type.bui();
+                    FieldDefinition[] fields = type.Fields();
                     for (int f = 0; f < fields.Length; f++) {
-                        if (((DebugMethodImpl)fields[f]).bpc() == (string)StringTable.gus()) {
+                        if (((TableEntry)fields[f]).Name() == (string)StringTable.gus()) {
                             valueField = fields[f];
                             break;
                         }
                     }
                 }
-                PrimitiveTypeSignature underlying = valueField != null ? valueField.__ndbc1b4c900ffe48d575b5da5() as PrimitiveTypeSignature : null;
+                PrimitiveTypeSignature underlying = valueField != null ? valueField.FieldType() as PrimitiveTypeSignature : null;
                 if (underlying != null) {
                     return (CustomAttributeElementType)underlying.ElementTypeCode();
                 }
@@ -1013,24 +1028,24 @@ namespace App.Resources {
                     }
                 }
                 if (memberKind == CustomAttributeElementType.Property) {
-                    PropertyDefinition[] properties = ownerType.gjq();
+                    PropertyDefinition[] properties = ownerType.Properties();
                     for (int p = 0; p < properties.Length; p++) {
-                        if (((DebugMethodImpl)properties[p]).bpc() == memberName) {
+                        if (((TableEntry)properties[p]).Name() == memberName) {
                             result = properties[p].GetDeclaringType();
                             break;
                         }
                     }
                 } else if (memberKind == CustomAttributeElementType.Field) {
                     FieldDefinition field = null;
-                    FieldDefinition[] fields = ownerType.bui();
+                    FieldDefinition[] fields = ownerType.Fields();
                     for (int f = 0; f < fields.Length; f++) {
-                        if (((DebugMethodImpl)fields[f]).bpc() == memberName) {
+                        if (((TableEntry)fields[f]).Name() == memberName) {
                             field = fields[f];
                             break;
                         }
                     }
                     if (field != null) {
-                        result = field.__ndbc1b4c900ffe48d575b5da5();
+                        result = field.FieldType();
                     }
                 }
                 TypeReference resultReference = result as TypeReference;
@@ -1047,7 +1062,7 @@ namespace App.Resources {
                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
                     // The length is written in the form produced by gmb, the counterpart of btq
                     // used by ReadString.
-                    writer.Write(MetadataModule.MetadataTables.gmb(bytes.Length));
+                    writer.Write(PeFile.MetadataReader.CompressUInt(bytes.Length));
                     writer.Write(bytes);
                 } else {
                     writer.Write((byte)255);
@@ -1099,7 +1114,7 @@ namespace App.Resources {
                     break;
                 case CustomAttributeElementType.Type :
                     if (value is MetadataType) {
-                        WriteString(writer, ((MetadataType)value).bpd());
+                        WriteString(writer, ((MetadataType)value).FullName());
                     } else {
                         WriteString(writer, (string)value);
                     }
@@ -1116,7 +1131,7 @@ namespace App.Resources {
             private static void WriteArgument(System.IO.BinaryWriter writer, CustomAttributeArgument argument) {
                 // Arguments reported by fhp are named ones: marker byte, header and member name
                 // come before the value.
-                if (argument.fhp()) {
+                if (argument.IsNamed()) {
                     writer.Write((byte)argument.Kind);
                     WriteArgumentHeader(writer, argument);
                     WriteString(writer, argument.FieldName);
@@ -1182,7 +1197,7 @@ namespace App.Resources {
                 // Fixed arguments are written without a header and end at the first entry fhp
                 // reports on; the second loop continues from that same index.
                 for (; index < arguments.Length; index++) {
-                    if (arguments[index].fhp()) {
+                    if (arguments[index].IsNamed()) {
                         break;
                     }
                     WriteArgument(writer, arguments[index]);

@@ -116,7 +116,7 @@ namespace App.Resources
         internal virtual void WriteType(MetadataType type)
         {
             this.Output.SetValue(
-                ((TableEntry)type).bpc(), type);
+                ((TableEntry)type).Name(), type);
         }
 
 

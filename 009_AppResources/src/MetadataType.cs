@@ -2,7 +2,7 @@ namespace App.Resources
 {
     using System;
     using System.Collections;
-    using MetadataTables = MetadataModule.MetadataTables;
+    using MetadataTables = PeFile.MetadataReader;
 
     /// <summary>
     /// Type built from a metadata row and token, or a stand-alone wrapper when the store and row
@@ -26,12 +26,15 @@ namespace App.Resources
         internal bool isPreloaded;
         internal MetadataType parentType;
         internal object[] genericArgumentValues;
+        private bool isGenericInstance;
+        private ArrayList optionalModifiers = new ArrayList();
+        private MetadataType requiredModifier;
 
-        internal MetadataType(CodeStore store, MetadataTables.TableRow row, int token)
+        internal MetadataType(BoxedValue store, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         { }
 
-        internal MetadataType(CodeStore store, MetadataType parent, MetadataTables.TableRow row, int token)
+        internal MetadataType(BoxedValue store, MetadataType parent, MetadataTables.TableRow row, int token)
             : base(store, parent, row, token)
         { }
 
@@ -42,15 +45,15 @@ namespace App.Resources
         /// </summary>
         public virtual int ClassSize()
         {
-            if (((DebugMethodImpl)this).GetStore() != null)
+            if (Module() != null)
             {
-                MetadataTables.MetadataTable layoutTable = ((DebugMethodImpl)this).GetStore().Metadata().Tables().GetTable(MetadataTables.TableKind.ClassLayout);
-                int token = GetToken();
-                for (int i = 0; i < layoutTable.Count(); i++)
+                MetadataTables.MetadataTable layoutTable = ((TableEntry)this).Module().MetadataReader().Metadata().GetTable(MetadataTables.TableKind.ClassLayout);
+                int token = MetadataToken();
+                for (int i = 0; i < layoutTable.RowCount(); i++)
                 {
-                    if (layoutTable.Row(i).Column(2).IntValue() == token)
+                    if (layoutTable.RowAt(i).GetCell(2).AsInt32() == token)
                     {
-                        return layoutTable.Row(i).Column(1).IntValue();
+                        return layoutTable.RowAt(i).GetCell(1).AsInt32();
                     }
                 }
             }
@@ -62,7 +65,7 @@ namespace App.Resources
         /// </summary>
         public virtual string RawName()
         {
-            return DiagnosticsHost.ByteFormat.GetString(Row.Column(1).StringData());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
         }
 
         /// <summary>
@@ -116,19 +119,19 @@ namespace App.Resources
                     // skipped, but its separator has already been appended.
                     if (arguments[i] is GenericMethodParameter)
                     {
-                        result += ((DebugMethodImpl)(arguments[i] as GenericMethodParameter)).GetFullText();
+                        result += ((TableEntry)(arguments[i] as GenericMethodParameter)).FullName();
                     }
                     else if (arguments[i] is GenericTypeParameter)
                     {
-                        result += ((DebugMethodImpl)(arguments[i] as GenericTypeParameter)).GetFullText();
+                        result += ((TableEntry)(arguments[i] as GenericTypeParameter)).FullName();
                     }
                     else if (arguments[i] is MetadataType)
                     {
-                        result += ((DebugMethodImpl)(arguments[i] as MetadataType)).GetFullText();
+                        result += ((TableEntry)(arguments[i] as MetadataType)).FullName();
                     }
                     else if (arguments[i] is GenericParamItem)
                     {
-                        result += ((DebugMethodImpl)(arguments[i] as GenericParamItem)).GetFullText();
+                        result += ((TableEntry)(arguments[i] as GenericParamItem)).FullName();
                     }
                 }
                 result += (string)StringTable.GenericListClose();
@@ -157,7 +160,7 @@ namespace App.Resources
                 }
                 else
                 {
-                    string typeNamespace = DiagnosticsHost.ByteFormat.GetString(Row.Column(2).StringData());
+                    string typeNamespace = DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
                     string prefix = string.Empty;
                     // The separator is added only for a non-empty namespace, so a type in the
                     // global namespace gets no leading separator.
@@ -191,7 +194,7 @@ namespace App.Resources
                 }
                 else
                 {
-                    string typeNamespace = DiagnosticsHost.ByteFormat.GetString(Row.Column(2).StringData());
+                    string typeNamespace = DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
                     string prefix = string.Empty;
                     if (typeNamespace != null && typeNamespace != string.Empty)
                     {
@@ -204,7 +207,7 @@ namespace App.Resources
             return null;
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             return Module2;
         }
@@ -221,7 +224,7 @@ namespace App.Resources
             {
                 return null;
             }
-            return DiagnosticsHost.ByteFormat.GetString(Row.Column(2).StringData());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
         }
 
         /// <summary>
@@ -235,7 +238,7 @@ namespace App.Resources
                 return null;
             }
 
-            string typeNamespace = DiagnosticsHost.ByteFormat.GetString(Row.Column(2).StringData());
+            string typeNamespace = DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
             if (typeNamespace == null)
             {
                 MetadataType outer = OuterType();
@@ -254,13 +257,13 @@ namespace App.Resources
         /// </summary>
         public string FirstStringAttributeArgument()
         {
-            foreach (CustomAttribute attribute in ((DebugMethodImpl)this).GetCustomAttributes())
+            foreach (CustomAttribute attribute in ((TableEntry)this).GetCustomAttributes())
             {
                 if (attribute != null)
                 {
                     MetadataType attributeType = ((MemberItem)attribute).OuterType();
                     if (attributeType != null
-                        && ((DebugMethodImpl)attributeType).GetFullText() == (string)StringTable.StringAttributeTypeName())
+                        && ((TableEntry)attributeType).FullName() == (string)StringTable.StringAttributeTypeName())
                     {
                         CustomAttribute.CustomAttributeArgument[] arguments = attribute.Arguments();
                         if (arguments != null && arguments.Length == 1)
@@ -286,14 +289,14 @@ namespace App.Resources
                 System.Collections.ArrayList result = new System.Collections.ArrayList();
                 if (Module2 != null && Row != null)
                 {
-                    MetadataTables.MetadataTable nestedTable = Module2.Metadata().Tables().GetTable(MetadataTables.TableKind.NestedClass);
+                    MetadataTables.MetadataTable nestedTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.NestedClass);
                     if (nestedTable != null)
                     {
                         foreach (MetadataTables.TableRow nestedRow in nestedTable)
                         {
-                            if (nestedRow.Column(1).TokenValue() == GetToken())
+                            if (nestedRow.GetCell(1).AsInt32() == MetadataToken())
                             {
-                                result.Add(Module2.GetNestedType(this, nestedRow.Column(0).TokenValue()));
+                                result.Add(Module2.GetItemByToken(this, nestedRow.GetCell(0).AsInt32()));
                             }
                         }
                     }
@@ -305,7 +308,7 @@ namespace App.Resources
 
         public MethodEntity ResolveMethodReference(MethodEntity method)
         {
-            return MethodByToken(CodeStore.GetToken((DebugMethodImpl)method, ValueTypeCode.Method));
+            return MethodByToken(method.MetadataToken());
         }
 
         /// <summary>
@@ -315,7 +318,7 @@ namespace App.Resources
         {
             if (methods == null && Module2 != null)
             {
-                this.methods = Module2.GetMethods(this, Permissions.Methods);
+                this.methods = Module2.GetMethodsOfType(this, Permissions.Methods);
             }
             return methods;
         }
@@ -339,7 +342,7 @@ namespace App.Resources
         public bool IsTypeDefinition()
         {
             // True only for the token of TypeDef row 0.
-            return GetToken() == MetadataTables.MakeToken(MetadataTables.TableKind.TypeDef, 0);
+            return MetadataToken() == MetadataTables.MakeToken(MetadataTables.TableKind.TypeDef, 0);
         }
 
         /// <summary>
@@ -348,8 +351,8 @@ namespace App.Resources
         /// </summary>
         protected virtual bool ComputeIsValueType()
         {
-            if (((DebugMethodImpl)this).GetFullText() == (string)StringTable.ModuleTypeName()
-                || ((DebugMethodImpl)this).GetFullText() == (string)StringTable.ObjectTypeName())
+            if (((TableEntry)this).FullName() == (string)StringTable.ModuleTypeName()
+                || ((TableEntry)this).FullName() == (string)StringTable.ObjectTypeName())
             {
                 return false;
             }
@@ -443,7 +446,7 @@ namespace App.Resources
         {
             if (Row != null && Row.Table().Kind() == MetadataTables.TableKind.TypeDef)
             {
-                return Module2.FindType(Row.Column(3).TokenValue(), false);
+                return Module2.ResolveTypeToken(Row.GetCell(3).AsInt32(), false);
             }
             return null;
         }
@@ -465,6 +468,230 @@ namespace App.Resources
         public void SetPreloaded(bool value)
         {
             isPreloaded = value;
+        }
+
+        /// <summary>
+        /// Column 0 of a TypeDef row.
+        /// </summary>
+        protected virtual System.Reflection.TypeAttributes Visibility()
+        {
+            return Row != null ? (System.Reflection.TypeAttributes)Row.GetCell(0).AsInt32() : System.Reflection.TypeAttributes.NotPublic;
+        }
+
+        public System.Reflection.TypeAttributes TypeFlags()
+        {
+            return Visibility();
+        }
+
+        /// <summary>
+        /// The type named by the Extends column; EnclosingType reads it.
+        /// </summary>
+        public virtual MetadataType BaseType()
+        {
+            return EnclosingType();
+        }
+
+        /// <summary>
+        /// The TypeRef rows scoped to this type; a definition has none.
+        /// </summary>
+        public virtual MetadataType[] ReferencingTypes()
+        {
+            return new MetadataType[0];
+        }
+
+        /// <summary>
+        /// The type that declares a generic parameter; for other types the outer type.
+        /// </summary>
+        public virtual MetadataType DefiningType()
+        {
+            return OuterType();
+        }
+
+        /// <summary>
+        /// Type definitions with a name: namespace, separator and name, the outer type's full name
+        /// before a nested one.
+        /// </summary>
+        public override string FullName()
+        {
+            return QualifiedRawName();
+        }
+
+        /// <summary>
+        /// A nested type names its enclosing type in a NestedClass row; the others use the type
+        /// they were given.
+        /// </summary>
+        public override MetadataType OuterType()
+        {
+            if (Signature == null && IsNested())
+            {
+                foreach (MetadataTables.TableRow nestedRow in Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.NestedClass))
+                {
+                    if (nestedRow.GetCell(0).AsInt32() == MetadataToken())
+                    {
+                        Signature = Module2.GetItem(nestedRow.GetCell(1).AsInt32()) as MetadataType;
+                    }
+                }
+            }
+            return Signature;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsNested()
+        {
+            return Row != null && Row.Table().Kind() == MetadataTables.TableKind.TypeDef
+                && (TypeFlags() & System.Reflection.TypeAttributes.VisibilityMask) > System.Reflection.TypeAttributes.Public;
+        }
+
+        /// <summary>
+        /// The type's generic parameters, or the arguments an instance was given.
+        /// </summary>
+        public virtual object[] GenericArguments()
+        {
+            if (genericArgumentValues == null)
+            {
+                genericArgumentValues = Module2 != null && Row != null && Row.Table().Kind() == MetadataTables.TableKind.TypeDef ? (object[])Module2.GetGenericParameters(this) : new object[0];
+            }
+            return genericArgumentValues;
+        }
+
+        public void SetGenericArguments(object[] arguments)
+        {
+            genericArgumentValues = arguments;
+        }
+
+        public void MarkGenericInstance(bool value)
+        {
+            isGenericInstance = value;
+        }
+
+        public void AddOptionalModifier(MetadataType modifier)
+        {
+            optionalModifiers.Add(modifier);
+        }
+
+        public void SetRequiredModifier(MetadataType modifier)
+        {
+            requiredModifier = modifier;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool HasClassLayout()
+        {
+            return ClassSize() != -1;
+        }
+
+        /// <summary>
+        /// True when the runtime type's full name is this type's or that of a base type.
+        /// </summary>
+        public bool DerivesFrom(Type type)
+        {
+            MetadataType current = BaseType();
+            for (int depth = 0; current != null && depth < 64; depth++)
+            {
+                if (current.Namespace() == type.Namespace && current.RawName() == type.Name)
+                {
+                    return true;
+                }
+                current = current.BaseType();
+            }
+            return false;
+        }
+
+        public virtual FieldDefinition[] Fields()
+        {
+            if (fields == null && Module2 != null)
+            {
+                fields = Module2.GetFieldsOfType(this);
+            }
+            return fields;
+        }
+
+        /// <summary>
+        /// The properties listed for this type by its PropertyMap row.
+        /// </summary>
+        public virtual PropertyDefinition[] Properties()
+        {
+            if (properties == null)
+            {
+                properties = (PropertyDefinition[])MemberList(MetadataTables.TableKind.PropertyMap, MetadataTables.TableKind.PropertyDef).ToArray(typeof(PropertyDefinition));
+            }
+            return properties;
+        }
+
+        /// <summary>
+        /// The events listed for this type by its EventMap row.
+        /// </summary>
+        public virtual EventDefinition[] Events()
+        {
+            if (events == null)
+            {
+                events = (EventDefinition[])MemberList(MetadataTables.TableKind.EventMap, MetadataTables.TableKind.EventDef).ToArray(typeof(EventDefinition));
+            }
+            return events;
+        }
+
+        /// <summary>
+        /// A map row names the type and the first member of its run, which ends where the next
+        /// row's run starts.
+        /// </summary>
+        private ArrayList MemberList(MetadataTables.TableKind map, MetadataTables.TableKind members)
+        {
+            ArrayList result = new ArrayList();
+            if (Module2 == null || Row == null)
+            {
+                return result;
+            }
+            MetadataTables.MetadataTable mapTable = Module2.MetadataReader().Metadata().GetTable(map);
+            MetadataTables.MetadataTable memberTable = Module2.MetadataReader().Metadata().GetTable(members);
+            for (int i = 0; i < mapTable.RowCount(); i++)
+            {
+                if (mapTable.RowAt(i).GetCell(0).AsInt32() == MetadataToken())
+                {
+                    int first = MetadataTables.GetRowIndex(mapTable.RowAt(i).GetCell(1).AsInt32());
+                    int last = i + 1 < mapTable.RowCount() ? MetadataTables.GetRowIndex(mapTable.RowAt(i + 1).GetCell(1).AsInt32()) : memberTable.RowCount();
+                    for (int row = first; row < last; row++)
+                    {
+                        result.Add(Module2.GetItemByToken(this, MetadataTables.MakeToken(members, row)));
+                    }
+                }
+            }
+            return result;
+        }
+
+        public MethodEntity FindMethod(string name)
+        {
+            foreach (MethodEntity method in Methods())
+            {
+                if (BoxedValue.FormatItemName(method, ValueTypeCode.NativeFull) == name)
+                {
+                    return method;
+                }
+            }
+            return null;
+        }
+
+        public FieldDefinition FindField(string name)
+        {
+            foreach (FieldDefinition field in Fields())
+            {
+                if (BoxedValue.FormatItemName(field, ValueTypeCode.GenericParam) == name)
+                {
+                    return field;
+                }
+            }
+            return null;
+        }
+
+        public MethodEntity MethodByToken(int token)
+        {
+            foreach (MethodEntity method in Methods())
+            {
+                if (method.MetadataToken() == token)
+                {
+                    return method;
+                }
+            }
+            return null;
         }
     }
 }

@@ -24,5 +24,27 @@ namespace App.Resources
 		#endregion
 
 
+
+        /// <summary>
+        /// The methods only the first type declares, by name, and those only the second does.
+        /// </summary>
+        internal static MethodAccessors Compare( MetadataType first, MetadataType second )
+        {
+            return new MethodAccessors( Missing( first, second ), Missing( second, first ) );
+        }
+
+        private static MethodEntity[] Missing( MetadataType from, MetadataType other )
+        {
+            System.Collections.ArrayList names = new System.Collections.ArrayList();
+            foreach ( MethodEntity method in other.Methods() )
+                names.Add( method.Name() );
+            System.Collections.ArrayList result = new System.Collections.ArrayList();
+            foreach ( MethodEntity method in from.Methods() )
+            {
+                if ( !names.Contains( method.Name() ) )
+                    result.Add( method );
+            }
+            return ( MethodEntity[] )result.ToArray( typeof( MethodEntity ) );
+        }
     }
 }

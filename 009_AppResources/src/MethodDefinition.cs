@@ -3,7 +3,7 @@ namespace App.Resources
     using System;
     using System.Reflection;
 
-    using MetadataTables = MetadataModule.MetadataTables;
+    using MetadataTables = PeFile.MetadataReader;
 
     /// <summary>
     /// Overrides the name and signature columns and resolves the owner from the metadata tables.
@@ -11,12 +11,12 @@ namespace App.Resources
     public class MethodDefinition : MethodEntity
     {
 
-        internal MethodDefinition(CodeStore store, MetadataTables.TableRow row, int token)
+        internal MethodDefinition(BoxedValue store, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         {
         }
 
-        internal MethodDefinition(CodeStore store, MetadataType parent, MetadataTables.TableRow row, int token)
+        internal MethodDefinition(BoxedValue store, MetadataType parent, MetadataTables.TableRow row, int token)
             : base(store, parent, row, token)
         {
         }
@@ -28,12 +28,12 @@ namespace App.Resources
 
         public override byte[] RawSignature()
         {
-            return Row.Column(2).Bytes();
+            return Row.GetCell(2).AsBlob();
         }
 
         public override string Name()
         {
-            return DiagnosticsHost.ByteFormat.GetString(Row.Column(1).StringData());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -58,11 +58,11 @@ namespace App.Resources
         {
             if (Signature == null)
             {
-                MetadataTables.TableRow row = Module2.Metadata().Tables().GetRow(GetToken());
+                MetadataTables.TableRow row = Module2.MetadataReader().Metadata().GetRow(MetadataToken());
                 if (row == null)
                 {
                     // Throws if the token has no row in the tables.
-                    throw new MetadataModule.MetadataException(string.Format(MetadataModule.Errors.MissingRow, MetadataTables.FormatToken(GetToken())));
+                    throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingRow, MetadataTables.FormatToken(MetadataToken())));
                 }
                 // Owner search by member range. Column 4 of each TypeDef row holds its first
                 // member row. The owner is the last type whose start is not beyond this row, or
@@ -70,14 +70,14 @@ namespace App.Resources
                 // loop stops at index 2 and the owner is type 1.
                 if (row.Table().Kind() == MetadataTables.TableKind.FieldDef)
                 {
-                    int rowIndex = MetadataTables.RowIndex(GetToken());
-                    MetadataTables.MetadataTable typeTable = Module2.Metadata().Tables().GetTable(MetadataTables.TableKind.TypeDef);
+                    int rowIndex = MetadataTables.GetRowIndex(MetadataToken());
+                    MetadataTables.MetadataTable typeTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.TypeDef);
                     int typeIndex = 0;
                     int firstMember = -1;
                     typeIndex = 0;
-                    for (; typeIndex < typeTable.Count(); typeIndex++)
+                    for (; typeIndex < typeTable.RowCount(); typeIndex++)
                     {
-                        firstMember = typeTable.Row(typeIndex).Column(4).IntValue();
+                        firstMember = typeTable.RowAt(typeIndex).GetCell(4).AsInt32();
                         if (firstMember > rowIndex)
                         {
                             break;
@@ -89,7 +89,7 @@ namespace App.Resources
                     }
                     else
                     {
-                        rowIndex = typeTable.Count() - 1;
+                        rowIndex = typeTable.RowCount() - 1;
                     }
                     Signature = (MetadataType)Module2.GetItem(MetadataTables.MakeToken(typeTable.Kind(), rowIndex));
                 }
@@ -97,9 +97,9 @@ namespace App.Resources
                 {
                     // For a MemberRef, column 0 is the parent. A method parent gives its own outer
                     // type, and any other kind leaves Signature null.
-                    int parentToken = row.Column(0).TokenValue();
-                    Module2.Metadata().Tables().GetRow(parentToken);
-                    DebugMethodImpl parent = Module2.GetItem(parentToken);
+                    int parentToken = row.GetCell(0).AsInt32();
+                    Module2.MetadataReader().Metadata().GetRow(parentToken);
+                    TableEntry parent = Module2.GetItem(parentToken);
                     if (parent is MetadataType)
                     {
                         Signature = parent as MetadataType;
@@ -119,23 +119,23 @@ namespace App.Resources
             Signature = ((MemberItem)this).OuterType();
             if (Signature != null)
             {
-                result += (string)StringTable.ScopeSeparator() + ((DebugMethodImpl)Signature).GetFullText();
+                result += (string)StringTable.ScopeSeparator() + ((TableEntry)Signature).FullName();
             }
-            DebugMethodImpl scope = null;
+            TableEntry scope = null;
             if (Signature != null)
             {
                 // Reference-kind owners take the resolution scope. Definitions and methods use
                 // this item's scope.
-                if (((DebugMethodImpl)Signature).GetKind() == MetadataKind.TypeRef
-                 || ((DebugMethodImpl)Signature).GetKind() == MetadataKind.ModuleRef
-                 || ((DebugMethodImpl)Signature).GetKind() == MetadataKind.AssemblyRef)
+                if (((TableEntry)Signature).Kind() == MetadataKind.TypeRef
+                 || ((TableEntry)Signature).Kind() == MetadataKind.ModuleRef
+                 || ((TableEntry)Signature).Kind() == MetadataKind.AssemblyRef)
                 {
                     scope = OwningScope();
                 }
-                else if (((DebugMethodImpl)Signature).GetKind() == MetadataKind.Type
-                      || ((DebugMethodImpl)Signature).GetKind() == MetadataKind.Method)
+                else if (((TableEntry)Signature).Kind() == MetadataKind.Type
+                      || ((TableEntry)Signature).Kind() == MetadataKind.Method)
                 {
-                    scope = ((DebugMethodImpl)this).GetScope();
+                    scope = Module();
                 }
             }
             if (scope != null)
@@ -145,14 +145,14 @@ namespace App.Resources
             return result;
         }
 
-        public DebugMethodImpl OwningScope()
+        public TableEntry OwningScope()
         {
-            return Module2.GetResolutionScope((MemberItem)this);
+            return Module2.ResolveReference((MemberItem)this);
         }
 
         public override RawValueBlock[] RawValues()
         {
-            return Module2.GetRawValues((DebugMethodImpl)this);
+            return Module2.GetPermissionsFor((TableEntry)this);
         }
     }
 }

@@ -1,6 +1,6 @@
 namespace App.Resources
 {
-    using MetadataTables = MetadataModule.MetadataTables;
+    using MetadataTables = PeFile.MetadataReader;
 
     /// <summary>
     /// Method or member reference whose access and static checks decode
@@ -9,7 +9,7 @@ namespace App.Resources
     public class MethodEntity : ReferenceEntity
     {
         protected byte[] signatureBytes;
-        internal MethodContext context;
+        internal ParameterSignature context;
         private MethodEntity resolvedMethod;
         private bool isResolved;
         private MetadataItem[] items;
@@ -17,11 +17,11 @@ namespace App.Resources
         private MethodEntity.ResolutionState state;
         private PermissionFlags permissions = PermissionFlags.All;
 
-        internal MethodEntity(CodeStore store, MetadataTables.TableRow row, int token)
+        internal MethodEntity(BoxedValue store, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         { }
 
-        internal MethodEntity(CodeStore store, MetadataType parent, MetadataTables.TableRow row, int token)
+        internal MethodEntity(BoxedValue store, MetadataType parent, MetadataTables.TableRow row, int token)
             : base(store, parent, row, token)
         { }
 
@@ -33,7 +33,7 @@ namespace App.Resources
 
         public override byte[] RawSignature()
         {
-            return Row.Column(4).Bytes();
+            return Row.GetCell(4).AsBlob();
         }
 
         public virtual string NamespacedName()
@@ -50,74 +50,72 @@ namespace App.Resources
 
         public virtual MetadataType ContextType()
         {
-            return Context().Owner;
+            return Context().TypeRef;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public virtual bool HasThis()
         {
-            return Context().HasThis;
+            return (Context().ReturnType & OptionFlags.HasThis) != 0;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsPrivate()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Private;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Private;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsPublic()
         {
-            // MemberAccessMask compared with PrivateScope means an access value of zero. Public
-            // has its own value.
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.PrivateScope;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Public;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsFamily()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Family;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Family;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsAssembly()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Assembly;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.Assembly;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsFamilyAndAssembly()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.FamANDAssem;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.FamANDAssem;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsFamilyOrAssembly()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.FamORAssem;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.FamORAssem;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public virtual bool IsStatic()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.Static) == System.Reflection.MethodAttributes.Static;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.Static) == System.Reflection.MethodAttributes.Static;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsAbstract()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.Abstract) == System.Reflection.MethodAttributes.Abstract;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.Abstract) == System.Reflection.MethodAttributes.Abstract;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
         public bool IsSpecialName()
         {
-            return (MethodFlags() & System.Reflection.MethodAttributes.SpecialName) == System.Reflection.MethodAttributes.SpecialName;
+            return (AccessAttributes() & System.Reflection.MethodAttributes.SpecialName) == System.Reflection.MethodAttributes.SpecialName;
         }
 
         public MethodEntity Resolve()
         {
-            return Module2.ResolveMethod(this);
+            return this is MethodDefinition ? Module2.ResolveMethod((MethodDefinition)this) : this;
         }
 
         internal enum ResolutionState
@@ -125,6 +123,106 @@ namespace App.Resources
             Unresolved = 0,
             Resolving = 1,
             Resolved = 2
+        }
+
+        /// <summary>
+        /// Column 2 of a MethodDef row.
+        /// </summary>
+        public virtual System.Reflection.MethodAttributes AccessAttributes()
+        {
+            return (System.Reflection.MethodAttributes)(ushort)Row.GetCell(2).AsInt16();
+        }
+
+        public BoxedValue DeclaringAssembly
+        {
+            get { return Module2; }
+        }
+
+        /// <summary>
+        /// The decoded signature, read once.
+        /// </summary>
+        public ParameterSignature Context()
+        {
+            if (context == null)
+            {
+                context = Module2.ReadMethodHeader(this);
+            }
+            return context;
+        }
+
+        public ParameterItem[] GetParameters()
+        {
+            return Context().Parameters;
+        }
+
+        public MetadataType ReturnType()
+        {
+            return Context().TypeRef;
+        }
+
+        public OptionFlags CallFlags()
+        {
+            return Context().ReturnType;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsVarArg()
+        {
+            return (CallFlags() & OptionFlags.VarArg) != 0;
+        }
+
+        /// <summary>
+        /// Column 0 of a MethodDef row.
+        /// </summary>
+        public int GetRva()
+        {
+            return Row != null && Row.Table().Kind() == MetadataTables.TableKind.MethodDef ? Row.GetCell(0).AsInt32() : 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool HasBody()
+        {
+            return GetRva() != 0;
+        }
+
+        /// <summary>
+        /// A MethodSpec's instantiation blob; the generic arguments are decoded from it.
+        /// </summary>
+        internal void SetInstantiation(byte[] blob)
+        {
+            signatureBytes = blob;
+            context = null;
+        }
+
+        internal byte[] GetInstantiationBlob()
+        {
+            return signatureBytes;
+        }
+
+        public MetadataItem[] GenericArguments()
+        {
+            if (items == null && Module2 != null)
+            {
+                items = Module2.GetGenericParameters(this);
+            }
+            return items;
+        }
+
+        internal void SetGenericArguments(MetadataItem[] arguments)
+        {
+            items = arguments;
+        }
+
+        /// <summary>
+        /// A method made without its type is owned by the TypeDef whose method list holds it.
+        /// </summary>
+        public override MetadataType OuterType()
+        {
+            if (Signature == null && Row != null && Row.Table().Kind() == MetadataTables.TableKind.MethodDef)
+            {
+                Signature = Module2.FindDeclaringType(MetadataToken(), 5);
+            }
+            return Signature;
         }
     }
 }

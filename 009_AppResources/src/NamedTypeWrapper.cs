@@ -35,7 +35,7 @@ namespace App.Resources
             return WrappedType();
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             return WrappedType().Module();
         }
@@ -69,7 +69,7 @@ namespace App.Resources
             }
             else if (wrappedItem is SyntheticMethod)
             {
-                resultName = CodeStore.NameBuilder.Compose((wrappedItem as SyntheticMethod).Context(), elementName);
+                resultName = BoxedValue.NameFormatter.FormatSignature((wrappedItem as SyntheticMethod).Context(), elementName);
             }
             return resultName;
         }
@@ -83,9 +83,9 @@ namespace App.Resources
             string resultName = Name();
 
             if (wrappedItem.Kind() == MetadataKind.Type
-                && ((DebugMethodImpl)wrappedItem).GetScope() != null)
+                && wrappedItem.Module() != null)
             {
-                resultName += (string)StringTable.ScopeSeparator() + ((DebugMethodImpl)wrappedItem).GetScope().GetDisplayText();
+                resultName += (string)StringTable.ScopeSeparator() + wrappedItem.Module().GetDisplayText();
             }
             else if (wrappedItem.Kind() == MetadataKind.TypeRef
                 && (wrappedItem as TypeReference).ResolutionScope() != null)

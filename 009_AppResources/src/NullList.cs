@@ -68,7 +68,7 @@ namespace App.Resources
         /// </summary>
         public int Add(object value)
         {
-            Console.WriteLine(DiagnosticsHost.ByteFormat.__n140ad0841b7999e39160d942((string) value));
+            Console.WriteLine(DiagnosticsHost.ByteFormat.CleanName((string) value));
             return 0;
         }
 

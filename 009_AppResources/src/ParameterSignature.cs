@@ -40,7 +40,7 @@ namespace App.Resources
 
         /// <summary>
         /// Matches only when return flags, the optional flag, the type reference and each
-        /// parameter's Attributes() result all agree. Null on both sides counts as equal.
+        /// parameter's type all agree. Null on both sides counts as equal.
         /// MarshalInfo is not compared.
         /// </summary>
         public bool MatchesSignature(ParameterSignature other)
@@ -77,8 +77,8 @@ namespace App.Resources
             // Both lengths are equal at this point, so notThisGenArgs[i] stays in range.
             for ( int i = 0; i < thisGenArgs.Length; i++ )
             {
-                MetadataType tc2 = thisGenArgs[ i ] != null ? thisGenArgs[ i ].Attributes() : null;
-                MetadataType tc3 = notThisGenArgs[ i ] != null ? notThisGenArgs[ i ].Attributes() : null;
+                MetadataType tc2 = thisGenArgs[ i ] != null ? thisGenArgs[ i ].ParameterType() : null;
+                MetadataType tc3 = notThisGenArgs[ i ] != null ? notThisGenArgs[ i ].ParameterType() : null;
                 if ( ( tc2 == null ) != ( tc3 == null ) )
                     return false;
                 if ( tc2 != null && tc3 != null )

@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 
 namespace App.Resources
@@ -164,9 +165,9 @@ namespace App.Resources
     public PeFile.PInvokeInfo GetPInvokeInfo(MethodEntity method)
     {
       // PrivateScope is zero, so this comparison tests that the PinvokeImpl bit is clear.
-      if (this.metadata == null || this.reader == null || (method.GetAttributes() & MethodAttributes.PinvokeImpl) == MethodAttributes.PrivateScope)
+      if (this.metadata == null || this.reader == null || (method.AccessAttributes() & MethodAttributes.PinvokeImpl) == MethodAttributes.PrivateScope)
         return (PeFile.PInvokeInfo) null;
-      int token = method.GetToken();
+      int token = method.MetadataToken();
       PeFile.MetadataReader.MetadataTable implMap = this.Metadata().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
       // The ImplMap rows are scanned linearly and the first row whose member column equals the
       // method token wins. If no row matches, the result is null.
@@ -300,12 +301,12 @@ namespace App.Resources
         ParameterItem[] parameters = method.GetParameters();
         // Instructions are decoded with the metadata of the method's own owner, not necessarily
         // with this PeFile's reader.
-        PeFile.MetadataReader metadataReader = ((TableEntry) method).GetOwner().MetadataReader().Metadata();
+        PeFile.MetadataReader metadataReader = ((TableEntry) method).Module().MetadataReader().Metadata();
         while (binaryReader.BaseStream.Position < binaryReader.BaseStream.Length)
         {
           EntryRecord instruction = metadataReader.ReadInstruction(method, binaryReader);
           OpCode opCode = instruction.Kind;
-          if (opCode.Equals((object) OpCodes.Ldarg_S) || opCode.Equals((object) OpCodes.Ldarga_S) || (opCode.Equals((object) OpCodes.Starg_S) || opCode.Equals((object) OpCodes.Ldarg)) || (opCode.Equals((object) OpCodes.Ldarga) || opCode.Equals((object) OpCodes.Starg)))
+          if (opCode.Equals((object) (OpCode) OpCodes.Ldarg_S) || opCode.Equals((object) (OpCode) OpCodes.Ldarga_S) || (opCode.Equals((object) (OpCode) OpCodes.Starg_S) || opCode.Equals((object) (OpCode) OpCodes.Ldarg)) || (opCode.Equals((object) (OpCode) OpCodes.Ldarga) || opCode.Equals((object) (OpCode) OpCodes.Starg)))
           {
             bool isIndex = true;
             try
@@ -378,7 +379,7 @@ namespace App.Resources
           }
           else
           {
-            new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.InvalidParameter, (object) method.GetName(), (object) index));
+            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.InvalidParameter, (object) method.Name(), (object) index));
           }
         }
       }
@@ -387,8 +388,8 @@ namespace App.Resources
       // flag is false when any argument operand stayed numeric. That is the only difference
       // between the two EntryList calls.
       if (!flag)
-        return new EntryList(method, header.GetCode().Length, header.GetClauses(), localTypes, handlers, records, false);
-      return new EntryList(method, header.GetCode().Length, header.GetClauses(), localTypes, handlers, records);
+        return new EntryList(method, header.GetCode().Length, header.MaxStack(), localTypes, handlers, records, false);
+      return new EntryList(method, header.GetCode().Length, header.MaxStack(), localTypes, handlers, records);
     }
 
     internal class ParseException : Exception
@@ -564,7 +565,7 @@ namespace App.Resources
         else
         {
           if (((int) flags & 3) != 3)
-            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.InvalidMethodBody, (object) method.GetName(), (object) method.GetToken()));
+            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.InvalidMethodBody, (object) method.Name(), (object) method.MetadataToken()));
           int secondByte = (int) br.ReadByte();
           ushort headerFlags = (ushort) ((int) flags | (secondByte & 15) << 8);
           this.maxStack = br.ReadUInt16();
@@ -735,7 +736,7 @@ namespace App.Resources
       public PeImage(string file_name, BinaryReader br)
       {
         this.DirectoryList = new ArrayList();
-        PeFormat.ReadDosHeader(br, ref this.DosHeaderInfo);
+        PeFormat.Read(br, ref this.DosHeaderInfo);
         // Cell1 must equal the DOS header magic value. Flags is the offset of the PE signature and
         // must lie inside the file.
         if ((int) this.DosHeaderInfo.Cell1 != 23117)
@@ -762,36 +763,38 @@ namespace App.Resources
         // HeaderOffset is the file offset of the optional header. DataPosition further down is the
         // offset of the BaseOfData field.
         this.NtHeaders.HeaderOffset = (int) br.BaseStream.Position;
-        br.ReadBytes(4);
-        this.NtHeaders.ImageBase = br.ReadUInt32();
-        this.NtHeaders.SectionAlignment = br.ReadUInt32();
-        this.NtHeaders.FileAlignment = br.ReadUInt32();
-        this.NtHeaders.MajorOsVersion = br.ReadUInt32();
-        this.NtHeaders.MinorOsVersion = br.ReadUInt32();
-        // IsPe32 reads FileHeader.Machine, so the COFF header has to be filled in before any
-        // optional-header field that depends on it is read.
-        if (this.IsPe32())
-        {
-          this.NtHeaders.MajorImageVersion = br.ReadUInt32();
-          this.NtHeaders.SizeOfImage = (ulong) br.ReadUInt32();
-        }
-        else
-          this.NtHeaders.SizeOfImage = br.ReadUInt64();
-        this.NtHeaders.SymbolTablePointer = br.ReadUInt32();
-        this.SymbolTableOffset = (int) this.NtHeaders.SymbolTablePointer;
-        this.NtHeaders.NumberOfSymbols = br.ReadUInt32();
-        this.SymbolCount = (int) this.NtHeaders.NumberOfSymbols;
-        this.NtHeaders.MajorLinkerVersion = br.ReadUInt16();
-        this.NtHeaders.MinorLinkerVersion = br.ReadUInt16();
-        this.NtHeaders.SizeOfCode = br.ReadUInt16();
-        this.NtHeaders.SizeOfInitializedData = br.ReadUInt16();
-        this.NtHeaders.SizeOfUninitializedData = br.ReadUInt16();
-        this.NtHeaders.AddressOfEntryPoint = br.ReadUInt16();
+        this.NtHeaders.Magic = br.ReadUInt16();
+        this.NtHeaders.MajorLinkerVersion = (ushort) br.ReadByte();
+        this.NtHeaders.MinorLinkerVersion = (ushort) br.ReadByte();
+        this.NtHeaders.SizeOfCode = br.ReadUInt32();
+        this.NtHeaders.SizeOfInitializedData = br.ReadUInt32();
+        this.NtHeaders.SizeOfUninitializedData = br.ReadUInt32();
+        this.NtHeaders.AddressOfEntryPoint = br.ReadUInt32();
         this.NtHeaders.BaseOfCode = br.ReadUInt32();
         this.NtHeaders.DataPosition = br.BaseStream.Position;
-        this.NtHeaders.BaseOfData = br.ReadUInt32();
+        // IsPe32 reads NtHeaders.Magic, read just above. PE32 has BaseOfData and a 4-byte
+        // ImageBase where PE32+ has an 8-byte ImageBase.
+        if (this.IsPe32())
+        {
+          this.NtHeaders.BaseOfData = br.ReadUInt32();
+          this.NtHeaders.ImageBase = (ulong) br.ReadUInt32();
+        }
+        else
+          this.NtHeaders.ImageBase = br.ReadUInt64();
+        this.NtHeaders.SectionAlignment = br.ReadUInt32();
+        this.NtHeaders.FileAlignment = br.ReadUInt32();
+        this.NtHeaders.MajorOsVersion = (uint) br.ReadUInt16();
+        this.NtHeaders.MinorOsVersion = (uint) br.ReadUInt16();
+        this.NtHeaders.MajorImageVersion = (uint) br.ReadUInt16();
+        br.ReadBytes(6);
         this.NtHeaders.Reserved1 = br.ReadUInt32();
+        this.NtHeaders.SizeOfImage = (ulong) br.ReadUInt32();
         this.NtHeaders.Reserved2 = br.ReadUInt32();
+        br.ReadUInt32();
+        this.NtHeaders.SymbolTablePointer = this.FileHeader.PointerToSymbolTable;
+        this.SymbolTableOffset = (int) this.NtHeaders.SymbolTablePointer;
+        this.NtHeaders.NumberOfSymbols = this.FileHeader.NumberOfSymbols;
+        this.SymbolCount = (int) this.NtHeaders.NumberOfSymbols;
         this.NtHeaders.Subsystem = br.ReadUInt16();
         this.NtHeaders.DllCharacteristics = br.ReadUInt16();
         // These four sizes are 4 bytes each in the 32-bit layout and 8 bytes each otherwise. Both
@@ -886,9 +889,8 @@ namespace App.Resources
 
       private bool IsPe32()
       {
-        // Only the high byte of Machine is compared. Machine 0x014C gives 0x0100 and takes the
-        // 32-bit field layout. Machine 0x8664 gives 0x8600 and takes the 64-bit layout.
-        return ((int) this.FileHeader.Machine & 65280) == 256;
+        // The optional header's magic is 0x10B for PE32 and 0x20B for PE32+.
+        return (int) this.NtHeaders.Magic == 267;
       }
 
       private PeFile.PeImage.DataRange ReadDataRange(BinaryReader br)
@@ -1025,7 +1027,8 @@ namespace App.Resources
       public struct OptionalHeader
       {
         internal int HeaderOffset;
-        internal uint ImageBase;
+        internal ushort Magic;
+        internal ulong ImageBase;
         internal uint SectionAlignment;
         internal uint FileAlignment;
         internal uint MajorOsVersion;
@@ -1036,10 +1039,10 @@ namespace App.Resources
         internal uint NumberOfSymbols;
         internal ushort MajorLinkerVersion;
         internal ushort MinorLinkerVersion;
-        internal ushort SizeOfCode;
-        internal ushort SizeOfInitializedData;
-        internal ushort SizeOfUninitializedData;
-        internal ushort AddressOfEntryPoint;
+        internal uint SizeOfCode;
+        internal uint SizeOfInitializedData;
+        internal uint SizeOfUninitializedData;
+        internal uint AddressOfEntryPoint;
         internal uint BaseOfCode;
         internal uint BaseOfData;
         internal long DataPosition;
@@ -1304,13 +1307,7 @@ namespace App.Resources
         while (this.reader.BaseStream.Position < this.end)
         {
           if ((int) this.reader.ReadByte() == 0)
-          {
-            // An entry that starts with the terminator is read as the single byte 0, which
-            // DecodeUtf8 turns into null.
-            if (count == 0)
-              ++count;
             break;
-          }
           ++count;
         }
         this.reader.BaseStream.Position = position;
@@ -1382,7 +1379,7 @@ namespace App.Resources
     {
       internal PeFile.MetadataReader.MetadataStreamHeader Header;
       internal PeFile.MetadataReader Owner;
-      internal PeFile.MetadataReader.MetadataTable[] Tables = new PeFile.MetadataReader.MetadataTable[44];
+      internal PeFile.MetadataReader.MetadataTable[] Tables = new PeFile.MetadataReader.MetadataTable[45];
 
       internal TableSet(PeFile.MetadataReader mp, PeFile.MetadataReader.MetadataStreamHeader header)
       {
@@ -1395,7 +1392,7 @@ namespace App.Resources
         lock (this)
         {
           // The high byte of a token selects the table, so 0x06000012 selects table 6. Indices of
-          // 44 or more give null.
+          // 45 or more give null.
           int index = val >> 24;
           if (index >= this.Tables.Length)
             return (PeFile.MetadataReader.MetadataTable) null;
@@ -1427,7 +1424,7 @@ namespace App.Resources
           int num = PeFile.MetadataReader.GetRowIndex(val);
           if (num == -1)
             return (PeFile.MetadataReader.TableRow) null;
-          if (num > table.RowCount())
+          if (num >= table.RowCount())
             return (PeFile.MetadataReader.TableRow) null;
           return table.RowAt(num);
         }
@@ -1515,42 +1512,42 @@ namespace App.Resources
       {
         foreach (FieldInfo fieldInfo in typeof (OpCodes).GetFields(PeFile.MetadataReader.MemberFlags))
         {
-          if (fieldInfo.FieldType == typeof (OpCode))
+          if (fieldInfo.FieldType == typeof (System.Reflection.Emit.OpCode))
           {
-            OpCode opCode = (OpCode) fieldInfo.GetValue((object) null);
+            System.Reflection.Emit.OpCode opCode = (System.Reflection.Emit.OpCode) fieldInfo.GetValue((object) null);
             // Keys are the opcode value as an unsigned 16-bit number, so two-byte opcodes land at
             // 0xFE00 and above. Ceq, for example, is stored under 65025.
-            t[(object) (ushort) opCode.GetOpCodeValue()] = (object) opCode;
+            t[(object) (ushort) opCode.Value] = (object) (OpCode) opCode;
           }
         }
         // These entries store the two-byte opcodes under their unsigned keys explicitly.
-        t[(object) (ushort) 65024] = (object) OpCodes.Arglist;
-        t[(object) (ushort) 65025] = (object) OpCodes.Ceq;
-        t[(object) (ushort) 65026] = (object) OpCodes.Cgt;
-        t[(object) (ushort) 65027] = (object) OpCodes.Cgt_Un;
-        t[(object) (ushort) 65028] = (object) OpCodes.Clt;
-        t[(object) (ushort) 65029] = (object) OpCodes.Clt_Un;
-        t[(object) (ushort) 65030] = (object) OpCodes.Ldftn;
-        t[(object) (ushort) 65031] = (object) OpCodes.Ldvirtftn;
-        t[(object) (ushort) 65033] = (object) OpCodes.Ldarg;
-        t[(object) (ushort) 65034] = (object) OpCodes.Ldarga;
-        t[(object) (ushort) 65035] = (object) OpCodes.Starg;
-        t[(object) (ushort) 65036] = (object) OpCodes.Ldloc;
-        t[(object) (ushort) 65037] = (object) OpCodes.Ldloca;
-        t[(object) (ushort) 65038] = (object) OpCodes.Stloc;
-        t[(object) (ushort) 65039] = (object) OpCodes.Localloc;
-        t[(object) (ushort) 65041] = (object) OpCodes.Endfilter;
-        t[(object) (ushort) 65042] = (object) OpCodes.Unaligned;
-        t[(object) (ushort) 65043] = (object) OpCodes.Volatile;
-        t[(object) (ushort) 65044] = (object) OpCodes.Tailcall;
-        t[(object) (ushort) 65045] = (object) OpCodes.Initobj;
-        t[(object) (ushort) 65046] = (object) OpCodes.Constrained;
-        t[(object) (ushort) 65047] = (object) OpCodes.Cpblk;
-        t[(object) (ushort) 65048] = (object) OpCodes.Initblk;
-        t[(object) (ushort) 65050] = (object) OpCodes.Rethrow;
-        t[(object) (ushort) 65052] = (object) OpCodes.Sizeof;
-        t[(object) (ushort) 65053] = (object) OpCodes.Refanytype;
-        t[(object) (ushort) 65054] = (object) OpCodes.Readonly;
+        t[(object) (ushort) 65024] = (object) (OpCode) OpCodes.Arglist;
+        t[(object) (ushort) 65025] = (object) (OpCode) OpCodes.Ceq;
+        t[(object) (ushort) 65026] = (object) (OpCode) OpCodes.Cgt;
+        t[(object) (ushort) 65027] = (object) (OpCode) OpCodes.Cgt_Un;
+        t[(object) (ushort) 65028] = (object) (OpCode) OpCodes.Clt;
+        t[(object) (ushort) 65029] = (object) (OpCode) OpCodes.Clt_Un;
+        t[(object) (ushort) 65030] = (object) (OpCode) OpCodes.Ldftn;
+        t[(object) (ushort) 65031] = (object) (OpCode) OpCodes.Ldvirtftn;
+        t[(object) (ushort) 65033] = (object) (OpCode) OpCodes.Ldarg;
+        t[(object) (ushort) 65034] = (object) (OpCode) OpCodes.Ldarga;
+        t[(object) (ushort) 65035] = (object) (OpCode) OpCodes.Starg;
+        t[(object) (ushort) 65036] = (object) (OpCode) OpCodes.Ldloc;
+        t[(object) (ushort) 65037] = (object) (OpCode) OpCodes.Ldloca;
+        t[(object) (ushort) 65038] = (object) (OpCode) OpCodes.Stloc;
+        t[(object) (ushort) 65039] = (object) (OpCode) OpCodes.Localloc;
+        t[(object) (ushort) 65041] = (object) (OpCode) OpCodes.Endfilter;
+        t[(object) (ushort) 65042] = (object) (OpCode) OpCodes.Unaligned;
+        t[(object) (ushort) 65043] = (object) (OpCode) OpCodes.Volatile;
+        t[(object) (ushort) 65044] = (object) (OpCode) OpCodes.Tailcall;
+        t[(object) (ushort) 65045] = (object) (OpCode) OpCodes.Initobj;
+        t[(object) (ushort) 65046] = (object) (OpCode) OpCodes.Constrained;
+        t[(object) (ushort) 65047] = (object) (OpCode) OpCodes.Cpblk;
+        t[(object) (ushort) 65048] = (object) (OpCode) OpCodes.Initblk;
+        t[(object) (ushort) 65050] = (object) (OpCode) OpCodes.Rethrow;
+        t[(object) (ushort) 65052] = (object) (OpCode) OpCodes.Sizeof;
+        t[(object) (ushort) 65053] = (object) (OpCode) OpCodes.Refanytype;
+        t[(object) (ushort) 65054] = (object) (OpCode) OpCodes.Readonly;
       }
 
       public string FilePath()
@@ -1653,7 +1650,7 @@ namespace App.Resources
         {
           PeFile.MetadataReader.TableRow row = this.GetRow(token);
           if (row == null)
-            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingRow, (object) this.FormatToken(token)));
+            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingRow, (object) PeFile.MetadataReader.FormatToken(token)));
           string text = string.Empty;
           text += row.GetCell((string) StringTable.NameColumn()).AsString();
           text = text + (string) StringTable.VersionPrefix() + row.GetCell((string) StringTable.MajorVersionColumn()).AsInt16().ToString() + (string) StringTable.VersionSeparator() + row.GetCell((string) StringTable.MinorVersionColumn()).AsInt16().ToString() + (string) StringTable.VersionSeparator() + row.GetCell((string) StringTable.BuildNumberColumn()).AsInt16().ToString() + (string) StringTable.VersionSeparator() + row.GetCell((string) StringTable.RevisionNumberColumn()).AsInt16().ToString();
@@ -1688,7 +1685,7 @@ namespace App.Resources
         {
           PeFile.MetadataReader.TableRow row = this.GetRow(asmref);
           if (row == null)
-            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingBlobRow, (object) this.FormatToken(asmref)));
+            throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingBlobRow, (object) PeFile.MetadataReader.FormatToken(asmref)));
           return row.GetCell((string) StringTable.BlobColumn()).AsBlob();
         }
       }
@@ -2241,18 +2238,18 @@ namespace App.Resources
         public const byte Array = (byte) 20;
         public const byte GenericInstance = (byte) 21;
         public const byte TypedByRef = (byte) 22;
-        public const byte IntPtr = (byte) 23;
-        public const byte UIntPtr = (byte) 24;
-        public const byte FunctionPointer = (byte) 25;
-        public const byte Object = (byte) 26;
-        public const byte SzArray = (byte) 27;
-        public const byte MethodVar = (byte) 28;
-        public const byte CModReqd = (byte) 29;
-        public const byte CModOpt = (byte) 30;
-        public const byte Internal = (byte) 31;
-        public const byte Modifier = (byte) 32;
-        public const byte Sentinel = (byte) 33;
-        public const byte Pinned = (byte) 34;
+        public const byte IntPtr = (byte) 24;
+        public const byte UIntPtr = (byte) 25;
+        public const byte FunctionPointer = (byte) 27;
+        public const byte Object = (byte) 28;
+        public const byte SzArray = (byte) 29;
+        public const byte MethodVar = (byte) 30;
+        public const byte CModReqd = (byte) 31;
+        public const byte CModOpt = (byte) 32;
+        public const byte Internal = (byte) 33;
+        public const byte Modifier = (byte) 64;
+        public const byte Sentinel = (byte) 65;
+        public const byte Pinned = (byte) 69;
         public const byte Reserved64 = (byte) 64;
         public const byte Reserved65 = (byte) 65;
         public const byte Reserved69 = (byte) 69;

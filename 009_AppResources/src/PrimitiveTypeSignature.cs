@@ -2,7 +2,7 @@ namespace App.Resources
 {
     /// <summary>
     /// Built-in type identified by a signature element-type code. Its size and name come from
-    /// CodeStore helpers.
+    /// BoxedValue helpers.
     /// </summary>
     public class PrimitiveTypeSignature : MetadataType
     {
@@ -16,10 +16,10 @@ namespace App.Resources
 
         public override int ClassSize()
         {
-            return CodeStore.GetElementSize(elementType);
+            return BoxedValue.GetPrimitiveSize(elementType);
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             return null;
         }
@@ -48,7 +48,35 @@ namespace App.Resources
 
         public override string DisplayName()
         {
-            return CodeStore.NameBuilder.ElementTypeName(elementType);
+            return BoxedValue.NameFormatter.GetCorTypeKeyword(elementType);
+        }
+
+        /// <summary>
+        /// The runtime type of the element type code (ECMA-335 II.23.1.16).
+        /// </summary>
+        public System.Type ClrType()
+        {
+            switch (elementType)
+            {
+                case 0x01: return typeof(void);
+                case 0x02: return typeof(bool);
+                case 0x03: return typeof(char);
+                case 0x04: return typeof(sbyte);
+                case 0x05: return typeof(byte);
+                case 0x06: return typeof(short);
+                case 0x07: return typeof(ushort);
+                case 0x08: return typeof(int);
+                case 0x09: return typeof(uint);
+                case 0x0A: return typeof(long);
+                case 0x0B: return typeof(ulong);
+                case 0x0C: return typeof(float);
+                case 0x0D: return typeof(double);
+                case 0x0E: return typeof(string);
+                case 0x16: return typeof(System.TypedReference);
+                case 0x18: return typeof(System.IntPtr);
+                case 0x19: return typeof(System.UIntPtr);
+                default: return typeof(object);
+            }
         }
     }
 }

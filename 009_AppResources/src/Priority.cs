@@ -9,5 +9,6 @@ namespace App.Resources {
         Normal = 3,
         High = 4,
         Highest = 5,
+        NewString = 6,
     }
 }

@@ -1,25 +1,25 @@
 namespace App.Resources {
     public class PropertyDefinition : MemberItem {
-        internal PropertyDefinition(BoxedValue module, MetadataModule.MetadataTables.TableRow row, int index)
+        internal PropertyDefinition(BoxedValue module, PeFile.MetadataReader.TableRow row, int index)
             : base(module, row, index) {
         }
-        internal PropertyDefinition(BoxedValue module, MetadataType owner, MetadataModule.MetadataTables.TableRow row, int index)
+        internal PropertyDefinition(BoxedValue module, MetadataType owner, PeFile.MetadataReader.TableRow row, int index)
             : base(module, owner, row, index) {
         }
 
         public override string Name()
         {
-            return DiagnosticsHost.ByteFormat.ToText(Row.GetColumn(1).GetStringBytes());
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
         }
 
         public override string FullName() {
             string s = Name();
-            this.Signature = ResolveOwner();
+            this.Signature = OuterType();
             if (this.Signature != null) {
-                s += (string)StringTable.GetSeparator() + ((TableEntry)this.Signature).GetKind();
+                s += (string)StringTable.GetSeparator() + ((TableEntry)this.Signature).Kind();
             }
 			// Module display name always ends the full name, whatever the owner kind.
-			s += (string)StringTable.GetSeparator() + this.Module().GetDisplayName();
+			s += (string)StringTable.GetSeparator() + this.Module().GetDisplayText();
             return s;
         }
 
@@ -35,7 +35,7 @@ namespace App.Resources {
 			}
 			ParameterItem[] charr = this.GetAccessors();
 			for (int i = 0; i < charr.Length; i++) {
-				if (BoxedValue.IsHidden(charr[i].Attributes())) {
+				if (BoxedValue.IsHidden(charr[i].ParameterType())) {
 					return true;
 				}
 			}
@@ -44,7 +44,7 @@ namespace App.Resources {
 
 		public MetadataType GetDeclaringType() {
 			// The declaring type is decoded from the property's signature blob in column 2.
-			return Module2.DecodeSignatureType(this, Row.GetColumn(2).GetBlob());
+			return Module2.DecodeSignatureBytes(this, Row.GetCell(2).AsBlob());
 		}
 
 		public ParameterItem[] GetAccessors() {
@@ -78,19 +78,19 @@ namespace App.Resources {
 		}
 
 		public MethodSemanticsPair[] GetMethodSemantics() {
-			MetadataModule.MetadataTables.MetadataTable tbl = Module2.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.MethodSemantics);
+			PeFile.MetadataReader.MetadataTable tbl = Module2.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodSemantics);
 			System.Collections.ArrayList mini = new System.Collections.ArrayList();
-			for (int i = 0; i < tbl.GetRowCount(); i++) {
-				MetadataModule.MetadataTables.TableRow tbl_entr = tbl.GetRow(i);
+			for (int i = 0; i < tbl.RowCount(); i++) {
+				PeFile.MetadataReader.TableRow tbl_entr = tbl.RowAt(i);
 				// Scans the whole MethodSemantics table, so each call costs one pass over every
 				// row. Callers that test several accessors repeat the scan.
-				if (tbl_entr.GetColumn(2).GetIndex() == this.GetRowIndex()) {
-					int mi = tbl_entr.GetColumn(1).GetIndex();
-					MetadataModule.MetadataTables.TableRow meth = Module2.GetModule().GetTables().FindRow(mi);
+				if (tbl_entr.GetCell(2).AsInt32() == this.MetadataToken()) {
+					int mi = tbl_entr.GetCell(1).AsInt32();
+					PeFile.MetadataReader.TableRow meth = Module2.MetadataReader().Metadata().GetRow(mi);
 					// Column 0 holds the semantics flags, which are cast directly to
 					// PermissionFlags.
-					PermissionFlags ms = (PermissionFlags)tbl_entr.GetColumn(0).GetIndex();
-					mini.Add(new MethodSemanticsPair(new MethodEntity(this.Module2, this.ResolveOwner(), meth, mi), ms));
+					PermissionFlags ms = (PermissionFlags)tbl_entr.GetCell(0).AsInt32();
+					mini.Add(new MethodSemanticsPair(new MethodEntity(this.Module2, this.OuterType(), meth, mi), ms));
 				}
 			}
 			return (MethodSemanticsPair[])mini.ToArray(typeof(MethodSemanticsPair));
@@ -100,32 +100,32 @@ namespace App.Resources {
 		{
 			// Signature caches the owner; the PropertyMap lookup runs only when it is still unset.
 			if (this.Signature == null) {
-				if (Module2.GetModule().GetTables().FindRow(this.GetRowIndex()) == null) {
-					throw new MetadataModule.MetadataException(string.Format(MetadataModule.Messages.RowNotFound, MetadataModule.MetadataTables.FormatIndex(this.GetRowIndex())));
+				if (Module2.MetadataReader().Metadata().GetRow(this.MetadataToken()) == null) {
+					throw new PeFile.BadImageException(string.Format(PeFile.ErrorMessages.MissingRow, PeFile.MetadataReader.FormatToken(this.MetadataToken())));
 				}
-				MetadataModule.MetadataTables.MetadataTable tbl = Module2.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.PropertyMap);
+				PeFile.MetadataReader.MetadataTable tbl = Module2.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.PropertyMap);
 				int i = 0;
 				int p = -1;
 				// PropertyMap rows are assumed sorted by their first property index. The owner is
 				// the last row whose start is not past this property. For example, starts 1, 4, 9
 				// with property 5 stop at i = 2, so h = 1.
-				for (i = 0; i < tbl.GetRowCount(); i++) {
-					p = tbl.GetRow(i).GetColumn(1).GetIndex();
-					if (p > this.GetRowIndex()) {
+				for (i = 0; i < tbl.RowCount(); i++) {
+					p = tbl.RowAt(i).GetCell(1).AsInt32();
+					if (p > this.MetadataToken()) {
 						break;
 					}
 				}
 				int h = -1;
-				if (p > this.GetRowIndex()) {
+				if (p > this.MetadataToken()) {
 					h = i - 1;
 				}
 				else {
 					// No start was past this property, so it belongs to the last map row. If the
 					// table is empty, GetRow(-1) is reached here.
-					h = tbl.GetRowCount() - 1;
+					h = tbl.RowCount() - 1;
 				}
-				int m = tbl.GetRow(h).GetColumn(0).GetIndex();
-				this.Signature = (MetadataType)Module2.GetTypeDefinition(m);
+				int m = tbl.RowAt(h).GetCell(0).AsInt32();
+				this.Signature = (MetadataType)Module2.GetTypeDefinition(m, false);
 				return this.Signature;
 			}
 			else {
@@ -135,7 +135,7 @@ namespace App.Resources {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public System.Reflection.PropertyAttributes GetPropertyAttributes() {
-			return (System.Reflection.PropertyAttributes)this.Row.GetColumn(0).GetFlags();
+			return (System.Reflection.PropertyAttributes)this.Row.GetCell(0).AsInt32();
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]

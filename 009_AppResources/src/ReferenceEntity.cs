@@ -1,14 +1,14 @@
 namespace App.Resources
 {
-    using MetadataTables = MetadataModule.MetadataTables;
+    using MetadataTables = PeFile.MetadataReader;
 
     public class ReferenceEntity : MemberItem
     {
-        internal ReferenceEntity(CodeStore store, MetadataTables.TableRow row, int token)
+        internal ReferenceEntity(BoxedValue store, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         { }
 
-        internal ReferenceEntity(CodeStore store, MetadataType parent, MetadataTables.TableRow row, int token)
+        internal ReferenceEntity(BoxedValue store, MetadataType parent, MetadataTables.TableRow row, int token)
             : base(store, parent, row, token)
         { }
 
@@ -16,7 +16,7 @@ namespace App.Resources
         {
             // The signature column is looked up by name, so derived classes that know the column
             // index override this.
-            return Row.Column((string)StringTable.SignatureColumnName()).Bytes();
+            return Row.GetCell((string)StringTable.SignatureColumnName()).AsBlob();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace App.Resources
 
         public override string ToString()
         {
-            return ToDisplayString();
+            return GetDisplayText();
         }
 
         public override string DisplayName()
@@ -41,7 +41,7 @@ namespace App.Resources
             return string.Empty;
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
             return null;
         }

@@ -9,7 +9,7 @@ namespace App.Resources
         private MessageKind kind;
         private string name = string.Empty;
 
-        internal SyntheticMethod(MethodContext methodContext, string methodName, MessageKind methodKind)
+        internal SyntheticMethod(ParameterSignature methodContext, string methodName, MessageKind methodKind)
             : base(null, null, -1)
         {
             context = methodContext;
@@ -25,7 +25,7 @@ namespace App.Resources
 
         public override MetadataType ContextType()
         {
-            return context.Owner;
+            return context.TypeRef;
         }
     }
 }

@@ -1,4 +1,4 @@
-using MetadataTables = MetadataModule.MetadataTables;
+using MetadataTables = App.Resources.PeFile.MetadataReader;
 
 namespace App.Resources
 {
@@ -10,11 +10,11 @@ namespace App.Resources
     {
         private MetadataType resolvedType;
 
-        internal TypeReference(CodeStore store, MetadataTables.TableRow row, int token)
+        internal TypeReference(BoxedValue store, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         { }
 
-        internal TypeReference(CodeStore store, MetadataType parent, MetadataTables.TableRow row, int token)
+        internal TypeReference(BoxedValue store, MetadataType parent, MetadataTables.TableRow row, int token)
             : base(store, row, token)
         { }
 
@@ -22,16 +22,16 @@ namespace App.Resources
         {
             if (Row.Table().Kind() != MetadataTables.TableKind.TypeSpec)
             {
-                return DiagnosticsHost.ByteFormat.GetString(Row.Column(1).StringData());
+                return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
             }
             // TypeSpec rows have no name column, so the name is parsed from the blob in column 0.
-            byte[] signature = Row.Column(0).Bytes();
-            return ((DebugMethodImpl)this).GetStore().ParseType(signature, Signature).RawName();
+            byte[] signature = Row.GetCell(0).AsBlob();
+            return Module().DecodeTypeSignature(signature, Signature).RawName();
         }
 
         public override string Namespace()
         {
-            string typeNamespace = DiagnosticsHost.ByteFormat.GetString(Row.Column(2).StringData());
+            string typeNamespace = DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(2).AsString());
             if (typeNamespace == null)
             {
                 MetadataType actualParentType;
@@ -49,18 +49,18 @@ namespace App.Resources
         {
             if (Module2 != null)
             {
-                MetadataTables.MetadataTable referenceTable = Module2.Metadata().Tables().GetTable(MetadataTables.TableKind.TypeRef);
+                MetadataTables.MetadataTable referenceTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.TypeRef);
                 if (referenceTable == null)
                     return null;
                 System.Collections.ArrayList result = new System.Collections.ArrayList();
                 int i;
-                for (i = 0; i < referenceTable.Count(); i++)
+                for (i = 0; i < referenceTable.RowCount(); i++)
                 {
                     // Selects the TypeRef rows whose column 0 token equals this token, which are
                     // references scoped to this one.
-                    if (referenceTable.Row(i).Column(0).TokenValue() == GetToken())
+                    if (referenceTable.RowAt(i).GetCell(0).AsInt32() == MetadataToken())
                     {
-                        result.Add(Module2.GetTypeReference((MetadataType)this, MetadataTables.MakeToken(referenceTable.Kind(), i)));
+                        result.Add(Module2.GetTypeReference(MetadataTables.MakeToken(referenceTable.Kind(), i), false));
                     }
                 }
                 MetadataType[] resultType = (TypeReference[])result.ToArray(typeof(TypeReference));
@@ -69,14 +69,14 @@ namespace App.Resources
             return null;
         }
 
-        public override CodeStore Module()
+        public override BoxedValue Module()
         {
-            return Module2.StoreFor(this);
+            return Module2.ResolveAssembly(this);
         }
 
-        public DebugMethodImpl ResolutionScope()
+        public TableEntry ResolutionScope()
         {
-            return Module2.GetResolutionScope((MemberItem)this);
+            return Module2.ResolveReference((MemberItem)this);
         }
 
         [System.Runtime.CompilerServices.SpecialName]

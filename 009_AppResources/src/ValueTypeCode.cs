@@ -16,5 +16,20 @@ namespace App.Resources {
         UInt32 = 10,
         Int64 = 11,
         UInt64 = 12,
+        // The name styles of BoxedValue.NameFormatter.
+        Raw = 13,
+        Raw2 = 14,
+        Escaped = 15,
+        EscapedFull = 16,
+        GenericParam = 17,
+        GenericTypeParam = 18,
+        GenericType = 19,
+        GenericTypeArgs = 20,
+        Native = 21,
+        NativeFull = 22,
+        NativeChanged = 23,
+        Reference = 24,
+        SerializedType = 25,
+        Method = 26,
     }
 }

@@ -795,16 +795,16 @@ namespace App.Resources {
 	public enum OptionFlags : int {
 		None = 0,
 		Default = 0,
-		Option1 = 1,
+		VarArg = 1,
 		Option2 = 2,
 		/// <summary>
-		/// A named combination of Option1 and Option2 (1 | 2 = 3), so ToString prints this name
-		/// rather than "Option1, Option2". Bits 4 and 8 have no name.
+		/// A named combination of VarArg and Option2 (1 | 2 = 3), so ToString prints this name
+		/// rather than "VarArg, Option2". Bits 4 and 8 have no name.
 		/// </summary>
 		Option1And2 = 3,
-		Option16 = 16,
-		Option32 = 32,
-		Option64 = 64,
+		Generic = 16,
+		HasThis = 32,
+		ExplicitThis = 64,
 	}
 
 	/// <summary>
@@ -1150,12 +1150,12 @@ namespace App.Resources {
 	public enum PermissionFlags : short {
 		All = 255,
 		None = 0,
-		Flag1 = 1,
-		Flag2 = 2,
-		Flag4 = 4,
-		Flag8 = 8,
-		Flag16 = 16,
-		Flag32 = 32,
+		Setter = 1,
+		Getter = 2,
+		Other = 4,
+		AddOn = 8,
+		RemoveOn = 16,
+		Fire = 32,
 	}
 
 	/// <summary>

@@ -55,7 +55,7 @@ internal class SymbolVariable : ISymbolVariable
 internal class LocalSymbolReader
 {
 	/// <summary>
-	/// Maps each CodeStore to one open reader; created on first cache write.
+	/// Maps each BoxedValue to one open reader; created on first cache write.
 	/// </summary>
 	private static Hashtable readers;
 
@@ -118,11 +118,11 @@ internal class LocalSymbolReader
 	{
 		try
 		{
-			ISymUnmanagedReader iSymUnmanagedReader = LoadReader(((DebugMethodImpl)method).bpc());
+			ISymUnmanagedReader iSymUnmanagedReader = LoadReader(method.Module());
 			if (iSymUnmanagedReader != null)
 			{
 				ISymUnmanagedMethod ppRetVal = null;
-				iSymUnmanagedReader.GetMethod(method.bpg(), ref ppRetVal);
+				iSymUnmanagedReader.GetMethod(method.MetadataToken(), ref ppRetVal);
 				if (ppRetVal != null)
 				{
 					try
@@ -148,7 +148,7 @@ internal class LocalSymbolReader
 		return null;
 	}
 
-	internal static ISymUnmanagedReader GetCachedReader(CodeStore store)
+	internal static ISymUnmanagedReader GetCachedReader(BoxedValue store)
 	{
 		if (readers != null)
 		{
@@ -163,7 +163,7 @@ internal class LocalSymbolReader
 		return null;
 	}
 
-	internal static void CacheReader(CodeStore store, ISymUnmanagedReader reader)
+	internal static void CacheReader(BoxedValue store, ISymUnmanagedReader reader)
 	{
 		if (readers == null)
 		{
@@ -176,7 +176,7 @@ internal class LocalSymbolReader
 		}
 	}
 
-	internal static ISymUnmanagedReader LoadReader(CodeStore store)
+	internal static ISymUnmanagedReader LoadReader(BoxedValue store)
 	{
 		ISymUnmanagedReader iSymUnmanagedReader = GetCachedReader(store);
 		if (iSymUnmanagedReader != null)
@@ -187,17 +187,17 @@ internal class LocalSymbolReader
 		IMetaDataDispenser metaDataDispenser = corMetaDataDispenser as IMetaDataDispenser;
 		Guid riid = MetaDataGuids.MetaDataGuid;
 		object ppIUnknown = null;
-		metaDataDispenser.OpenScope(store.brk(), 0, ref riid, out ppIUnknown);
+		metaDataDispenser.OpenScope(store.Location(), 0, ref riid, out ppIUnknown);
 		if (ppIUnknown != null)
 		{
 			CorSymBinder2 corSymBinder = new CorSymBinder2();
 			ISymUnmanagedBinder2 iSymUnmanagedBinder = corSymBinder as ISymUnmanagedBinder2;
-			iSymUnmanagedBinder.GetReaderForFile2(ppIUnknown, store.brk(), null, 0, out iSymUnmanagedReader);
+			iSymUnmanagedBinder.GetReaderForFile2(ppIUnknown, store.Location(), null, 0, out iSymUnmanagedReader);
 			if (iSymUnmanagedReader != null)
 			{
 				// The reader is cached only after a successful bind and Initialize, so a failed
 				// load is retried on the next call.
-				iSymUnmanagedReader.Initialize(ppIUnknown, store.brk(), null, null);
+				iSymUnmanagedReader.Initialize(ppIUnknown, store.Location(), null, null);
 				CacheReader(store, iSymUnmanagedReader);
 			}
 			return iSymUnmanagedReader;
@@ -205,7 +205,7 @@ internal class LocalSymbolReader
 		return null;
 	}
 
-	internal static void ReleaseReader(CodeStore store)
+	internal static void ReleaseReader(BoxedValue store)
 	{
 		if (readers != null)
 		{

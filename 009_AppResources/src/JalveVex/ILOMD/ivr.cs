@@ -162,6 +162,24 @@ namespace JalveVex.ILOMD {
 		void GetMethodVersion(ISymUnmanagedMethod method, out int version);
 	}
 
+	/// <summary>
+	/// Only the first slots are declared; the rest of the vtable follows them.
+	/// </summary>
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("B62B923C-B500-3158-A543-24F307A8B7E1")]
+	internal interface ISymUnmanagedMethod {
+		int GetToken();
+		int GetSequencePointCount();
+		ISymUnmanagedScope GetRootScope();
+	}
+
+	[ComImport, Guid("E5CB7A31-7512-11D2-89CE-0080C792E5D8")]
+	internal class CorMetaDataDispenser {
+	}
+
+	[ComImport, Guid("0A29FF9E-7F9C-4437-8B11-F424491E3931")]
+	internal class CorSymBinder2 {
+	}
+
 	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("68005D0F-B8E0-3B01-84D5-A11A94154942")]
 	internal interface ISymUnmanagedScope {
 		ISymUnmanagedMethod GetMethod();
