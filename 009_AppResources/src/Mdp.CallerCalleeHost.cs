@@ -70,7 +70,7 @@ namespace App.Resources {
         ///
         /// <returns>The identifier value</returns>
         public System.Guid Mvid() {
-            return Row.GetCell(4).AsGuid();
+            return Row.GetCell(2).AsGuid();
         }
     }
     /// <summary>
