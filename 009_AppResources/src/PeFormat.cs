@@ -19,6 +19,13 @@ namespace App.Resources
 		internal const uint DefaultSectionAlignment = 0x1000;
 		/// <summary>IMAGE_FILE_16BIT_MACHINE, a characteristic no valid image sets.</summary>
 		internal const ushort ReservedCharacteristicsMask = 0x0040;
+		/// <summary>
+		/// The gap after the section table starts with these bytes ("SN") when the image carries
+		/// a strong-name marker.
+		/// </summary>
+		internal const int MarkerFirst = 0x53;
+		internal const int MarkerSecond = 0x4E;
+		internal const int MarkerByte = 0x53;
 
 		internal static bool IsX86Machine(ushort machine)
 		{
