@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using JalveVex.Windows;
 using JalveVex.Windows.Drawing;
 using JalveVex.Windows.Forms;
-using JalveVex.Windows.Forms.Configuration;
 using JalveVex.Windows.Forms.Data;
 using JalveVex.Windows.Forms.Design;
 using JalveVex.Windows.Forms.Editors;

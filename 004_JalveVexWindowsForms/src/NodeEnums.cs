@@ -8,6 +8,7 @@ namespace JalveVex.Windows.Forms
   None = 0,
   Excluded = 1,
   Substituted = 2,
+  Bold = 4,
  }
 
  /// <summary>

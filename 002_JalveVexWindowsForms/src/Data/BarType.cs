@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace JalveVex.Windows.Forms.Data {
-	using Grid;
-	using Grid.Drawing;
+	using Grids;
+	using Grids.Drawing;
 	using Collections;
 	internal class VirtualNodeCollection : NodeCollection, IEnumerable {
 		private VirtualRootNode parent;

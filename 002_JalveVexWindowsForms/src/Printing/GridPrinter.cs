@@ -1,5 +1,6 @@
 #pragma warning disable IDE1006 // Naming Styles
 
+using System;
 using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
