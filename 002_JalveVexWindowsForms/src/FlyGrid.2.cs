@@ -221,7 +221,7 @@ namespace JalveVex.Windows.Forms
 							rows.ClearSelection(false, false);
 
 							if (oldnode is AddNewNode) {
-								int row = oldrow--;
+								int row = oldrow - 1;
 								oldnode = rows.GetNodeFromRow(row);
 
 								FocusRow(ActivePort, row, visibleColumns.Length - 1);

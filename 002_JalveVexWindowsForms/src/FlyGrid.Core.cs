@@ -741,7 +741,7 @@ namespace JalveVex.Windows.Forms
 		/// <summary>After a change of the tree: keeps the scroll position in range and redraws.</summary>
 		internal void OnRowsChanged()
 		{
-			if (Initializing)
+			if (Initializing || rootPort == null)
 			{
 				return;
 			}

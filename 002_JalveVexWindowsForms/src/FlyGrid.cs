@@ -74,8 +74,7 @@ namespace JalveVex.Windows.Forms
 		private void OnBtnMouseDown(object sender, MouseEventArgs e)
 		{
 			// The mouse-down sets the flag so the later mouse-up knows the press began on this
-			// button. OnBtnClick therefore has to be reached through OnBtnMouseUp, which calls it
-			// with the flag still set.
+			// button. OnBtnMouseUp clears it before calling OnBtnClick.
 			SetGridState(GridStates.BtnLaunchedEditor, true);
 		}
 
@@ -86,10 +85,10 @@ namespace JalveVex.Windows.Forms
 			if (!GetGridState(GridStates.BtnLaunchedEditor))
 				return;
 
-			// OnBtnClick returns at once while BtnLaunchedEditor is set, so as written this call
-			// does not open the dialog. The flag is cleared after it.
-			OnBtnClick(sender, e);
+			// OnBtnClick returns at once while BtnLaunchedEditor is set, so the flag is cleared
+			// first.
 			SetGridState(GridStates.BtnLaunchedEditor, false);
+			OnBtnClick(sender, e);
 		}
 
 		private void OnChildLostFocus(object sender, EventArgs e)
@@ -146,10 +145,9 @@ namespace JalveVex.Windows.Forms
 						// The pending flag is cleared before committing so the commit is not seen
 						// as still pending from the drop-down.
 						SetGridState(GridStates.DropDownCommit, false);
-						// Items that are not strings become null through the `as` cast, and
-						// CommitText is then passed null. A failed commit clears the error and
-						// refocuses the cell.
-						if ((null != value) && (!CommitText(dropDownHolder.port, value as string)))
+						// Items that are not strings are committed as their text. A failed commit
+						// clears the error and refocuses the cell.
+						if ((null != value) && (!CommitText(dropDownHolder.port, Convert.ToString(value))))
 						{
 							SetCommitError(0);
 							FocusRow(dropDownHolder.port, dropDownHolder.port.Rows.FocusedRow, dropDownHolder.port.Columns.CurrentColumn);

@@ -88,13 +88,13 @@ namespace JalveVex.Windows.Forms.Data
                             this.FilterNodes(n.Items, filter);
                             n.SetState(NodeState.Filtered, false);
                         }
-                        else if (!n.Filtered)
+                        else if (s || !n.Filtered)
                         {
                             bool cf = this.FilterNodes(n.Items, filter);
                             // Only separator nodes take their state from their children.
-                            if (s && cf)
+                            if (s)
                             {
-                                n.Filtered = true;
+                                n.Filtered = cf;
                             }
                         }
                     }

@@ -200,12 +200,12 @@ namespace JalveVex.Windows.Forms.Data
                         collector.Values[index] = arr;
                         return;
                     }
-                    // Moves the single earlier node down into a new Collector for the next column;
-                    // the current node is placed into that Collector by the branch below on a
-                    // later match, not now.
+                    // Moves the single earlier node down into a new Collector for the next column,
+                    // and the current node after it.
                     NodeBase nb = o as NodeBase;
                     Collector c = new Collector(this.groupCols[startindex + 1]);
                     this.ProcessNode(nb, indexes, startindex + 1, c);
+                    this.ProcessNode(n, indexes, startindex + 1, c);
                     collector.Values[index] = c;
                     return;
                 }

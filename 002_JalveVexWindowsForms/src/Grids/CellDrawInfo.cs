@@ -83,10 +83,8 @@ namespace JalveVex.Windows.Forms.Grids
         {
             get
             {
-                // Uses non-short-circuit | so the right side is always evaluated; with node null
-                // it still dereferences grid and FlyGrid, so grid must be set. A preview never
-                // counts as focused unless node is null.
-                return node == null |
+                // A cell without a node is never focused, and a preview never is.
+                return node != null &&
                         (grid!.FlyGrid!.FocusInside &&
                         grid.FlyGrid.ActivePort == grid &&
                         context == grid.FlyGrid.InternalFocusedPort &&

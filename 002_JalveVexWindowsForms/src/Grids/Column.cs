@@ -60,7 +60,7 @@ namespace JalveVex.Windows.Forms.Grids
 		public Color ForeColor = SystemColors.ControlText;
 		public Color SummaryBackColor = SystemColors.Control;
 		public Color SummaryForeColor = SystemColors.ControlText;
-		public StringFormat StringFormat;
+		public StringFormat StringFormat = new StringFormat(StringFormatFlags.NoWrap) { Trimming = StringTrimming.EllipsisCharacter };
 		public ColumnState State;
 		/// <summary>The values a drop-down editor offers.</summary>
 		public object[] ValueList;

@@ -78,9 +78,9 @@ namespace JalveVex.Windows.Forms.Grids
                 if (old != value)
                 {
                     this.DisconnectFromColumn(old);
+                    this.OnColumnRemoved(index, old);
                     this.InnerList[index] = value;
-                    // Replacement is reported as an insert at the same index; no removal is raised
-                    // for the old column.
+                    // Replacement is reported as a removal and an insert at the same index.
                     this.OnColumnInserted(index, value);
                     this.ConnectToColumn(value);
                 }

@@ -35,8 +35,16 @@ namespace JalveVex.Windows.Forms.Grids
 		{
 			this.grid = grid;
 			items = new ColumnCollection(this);
-			items.ColumnInserted += delegate { Changed(); };
-			items.ColumnRemoved += delegate { Changed(); };
+			items.ColumnInserted += delegate(int index, object column)
+			{
+				((Column)column).Owner = this;
+				Changed();
+			};
+			items.ColumnRemoved += delegate(int index, object column)
+			{
+				((Column)column).Owner = null;
+				Changed();
+			};
 			items.ColumnChanged += delegate { Changed(); };
 			items.ColumnWidthChanged += delegate { Changed(); };
 			items.ColumnFilterChanged += delegate { if (grid != null) grid.Rows.ApplyFilter(); };

@@ -205,10 +205,10 @@ internal class GridPrinter
         // Without a StartCol, counting begins after the left fixed columns, whose width is added
         // separately below.
         int startCol = ps.StartCol != -1 ? ps.StartCol : grid.Columns.LeftFixedColumns;
-        int endCol = ps.EndCol != -1 ? ps.EndCol : grid.Columns.VisibleColumns.Length - grid.Columns.RightFixedColumns ;
+        int endCol = ps.EndCol != -1 ? ps.EndCol + 1 : grid.Columns.VisibleColumns.Length - grid.Columns.RightFixedColumns ;
         int width = grid.Columns.LeftFixedInfo.Width + grid.Columns.RightFixedInfo.Width;
         int lineWidth = (grid.FlyGrid.Options & GridOptions.ShowVertLines) != 0 ? grid.FlyGrid.LineWidth : 0;
-        // endCol is exclusive here, so the column at EndCol is not counted.
+        // EndCol is inclusive in settings, so endCol is one past it.
         for (int i = startCol; i < endCol; i++)
         {
             width += grid.Columns.VisibleColumns[i].Width + lineWidth;
@@ -279,9 +279,8 @@ internal class GridPrinter
                     int fixedWidth = grid.Columns.LeftFixedInfo.IsEmpty ? 0 : grid.Columns.LeftFixedInfo.Width;
                     int rightFixedWidth = grid.Columns.RightFixedInfo.IsEmpty ? 0 : grid.Columns.RightFixedInfo.Width;
                     int lineWidth = (grid.FlyGrid.Options & GridOptions.ShowVertLines) != 0 ? grid.FlyGrid.LineWidth : 0;
-                    // Column loop bound is exclusive; with EndCol set, the column at EndCol - 1 is
-                    // also left out of the split.
-                    int endCol = ps.EndCol != -1 ? ps.EndCol - 1 : columns.Length - grid.Columns.RightFixedColumns;
+                    // Column loop bound is exclusive; EndCol is inclusive in settings.
+                    int endCol = ps.EndCol != -1 ? ps.EndCol + 1 : columns.Length - grid.Columns.RightFixedColumns;
                     while (startCol < endCol)
                     {
                         int prevStart = startCol;
@@ -429,9 +428,9 @@ internal class GridPrinter
                     // The last row band ends at EndRow inclusive, or the last grid row when EndRow
                     // is -1.
                     int endRow = r < rowStarts.Count - 1 ? (int)rowStarts[r + 1]! - 1 : ps.EndRow != -1 ? ps.EndRow : grid.RowCount - 1;
-                    // The last column strip ends one before EndCol, matching the exclusive bound
-                    // used when splitting columns in CalculateRanges.
-                    int endCol = c < colStarts.Count - 1 ? (int)colStarts[c + 1]! - 1 : ps.EndCol != -1 ? ps.EndCol - 1 : grid.Columns.VisibleColumns.Length - (grid.Columns.LeftFixedColumns + grid.Columns.RightFixedColumns + 1);
+                    // The last column strip ends at EndCol inclusive, or the last scrolled column
+                    // when EndCol is -1.
+                    int endCol = c < colStarts.Count - 1 ? (int)colStarts[c + 1]! - 1 : ps.EndCol != -1 ? ps.EndCol : grid.Columns.VisibleColumns.Length - (grid.Columns.LeftFixedColumns + grid.Columns.RightFixedColumns + 1);
                     return GetPage(startRow, endRow, startCol, endCol, bounds);
                 }
                 pagenum--;

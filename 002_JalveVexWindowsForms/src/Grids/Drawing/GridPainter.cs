@@ -188,14 +188,14 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 			{
 				return;
 			}
-			using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap))
+			using (StringFormat sf = new StringFormat(StringFormatFlags.LineLimit))
 			using (Brush brush = new SolidBrush(color))
 			{
 				sf.Alignment = DrawManager.TranslateAlignment(column.TextAlign);
 				sf.LineAlignment = StringAlignment.Center;
 				sf.Trimming = StringTrimming.EllipsisCharacter;
 				Font font = node is ISeparatorNode ? new Font(info.Font, FontStyle.Bold) : info.Font;
-				g.DrawString(info.Text, font, brush, new Rectangle(text.X + 2, text.Y, text.Width - 2, text.Height), sf);
+				g.DrawString(info.Text, font, brush, new Rectangle(text.X + 2, text.Y, text.Width - 4, text.Height), sf);
 				if (font != info.Font)
 				{
 					font.Dispose();
