@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using JalveVex.Windows;
 using JalveVex.Windows.Drawing;
 using JalveVex.Windows.Forms;
-using JalveVex.Windows.Forms.Configuration;
 using JalveVex.Windows.Forms.Data;
 using JalveVex.Windows.Forms.Design;
 using JalveVex.Windows.Forms.Editors;
@@ -222,7 +221,7 @@ namespace JalveVex.Windows.Forms
 							rows.ClearSelection(false, false);
 
 							if (oldnode is AddNewNode) {
-								int row = oldrow--;
+								int row = oldrow - 1;
 								oldnode = rows.GetNodeFromRow(row);
 
 								FocusRow(ActivePort, row, visibleColumns.Length - 1);
