@@ -517,6 +517,14 @@ namespace App.Resources
         }
 
         /// <summary>
+        /// The full name and the assembly's name, as a Type's AssemblyQualifiedName gives them.
+        /// </summary>
+        public string AssemblyQualifiedName
+        {
+            get { return FullName() + ", " + AssemblyName(); }
+        }
+
+        /// <summary>
         /// A nested type names its enclosing type in a NestedClass row; the others use the type
         /// they were given.
         /// </summary>

@@ -1,6 +1,11 @@
 using System;
 using System.Drawing;
+using System.Collections;
 using System.Windows.Forms;
+using App.Resources;
+using JalveVex.ILOMD;
+using JalveVex.Windows.Forms;
+using JalveVex.Windows.Forms.Data;
 
 namespace App
 {
@@ -8,10 +13,10 @@ namespace App
 	/// The main window: the host of the parts. It holds the browser area, the document area and
 	/// the messages pane, and answers the services the parts ask for.
 	/// </summary>
-	public class MainForm : Form, IServiceProvider
+	public class MainForm : Form, IServiceProvider, IBrowserSelection
 	{
 		private readonly string[] filesToOpen;
-		private readonly Panel browserArea = new Panel();
+		private readonly AssemblyBrowser browser = new AssemblyBrowser();
 		private readonly TabControl documents = new TabControl();
 		private readonly MessagesPane messages = new MessagesPane();
 
@@ -28,15 +33,15 @@ namespace App
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => Close()));
 			menu.Items.Add(file);
 
-			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
 			documents.Dock = DockStyle.Fill;
 			messages.Dock = DockStyle.Fill;
 			right.Panel1.Controls.Add(documents);
 			right.Panel2.Controls.Add(messages);
 
 			var main = new SplitContainer { Dock = DockStyle.Fill };
-			browserArea.Dock = DockStyle.Fill;
-			main.Panel1.Controls.Add(browserArea);
+			browser.Dock = DockStyle.Fill;
+			main.Panel1.Controls.Add(browser);
 			main.Panel2.Controls.Add(right);
 
 			Controls.Add(main);
@@ -52,6 +57,8 @@ namespace App
 
 		public TabControl Documents { get { return documents; } }
 
+		public AssemblyBrowser Browser { get { return browser; } }
+
 		private void OnOpen(object sender, EventArgs e)
 		{
 			using (var dialog = new OpenFileDialog { Filter = "Assemblies (*.dll;*.exe)|*.dll;*.exe|All files (*.*)|*.*", Multiselect = true })
@@ -61,10 +68,53 @@ namespace App
 			}
 		}
 
+		/// <summary>
+		/// Opens each file in the browser; one that is no assembly is refused with a line in the
+		/// messages pane.
+		/// </summary>
 		public void OpenFiles(string[] files)
 		{
 			foreach (string path in files)
-				messages.AddLine(path);
+			{
+				try
+				{
+					browser.AddAssembly(path);
+				}
+				catch (Exception ex)
+				{
+					messages.AddLine(path + ": " + ex.Message);
+				}
+			}
+		}
+
+		public object GetBrowser()
+		{
+			return browser;
+		}
+
+		public TableEntry GetSelectedItem()
+		{
+			BrowserNode node = browser.Selected as BrowserNode;
+			return node != null ? node.Item : null;
+		}
+
+		public TableEntry[] GetSelectedItems()
+		{
+			ArrayList items = new ArrayList();
+			CollectSelected(browser.Rows.Items, items);
+			return (TableEntry[])items.ToArray(typeof(TableEntry));
+		}
+
+		private static void CollectSelected(JalveVex.Collections.NodeCollection nodes, ArrayList items)
+		{
+			foreach (NodeBase node in nodes)
+			{
+				BrowserNode browserNode = node as BrowserNode;
+				if (browserNode != null && browserNode.Selected && browserNode.Item != null)
+					items.Add(browserNode.Item);
+				if (node.Expanded)
+					CollectSelected(node.Items, items);
+			}
 		}
 
 		public object GetService(Type serviceType)

@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+
+using App.Resources;
+using JalveVex.Windows.Forms.Data;
+using JalveVex.Windows.Forms.Grids;
+
+namespace JalveVex.Windows.Forms
+{
+	/// <summary>
+	/// What the assembly browser lists below each assembly.
+	/// </summary>
+	[Flags]
+	public enum DisplayOptions
+	{
+		Assemblies = 1,
+		AllTypes = 2,
+		MemberTypes = 4,
+		AllMembers = 8,
+		ResourceTypes = 16,
+	}
+
+	/// <summary>
+	/// The tree of open assemblies: assembly, namespaces, types (nested types under their outer
+	/// type), then members. Children are read when a node is first expanded.
+	/// </summary>
+	public class AssemblyBrowser : AdvGrid
+	{
+		private DisplayOptions displayOptions = DisplayOptions.Assemblies | DisplayOptions.AllTypes | DisplayOptions.MemberTypes | DisplayOptions.AllMembers;
+
+		public AssemblyBrowser()
+		{
+			Columns.Items.Add(new HierachyColumn("Name", "Name") { Width = 400 });
+			NodeExpandChanging += delegate(object sender, NodeBase node)
+			{
+				BrowserNode browserNode = node as BrowserNode;
+				if (browserNode != null)
+				{
+					browserNode.Populate();
+				}
+			};
+		}
+
+		public DisplayOptions DisplayOptions
+		{
+			get { return displayOptions; }
+			set { displayOptions = value; }
+		}
+
+		/// <summary>
+		/// Opens the assembly at path and adds it to the tree; a file that is no assembly throws
+		/// and leaves the tree as it was.
+		/// </summary>
+		public BrowserNode AddAssembly(string path)
+		{
+			BoxedValue assembly = ValueBoxer.LoadAssembly(path);
+			if (assembly == null)
+			{
+				throw new System.IO.FileNotFoundException(path);
+			}
+			foreach (NodeBase node in Rows.Items)
+			{
+				BrowserNode open = node as BrowserNode;
+				if (open != null && open.Item == assembly)
+				{
+					return open;
+				}
+			}
+			assembly.EnsureLoaded();
+			BrowserNode added = new BrowserNode(assembly, this, assembly.GetDisplayText());
+			Rows.Items.Add(added);
+			return added;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using App.Resources;
+
+namespace JalveVex.ILOMD
+{
+	/// <summary>
+	/// The host's assembly browser and what is selected in it, for the plug-ins and panels.
+	/// </summary>
+	public interface IBrowserSelection
+	{
+		/// <summary>The browser control (an AssemblyBrowser).</summary>
+		object GetBrowser();
+
+		/// <summary>The item of the focused node; null where it shows no metadata item.</summary>
+		TableEntry GetSelectedItem();
+
+		/// <summary>The items of all selected nodes.</summary>
+		TableEntry[] GetSelectedItems();
+	}
+}
