@@ -30,7 +30,7 @@ namespace JalveVex.Windows.Forms
 
 		public AssemblyBrowser()
 		{
-			Columns.Items.Add(new HierachyColumn("Name", "Name") { Width = 400 });
+			Columns.Items.Add(new HierachyColumn("Name", "Name") { Width = 400, ReadOnly = true });
 			NodeExpandChanging += delegate(object sender, NodeBase node)
 			{
 				BrowserNode browserNode = node as BrowserNode;

@@ -102,7 +102,7 @@ namespace JalveVex.Windows.Forms
 				}
 				foreach (DictionaryEntry entry in namespaces)
 				{
-					Items.Add(new BrowserNode((ArrayList)entry.Value, browser, (string)entry.Key));
+					Items.Add(new BrowserNode((ArrayList)entry.Value, browser, ((string)entry.Key).Length != 0 ? (string)entry.Key : "-"));
 				}
 			}
 			else if (namespaceTypes != null && (options & DisplayOptions.AllTypes) != 0)
