@@ -29,11 +29,11 @@ namespace App.Resources
         {
             lock (typeof(BoxedValue))
             {
-                // The length is cast to int and a single Read call fills the buffer, so the file
-                // must be under 2 GB.
+                // The length is cast to int, so the file must be under 2 GB. Read may return fewer
+                // bytes than asked, so it is called until the buffer is full or the file ends.
                 var fs = File.OpenRead(a);
                 byte[] data = new byte[(int)fs.Length];
-                fs.Read(data, 0, data.Length);
+                for (int read = 0, n; read < data.Length && (n = fs.Read(data, read, data.Length - read)) > 0; read += n) { }
                 fs.Close();
                 return data;
             }

@@ -75,5 +75,10 @@ namespace App.Resources
             }
             return (string)StringTable.GenericMarker() + position.ToString();
         }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.GenericVarType;
+        }
     }
 }

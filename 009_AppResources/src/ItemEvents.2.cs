@@ -35,5 +35,18 @@ namespace App.Resources
 			}
 			return (MethodSemanticsPair[])result.ToArray(typeof(MethodSemanticsPair));
 		}
+
+		/// <summary>
+		/// Column 1 of an Event row.
+		/// </summary>
+		public override string Name()
+		{
+			return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
+		}
+
+		public override MetadataKind Kind()
+		{
+			return MetadataKind.Event;
+		}
 	}
 }

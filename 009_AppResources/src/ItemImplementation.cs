@@ -123,6 +123,19 @@ namespace App.Resources {
             }
             return Signature;
         }
+
+        /// <summary>
+        /// Column 1 of a Field row.
+        /// </summary>
+        public override string Name()
+        {
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
+        }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.Field;
+        }
     }
 
     public class FieldReference : FieldDefinition {

@@ -134,6 +134,18 @@ namespace App.Resources {
             }
             return -1;
         }
+        /// <summary>
+        /// Column 3 of the GenericParam record
+        /// </summary>
+        public override string Name() {
+            return Row != null ? DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(3).AsString()) : null;
+        }
+        public override string FullName() {
+            return Name();
+        }
+        public override MetadataKind Kind() {
+            return MetadataKind.GenericParameter;
+        }
     }
     /// <summary>
     /// A method parameter record

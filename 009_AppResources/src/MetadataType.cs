@@ -65,6 +65,7 @@ namespace App.Resources
         /// </summary>
         public virtual string RawName()
         {
+            if (Row == null) return DisplayName();
             return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
         }
 
@@ -513,7 +514,20 @@ namespace App.Resources
         /// </summary>
         public override string FullName()
         {
-            return QualifiedRawName();
+            return Row != null ? QualifiedRawName() : DisplayName();
+        }
+
+        /// <summary>
+        /// The simple name; types without a row answer with their display name.
+        /// </summary>
+        public override string Name()
+        {
+            return RawName();
+        }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.Type;
         }
 
         /// <summary>

@@ -224,5 +224,18 @@ namespace App.Resources
             }
             return Signature;
         }
+
+        /// <summary>
+        /// Column 3 of a MethodDef row.
+        /// </summary>
+        public override string Name()
+        {
+            return Row != null ? DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(3).AsString()) : null;
+        }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.Method;
+        }
     }
 }

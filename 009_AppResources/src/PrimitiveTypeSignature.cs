@@ -78,5 +78,10 @@ namespace App.Resources
                 default: return typeof(object);
             }
         }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.CorType;
+        }
     }
 }

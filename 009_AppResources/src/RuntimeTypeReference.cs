@@ -116,5 +116,10 @@ namespace App.Resources
             }
             return false;
         }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.RuntimeType;
+        }
     }
 }

@@ -27,5 +27,10 @@ namespace App.Resources
         {
             return context.TypeRef;
         }
+
+        public override string Name()
+        {
+            return name;
+        }
     }
 }

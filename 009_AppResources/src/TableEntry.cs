@@ -73,6 +73,11 @@ namespace App.Resources
             return new RawValueBlock[0];
         }
 
+        public override string ToString()
+        {
+            return Name();
+        }
+
         public string GetFullName()
         {
             return FullName();

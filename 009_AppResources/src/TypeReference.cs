@@ -71,7 +71,7 @@ namespace App.Resources
 
         public override BoxedValue Module()
         {
-            return Module2.ResolveAssembly(this);
+            return BoxedValue.AssemblyFromRow(Row);
         }
 
         public TableEntry ResolutionScope()
@@ -105,6 +105,11 @@ namespace App.Resources
                 return resolvedType.EnclosingType();
             }
             return null;
+        }
+
+        public override MetadataKind Kind()
+        {
+            return MetadataKind.TypeRef;
         }
     }
 }
