@@ -429,7 +429,7 @@ namespace App.Resources
             record.Value = (object) ((int) br.BaseStream.Position + delta);
             break;
           case System.Reflection.Emit.OperandType.ShortInlineI:
-            record.Value = record.Kind.GetOpCodeValue() == (short) 46 ? (object) (int) br.ReadSByte() : (object) (int) br.ReadByte();
+            record.Value = record.Kind.GetOpCodeValue() == (short) 31 ? (object) (int) br.ReadSByte() : (object) (int) br.ReadByte();
             break;
           case System.Reflection.Emit.OperandType.ShortInlineVar:
             record.Value = (object) (int) br.ReadByte();

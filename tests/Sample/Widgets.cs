@@ -59,6 +59,8 @@ namespace Sample
             return sum;
         }
 
+        public int Last(int a, int b, int c, int d) { return d; }
+
         public Func<int, int> Scale(int factor)
         {
             return x => x * factor;

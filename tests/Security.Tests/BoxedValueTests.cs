@@ -84,6 +84,20 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void MethodBodyOfTheModelNamesItsArgumentsAndLocals()
+		{
+			var assembly = Sample;
+			var run = Method(Type(assembly, "Widget"), "Run");
+			var body = assembly.MetadataReader().GetMethodBody(run);
+			Assert.Equal(typeof(Sample.Widget).GetMethod("Run").GetMethodBody().GetILAsByteArray().Length, body.GetCount());
+			// ldarg.s 4 of an instance method is its fourth parameter, as argument 0 is this.
+			var last = Method(Type(assembly, "Widget"), "Last");
+			Assert.Same(last.GetParameters()[3], assembly.MetadataReader().GetMethodBody(last).Cast<EntryRecord>().Single(r => r.Kind.ToString() == "ldarg.s").Value);
+			Assert.Equal(typeof(Sample.Widget).GetMethod("Run").GetMethodBody().LocalVariables.Count, body.GetKeys().Length);
+			Assert.Equal(8, ((PrimitiveTypeSignature)body.GetKeys()[0]).ElementTypeCode());
+		}
+
+		[Fact]
 		public void NameFormatterWritesTheStyleTextsAroundTheNames()
 		{
 			var widget = Type(Sample, "Widget");
