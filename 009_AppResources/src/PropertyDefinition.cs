@@ -14,7 +14,7 @@ namespace App.Resources {
 
         public override string FullName() {
             string s = Name();
-            this.Signature = OuterType();
+            this.Signature = GetOwnerType();
             if (this.Signature != null) {
                 s += (string)StringTable.GetSeparator() + ((TableEntry)this.Signature).Kind();
             }
@@ -90,7 +90,7 @@ namespace App.Resources {
 					// Column 0 holds the semantics flags, which are cast directly to
 					// PermissionFlags.
 					PermissionFlags ms = (PermissionFlags)tbl_entr.GetCell(0).AsInt32();
-					mini.Add(new MethodSemanticsPair(new MethodEntity(this.Module2, this.OuterType(), meth, mi), ms));
+					mini.Add(new MethodSemanticsPair(new MethodEntity(this.Module2, this.GetOwnerType(), meth, mi), ms));
 				}
 			}
 			return (MethodSemanticsPair[])mini.ToArray(typeof(MethodSemanticsPair));
