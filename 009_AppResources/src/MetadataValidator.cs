@@ -131,10 +131,10 @@ namespace App.Resources
 		private bool ValidateTypeReferences()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.TypeRef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
-				TypeReference typeRef = this.store.ResolveToken(MetadataModule.MetadataTables.MakeToken(table.GetKind(), i)) as TypeReference;
+				TypeReference typeRef = this.store.ResolveToken(PeFile.MetadataReader.MakeToken(table.GetKind(), i)) as TypeReference;
 				string name = typeRef.DisplayName();
 				if (name == null || name == string.Empty)
 				{
@@ -170,11 +170,11 @@ namespace App.Resources
 						result = false;
 					}
 					int scope = table.GetRow(i).GetColumn(0).GetIndexValue();
-					if (MetadataModule.MetadataTables.GetRowNumber(scope) > 0)
+					if (PeFile.MetadataReader.GetRowNumber(scope) > 0)
 					{
 						bool invalidScope = true;
-						MetadataModule.MetadataTables.TableKind kind = MetadataModule.MetadataTables.GetTableKind(scope);
-						if (kind == MetadataModule.MetadataTables.TableKind.ModuleDef || kind == MetadataModule.MetadataTables.TableKind.TypeRef || kind == MetadataModule.MetadataTables.TableKind.ModuleRef || kind == MetadataModule.MetadataTables.TableKind.AssemblyRef)
+						PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(scope);
+						if (kind == PeFile.MetadataReader.TableKind.ModuleDef || kind == PeFile.MetadataReader.TableKind.TypeRef || kind == PeFile.MetadataReader.TableKind.ModuleRef || kind == PeFile.MetadataReader.TableKind.AssemblyRef)
 						{
 							invalidScope = !this.IsValidToken(scope);
 						}
@@ -188,7 +188,7 @@ namespace App.Resources
 							});
 							result = false;
 						}
-						if (MetadataModule.MetadataTables.GetTableKind(scope) != MetadataModule.MetadataTables.TableKind.TypeRef)
+						if (PeFile.MetadataReader.GetTableKind(scope) != PeFile.MetadataReader.TableKind.TypeRef)
 						{
 							int duplicateName = this.FindDuplicateTypeName(-1, table.GetRow(i).GetColumn(1).GetString(), table.GetRow(i).GetColumn(2).GetString());
 							if (duplicateName > 0)
@@ -210,10 +210,10 @@ namespace App.Resources
 		private bool ValidateTypeDefinitions()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.TypeDef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
-				MetadataType type = this.store.ResolveToken(MetadataModule.MetadataTables.MakeToken(table.GetKind(), i)) as MetadataType;
+				MetadataType type = this.store.ResolveToken(PeFile.MetadataReader.MakeToken(table.GetKind(), i)) as MetadataType;
 				string name = type.DisplayName();
 				if (name == (string)StringTable.GlobalTypeName())
 				{
@@ -255,7 +255,7 @@ namespace App.Resources
 				{
 					// Runtime-reserved names skip the duplicate and length checks, but they still
 					// go through the SpecialName rule below.
-					if (!MetadataModule.MetadataTables.IsRuntimeName(name))
+					if (!PeFile.MetadataReader.IsRuntimeName(name))
 					{
 						int duplicate = 0;
 						if (type.IsNested())
@@ -295,7 +295,7 @@ namespace App.Resources
 				System.Reflection.TypeAttributes typeAttributes = type.GetAttributes();
 				// Runtime-reserved names must have SpecialName set, and other names must not have
 				// it.
-				if (MetadataModule.MetadataTables.IsRuntimeName(name) && (typeAttributes & System.Reflection.TypeAttributes.SpecialName) != System.Reflection.TypeAttributes.SpecialName)
+				if (PeFile.MetadataReader.IsRuntimeName(name) && (typeAttributes & System.Reflection.TypeAttributes.SpecialName) != System.Reflection.TypeAttributes.SpecialName)
 				{
 					this.ReportError(StringConstants.LookupText023, new object[]
 					{
@@ -305,7 +305,7 @@ namespace App.Resources
 				}
 				else
 				{
-					if (!MetadataModule.MetadataTables.IsRuntimeName(name) && (typeAttributes & System.Reflection.TypeAttributes.SpecialName) == System.Reflection.TypeAttributes.SpecialName)
+					if (!PeFile.MetadataReader.IsRuntimeName(name) && (typeAttributes & System.Reflection.TypeAttributes.SpecialName) == System.Reflection.TypeAttributes.SpecialName)
 					{
 						this.ReportError(StringConstants.LookupText024, new object[]
 						{
@@ -353,7 +353,7 @@ namespace App.Resources
 					}
 					// This detects only a two-step cycle, where the base type's own base points
 					// back to this type.
-					if (MetadataModule.MetadataTables.GetTableKind(extends) == MetadataModule.MetadataTables.TableKind.TypeDef && !this.IsNilToken(extends))
+					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && !this.IsNilToken(extends))
 					{
 						int baseExtends = this.store.GetModule().GetTables().GetRowByToken(extends).GetColumn(3).GetIndexValue();
 						if (baseExtends == type.GetToken())
@@ -387,10 +387,10 @@ namespace App.Resources
 					}
 					else
 					{
-						if (MetadataModule.MetadataTables.GetTableKind(extends) == MetadataModule.MetadataTables.TableKind.TypeRef || MetadataModule.MetadataTables.GetTableKind(extends) == MetadataModule.MetadataTables.TableKind.TypeDef)
+						if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeRef || PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef)
 						{
 							TypeReference baseReference = null;
-							if (MetadataModule.MetadataTables.GetTableKind(extends) == MetadataModule.MetadataTables.TableKind.TypeRef)
+							if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeRef)
 							{
 								baseReference = (this.store.ResolveToken(extends) as TypeReference);
 								// A base type reference is looked up first among this module's
@@ -511,7 +511,7 @@ namespace App.Resources
 					bool hasFields = false;
 					// listStart and listEnd are filled by this call and then reused by the
 					// field-list call below. Each result must be read before the next call.
-					this.GetMemberListRange(table, i, (string)StringTable.MethodListColumn(), MetadataModule.MetadataTables.TableKind.MethodDef, ref listStart, ref listEnd);
+					this.GetMemberListRange(table, i, (string)StringTable.MethodListColumn(), PeFile.MetadataReader.TableKind.MethodDef, ref listStart, ref listEnd);
 					if (listStart > listEnd)
 					{
 						this.ReportError(StringConstants.LookupText056, new object[]
@@ -527,7 +527,7 @@ namespace App.Resources
 						// range is not empty.
 						hasMethods = (listStart > 0 && listStart < listEnd);
 					}
-					this.GetMemberListRange(table, i, (string)StringTable.FieldListColumn(), MetadataModule.MetadataTables.TableKind.FieldDef, ref listStart, ref listEnd);
+					this.GetMemberListRange(table, i, (string)StringTable.FieldListColumn(), PeFile.MetadataReader.TableKind.FieldDef, ref listStart, ref listEnd);
 					if (listStart > listEnd)
 					{
 						this.ReportError(StringConstants.LookupText057, new object[]
@@ -675,7 +675,7 @@ namespace App.Resources
 		private bool ValidateFields()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.FieldDef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldDef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				FieldDefinition field = this.store.ResolveRow(table, i) as FieldDefinition;
@@ -690,7 +690,7 @@ namespace App.Resources
 				}
 				else
 				{
-					if (MetadataModule.MetadataTables.IsRuntimeName(name))
+					if (PeFile.MetadataReader.IsRuntimeName(name))
 					{
 						// Runtime-reserved field names skip every remaining field check.
 						continue;
@@ -803,10 +803,10 @@ namespace App.Resources
 				// not be zero. The first matching row is used.
 				if ((field.Attributes() & System.Reflection.FieldAttributes.HasFieldRVA) != 0)
 				{
-					MetadataModule.MetadataTables.MetadataTable rvaTable = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.FieldRVA);
+					PeFile.MetadataReader.MetadataTable rvaTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
 					for (int j = 0; j < rvaTable.GetRowCount(); j++)
 					{
-						MetadataModule.MetadataTables.TableRow row = rvaTable.GetRow(j);
+						PeFile.MetadataReader.TableRow row = rvaTable.GetRow(j);
 						if (row.GetColumn(1).GetIndexValue() == field.GetToken())
 						{
 							rvaRow = j;
@@ -847,7 +847,7 @@ namespace App.Resources
 				{
 					if (declaringType.DisplayName() != (string)StringTable.GlobalTypeName())
 					{
-						if (this.IsValidToken(declaringType.GetToken()) && MetadataModule.MetadataTables.GetTableKind(declaringType.GetToken()) == MetadataModule.MetadataTables.TableKind.TypeDef)
+						if (this.IsValidToken(declaringType.GetToken()) && PeFile.MetadataReader.GetTableKind(declaringType.GetToken()) == PeFile.MetadataReader.TableKind.TypeDef)
 						{
 							if (isEnumValueField)
 							{
@@ -963,7 +963,7 @@ namespace App.Resources
 					});
 					result = false;
 				}
-				MetadataModule.MetadataTables.TableRow implMap = this.FindImplMap(field);
+				PeFile.MetadataReader.TableRow implMap = this.FindImplMap(field);
 				// The PinvokeImpl flag and an ImplMap row must go together, and a P/Invoke field
 				// must be static.
 				if (field.IsPinvokeImpl())
@@ -1011,7 +1011,7 @@ namespace App.Resources
 		private bool ValidateImplMaps()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.ImplMap);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				if (!this.ValidateImplMap(table.GetRow(i)))
@@ -1025,7 +1025,7 @@ namespace App.Resources
 		private bool ValidateFieldRvas()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.FieldRVA);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				int fieldToken = table.GetRow(i).GetColumn(1).GetIndexValue();
@@ -1038,7 +1038,7 @@ namespace App.Resources
 					});
 					result = false;
 				}
-				if (this.IsNilToken(fieldToken) || MetadataModule.MetadataTables.GetTableKind(fieldToken) != MetadataModule.MetadataTables.TableKind.FieldDef || !this.IsValidToken(fieldToken))
+				if (this.IsNilToken(fieldToken) || PeFile.MetadataReader.GetTableKind(fieldToken) != PeFile.MetadataReader.TableKind.FieldDef || !this.IsValidToken(fieldToken))
 				{
 					this.ReportError(StringConstants.LookupText255, new object[]
 					{
@@ -1081,7 +1081,7 @@ namespace App.Resources
 		private bool ValidateAssembly()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.AssemblyDef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
 			if (table.GetRowCount() > 1)
 			{
 				this.WriteError(StringConstants.LookupText192);
@@ -1101,7 +1101,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText026, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), 0)
+						PeFile.MetadataReader.MakeToken(table.GetKind(), 0)
 					});
 					result = false;
 				}
@@ -1153,7 +1153,7 @@ namespace App.Resources
 		private bool ValidateMethods()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.MethodDef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				// An exception while checking one method is reported together with the row index,
@@ -1173,7 +1173,7 @@ namespace App.Resources
 					}
 					else
 					{
-						if (MetadataModule.MetadataTables.IsRuntimeName(name))
+						if (PeFile.MetadataReader.IsRuntimeName(name))
 						{
 							// Runtime-reserved names skip the remaining method checks, and deleted
 							// names skip them after the duplicate check.
@@ -1200,7 +1200,7 @@ namespace App.Resources
 						});
 						result = false;
 					}
-					if (MetadataModule.MetadataTables.IsDeletedName(name))
+					if (PeFile.MetadataReader.IsDeletedName(name))
 					{
 						continue;
 					}
@@ -1461,13 +1461,13 @@ namespace App.Resources
 									// This moves the module's shared reader, so any code that
 									// relies on its position must seek again afterwards.
 									reader.BaseStream.Position = this.store.GetModule().GetTables().RvaToOffset((long)rva);
-									MetadataModule.MethodBodyReader bodyReader = new MetadataModule.MethodBodyReader(method, reader);
+									PeFile.MethodBodyReader bodyReader = new PeFile.MethodBodyReader(method, reader);
 									int localSignature = bodyReader.ReadLocalSignatureToken();
 									if (localSignature != 0)
 									{
 										// A local signature token, when present, must name an
 										// existing Signature row.
-										if (MetadataModule.MetadataTables.GetTableKind(localSignature) != MetadataModule.MetadataTables.TableKind.Signature || !this.IsValidToken(localSignature) || localSignature == 0)
+										if (PeFile.MetadataReader.GetTableKind(localSignature) != PeFile.MetadataReader.TableKind.Signature || !this.IsValidToken(localSignature) || localSignature == 0)
 										{
 											this.ReportError(StringConstants.LookupText157, new object[]
 											{
@@ -1638,11 +1638,11 @@ namespace App.Resources
 		private bool ValidateParameters()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.ParamDef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ParamDef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				string name = table.GetRow(i).GetColumn(2).GetString();
-				int token = MetadataModule.MetadataTables.MakeToken(table.GetKind(), i);
+				int token = PeFile.MetadataReader.MakeToken(table.GetKind(), i);
 				// Parameter names may be null, so the length check runs only when a name exists.
 				if (name != null && name.Length >= MetadataValidator.MaxNameLength)
 				{
@@ -1674,7 +1674,7 @@ namespace App.Resources
 		private bool ValidateMemberReferences()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.MemberRef);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				ReferenceEntity reference = this.store.ResolveRow(table, i) as ReferenceEntity;
@@ -1697,7 +1697,7 @@ namespace App.Resources
 					}
 					else
 					{
-						if (MetadataModule.MetadataTables.IsDeletedName(name))
+						if (PeFile.MetadataReader.IsDeletedName(name))
 						{
 							this.ReportError(StringConstants.LookupText073, new object[]
 							{
@@ -1707,7 +1707,7 @@ namespace App.Resources
 						}
 						else
 						{
-							if (MetadataModule.MetadataTables.IsRuntimeName(name))
+							if (PeFile.MetadataReader.IsRuntimeName(name))
 							{
 								this.ReportError(StringConstants.LookupText074, new object[]
 								{
@@ -1756,7 +1756,7 @@ namespace App.Resources
 		private bool ValidateConstants()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.Constant);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Constant);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				// Element types 2 to 13 must carry data and 14 is accepted without a check. Type
@@ -1781,7 +1781,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText235, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							elementType
 						});
 						result = false;
@@ -1790,11 +1790,11 @@ namespace App.Resources
 				case 14:
 					break;
 				case 18:
-					if (this.IsInvalidClassConstant(data) && MetadataModule.MetadataTables.GetTableKind(table.GetRow(i).GetColumn(1).GetIndexValue()) == MetadataModule.MetadataTables.TableKind.FieldDef)
+					if (this.IsInvalidClassConstant(data) && PeFile.MetadataReader.GetTableKind(table.GetRow(i).GetColumn(1).GetIndexValue()) == PeFile.MetadataReader.TableKind.FieldDef)
 					{
 						this.ReportError(StringConstants.LookupText234, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							elementType
 						});
 						result = false;
@@ -1803,7 +1803,7 @@ namespace App.Resources
 				default:
 					this.ReportError(StringConstants.LookupText058, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 						elementType
 					});
 					result = false;
@@ -1812,25 +1812,25 @@ namespace App.Resources
 				// The parent must be a field, parameter or property, and its row number must fall
 				// inside that table.
 				int parent = table.GetRow(i).GetColumn(1).GetIndexValue();
-				MetadataModule.MetadataTables.TableKind kind = MetadataModule.MetadataTables.GetTableKind(parent);
-				if (kind != MetadataModule.MetadataTables.TableKind.FieldDef && kind != MetadataModule.MetadataTables.TableKind.ParamDef && kind != MetadataModule.MetadataTables.TableKind.PropertyDef)
+				PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(parent);
+				if (kind != PeFile.MetadataReader.TableKind.FieldDef && kind != PeFile.MetadataReader.TableKind.ParamDef && kind != PeFile.MetadataReader.TableKind.PropertyDef)
 				{
 					this.ReportError(StringConstants.LookupText110, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
-						MetadataModule.MetadataTables.GetTableKind(parent)
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.GetTableKind(parent)
 					});
 					result = false;
 				}
 				else
 				{
-					MetadataModule.MetadataTables.MetadataTable parentTable = this.store.GetModule().GetTables().GetTable(kind);
-					int parentRow = MetadataModule.MetadataTables.GetRowNumber(parent);
+					PeFile.MetadataReader.MetadataTable parentTable = this.store.GetModule().GetTables().GetTable(kind);
+					int parentRow = PeFile.MetadataReader.GetRowNumber(parent);
 					if (parentRow < 0 || parentRow >= parentTable.GetRowCount())
 					{
 						this.ReportError(StringConstants.LookupText201, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent
 						});
 						result = false;
@@ -1843,18 +1843,18 @@ namespace App.Resources
 		private bool ValidateCustomAttributes()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.CustomAttribute);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				int parent = table.GetRow(i).GetColumn(0).GetIndexValue();
 				// Rows with a nil parent skip every check, including the constructor checks.
 				if (!this.IsNilToken(parent))
 				{
-					if (MetadataModule.MetadataTables.GetTableKind(parent) == MetadataModule.MetadataTables.TableKind.CustomAttribute || !this.IsValidToken(parent))
+					if (PeFile.MetadataReader.GetTableKind(parent) == PeFile.MetadataReader.TableKind.CustomAttribute || !this.IsValidToken(parent))
 					{
 						this.ReportError(StringConstants.LookupText263, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent
 						});
 						result = false;
@@ -1869,11 +1869,11 @@ namespace App.Resources
 					}
 					else
 					{
-						if ((MetadataModule.MetadataTables.GetTableKind(constructor) != MetadataModule.MetadataTables.TableKind.MethodDef && MetadataModule.MetadataTables.GetTableKind(constructor) != MetadataModule.MetadataTables.TableKind.MemberRef) || !this.IsValidToken(constructor) || this.IsNilToken(constructor))
+						if ((PeFile.MetadataReader.GetTableKind(constructor) != PeFile.MetadataReader.TableKind.MethodDef && PeFile.MetadataReader.GetTableKind(constructor) != PeFile.MetadataReader.TableKind.MemberRef) || !this.IsValidToken(constructor) || this.IsNilToken(constructor))
 						{
 							this.ReportError(StringConstants.LookupText264, new object[]
 							{
-								MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 								constructor
 							});
 							result = false;
@@ -1885,7 +1885,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText265, new object[]
 								{
-									MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+									PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 									constructor
 								});
 								result = false;
@@ -1915,7 +1915,7 @@ namespace App.Resources
 										{
 											this.ReportError(StringConstants.LookupText268, new object[]
 											{
-												MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+												PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 												prolog
 											});
 											result = false;
@@ -1927,7 +1927,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText267, new object[]
 								{
-									MetadataModule.MetadataTables.MakeToken(table.GetKind(), i)
+									PeFile.MetadataReader.MakeToken(table.GetKind(), i)
 								});
 								result = false;
 							}
@@ -1941,7 +1941,7 @@ namespace App.Resources
 		internal static int DecodeCodedToken(byte[] data, ref int offset)
 		{
 			int value = MetadataValidator.DecodeCompressedInt(data, ref offset);
-			MetadataModule.MetadataTables.TableKind[] kinds = (MetadataModule.MetadataTables.TableKind[])MetadataModule.MetadataTables.GetCodedTokenTables()[MetadataModule.MetadataTables.TableKind.CodedToken];
+			PeFile.MetadataReader.TableKind[] kinds = (PeFile.MetadataReader.TableKind[])PeFile.MetadataReader.GetCodedTokenTables()[PeFile.MetadataReader.TableKind.CodedToken];
 			// Without a coded-token table there is no way to pick a table, so -1 is returned.
 			if (kinds == null)
 			{
@@ -1949,14 +1949,14 @@ namespace App.Resources
 			}
 			// The low two bits of the decoded value pick the table and the remaining bits hold the
 			// row plus one. For example, value 9 selects kinds[1] and row (9 >> 2) - 1 = 1.
-			MetadataModule.MetadataTables.TableKind kind = kinds[value & 3];
+			PeFile.MetadataReader.TableKind kind = kinds[value & 3];
 			int row = (value >> 2) - 1;
 			// A row part of zero means a nil reference, so -1 is returned instead of a token.
 			if (row < 0)
 			{
 				return -1;
 			}
-			return MetadataModule.MetadataTables.MakeToken(kind, row);
+			return PeFile.MetadataReader.MakeToken(kind, row);
 		}
 
 		private bool ValidateFieldMarshals()
@@ -1968,19 +1968,19 @@ namespace App.Resources
 		private bool ValidatePermissions()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.Permission);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Permission);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				int parent = table.GetRow(i).GetColumn(1).GetIndexValue();
 				bool validParent = false;
-				switch (MetadataModule.MetadataTables.GetTableKind(parent))
+				switch (PeFile.MetadataReader.GetTableKind(parent))
 				{
-				case MetadataModule.MetadataTables.TableKind.ModuleDef:
-				case MetadataModule.MetadataTables.TableKind.TypeDef:
-				case MetadataModule.MetadataTables.TableKind.FieldDef:
-				case MetadataModule.MetadataTables.TableKind.MethodDef:
-				case MetadataModule.MetadataTables.TableKind.InterfaceImpl:
-				case MetadataModule.MetadataTables.TableKind.AssemblyDef:
+				case PeFile.MetadataReader.TableKind.ModuleDef:
+				case PeFile.MetadataReader.TableKind.TypeDef:
+				case PeFile.MetadataReader.TableKind.FieldDef:
+				case PeFile.MetadataReader.TableKind.MethodDef:
+				case PeFile.MetadataReader.TableKind.InterfaceImpl:
+				case PeFile.MetadataReader.TableKind.AssemblyDef:
 					// This one parent value is accepted without checking whether its row exists.
 					if (parent == 536870912)
 					{
@@ -1997,7 +1997,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText247, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 						parent
 					});
 					result = false;
@@ -2007,7 +2007,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText248, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 						action
 					});
 					result = false;
@@ -2019,7 +2019,7 @@ namespace App.Resources
 		private bool ValidateClassLayouts()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.ClassLayout);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ClassLayout);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				int parent = table.GetRow(i).GetColumn(2).GetIndexValue();
@@ -2033,7 +2033,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText080, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent
 						});
 						result = false;
@@ -2042,7 +2042,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText081, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent
 						});
 						result = false;
@@ -2054,7 +2054,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText082, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent,
 							packingSize
 						});
@@ -2065,7 +2065,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText083, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							parent,
 							duplicate
 						});
@@ -2079,7 +2079,7 @@ namespace App.Resources
 		private bool ValidateFieldLayouts()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.FieldLayout);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldLayout);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				uint offset = (uint)table.GetRow(i).GetColumn(0).GetValue();
@@ -2089,7 +2089,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText084, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 						offset
 					});
 					result = false;
@@ -2100,7 +2100,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText085, new object[]
 					{
-						MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 						fieldToken
 					});
 					result = false;
@@ -2111,7 +2111,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText087, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							fieldToken,
 							declaringType.GetToken()
 						});
@@ -2125,7 +2125,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText086, new object[]
 							{
-								MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 								fieldToken,
 								declaringType.GetToken()
 							});
@@ -2137,7 +2137,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText088, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							fieldToken
 						});
 						result = false;
@@ -2147,7 +2147,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText089, new object[]
 						{
-							MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 							duplicate
 						});
 						result = false;
@@ -2160,11 +2160,11 @@ namespace App.Resources
 		private bool ValidateSignatures()
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.Signature);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Signature);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				byte[] blob = table.GetRow(i).GetColumn(0).GetBlob();
-				if (!this.ValidateBlob(MetadataModule.MetadataTables.MakeToken(table.GetKind(), i), blob))
+				if (!this.ValidateBlob(PeFile.MetadataReader.MakeToken(table.GetKind(), i), blob))
 				{
 					result = false;
 				}
@@ -2192,7 +2192,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText093, new object[]
 								{
-									MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+									PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 									callingConvention
 								});
 								result = false;
@@ -2207,7 +2207,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText096, new object[]
 							{
-								MetadataModule.MetadataTables.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
 								offset
 							});
 							result = false;
@@ -2220,7 +2220,7 @@ namespace App.Resources
 					int sentinels = 0;
 					if (elementCount > 0)
 					{
-						int token = MetadataModule.MetadataTables.MakeToken(table.GetKind(), i);
+						int token = PeFile.MetadataReader.MakeToken(table.GetKind(), i);
 						int position = 1;
 						while (offset < blob.Length)
 						{
@@ -2242,7 +2242,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText112, new object[]
 							{
-								MetadataModule.MetadataTables.MakeToken(table.GetKind(), i)
+								PeFile.MetadataReader.MakeToken(table.GetKind(), i)
 							});
 							result = false;
 						}
@@ -2250,7 +2250,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText113, new object[]
 							{
-								MetadataModule.MetadataTables.MakeToken(table.GetKind(), i)
+								PeFile.MetadataReader.MakeToken(table.GetKind(), i)
 							});
 							result = false;
 						}
@@ -2268,8 +2268,8 @@ namespace App.Resources
 
 		private int FindPropertyOwner(int propertyToken)
 		{
-			MetadataModule.MetadataTables.MetadataTable mapTable = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.PropertyMap);
-			MetadataModule.MetadataTables.MetadataTable propertyTable = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.PropertyDef);
+			PeFile.MetadataReader.MetadataTable mapTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.PropertyMap);
+			PeFile.MetadataReader.MetadataTable propertyTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.PropertyDef);
 			for (int i = 0; i < mapTable.GetRowCount(); i++)
 			{
 				int first = mapTable.GetRow(i).GetColumn(1).GetIndexValue();
@@ -2280,7 +2280,7 @@ namespace App.Resources
 				}
 				else
 				{
-					last = MetadataModule.MetadataTables.MakeToken(propertyTable.GetKind(), propertyTable.GetRowCount());
+					last = PeFile.MetadataReader.MakeToken(propertyTable.GetKind(), propertyTable.GetRowCount());
 				}
 				// Each PropertyMap row owns the half-open token range from its own first property
 				// up to the next row's first property. The last row's range ends at the token
@@ -2297,7 +2297,7 @@ namespace App.Resources
 		private bool ValidatePinvoke(MethodEntity method)
 		{
 			bool result = true;
-			MetadataModule.MetadataTables.TableRow implMap = this.FindImplMap(method);
+			PeFile.MetadataReader.TableRow implMap = this.FindImplMap(method);
 			// A P/Invoke method needs an ImplMap row unless it has an RVA, and it must not have
 			// both.
 			if (method.IsPinvokeImpl())
@@ -2357,7 +2357,7 @@ namespace App.Resources
 
 		private bool HasFieldMarshalRow(FieldDefinition field)
 		{
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.FieldMarshal);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldMarshal);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				if (table.GetRow(i).GetColumn(0).GetIndexValue() == field.GetToken())
@@ -2376,33 +2376,33 @@ namespace App.Resources
 		private bool IsValidToken(int token)
 		{
 			bool result = false;
-			int rowNumber = MetadataModule.MetadataTables.GetRowNumber(token);
+			int rowNumber = PeFile.MetadataReader.GetRowNumber(token);
 			if (rowNumber != -1)
 			{
-				MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTableByToken(token);
-				MetadataModule.MetadataTables.TableKind kind = MetadataModule.MetadataTables.GetTableKind(token);
-				if (table == null && MetadataModule.MetadataTables.IsHeap(kind))
+				PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTableByToken(token);
+				PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(token);
+				if (table == null && PeFile.MetadataReader.IsHeap(kind))
 				{
-					MetadataModule.Heap heap = null;
+					PeFile.Heap heap = null;
 					int index = this.store.GetModule().GetTables().GetHeapIndex(token);
 					switch (kind)
 					{
-					case MetadataModule.MetadataTables.TableKind.Blob:
-						heap = table.GetOwner().GetHeaps().GetHeap(MetadataModule.HeapKind.Blob);
+					case PeFile.MetadataReader.TableKind.Blob:
+						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.Blob);
 						if (index < heap.GetLength())
 						{
 							result = true;
 						}
 						break;
-					case MetadataModule.MetadataTables.TableKind.String:
-						heap = table.GetOwner().GetHeaps().GetHeap(MetadataModule.HeapKind.String);
+					case PeFile.MetadataReader.TableKind.String:
+						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.String);
 						if (index < heap.GetLength())
 						{
 							result = true;
 						}
 						break;
-					case MetadataModule.MetadataTables.TableKind.Guid:
-						heap = table.GetOwner().GetHeaps().GetHeap(MetadataModule.HeapKind.Guid);
+					case PeFile.MetadataReader.TableKind.Guid:
+						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.Guid);
 						if (index < heap.GetLength())
 						{
 							result = true;
@@ -2435,7 +2435,7 @@ namespace App.Resources
 		/// </summary>
 		private int FindEnclosingClass(int nestedToken)
 		{
-			MetadataModule.MetadataTables.MetadataTable table = this.store.GetModule().GetTables().GetTable(MetadataModule.MetadataTables.TableKind.NestedClass);
+			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.NestedClass);
 			for (int i = 0; i < table.GetRowCount(); i++)
 			{
 				if (table.GetRow(i).GetColumn(0).GetIndexValue() == nestedToken)
@@ -2477,8 +2477,8 @@ namespace App.Resources
 			// A token of zero or less means there is no entry point, which passes.
 			if (entryPoint > 0)
 			{
-				int rowNumber = MetadataModule.MetadataTables.GetRowNumber(entryPoint);
-				MetadataModule.MetadataTables.MetadataTable table = source.GetModule().GetTables().GetTableByToken(entryPoint);
+				int rowNumber = PeFile.MetadataReader.GetRowNumber(entryPoint);
+				PeFile.MetadataReader.MetadataTable table = source.GetModule().GetTables().GetTableByToken(entryPoint);
 				// The row number must be less than or equal to the row count minus one.
 				if (rowNumber > table.GetRowCount() - 1)
 				{

@@ -22,7 +22,7 @@ namespace App.Resources
         internal static bool ValidateFile(string path, MessageWriter writer)
         {
             // With this setting every file is accepted unread.
-            if (CodeStore.RuntimeSettings.SkipPeValidation)
+            if (BoxedValue.RuntimeSettings.SkipPeValidation)
             {
                 return true;
             }
