@@ -33,6 +33,8 @@ namespace Security.Tests
 			Assert.Equal(types.Select(t => t.Name).Concat(new[] { "<Module>" }).OrderBy(n => n), assembly.GetTypeDefinitions(true).Select(t => t.Name()).OrderBy(n => n));
 			var widget = Type(assembly, "Widget");
 			Assert.Same(widget, Type(assembly, "Part").OuterType());
+			Assert.True(widget.IsClass() && Type(assembly, "IWidget").IsInterface() && Type(assembly, "Color").IsEnum() && Type(assembly, "Point").IsValueType());
+			Assert.False(widget.IsValueType() || Type(assembly, "Point").IsEnum() || Type(assembly, "Changed").IsInterface());
 			Assert.Equal(typeof(Sample.Widget).GetNestedTypes(All).Select(t => t.Name).OrderBy(n => n), widget.NestedTypes().Select(t => t.Name()).OrderBy(n => n));
 			Assert.Equal(typeof(Sample.Widget).GetMethods(All).Select(m => m.Name).Concat(new[] { ".ctor" }).OrderBy(n => n), widget.Methods().Select(m => m.Name()).OrderBy(n => n));
 			Assert.Equal(typeof(Sample.Widget).GetFields(All).Select(f => f.Name).OrderBy(n => n), widget.Fields().Select(f => f.Name()).OrderBy(n => n));
