@@ -33,6 +33,7 @@ namespace App.Resources
 				BoxedValue assembly = GetLoaded(file);
 				if (assembly == null)
 				{
+					BoxedValue.ValidateHeaders(Path.GetFullPath(file));
 					assembly = new BoxedValue(Path.GetFullPath(file));
 					loaded[Path.GetFullPath(file)] = assembly;
 				}

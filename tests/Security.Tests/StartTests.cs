@@ -2,6 +2,9 @@ using System.IO;
 using App;
 using Xunit;
 
+// The tests share the reader's settings and WinForms controls: one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Security.Tests
 {
 	public class StartTests

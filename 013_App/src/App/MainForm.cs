@@ -47,6 +47,7 @@ namespace App
 			Controls.Add(main);
 			Controls.Add(menu);
 			MainMenuStrip = menu;
+			BoxedValue.RuntimeSettings.Messages = messages;
 			Load += (s, e) => { main.SplitterDistance = 320; right.SplitterDistance = right.Height * 2 / 3; OpenFiles(filesToOpen); };
 		}
 
@@ -115,6 +116,13 @@ namespace App
 				if (node.Expanded)
 					CollectSelected(node.Items, items);
 			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && BoxedValue.RuntimeSettings.Messages == messages)
+				BoxedValue.RuntimeSettings.Messages = null;
+			base.Dispose(disposing);
 		}
 
 		public object GetService(Type serviceType)
