@@ -73,6 +73,41 @@ namespace App.Resources {
         }
 
         [System.Runtime.CompilerServices.SpecialName]
+        public bool IsPublic() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.FieldAccessMask) == System.Reflection.FieldAttributes.Public;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsLiteral() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.Literal) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsInitOnly() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.InitOnly) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsRuntimeSpecialName() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.RTSpecialName) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsPinvokeImpl() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.PinvokeImpl) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool HasFieldMarshal() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.HasFieldMarshal) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool HasDefault() {
+            return (GetAttributes() & System.Reflection.FieldAttributes.HasDefault) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
         public object GetConstant() {
             // A constant is looked up only when HasDefault is set; otherwise null is returned
             // without touching the constant data.

@@ -72,6 +72,10 @@ namespace App.Resources {
         public System.Guid Mvid() {
             return Row.GetCell(2).AsGuid();
         }
+        /// <summary>Column 1 of the Module row</summary>
+        public override string Name() {
+            return DiagnosticsHost.ByteFormat.CleanName(Row.GetCell(1).AsString());
+        }
     }
     /// <summary>
     /// Describes a reference to a module.

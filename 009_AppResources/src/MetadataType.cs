@@ -397,6 +397,18 @@ namespace App.Resources
         }
 
         [System.Runtime.CompilerServices.SpecialName]
+        public bool IsAutoLayout()
+        {
+            return (TypeFlags() & System.Reflection.TypeAttributes.LayoutMask) == System.Reflection.TypeAttributes.AutoLayout;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsExplicitLayout()
+        {
+            return (TypeFlags() & System.Reflection.TypeAttributes.LayoutMask) == System.Reflection.TypeAttributes.ExplicitLayout;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
         public bool IsSerializable()
         {
             return (TypeFlags() & System.Reflection.TypeAttributes.Serializable) != 0;
@@ -704,6 +716,40 @@ namespace App.Resources
             return null;
         }
 
+        /// <summary>
+        /// The interface's methods and the methods of this type that implement them: the body a
+        /// MethodImpl row of this type names for the method, or else a method of the same name in
+        /// this type or a base type; null where there is none. The map is null when the
+        /// interface's own definition can't be read.
+        /// </summary>
+        public InterfaceMapping GetInterfaceMap(MetadataType interfaceType)
+        {
+            MetadataType definition = interfaceType is TypeReference ? ((TypeReference)interfaceType).ResolvedType() : interfaceType;
+            if (definition == null || definition.Row == null || definition.Row.Table().Kind() != MetadataTables.TableKind.TypeDef || definition.Methods() == null)
+            {
+                return null;
+            }
+            MethodEntity[] methods = definition.Methods();
+            MethodEntity[] targets = new MethodEntity[methods.Length];
+            MetadataTables.MetadataTable implTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.MethodImpl);
+            for (int i = 0; i < methods.Length; i++)
+            {
+                for (int row = 0; row < implTable.RowCount() && targets[i] == null; row++)
+                {
+                    if (implTable.RowAt(row).GetCell(0).AsInt32() == MetadataToken() && Module2.GetItem(implTable.RowAt(row).GetCell(2).AsInt32())?.Name() == methods[i].Name())
+                    {
+                        targets[i] = Module2.GetItem(implTable.RowAt(row).GetCell(1).AsInt32()) as MethodEntity;
+                    }
+                }
+                for (MetadataType type = this; type != null && targets[i] == null; type = type.BaseType())
+                {
+                    MetadataType found = type is TypeReference ? ((TypeReference)type).ResolvedType() : type;
+                    targets[i] = found != null && found.Methods() != null ? Array.Find(found.Methods(), m => m.Name() == methods[i].Name()) : null;
+                }
+            }
+            return new InterfaceMapping(methods, targets);
+        }
+
         public MethodEntity MethodByToken(int token)
         {
             foreach (MethodEntity method in Methods())
@@ -714,6 +760,30 @@ namespace App.Resources
                 }
             }
             return null;
+        }
+    }
+    /// <summary>
+    /// An interface's methods and, at the same places, the methods of a type that implement them.
+    /// </summary>
+    public class InterfaceMapping
+    {
+        private MethodEntity[] interfaceMethods;
+        private MethodEntity[] targetMethods;
+
+        public InterfaceMapping(MethodEntity[] interfaceMethods, MethodEntity[] targetMethods)
+        {
+            this.interfaceMethods = interfaceMethods;
+            this.targetMethods = targetMethods;
+        }
+
+        public MethodEntity[] GetInterfaceMethods()
+        {
+            return interfaceMethods;
+        }
+
+        public MethodEntity[] GetTargetMethods()
+        {
+            return targetMethods;
         }
     }
 }

@@ -113,6 +113,95 @@ namespace App.Resources
             return (AccessAttributes() & System.Reflection.MethodAttributes.SpecialName) == System.Reflection.MethodAttributes.SpecialName;
         }
 
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsVirtual()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.Virtual) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsFinal()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.Final) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsNewSlot()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.NewSlot) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsPinvokeImpl()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.PinvokeImpl) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsRuntimeSpecialName()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.RTSpecialName) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool HasSecurity()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.HasSecurity) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsUnmanagedExport()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.UnmanagedExport) != 0;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsCompilerControlled()
+        {
+            return (AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.PrivateScope;
+        }
+
+        /// <summary>
+        /// Column 1 of a MethodDef row.
+        /// </summary>
+        public System.Reflection.MethodImplAttributes GetImplAttributes()
+        {
+            return (System.Reflection.MethodImplAttributes)(ushort)Row.GetCell(1).AsInt16();
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsCilCode()
+        {
+            return (GetImplAttributes() & System.Reflection.MethodImplAttributes.CodeTypeMask) == System.Reflection.MethodImplAttributes.IL;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsRuntime()
+        {
+            return (GetImplAttributes() & System.Reflection.MethodImplAttributes.CodeTypeMask) == System.Reflection.MethodImplAttributes.Runtime;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsManaged()
+        {
+            return (GetImplAttributes() & System.Reflection.MethodImplAttributes.ManagedMask) == System.Reflection.MethodImplAttributes.Managed;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsInternalCall()
+        {
+            return (GetImplAttributes() & System.Reflection.MethodImplAttributes.InternalCall) != 0;
+        }
+
+        /// <summary>
+        /// The body starts with a fat header: the low two bits of its first byte are 3.
+        /// </summary>
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsFatBody()
+        {
+            return HasBody() && (Module2.MetadataReader().ReadMethodBody(GetRva(), 1)[0] & 3) == 3;
+        }
+
         public MethodEntity Resolve()
         {
             return this is MethodDefinition ? Module2.ResolveMethod((MethodDefinition)this) : this;

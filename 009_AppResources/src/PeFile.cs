@@ -1767,6 +1767,22 @@ namespace App.Resources
         return name == (string) StringTable.PlaceholderName();
       }
 
+      /// <summary>
+      /// Names that the runtime reserves for gaps in a vtable (ECMA-335 II.22.26).
+      /// </summary>
+      public static bool IsRuntimeName(string name)
+      {
+        return name != null && name.StartsWith("_VtblGap", StringComparison.Ordinal);
+      }
+
+      /// <summary>
+      /// Names that edit-and-continue gives members it has deleted (ECMA-335 II.22).
+      /// </summary>
+      public static bool IsDeletedName(string name)
+      {
+        return name != null && name.StartsWith("_Deleted", StringComparison.Ordinal);
+      }
+
       public PeFile.MetadataReader.TableRow GetRow(int val)
       {
         lock (this)
