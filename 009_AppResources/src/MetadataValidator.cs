@@ -99,7 +99,7 @@ namespace App.Resources
 						this.ReportError((string)StringTable.NameTooLongFormat(), new object[]
 						{
 							StringConstants.LookupText054,
-							module.GetToken(),
+							module.MetadataToken(),
 							name.Length,
 							MetadataValidator.MaxNameLength
 						});
@@ -113,7 +113,7 @@ namespace App.Resources
 					}
 					else
 					{
-						if (module.GetMvid() == System.Guid.Empty)
+						if (module.Mvid() == System.Guid.Empty)
 						{
 							this.WriteError(StringConstants.LookupText009);
 							result = false;
@@ -131,28 +131,28 @@ namespace App.Resources
 		private bool ValidateTypeReferences()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeRef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				TypeReference typeRef = this.store.ResolveToken(PeFile.MetadataReader.MakeToken(table.GetKind(), i)) as TypeReference;
+				TypeReference typeRef = this.store.GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)) as TypeReference;
 				string name = typeRef.DisplayName();
 				if (name == null || name == string.Empty)
 				{
 					this.ReportError(StringConstants.LookupText012, new object[]
 					{
-						typeRef.GetToken()
+						typeRef.MetadataToken()
 					});
 					result = false;
 				}
 				else
 				{
-					int duplicate = this.FindDuplicateTypeReference(i, table.GetRow(i).GetColumn(1).GetValue(), table.GetRow(i).GetColumn(2).GetValue(), table.GetRow(i).GetColumn(0).GetValue());
+					int duplicate = this.FindDuplicateTypeReference(i, table.RowAt(i).GetCell(1).AsInt32(), table.RowAt(i).GetCell(2).AsInt32(), table.RowAt(i).GetCell(0).AsInt32());
 					if (duplicate != 0)
 					{
 						this.ReportError(StringConstants.LookupText013, new object[]
 						{
-							typeRef.GetName(),
-							typeRef.GetToken(),
+							typeRef.Name(),
+							typeRef.MetadataToken(),
 							duplicate
 						});
 						result = false;
@@ -162,15 +162,15 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText054, new object[]
 						{
-							typeRef.GetToken(),
+							typeRef.MetadataToken(),
 							fullName,
 							fullName.Length,
 							MetadataValidator.MaxNameLength
 						});
 						result = false;
 					}
-					int scope = table.GetRow(i).GetColumn(0).GetIndexValue();
-					if (PeFile.MetadataReader.GetRowNumber(scope) > 0)
+					int scope = table.RowAt(i).GetCell(0).AsInt32();
+					if (PeFile.MetadataReader.GetRowIndex(scope) > 0)
 					{
 						bool invalidScope = true;
 						PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(scope);
@@ -182,21 +182,21 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText014, new object[]
 							{
-								typeRef.GetName(),
-								typeRef.GetToken(),
+								typeRef.Name(),
+								typeRef.MetadataToken(),
 								scope
 							});
 							result = false;
 						}
 						if (PeFile.MetadataReader.GetTableKind(scope) != PeFile.MetadataReader.TableKind.TypeRef)
 						{
-							int duplicateName = this.FindDuplicateTypeName(-1, table.GetRow(i).GetColumn(1).GetString(), table.GetRow(i).GetColumn(2).GetString());
+							int duplicateName = this.FindDuplicateTypeName(-1, table.RowAt(i).GetCell(1).AsString(), table.RowAt(i).GetCell(2).AsString());
 							if (duplicateName > 0)
 							{
 								this.ReportError(StringConstants.LookupText015, new object[]
 								{
 									duplicateName,
-									typeRef.GetToken()
+									typeRef.MetadataToken()
 								});
 								result = false;
 							}
@@ -210,17 +210,17 @@ namespace App.Resources
 		private bool ValidateTypeDefinitions()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.TypeDef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				MetadataType type = this.store.ResolveToken(PeFile.MetadataReader.MakeToken(table.GetKind(), i)) as MetadataType;
+				MetadataType type = this.store.GetItem(PeFile.MetadataReader.MakeToken(table.Kind(), i)) as MetadataType;
 				string name = type.DisplayName();
 				if (name == (string)StringTable.GlobalTypeName())
 				{
 					// The global type is exempt from every type check.
 					continue;
 				}
-				MetadataType declaringType = type.DeclaringType();
+				MetadataType declaringType = type.OuterType();
 				// The nested flag must agree with whether a declaring type was found. The message
 				// chosen depends on which side is present.
 				if (type.IsNested() != (declaringType != null))
@@ -229,16 +229,16 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText039, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 					}
 					else
 					{
 						this.ReportError(StringConstants.LookupText037, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 					}
 					result = false;
@@ -247,7 +247,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText016, new object[]
 					{
-						type.GetToken()
+						type.MetadataToken()
 					});
 					result = false;
 				}
@@ -262,18 +262,18 @@ namespace App.Resources
 						{
 							if (declaringType != null)
 							{
-								duplicate = this.FindDuplicateNestedType(declaringType.GetToken(), type.GetToken(), table.GetRow(i).GetColumn(1).GetValue(), table.GetRow(i).GetColumn(2).GetValue());
+								duplicate = this.FindDuplicateNestedType(declaringType.MetadataToken(), type.MetadataToken(), table.RowAt(i).GetCell(1).AsInt32(), table.RowAt(i).GetCell(2).AsInt32());
 							}
 						}
 						else
 						{
-							duplicate = this.FindDuplicateTypeName(i, table.GetRow(i).GetColumn(1).GetString(), table.GetRow(i).GetColumn(2).GetString());
+							duplicate = this.FindDuplicateTypeName(i, table.RowAt(i).GetCell(1).AsString(), table.RowAt(i).GetCell(2).AsString());
 						}
 						if (duplicate > 0)
 						{
 							this.ReportError(StringConstants.LookupText017, new object[]
 							{
-								type.GetToken(),
+								type.MetadataToken(),
 								duplicate
 							});
 							result = false;
@@ -283,7 +283,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText054, new object[]
 							{
-								type.GetToken(),
+								type.MetadataToken(),
 								fullName,
 								fullName.Length,
 								MetadataValidator.MaxNameLength
@@ -292,14 +292,14 @@ namespace App.Resources
 						}
 					}
 				}
-				System.Reflection.TypeAttributes typeAttributes = type.GetAttributes();
+				System.Reflection.TypeAttributes typeAttributes = type.TypeFlags();
 				// Runtime-reserved names must have SpecialName set, and other names must not have
 				// it.
 				if (PeFile.MetadataReader.IsRuntimeName(name) && (typeAttributes & System.Reflection.TypeAttributes.SpecialName) != System.Reflection.TypeAttributes.SpecialName)
 				{
 					this.ReportError(StringConstants.LookupText023, new object[]
 					{
-						type.GetToken()
+						type.MetadataToken()
 					});
 					result = false;
 				}
@@ -309,7 +309,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText024, new object[]
 						{
-							type.GetToken()
+							type.MetadataToken()
 						});
 						result = false;
 					}
@@ -337,17 +337,17 @@ namespace App.Resources
 						this.ReportError(StringConstants.LookupText061, new object[]
 						{
 							(int)invalidFlags,
-							type.GetToken()
+							type.MetadataToken()
 						});
 						result = false;
 					}
-					int extends = table.GetRow(i).GetColumn(3).GetIndexValue();
-					if (extends == type.GetToken())
+					int extends = table.RowAt(i).GetCell(3).AsInt32();
+					if (extends == type.MetadataToken())
 					{
 						this.ReportError(StringConstants.LookupText062, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 						result = false;
 					}
@@ -355,13 +355,13 @@ namespace App.Resources
 					// back to this type.
 					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && !this.IsNilToken(extends))
 					{
-						int baseExtends = this.store.GetModule().GetTables().GetRowByToken(extends).GetColumn(3).GetIndexValue();
-						if (baseExtends == type.GetToken())
+						int baseExtends = this.store.MetadataReader().Metadata().GetRow(extends).GetCell(3).AsInt32();
+						if (baseExtends == type.MetadataToken())
 						{
 							this.ReportError(StringConstants.LookupText203, new object[]
 							{
-								type.GetName(),
-								type.GetToken(),
+								type.Name(),
+								type.MetadataToken(),
 								baseExtends
 							});
 							result = false;
@@ -379,8 +379,8 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText018, new object[]
 							{
-								type.GetName(),
-								type.GetToken()
+								type.Name(),
+								type.MetadataToken()
 							});
 							result = false;
 						}
@@ -392,18 +392,18 @@ namespace App.Resources
 							TypeReference baseReference = null;
 							if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeRef)
 							{
-								baseReference = (this.store.ResolveToken(extends) as TypeReference);
+								baseReference = (this.store.GetItem(extends) as TypeReference);
 								// A base type reference is looked up first among this module's
 								// definitions and then externally.
 								baseType = this.store.FindTypeDefinition(baseReference);
 								if (baseType == null)
 								{
-									baseType = this.store.ResolveExternalType(baseReference);
+									baseType = baseReference.ResolvedType();
 								}
 							}
 							else
 							{
-								baseType = (this.store.ResolveToken(extends) as MetadataType);
+								baseType = (this.store.GetItem(extends) as MetadataType);
 							}
 							if (baseType != null)
 							{
@@ -411,10 +411,10 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText020, new object[]
 									{
-										type.GetName(),
-										type.GetToken(),
-										baseType.GetName(),
-										baseType.GetToken()
+										type.Name(),
+										type.MetadataToken(),
+										baseType.Name(),
+										baseType.MetadataToken()
 									});
 									result = false;
 								}
@@ -422,10 +422,10 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText020, new object[]
 									{
-										type.GetName(),
-										type.GetToken(),
-										baseType.GetName(),
-										baseType.GetToken()
+										type.Name(),
+										type.MetadataToken(),
+										baseType.Name(),
+										baseType.MetadataToken()
 									});
 									result = false;
 								}
@@ -449,7 +449,7 @@ namespace App.Resources
 							this.ReportError(StringConstants.LookupText019, new object[]
 							{
 								name,
-								type.GetToken(),
+								type.MetadataToken(),
 								extends
 							});
 							result = false;
@@ -467,30 +467,30 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText063, new object[]
 							{
-								type.GetToken()
+								type.MetadataToken()
 							});
 							result = false;
 						}
 					}
 					// Interfaces must be abstract, must not be sealed and must not have a base
 					// type.
-					if ((type.GetAttributes() & System.Reflection.TypeAttributes.ClassSemanticsMask) == System.Reflection.TypeAttributes.ClassSemanticsMask)
+					if ((type.TypeFlags() & System.Reflection.TypeAttributes.ClassSemanticsMask) == System.Reflection.TypeAttributes.ClassSemanticsMask)
 					{
-						if ((type.GetAttributes() & System.Reflection.TypeAttributes.Abstract) != System.Reflection.TypeAttributes.Abstract)
+						if ((type.TypeFlags() & System.Reflection.TypeAttributes.Abstract) != System.Reflection.TypeAttributes.Abstract)
 						{
 							this.ReportError(StringConstants.LookupText029, new object[]
 							{
-								type.GetName(),
-								type.GetToken()
+								type.Name(),
+								type.MetadataToken()
 							});
 							result = false;
 						}
-						if ((type.GetAttributes() & System.Reflection.TypeAttributes.Sealed) == System.Reflection.TypeAttributes.Sealed)
+						if ((type.TypeFlags() & System.Reflection.TypeAttributes.Sealed) == System.Reflection.TypeAttributes.Sealed)
 						{
 							this.ReportError(StringConstants.LookupText065, new object[]
 							{
-								type.GetName(),
-								type.GetToken()
+								type.Name(),
+								type.MetadataToken()
 							});
 							result = false;
 						}
@@ -498,8 +498,8 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText030, new object[]
 							{
-								type.GetName(),
-								type.GetToken(),
+								type.Name(),
+								type.MetadataToken(),
 								extends
 							});
 							result = false;
@@ -516,8 +516,8 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText056, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 						result = false;
 					}
@@ -532,8 +532,8 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText057, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 						result = false;
 					}
@@ -544,11 +544,11 @@ namespace App.Resources
 					}
 					if (isEnum)
 					{
-						if ((type.GetAttributes() & System.Reflection.TypeAttributes.NotPublic) != 0)
+						if ((type.TypeFlags() & System.Reflection.TypeAttributes.NotPublic) != 0)
 						{
 							this.ReportError(StringConstants.LookupText050, new object[]
 							{
-								type.GetToken()
+								type.MetadataToken()
 							});
 							result = false;
 						}
@@ -556,7 +556,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText051, new object[]
 							{
-								type.GetToken()
+								type.MetadataToken()
 							});
 							result = false;
 						}
@@ -567,12 +567,12 @@ namespace App.Resources
 						// also have fields or a class size other than -1.
 						if (baseIsValueType | baseIsEnum)
 						{
-							if ((type.GetAttributes() & System.Reflection.TypeAttributes.Sealed) != System.Reflection.TypeAttributes.Sealed)
+							if ((type.TypeFlags() & System.Reflection.TypeAttributes.Sealed) != System.Reflection.TypeAttributes.Sealed)
 							{
 								this.ReportError(StringConstants.LookupText035, new object[]
 								{
-									type.GetName(),
-									type.GetToken()
+									type.Name(),
+									type.MetadataToken()
 								});
 								result = false;
 							}
@@ -580,8 +580,8 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText064, new object[]
 								{
-									type.GetName(),
-									type.GetToken()
+									type.Name(),
+									type.MetadataToken()
 								});
 								result = false;
 							}
@@ -593,23 +593,23 @@ namespace App.Resources
 					}
 					// The HasSecurity flag must agree with whether security declarations exist.
 					// Which of the two messages is used depends on which side is true.
-					bool hasSecurity = this.HasSecurityDeclarations(type);
-					System.Reflection.TypeAttributes securityFlag = type.GetAttributes() & System.Reflection.TypeAttributes.HasSecurity;
+					bool hasSecurity = this.store.GetPermissionsFor(type) != null;
+					System.Reflection.TypeAttributes securityFlag = type.TypeFlags() & System.Reflection.TypeAttributes.HasSecurity;
 					if (hasSecurity != (securityFlag == System.Reflection.TypeAttributes.HasSecurity))
 					{
 						this.ReportError(hasSecurity ? StringConstants.LookupText053 : StringConstants.LookupText052, new object[]
 						{
-							type.GetName(),
-							type.GetToken()
+							type.Name(),
+							type.MetadataToken()
 						});
 						result = false;
 					}
 					if (!type.IsInterface())
 					{
-						MetadataType[] interfaces = type.GetInterfaces();
+						MetadataType[] interfaces = this.store.GetInterfaces(type);
 						if (interfaces != null)
 						{
-							MethodEntity[] methods = type.GetMethods();
+							MethodEntity[] methods = type.Methods();
 							// Member signatures are stored by formatted text. A later member with
 							// the same text replaces the earlier entry.
 							System.Collections.Hashtable signatures = new System.Collections.Hashtable();
@@ -618,12 +618,12 @@ namespace App.Resources
 								MethodEntity method = methods[j];
 								try
 								{
-									string signature = BoxedValue.Signatures.FormatMember(method, type, false, true, false);
+									string signature = BoxedValue.NameFormatter.FormatItemDetailed(method, type, false, true, false);
 									signatures[signature] = method;
 								}
 								catch (System.Exception ex)
 								{
-									this.WriteError(string.Format((string)StringTable.MemberSignatureErrorFormat(), type.GetToken(), method.GetToken()));
+									this.WriteError(string.Format((string)StringTable.MemberSignatureErrorFormat(), type.MetadataToken(), method.MetadataToken()));
 									this.WriteError((string)StringTable.ErrorMessagePrefix() + ex.Message);
 									this.WriteError((string)StringTable.ErrorDetailsPrefix() + DiagnosticsHost.ExceptionText.Describe(ex));
 									result = false;
@@ -647,11 +647,11 @@ namespace App.Resources
 												this.ReportError((string)StringTable.MissingImplementationFormat(), new object[]
 												{
 													type.GetFullName(),
-													type.GetToken(),
+													type.MetadataToken(),
 													interfaces[j].GetFullName(),
-													interfaces[j].GetToken(),
+													interfaces[j].MetadataToken(),
 													interfaceMethod.BuildDisplayName(),
-													interfaceMethod.GetToken()
+													interfaceMethod.MetadataToken()
 												});
 												result = false;
 											}
@@ -675,16 +675,16 @@ namespace App.Resources
 		private bool ValidateFields()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldDef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldDef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				FieldDefinition field = this.store.ResolveRow(table, i) as FieldDefinition;
-				string name = field.GetName();
+				FieldDefinition field = this.store.GetItemFromTable(table, i) as FieldDefinition;
+				string name = field.Name();
 				if (name == null || name == string.Empty)
 				{
 					this.ReportError(StringConstants.LookupText159, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -699,7 +699,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText054, new object[]
 						{
-							field.GetToken(),
+							field.MetadataToken(),
 							name,
 							name.Length,
 							MetadataValidator.MaxNameLength
@@ -707,7 +707,7 @@ namespace App.Resources
 						result = false;
 					}
 				}
-				MetadataType declaringType = field.DeclaringType();
+				MetadataType declaringType = field.OuterType();
 				// Inside an enum, the value field must be SpecialName and every other field must
 				// not be.
 				bool isEnumValueField = name == (string)StringTable.EnumValueFieldName();
@@ -717,9 +717,9 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText041, new object[]
 						{
-							field.GetToken(),
-							declaringType.GetName(),
-							declaringType.GetToken()
+							field.MetadataToken(),
+							declaringType.Name(),
+							declaringType.MetadataToken()
 						});
 						result = false;
 					}
@@ -729,13 +729,13 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText162, new object[]
 							{
-								field.GetToken()
+								field.MetadataToken()
 							});
 							result = false;
 						}
 					}
 				}
-				System.Reflection.FieldAttributes attributes = field.Attributes();
+				System.Reflection.FieldAttributes attributes = field.GetAttributes();
 				// These are the field attribute bits that must not be set.
 				System.Reflection.FieldAttributes invalidMask = (System.Reflection.FieldAttributes)(-47096);
 				if ((attributes & invalidMask) != 0)
@@ -743,7 +743,7 @@ namespace App.Resources
 					this.ReportError(StringConstants.LookupText061, new object[]
 					{
 						attributes & invalidMask,
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -752,7 +752,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText185, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -764,7 +764,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText179, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -772,15 +772,15 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText180, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
-					if ((field.Attributes() & System.Reflection.FieldAttributes.HasDefault) == 0)
+					if ((field.GetAttributes() & System.Reflection.FieldAttributes.HasDefault) == 0)
 					{
 						this.ReportError(StringConstants.LookupText181, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -789,7 +789,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText186, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -801,16 +801,16 @@ namespace App.Resources
 				int rva = 0;
 				// A field flagged with an RVA must have a FieldRVA row, and that row's RVA must
 				// not be zero. The first matching row is used.
-				if ((field.Attributes() & System.Reflection.FieldAttributes.HasFieldRVA) != 0)
+				if ((field.GetAttributes() & System.Reflection.FieldAttributes.HasFieldRVA) != 0)
 				{
-					PeFile.MetadataReader.MetadataTable rvaTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
-					for (int j = 0; j < rvaTable.GetRowCount(); j++)
+					PeFile.MetadataReader.MetadataTable rvaTable = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
+					for (int j = 0; j < rvaTable.RowCount(); j++)
 					{
-						PeFile.MetadataReader.TableRow row = rvaTable.GetRow(j);
-						if (row.GetColumn(1).GetIndexValue() == field.GetToken())
+						PeFile.MetadataReader.TableRow row = rvaTable.RowAt(j);
+						if (row.GetCell(1).AsInt32() == field.MetadataToken())
 						{
 							rvaRow = j;
-							rva = row.GetColumn(0).GetValue();
+							rva = row.GetCell(0).AsInt32();
 							break;
 						}
 					}
@@ -818,7 +818,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText170, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -828,7 +828,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText171, new object[]
 							{
-								field.GetToken()
+								field.MetadataToken()
 							});
 							result = false;
 						}
@@ -839,7 +839,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText160, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -847,7 +847,7 @@ namespace App.Resources
 				{
 					if (declaringType.DisplayName() != (string)StringTable.GlobalTypeName())
 					{
-						if (this.IsValidToken(declaringType.GetToken()) && PeFile.MetadataReader.GetTableKind(declaringType.GetToken()) == PeFile.MetadataReader.TableKind.TypeDef)
+						if (this.IsValidToken(declaringType.MetadataToken()) && PeFile.MetadataReader.GetTableKind(declaringType.MetadataToken()) == PeFile.MetadataReader.TableKind.TypeDef)
 						{
 							if (isEnumValueField)
 							{
@@ -859,7 +859,7 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText163, new object[]
 									{
-										field.GetToken()
+										field.MetadataToken()
 									});
 									result = false;
 								}
@@ -870,7 +870,7 @@ namespace App.Resources
 								{
 									this.ReportWarning(WarningTexts.InterfaceField, new object[]
 									{
-										field.GetToken()
+										field.MetadataToken()
 									});
 									result = false;
 								}
@@ -878,7 +878,7 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText164, new object[]
 									{
-										field.GetToken()
+										field.MetadataToken()
 									});
 									result = false;
 								}
@@ -886,7 +886,7 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText165, new object[]
 									{
-										field.GetToken()
+										field.MetadataToken()
 									});
 									result = false;
 								}
@@ -896,7 +896,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText176, new object[]
 							{
-								field.GetToken()
+								field.MetadataToken()
 							});
 							result = false;
 						}
@@ -908,21 +908,21 @@ namespace App.Resources
 						// when the following rules hold.
 						this.ReportWarning(WarningTexts.GlobalMember, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 						if (!field.IsPublic() && !field.IsPrivate() && !field.IsNotPrivateScope())
 						{
 							this.ReportError(StringConstants.LookupText166, new object[]
 							{
-								field.GetToken()
+								field.MetadataToken()
 							});
 						}
 						if (!field.IsStatic())
 						{
 							this.ReportError(StringConstants.LookupText167, new object[]
 							{
-								field.GetToken()
+								field.MetadataToken()
 							});
 						}
 					}
@@ -933,15 +933,15 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText161, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
-				if (this.HasSecurityDeclarations(field))
+				if (this.store.GetPermissionsFor(field) != null)
 				{
 					this.ReportError(StringConstants.LookupText178, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -949,7 +949,7 @@ namespace App.Resources
 				{
 					this.ReportError(field.HasFieldMarshal() ? StringConstants.LookupText172 : StringConstants.LookupText173, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -959,7 +959,7 @@ namespace App.Resources
 				{
 					this.ReportError(field.HasDefault() ? StringConstants.LookupText174 : StringConstants.LookupText175, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -972,7 +972,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText182, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -980,7 +980,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText183, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -991,7 +991,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText184, new object[]
 						{
-							field.GetToken()
+							field.MetadataToken()
 						});
 						result = false;
 					}
@@ -1000,7 +1000,7 @@ namespace App.Resources
 				{
 					this.ReportWarning(WarningTexts.ImplMap, new object[]
 					{
-						field.GetToken()
+						field.MetadataToken()
 					});
 					result = false;
 				}
@@ -1011,10 +1011,10 @@ namespace App.Resources
 		private bool ValidateImplMaps()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ImplMap);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				if (!this.ValidateImplMap(table.GetRow(i)))
+				if (!this.ValidateImplMap(table.RowAt(i)))
 				{
 					result = false;
 				}
@@ -1025,11 +1025,11 @@ namespace App.Resources
 		private bool ValidateFieldRvas()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldRVA);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				int fieldToken = table.GetRow(i).GetColumn(1).GetIndexValue();
-				int rva = table.GetRow(i).GetColumn(0).GetValue();
+				int fieldToken = table.RowAt(i).GetCell(1).AsInt32();
+				int rva = table.RowAt(i).GetCell(0).AsInt32();
 				if (rva == 0)
 				{
 					this.ReportError(StringConstants.LookupText254, new object[]
@@ -1049,9 +1049,9 @@ namespace App.Resources
 				}
 				// The search looks forward only, so a duplicate pair is reported from the earlier
 				// row, with the index of the later row.
-				for (int j = i + 1; j < table.GetRowCount(); j++)
+				for (int j = i + 1; j < table.RowCount(); j++)
 				{
-					if (fieldToken == table.GetRow(j).GetColumn(1).GetIndexValue())
+					if (fieldToken == table.RowAt(j).GetCell(1).AsInt32())
 					{
 						this.ReportError(StringConstants.LookupText257, new object[]
 						{
@@ -1081,15 +1081,15 @@ namespace App.Resources
 		private bool ValidateAssembly()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
-			if (table.GetRowCount() > 1)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.AssemblyDef);
+			if (table.RowCount() > 1)
 			{
 				this.WriteError(StringConstants.LookupText192);
 				result = false;
 			}
 			// The name is checked for a reserved value, path separators and forbidden endings,
 			// which would make it unusable as a file name.
-			string name = this.store.GetName();
+			string name = this.store.AssemblyName();
 			if (name == null || name == string.Empty)
 			{
 				this.WriteError(StringConstants.LookupText193);
@@ -1101,14 +1101,14 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText026, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), 0)
+						PeFile.MetadataReader.MakeToken(table.Kind(), 0)
 					});
 					result = false;
 				}
 			}
 			// Flags, hash algorithm and culture are read from row 0 only, even when more rows were
 			// reported above.
-			ViewFlags flags = (ViewFlags)table.GetRow(0).GetColumn(5).GetValue();
+			ViewFlags flags = (ViewFlags)table.RowAt(0).GetCell(5).AsInt32();
 			// Only the Public, PublicKey and WindowsRuntime bits may be set. Within the PublicKey
 			// bits, the combination must be Public, Private or both.
 			if ((flags & ~((ViewFlags.Public | ViewFlags.PublicKey) | ViewFlags.WindowsRuntime)) != 0 || ((flags & ViewFlags.PublicKey) != 0 && (flags & ViewFlags.PublicKey) != ViewFlags.Public && (flags & ViewFlags.PublicKey) != ViewFlags.Private && (flags & ViewFlags.PublicKey) != (ViewFlags.Public | ViewFlags.Private)))
@@ -1119,7 +1119,7 @@ namespace App.Resources
 				});
 				result = false;
 			}
-			ErrorCode hashAlgorithm = (ErrorCode)table.GetRow(0).GetColumn(0).GetValue();
+			ErrorCode hashAlgorithm = (ErrorCode)table.RowAt(0).GetCell(0).AsInt32();
 			// Accepted values are None, the five values starting at LocalBuild, and the two values
 			// starting at Consolidation | Major. The unsigned subtraction makes values below each
 			// base wrap to large numbers, so one comparison checks both bounds. For example,
@@ -1132,7 +1132,7 @@ namespace App.Resources
 				});
 				result = false;
 			}
-			string culture = table.GetRow(0).GetColumn(8).GetString();
+			string culture = table.RowAt(0).GetCell(8).AsString();
 			if (!this.IsValidCulture(culture))
 			{
 				this.ReportWarning(WarningTexts.Culture, new object[]
@@ -1153,21 +1153,21 @@ namespace App.Resources
 		private bool ValidateMethods()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MethodDef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
 				// An exception while checking one method is reported together with the row index,
 				// and the loop continues with the next method.
 				try
 				{
-					MethodEntity method = this.store.ResolveRow(table, i) as MethodEntity;
+					MethodEntity method = this.store.GetItemFromTable(table, i) as MethodEntity;
 					bool isImport = false;
-					string name = method.GetName();
+					string name = method.Name();
 					if (name == null || name == string.Empty)
 					{
 						this.ReportError(StringConstants.LookupText120, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -1183,7 +1183,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText054, new object[]
 							{
-								method.GetToken(),
+								method.MetadataToken(),
 								name,
 								name.Length,
 								MetadataValidator.MaxNameLength
@@ -1191,12 +1191,12 @@ namespace App.Resources
 							result = false;
 						}
 					}
-					MetadataType declaringType = method.DeclaringType();
+					MetadataType declaringType = method.OuterType();
 					if (declaringType != null && !method.IsPublic() && this.FindDuplicateMethod(method, declaringType) != null)
 					{
 						this.ReportError(StringConstants.LookupText122, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -1204,7 +1204,7 @@ namespace App.Resources
 					{
 						continue;
 					}
-					MethodSignature signature = method.GetSignature();
+					ParameterSignature signature = method.Context();
 					if (!this.ValidateSignature((ReferenceEntity)method))
 					{
 						result = false;
@@ -1213,15 +1213,15 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText121, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
 					else
 					{
-						if (declaringType.GetName() != (string)StringTable.GlobalTypeName())
+						if (declaringType.Name() != (string)StringTable.GlobalTypeName())
 						{
-							if (declaringType.GetName() == MetadataKind.Type)
+							if (declaringType.Kind() == MetadataKind.Type)
 							{
 								MetadataType enclosingType = declaringType.EnclosingType();
 								bool isObject = false;
@@ -1239,8 +1239,8 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText123, new object[]
 									{
-										method.GetToken(),
-										declaringType.GetToken()
+										method.MetadataToken(),
+										declaringType.MetadataToken()
 									});
 									result = false;
 								}
@@ -1256,15 +1256,15 @@ namespace App.Resources
 									{
 										this.ReportError(StringConstants.LookupText124, new object[]
 										{
-											declaringType.GetToken()
+											declaringType.MetadataToken()
 										});
 										result = false;
 									}
-									if (method.GetName() == System.Reflection.ConstructorInfo.ConstructorName)
+									if (method.Name() == System.Reflection.ConstructorInfo.ConstructorName)
 									{
 										this.ReportError(StringConstants.LookupText126, new object[]
 										{
-											declaringType.GetToken()
+											declaringType.MetadataToken()
 										});
 										result = false;
 									}
@@ -1273,43 +1273,43 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText154, new object[]
 									{
-										method.GetToken(),
-										declaringType.GetToken()
+										method.MetadataToken(),
+										declaringType.MetadataToken()
 									});
 									result = false;
 								}
-								if (method.GetName() == System.Reflection.ConstructorInfo.ConstructorName)
+								if (method.Name() == System.Reflection.ConstructorInfo.ConstructorName)
 								{
 									if (method.IsStatic())
 									{
 										this.ReportError(StringConstants.LookupText128, new object[]
 										{
-											method.GetToken(),
-											declaringType.GetToken()
+											method.MetadataToken(),
+											declaringType.MetadataToken()
 										});
 										result = false;
 									}
 								}
 								else
 								{
-									if (method.GetName() == System.Reflection.ConstructorInfo.TypeConstructorName)
+									if (method.Name() == System.Reflection.ConstructorInfo.TypeConstructorName)
 									{
 										if (!method.IsStatic())
 										{
 											this.ReportError(StringConstants.LookupText132, new object[]
 											{
-												method.GetToken(),
-												declaringType.GetToken()
+												method.MetadataToken(),
+												declaringType.MetadataToken()
 											});
 											result = false;
 										}
 										// A type initializer must be static, have no
 										// calling-convention flags and take no parameters.
-										if (signature.Flags != 0)
+										if (signature.ReturnType != 0)
 										{
 											this.ReportError(StringConstants.LookupText206, new object[]
 											{
-												method.GetToken()
+												method.MetadataToken()
 											});
 											result = false;
 										}
@@ -1317,17 +1317,17 @@ namespace App.Resources
 										{
 											this.ReportError(StringConstants.LookupText204, new object[]
 											{
-												method.GetToken()
+												method.MetadataToken()
 											});
 											result = false;
 										}
 									}
 								}
-								if (method.HasSpecialSemantics() && !method.IsSpecialName() && method.IsRuntimeSpecialName())
+								if (BoxedValue.IsConstructorName(method.Name(), method.AccessAttributes()) && !method.IsSpecialName() && method.IsRuntimeSpecialName())
 								{
 									this.ReportError(StringConstants.LookupText129, new object[]
 									{
-										declaringType.GetToken()
+										declaringType.MetadataToken()
 									});
 									result = false;
 								}
@@ -1337,14 +1337,14 @@ namespace App.Resources
 						{
 							this.ReportWarning(WarningTexts.GlobalMember, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 							if (!method.IsCompilerControlled() && !method.IsPublic() && !method.IsPrivate())
 							{
 								this.ReportError(StringConstants.LookupText166, new object[]
 								{
-									method.GetToken()
+									method.MetadataToken()
 								});
 								result = false;
 							}
@@ -1352,7 +1352,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText167, new object[]
 								{
-									method.GetToken()
+									method.MetadataToken()
 								});
 								result = false;
 							}
@@ -1360,38 +1360,38 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText143, new object[]
 								{
-									method.GetToken()
+									method.MetadataToken()
 								});
 								result = false;
 							}
-							if (method.HasSpecialSemantics())
+							if (BoxedValue.IsConstructorName(method.Name(), method.AccessAttributes()))
 							{
 								this.ReportError(StringConstants.LookupText127, new object[]
 								{
-									method.GetToken()
+									method.MetadataToken()
 								});
 								result = false;
 							}
 						}
 					}
-					if (method.HasSpecialSemantics() && signature.ReturnType != null && signature.ReturnType.GetName() != (string)StringTable.ReturnTypeName1())
+					if (BoxedValue.IsConstructorName(method.Name(), method.AccessAttributes()) && signature.TypeRef != null && signature.TypeRef.Name() != (string)StringTable.ReturnTypeName1())
 					{
 						this.ReportError(StringConstants.LookupText153, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
 					// The entry point must be static and take at most one parameter. That
 					// parameter must be an array of the expected element type, and the return type
 					// must be one of three names.
-					if (method.GetToken() == this.store.GetModule().GetTables().Header.EntryPointToken)
+					if (method.MetadataToken() == this.store.MetadataReader().Headers().PdbInfo.DataSize)
 					{
 						if (!method.IsStatic())
 						{
 							this.ReportError(StringConstants.LookupText259, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1399,26 +1399,26 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText260, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
-						if (signature.ReturnType.GetName() != (string)StringTable.ReturnTypeName1() && signature.ReturnType.GetName() != (string)StringTable.ReturnTypeName2() && signature.ReturnType.GetName() != (string)StringTable.ReturnTypeName3())
+						if (signature.TypeRef.Name() != (string)StringTable.ReturnTypeName1() && signature.TypeRef.Name() != (string)StringTable.ReturnTypeName2() && signature.TypeRef.Name() != (string)StringTable.ReturnTypeName3())
 						{
 							this.ReportError(StringConstants.LookupText261, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
 						if (signature.Parameters != null && signature.Parameters.Length > 0)
 						{
 							NamedTypeWrapper argumentType = signature.Parameters[0].ParameterType() as NamedTypeWrapper;
-							if (argumentType == null || argumentType.ScopeName() != (string)StringTable.ArgumentTypeScope() || argumentType.WrappedType() == null || argumentType.WrappedType().GetName() != (string)StringTable.ArgumentElementTypeName())
+							if (argumentType == null || argumentType.ElementName() != (string)StringTable.ArgumentTypeScope() || argumentType.WrappedType() == null || argumentType.WrappedType().Name() != (string)StringTable.ArgumentElementTypeName())
 							{
 								this.ReportError(StringConstants.LookupText262, new object[]
 								{
-									method.GetToken()
+									method.MetadataToken()
 								});
 								result = false;
 							}
@@ -1432,7 +1432,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText133, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1442,11 +1442,11 @@ namespace App.Resources
 						int rva = method.GetRva();
 						// A non-zero RVA must map to a file offset; zero means it points outside
 						// every section.
-						if (this.store.GetModule().GetTables().RvaToOffset((long)rva) == 0L)
+						if (this.store.MetadataReader().Headers().RvaToOffset((long)rva) == 0L)
 						{
 							this.ReportError(StringConstants.LookupText156, new object[]
 							{
-								method.GetToken(),
+								method.MetadataToken(),
 								rva
 							});
 							result = false;
@@ -1457,12 +1457,12 @@ namespace App.Resources
 							{
 								try
 								{
-									System.IO.BinaryReader reader = this.store.GetModule().GetReader();
+									System.IO.BinaryReader reader = this.store.MetadataReader().GetReader();
 									// This moves the module's shared reader, so any code that
 									// relies on its position must seek again afterwards.
-									reader.BaseStream.Position = this.store.GetModule().GetTables().RvaToOffset((long)rva);
-									PeFile.MethodBodyReader bodyReader = new PeFile.MethodBodyReader(method, reader);
-									int localSignature = bodyReader.ReadLocalSignatureToken();
+									reader.BaseStream.Position = this.store.MetadataReader().Headers().RvaToOffset((long)rva);
+									PeFile.MethodHeader bodyReader = new PeFile.MethodHeader(method, reader);
+									int localSignature = bodyReader.GetLocalSignature();
 									if (localSignature != 0)
 									{
 										// A local signature token, when present, must name an
@@ -1471,7 +1471,7 @@ namespace App.Resources
 										{
 											this.ReportError(StringConstants.LookupText157, new object[]
 											{
-												method.GetToken(),
+												method.MetadataToken(),
 												localSignature
 											});
 											result = false;
@@ -1482,7 +1482,7 @@ namespace App.Resources
 								{
 									this.ReportError(StringConstants.LookupText158, new object[]
 									{
-										method.GetToken()
+										method.MetadataToken()
 									});
 									result = false;
 								}
@@ -1494,16 +1494,16 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText133, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
 					}
-					if ((method.GetAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.MemberAccessMask)
+					if ((method.AccessAttributes() & System.Reflection.MethodAttributes.MemberAccessMask) == System.Reflection.MethodAttributes.MemberAccessMask)
 					{
 						this.ReportError(StringConstants.LookupText185, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -1514,7 +1514,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText134, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1525,18 +1525,18 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText135, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
 					}
 					else
 					{
-						if (this.store.GetModule().GetTables().Header.EntryPointToken == method.GetToken())
+						if (this.store.MetadataReader().Headers().PdbInfo.DataSize == method.MetadataToken())
 						{
 							this.ReportError(StringConstants.LookupText259, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1549,7 +1549,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText136, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1557,7 +1557,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText137, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1565,7 +1565,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText138, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
@@ -1573,16 +1573,18 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText139, new object[]
 							{
-								method.GetToken()
+								method.MetadataToken()
 							});
 							result = false;
 						}
 					}
-					if (method.IsPublic() && method.GetRva() == 0)
+					// A compiler-controlled method is reached only from its own module, so it needs a
+					// body; public methods without one (interface and delegate methods) are fine.
+					if (method.IsCompilerControlled() && method.GetRva() == 0)
 					{
 						this.ReportError(StringConstants.LookupText142, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -1590,16 +1592,16 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText186, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
 					// The HasSecurity flag must match whether security declarations exist.
-					if (this.HasSecurityDeclarations(method) != method.HasSecurity())
+					if ((this.store.GetPermissionsFor(method) != null) != method.HasSecurity())
 					{
 						this.ReportError(method.HasSecurity() ? StringConstants.LookupText177 : StringConstants.LookupText178, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -1638,11 +1640,11 @@ namespace App.Resources
 		private bool ValidateParameters()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ParamDef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ParamDef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				string name = table.GetRow(i).GetColumn(2).GetString();
-				int token = PeFile.MetadataReader.MakeToken(table.GetKind(), i);
+				string name = table.RowAt(i).GetCell(2).AsString();
+				int token = PeFile.MetadataReader.MakeToken(table.Kind(), i);
 				// Parameter names may be null, so the length check runs only when a name exists.
 				if (name != null && name.Length >= MetadataValidator.MaxNameLength)
 				{
@@ -1657,7 +1659,7 @@ namespace App.Resources
 				}
 				// These are the parameter attribute bits that must not be set.
 				System.Reflection.ParameterAttributes invalidMask = (System.Reflection.ParameterAttributes)(-12308);
-				System.Reflection.ParameterAttributes attributes = (System.Reflection.ParameterAttributes)table.GetRow(i).GetColumn(0).GetIndexValue();
+				System.Reflection.ParameterAttributes attributes = (System.Reflection.ParameterAttributes)table.RowAt(i).GetCell(0).AsInt32();
 				if ((attributes & invalidMask) != 0)
 				{
 					this.ReportError(StringConstants.LookupText036, new object[]
@@ -1674,10 +1676,10 @@ namespace App.Resources
 		private bool ValidateMemberReferences()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.MemberRef);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				ReferenceEntity reference = this.store.ResolveRow(table, i) as ReferenceEntity;
+				ReferenceEntity reference = this.store.GetItemFromTable(table, i) as ReferenceEntity;
 				try
 				{
 					// When the custom attribute check has set the skip flag, member references
@@ -1686,12 +1688,12 @@ namespace App.Resources
 					{
 						continue;
 					}
-					string name = (reference != null) ? reference.GetName() : null;
+					string name = (reference != null) ? reference.Name() : null;
 					if (name == null || name == string.Empty)
 					{
 						this.ReportError(StringConstants.LookupText072, new object[]
 						{
-							reference.GetToken()
+							reference.MetadataToken()
 						});
 						result = false;
 					}
@@ -1701,7 +1703,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText073, new object[]
 							{
-								reference.GetToken()
+								reference.MetadataToken()
 							});
 							result = false;
 						}
@@ -1711,7 +1713,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText074, new object[]
 								{
-									reference.GetToken()
+									reference.MetadataToken()
 								});
 								result = false;
 							}
@@ -1720,7 +1722,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText054, new object[]
 							{
-								reference.GetToken(),
+								reference.MetadataToken(),
 								name,
 								name.Length,
 								MetadataValidator.MaxNameLength
@@ -1728,11 +1730,11 @@ namespace App.Resources
 							result = false;
 						}
 					}
-					if (this.IsNilToken(table.GetRow(i).GetColumn(0).GetIndexValue()))
+					if (this.IsNilToken(table.RowAt(i).GetCell(0).AsInt32()))
 					{
 						this.ReportError(StringConstants.LookupText075, new object[]
 						{
-							reference.GetToken()
+							reference.MetadataToken()
 						});
 						result = false;
 					}
@@ -1745,7 +1747,7 @@ namespace App.Resources
 				{
 					this.ReportError((string)StringTable.MemberRefCheckFailedFormat(), new object[]
 					{
-						reference.GetToken()
+						reference.MetadataToken()
 					});
 					throw ex;
 				}
@@ -1756,13 +1758,13 @@ namespace App.Resources
 		private bool ValidateConstants()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Constant);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Constant);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
 				// Element types 2 to 13 must carry data and 14 is accepted without a check. Type
 				// 18 is checked only when the parent is a field, and any other type is reported.
-				byte elementType = (byte)table.GetRow(i).GetColumn(0).GetIndexValue();
-				byte[] data = table.GetRow(i).GetColumn(2).GetBlob();
+				byte elementType = (byte)table.RowAt(i).GetCell(0).AsInt32();
+				byte[] data = table.RowAt(i).GetCell(2).AsBlob();
 				switch (elementType)
 				{
 				case 2:
@@ -1781,7 +1783,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText235, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							elementType
 						});
 						result = false;
@@ -1790,11 +1792,11 @@ namespace App.Resources
 				case 14:
 					break;
 				case 18:
-					if (this.IsInvalidClassConstant(data) && PeFile.MetadataReader.GetTableKind(table.GetRow(i).GetColumn(1).GetIndexValue()) == PeFile.MetadataReader.TableKind.FieldDef)
+					if (this.IsInvalidClassConstant(data) && PeFile.MetadataReader.GetTableKind(table.RowAt(i).GetCell(1).AsInt32()) == PeFile.MetadataReader.TableKind.FieldDef)
 					{
 						this.ReportError(StringConstants.LookupText234, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							elementType
 						});
 						result = false;
@@ -1803,7 +1805,7 @@ namespace App.Resources
 				default:
 					this.ReportError(StringConstants.LookupText058, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						elementType
 					});
 					result = false;
@@ -1811,26 +1813,26 @@ namespace App.Resources
 				}
 				// The parent must be a field, parameter or property, and its row number must fall
 				// inside that table.
-				int parent = table.GetRow(i).GetColumn(1).GetIndexValue();
+				int parent = table.RowAt(i).GetCell(1).AsInt32();
 				PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(parent);
 				if (kind != PeFile.MetadataReader.TableKind.FieldDef && kind != PeFile.MetadataReader.TableKind.ParamDef && kind != PeFile.MetadataReader.TableKind.PropertyDef)
 				{
 					this.ReportError(StringConstants.LookupText110, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						PeFile.MetadataReader.GetTableKind(parent)
 					});
 					result = false;
 				}
 				else
 				{
-					PeFile.MetadataReader.MetadataTable parentTable = this.store.GetModule().GetTables().GetTable(kind);
-					int parentRow = PeFile.MetadataReader.GetRowNumber(parent);
-					if (parentRow < 0 || parentRow >= parentTable.GetRowCount())
+					PeFile.MetadataReader.MetadataTable parentTable = this.store.MetadataReader().Metadata().GetTable(kind);
+					int parentRow = PeFile.MetadataReader.GetRowIndex(parent);
+					if (parentRow < 0 || parentRow >= parentTable.RowCount())
 					{
 						this.ReportError(StringConstants.LookupText201, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent
 						});
 						result = false;
@@ -1843,10 +1845,10 @@ namespace App.Resources
 		private bool ValidateCustomAttributes()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.CustomAttribute);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				int parent = table.GetRow(i).GetColumn(0).GetIndexValue();
+				int parent = table.RowAt(i).GetCell(0).AsInt32();
 				// Rows with a nil parent skip every check, including the constructor checks.
 				if (!this.IsNilToken(parent))
 				{
@@ -1854,12 +1856,12 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText263, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent
 						});
 						result = false;
 					}
-					int constructor = table.GetRow(i).GetColumn(1).GetIndexValue();
+					int constructor = table.RowAt(i).GetCell(1).AsInt32();
 					// When the first attribute row has this constructor value,
 					// ValidateMemberReferences later skips member references that fail to resolve.
 					// That only works if this check runs before ValidateMemberReferences.
@@ -1873,19 +1875,19 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText264, new object[]
 							{
-								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.Kind(), i),
 								constructor
 							});
 							result = false;
 						}
 						else
 						{
-							ReferenceEntity reference = this.store.ResolveToken(constructor) as ReferenceEntity;
-							if (reference.GetName() != System.Reflection.ConstructorInfo.ConstructorName)
+							ReferenceEntity reference = this.store.GetItem(constructor) as ReferenceEntity;
+							if (reference.Name() != System.Reflection.ConstructorInfo.ConstructorName)
 							{
 								this.ReportError(StringConstants.LookupText265, new object[]
 								{
-									PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+									PeFile.MetadataReader.MakeToken(table.Kind(), i),
 									constructor
 								});
 								result = false;
@@ -1905,7 +1907,7 @@ namespace App.Resources
 								}
 								else
 								{
-									byte[] value = table.GetRow(i).GetColumn(2).GetBlob();
+									byte[] value = table.RowAt(i).GetCell(2).AsBlob();
 									if (value != null && value.Length != 0)
 									{
 										// The first two bytes of a non-empty value blob are read
@@ -1915,7 +1917,7 @@ namespace App.Resources
 										{
 											this.ReportError(StringConstants.LookupText268, new object[]
 											{
-												PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+												PeFile.MetadataReader.MakeToken(table.Kind(), i),
 												prolog
 											});
 											result = false;
@@ -1927,7 +1929,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText267, new object[]
 								{
-									PeFile.MetadataReader.MakeToken(table.GetKind(), i)
+									PeFile.MetadataReader.MakeToken(table.Kind(), i)
 								});
 								result = false;
 							}
@@ -1940,8 +1942,8 @@ namespace App.Resources
 
 		internal static int DecodeCodedToken(byte[] data, ref int offset)
 		{
-			int value = MetadataValidator.DecodeCompressedInt(data, ref offset);
-			PeFile.MetadataReader.TableKind[] kinds = (PeFile.MetadataReader.TableKind[])PeFile.MetadataReader.GetCodedTokenTables()[PeFile.MetadataReader.TableKind.CodedToken];
+			int value = PeFile.MetadataReader.ReadCompressedInt(data, ref offset);
+			PeFile.MetadataReader.TableKind[] kinds = (PeFile.MetadataReader.TableKind[])PeFile.MetadataReader.TableSchemas()[PeFile.MetadataReader.TableKind.CodedToken];
 			// Without a coded-token table there is no way to pick a table, so -1 is returned.
 			if (kinds == null)
 			{
@@ -1968,10 +1970,10 @@ namespace App.Resources
 		private bool ValidatePermissions()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Permission);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Permission);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				int parent = table.GetRow(i).GetColumn(1).GetIndexValue();
+				int parent = table.RowAt(i).GetCell(1).AsInt32();
 				bool validParent = false;
 				switch (PeFile.MetadataReader.GetTableKind(parent))
 				{
@@ -1997,17 +1999,17 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText247, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						parent
 					});
 					result = false;
 				}
-				int action = table.GetRow(i).GetColumn(0).GetValue() & 15;
+				int action = table.RowAt(i).GetCell(0).AsInt32() & 15;
 				if (action > 15)
 				{
 					this.ReportError(StringConstants.LookupText248, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						action
 					});
 					result = false;
@@ -2019,21 +2021,21 @@ namespace App.Resources
 		private bool ValidateClassLayouts()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.ClassLayout);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.ClassLayout);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				int parent = table.GetRow(i).GetColumn(2).GetIndexValue();
+				int parent = table.RowAt(i).GetCell(2).AsInt32();
 				// Rows whose parent is zero are skipped.
 				if (parent != 0)
 				{
-					MetadataType type = this.store.ResolveToken(parent) as MetadataType;
+					MetadataType type = this.store.GetItem(parent) as MetadataType;
 					// An explicit size or packing requires a non-auto layout and a type that is
 					// not an interface.
 					if (type.IsAutoLayout())
 					{
 						this.ReportError(StringConstants.LookupText080, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent
 						});
 						result = false;
@@ -2042,19 +2044,19 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText081, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent
 						});
 						result = false;
 					}
-					int packingSize = table.GetRow(i).GetColumn(0).GetIndexValue();
+					int packingSize = table.RowAt(i).GetCell(0).AsInt32();
 					// Packing size must be zero or a power of two no greater than 128. Zero passes
 					// because 0 & -1 is 0. For 12, 12 & 11 = 8, so it is reported.
 					if (packingSize > 128 || (packingSize & packingSize - 1) != 0)
 					{
 						this.ReportError(StringConstants.LookupText082, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent,
 							packingSize
 						});
@@ -2065,7 +2067,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText083, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							parent,
 							duplicate
 						});
@@ -2079,28 +2081,28 @@ namespace App.Resources
 		private bool ValidateFieldLayouts()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldLayout);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldLayout);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				uint offset = (uint)table.GetRow(i).GetColumn(0).GetValue();
-				int fieldToken = table.GetRow(i).GetColumn(1).GetIndexValue();
+				uint offset = (uint)table.RowAt(i).GetCell(0).AsInt32();
+				int fieldToken = table.RowAt(i).GetCell(1).AsInt32();
 				// An offset with every bit set is rejected.
 				if (offset == 4294967295u)
 				{
 					this.ReportError(StringConstants.LookupText084, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						offset
 					});
 					result = false;
 				}
-				FieldDefinition field = this.store.ResolveToken(fieldToken) as FieldDefinition;
-				MetadataType declaringType = field.DeclaringType();
+				FieldDefinition field = this.store.GetItem(fieldToken) as FieldDefinition;
+				MetadataType declaringType = field.OuterType();
 				if (declaringType == null)
 				{
 					this.ReportError(StringConstants.LookupText085, new object[]
 					{
-						PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+						PeFile.MetadataReader.MakeToken(table.Kind(), i),
 						fieldToken
 					});
 					result = false;
@@ -2111,9 +2113,9 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText087, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							fieldToken,
-							declaringType.GetToken()
+							declaringType.MetadataToken()
 						});
 						result = false;
 					}
@@ -2121,13 +2123,13 @@ namespace App.Resources
 					{
 						// A sequential-layout parent needs a ClassLayout row before a field offset
 						// is accepted; explicit layout needs none.
-						if (!declaringType.IsExplicitLayout() && this.FindClassLayout(declaringType.GetToken()) == -1)
+						if (!declaringType.IsExplicitLayout() && this.FindClassLayout(declaringType.MetadataToken()) == -1)
 						{
 							this.ReportError(StringConstants.LookupText086, new object[]
 							{
-								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.Kind(), i),
 								fieldToken,
-								declaringType.GetToken()
+								declaringType.MetadataToken()
 							});
 							result = false;
 						}
@@ -2137,7 +2139,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText088, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							fieldToken
 						});
 						result = false;
@@ -2147,7 +2149,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText089, new object[]
 						{
-							PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+							PeFile.MetadataReader.MakeToken(table.Kind(), i),
 							duplicate
 						});
 						result = false;
@@ -2160,11 +2162,11 @@ namespace App.Resources
 		private bool ValidateSignatures()
 		{
 			bool result = true;
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.Signature);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.Signature);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				byte[] blob = table.GetRow(i).GetColumn(0).GetBlob();
-				if (!this.ValidateBlob(PeFile.MetadataReader.MakeToken(table.GetKind(), i), blob))
+				byte[] blob = table.RowAt(i).GetCell(0).AsBlob();
+				if (!this.ValidateBlob(PeFile.MetadataReader.MakeToken(table.Kind(), i), blob))
 				{
 					result = false;
 				}
@@ -2173,7 +2175,7 @@ namespace App.Resources
 					int offset = 0;
 					// The first compressed integer of the blob is the calling convention, and its
 					// low four bits select the signature kind.
-					ChannelMode callingConvention = (ChannelMode)MetadataValidator.DecodeCompressedInt(blob, ref offset);
+					ChannelMode callingConvention = (ChannelMode)PeFile.MetadataReader.ReadCompressedInt(blob, ref offset);
 					int elementCount = 0;
 					ChannelMode kind = callingConvention & (ChannelMode)15;
 					bool isFirst = true;
@@ -2192,7 +2194,7 @@ namespace App.Resources
 							{
 								this.ReportError(StringConstants.LookupText093, new object[]
 								{
-									PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+									PeFile.MetadataReader.MakeToken(table.Kind(), i),
 									callingConvention
 								});
 								result = false;
@@ -2207,20 +2209,20 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText096, new object[]
 							{
-								PeFile.MetadataReader.MakeToken(table.GetKind(), i),
+								PeFile.MetadataReader.MakeToken(table.Kind(), i),
 								offset
 							});
 							result = false;
 						}
 						else
 						{
-							elementCount = MetadataValidator.DecodeCompressedInt(blob, ref offset);
+							elementCount = PeFile.MetadataReader.ReadCompressedInt(blob, ref offset);
 						}
 					}
 					int sentinels = 0;
 					if (elementCount > 0)
 					{
-						int token = PeFile.MetadataReader.MakeToken(table.GetKind(), i);
+						int token = PeFile.MetadataReader.MakeToken(table.Kind(), i);
 						int position = 1;
 						while (offset < blob.Length)
 						{
@@ -2242,7 +2244,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText112, new object[]
 							{
-								PeFile.MetadataReader.MakeToken(table.GetKind(), i)
+								PeFile.MetadataReader.MakeToken(table.Kind(), i)
 							});
 							result = false;
 						}
@@ -2250,7 +2252,7 @@ namespace App.Resources
 						{
 							this.ReportError(StringConstants.LookupText113, new object[]
 							{
-								PeFile.MetadataReader.MakeToken(table.GetKind(), i)
+								PeFile.MetadataReader.MakeToken(table.Kind(), i)
 							});
 							result = false;
 						}
@@ -2268,26 +2270,26 @@ namespace App.Resources
 
 		private int FindPropertyOwner(int propertyToken)
 		{
-			PeFile.MetadataReader.MetadataTable mapTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.PropertyMap);
-			PeFile.MetadataReader.MetadataTable propertyTable = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.PropertyDef);
-			for (int i = 0; i < mapTable.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable mapTable = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.PropertyMap);
+			PeFile.MetadataReader.MetadataTable propertyTable = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.PropertyDef);
+			for (int i = 0; i < mapTable.RowCount(); i++)
 			{
-				int first = mapTable.GetRow(i).GetColumn(1).GetIndexValue();
+				int first = mapTable.RowAt(i).GetCell(1).AsInt32();
 				int last = 0;
-				if (i + 1 < mapTable.GetRowCount())
+				if (i + 1 < mapTable.RowCount())
 				{
-					last = mapTable.GetRow(i + 1).GetColumn(1).GetIndexValue();
+					last = mapTable.RowAt(i + 1).GetCell(1).AsInt32();
 				}
 				else
 				{
-					last = PeFile.MetadataReader.MakeToken(propertyTable.GetKind(), propertyTable.GetRowCount());
+					last = PeFile.MetadataReader.MakeToken(propertyTable.Kind(), propertyTable.RowCount());
 				}
 				// Each PropertyMap row owns the half-open token range from its own first property
 				// up to the next row's first property. The last row's range ends at the token
 				// built from the PropertyDef row count.
 				if (propertyToken >= first && propertyToken < last)
 				{
-					return mapTable.GetRow(i).GetColumn(0).GetIndexValue();
+					return mapTable.RowAt(i).GetCell(0).AsInt32();
 				}
 			}
 			// Zero means no PropertyMap row covers the property.
@@ -2306,7 +2308,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText182, new object[]
 					{
-						method.GetToken()
+						method.MetadataToken()
 					});
 					result = false;
 				}
@@ -2316,7 +2318,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText183, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -2327,7 +2329,7 @@ namespace App.Resources
 					{
 						this.ReportError(StringConstants.LookupText155, new object[]
 						{
-							method.GetToken()
+							method.MetadataToken()
 						});
 						result = false;
 					}
@@ -2339,7 +2341,7 @@ namespace App.Resources
 				{
 					this.ReportError(StringConstants.LookupText184, new object[]
 					{
-						method.GetToken()
+						method.MetadataToken()
 					});
 					result = false;
 				}
@@ -2348,7 +2350,7 @@ namespace App.Resources
 			{
 				this.ReportWarning(WarningTexts.ImplMap, new object[]
 				{
-					method.GetToken()
+					method.MetadataToken()
 				});
 				result = false;
 			}
@@ -2357,10 +2359,10 @@ namespace App.Resources
 
 		private bool HasFieldMarshalRow(FieldDefinition field)
 		{
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.FieldMarshal);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.FieldMarshal);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				if (table.GetRow(i).GetColumn(0).GetIndexValue() == field.GetToken())
+				if (table.RowAt(i).GetCell(0).AsInt32() == field.MetadataToken())
 				{
 					bool result = true;
 					return result;
@@ -2370,40 +2372,40 @@ namespace App.Resources
 		}
 
 		/// <summary>
-		/// A token is valid when its row number is not -1 and, for tables, the row number is no
-		/// more than the table's row count.
+		/// A token is valid when its row number is not -1 and, for tables, the row number is less
+		/// than the table's row count.
 		/// </summary>
 		private bool IsValidToken(int token)
 		{
 			bool result = false;
-			int rowNumber = PeFile.MetadataReader.GetRowNumber(token);
+			int rowNumber = PeFile.MetadataReader.GetRowIndex(token);
 			if (rowNumber != -1)
 			{
-				PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTableByToken(token);
+				PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().Tables.GetTable(token);
 				PeFile.MetadataReader.TableKind kind = PeFile.MetadataReader.GetTableKind(token);
-				if (table == null && PeFile.MetadataReader.IsHeap(kind))
+				if (table == null && kind >= PeFile.MetadataReader.TableKind.String)
 				{
-					PeFile.Heap heap = null;
-					int index = this.store.GetModule().GetTables().GetHeapIndex(token);
+					PeFile.StreamEntry heap = null;
+					int index = rowNumber + 1;
 					switch (kind)
 					{
 					case PeFile.MetadataReader.TableKind.Blob:
-						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.Blob);
-						if (index < heap.GetLength())
+						heap = this.store.MetadataReader().Metadata().GetRoot().GetStream(PeFile.StreamIndex.Blob2);
+						if (index < heap.Length())
 						{
 							result = true;
 						}
 						break;
 					case PeFile.MetadataReader.TableKind.String:
-						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.String);
-						if (index < heap.GetLength())
+						heap = this.store.MetadataReader().Metadata().GetRoot().GetStream(PeFile.StreamIndex.Strings);
+						if (index < heap.Length())
 						{
 							result = true;
 						}
 						break;
 					case PeFile.MetadataReader.TableKind.Guid:
-						heap = table.GetOwner().GetHeaps().GetHeap(PeFile.HeapKind.Guid);
-						if (index < heap.GetLength())
+						heap = this.store.MetadataReader().Metadata().GetRoot().GetStream(PeFile.StreamIndex.Guid2);
+						if (index < heap.Length())
 						{
 							result = true;
 						}
@@ -2417,8 +2419,8 @@ namespace App.Resources
 				{
 					if (table != null)
 					{
-						// The row number is compared with the row count using <=.
-						result = (rowNumber <= table.GetRowCount());
+						// The row number counts from zero, so it must be below the row count.
+						result = (rowNumber < table.RowCount());
 					}
 					else
 					{
@@ -2435,12 +2437,12 @@ namespace App.Resources
 		/// </summary>
 		private int FindEnclosingClass(int nestedToken)
 		{
-			PeFile.MetadataReader.MetadataTable table = this.store.GetModule().GetTables().GetTable(PeFile.MetadataReader.TableKind.NestedClass);
-			for (int i = 0; i < table.GetRowCount(); i++)
+			PeFile.MetadataReader.MetadataTable table = this.store.MetadataReader().Metadata().GetTable(PeFile.MetadataReader.TableKind.NestedClass);
+			for (int i = 0; i < table.RowCount(); i++)
 			{
-				if (table.GetRow(i).GetColumn(0).GetIndexValue() == nestedToken)
+				if (table.RowAt(i).GetCell(0).AsInt32() == nestedToken)
 				{
-					return table.GetRow(i).GetColumn(1).GetIndexValue();
+					return table.RowAt(i).GetCell(1).AsInt32();
 				}
 			}
 			return 0;
@@ -2452,7 +2454,7 @@ namespace App.Resources
 			// either kind, because warnings and errors share this flag.
 			if (!this.headerWritten)
 			{
-				this.writer.Focus(string.Format((string)StringTable.ReportHeaderFormat(), this.store.GetFileName()));
+				this.writer.Focus(string.Format((string)StringTable.ReportHeaderFormat(), this.store.Location()));
 				this.headerWritten = true;
 			}
 			this.writer.Write((string)StringTable.WarningPrefix() + message + (string)StringTable.MessageSuffix());
@@ -2465,7 +2467,7 @@ namespace App.Resources
 		{
 			if (!this.headerWritten)
 			{
-				this.writer.Focus(string.Format((string)StringTable.ReportHeaderFormat(), this.store.GetFileName()));
+				this.writer.Focus(string.Format((string)StringTable.ReportHeaderFormat(), this.store.Location()));
 				this.headerWritten = true;
 			}
 			this.writer.Select((string)StringTable.ErrorPrefix() + message + (string)StringTable.MessageSuffix());
@@ -2473,14 +2475,14 @@ namespace App.Resources
 
 		private bool ValidateEntryPoint(BoxedValue source)
 		{
-			int entryPoint = source.GetModule().GetTables().Header.EntryPointToken;
+			int entryPoint = source.MetadataReader().Headers().PdbInfo.DataSize;
 			// A token of zero or less means there is no entry point, which passes.
 			if (entryPoint > 0)
 			{
-				int rowNumber = PeFile.MetadataReader.GetRowNumber(entryPoint);
-				PeFile.MetadataReader.MetadataTable table = source.GetModule().GetTables().GetTableByToken(entryPoint);
+				int rowNumber = PeFile.MetadataReader.GetRowIndex(entryPoint);
+				PeFile.MetadataReader.MetadataTable table = source.MetadataReader().Metadata().Tables.GetTable(entryPoint);
 				// The row number must be less than or equal to the row count minus one.
-				if (rowNumber > table.GetRowCount() - 1)
+				if (rowNumber > table.RowCount() - 1)
 				{
 					this.WriteError(string.Format(StringConstants.LookupText258, entryPoint));
 					return false;
