@@ -717,10 +717,9 @@ namespace App.Resources
         }
 
         /// <summary>
-        /// The interface's methods and the methods of this type that implement them: the body a
-        /// MethodImpl row of this type names for the method, or else a method of the same name in
-        /// this type or a base type; null where there is none. The map is null when the
-        /// interface's own definition can't be read.
+        /// The interface's methods and the methods of this type or its base types that implement
+        /// them, null where there is none. The map is null when the interface's own definition
+        /// can't be read.
         /// </summary>
         public InterfaceMapping GetInterfaceMap(MetadataType interfaceType)
         {
@@ -731,23 +730,35 @@ namespace App.Resources
             }
             MethodEntity[] methods = definition.Methods();
             MethodEntity[] targets = new MethodEntity[methods.Length];
-            MetadataTables.MetadataTable implTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.MethodImpl);
             for (int i = 0; i < methods.Length; i++)
             {
-                for (int row = 0; row < implTable.RowCount() && targets[i] == null; row++)
-                {
-                    if (implTable.RowAt(row).GetCell(0).AsInt32() == MetadataToken() && Module2.GetItem(implTable.RowAt(row).GetCell(2).AsInt32())?.Name() == methods[i].Name())
-                    {
-                        targets[i] = Module2.GetItem(implTable.RowAt(row).GetCell(1).AsInt32()) as MethodEntity;
-                    }
-                }
                 for (MetadataType type = this; type != null && targets[i] == null; type = type.BaseType())
                 {
-                    MetadataType found = type is TypeReference ? ((TypeReference)type).ResolvedType() : type;
-                    targets[i] = found != null && found.Methods() != null ? Array.Find(found.Methods(), m => m.Name() == methods[i].Name()) : null;
+                    targets[i] = (type is TypeReference ? ((TypeReference)type).ResolvedType() : type)?.Implementation(methods[i]);
                 }
             }
             return new InterfaceMapping(methods, targets);
+        }
+
+        /// <summary>
+        /// The body that a MethodImpl row of this type names for the method, or else a method of
+        /// this type with the method's name.
+        /// </summary>
+        private MethodEntity Implementation(MethodEntity method)
+        {
+            if (Module2 == null || Methods() == null)
+            {
+                return null;
+            }
+            MetadataTables.MetadataTable implTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.MethodImpl);
+            for (int row = 0; row < implTable.RowCount(); row++)
+            {
+                if (implTable.RowAt(row).GetCell(0).AsInt32() == MetadataToken() && Module2.GetItem(implTable.RowAt(row).GetCell(2).AsInt32())?.Name() == method.Name())
+                {
+                    return Module2.GetItem(implTable.RowAt(row).GetCell(1).AsInt32()) as MethodEntity;
+                }
+            }
+            return Array.Find(Methods(), m => m.Name() == method.Name());
         }
 
         public MethodEntity MethodByToken(int token)
