@@ -397,6 +397,18 @@ namespace App.Resources
         }
 
         [System.Runtime.CompilerServices.SpecialName]
+        public bool IsAutoLayout()
+        {
+            return (TypeFlags() & System.Reflection.TypeAttributes.LayoutMask) == System.Reflection.TypeAttributes.AutoLayout;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        public bool IsExplicitLayout()
+        {
+            return (TypeFlags() & System.Reflection.TypeAttributes.LayoutMask) == System.Reflection.TypeAttributes.ExplicitLayout;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
         public bool IsSerializable()
         {
             return (TypeFlags() & System.Reflection.TypeAttributes.Serializable) != 0;
@@ -704,6 +716,51 @@ namespace App.Resources
             return null;
         }
 
+        /// <summary>
+        /// The interface's methods and the methods of this type or its base types that implement
+        /// them, null where there is none. The map is null when the interface's own definition
+        /// can't be read.
+        /// </summary>
+        public InterfaceMapping GetInterfaceMap(MetadataType interfaceType)
+        {
+            MetadataType definition = interfaceType is TypeReference ? ((TypeReference)interfaceType).ResolvedType() : interfaceType;
+            if (definition == null || definition.Row == null || definition.Row.Table().Kind() != MetadataTables.TableKind.TypeDef || definition.Methods() == null)
+            {
+                return null;
+            }
+            MethodEntity[] methods = definition.Methods();
+            MethodEntity[] targets = new MethodEntity[methods.Length];
+            for (int i = 0; i < methods.Length; i++)
+            {
+                for (MetadataType type = this; type != null && targets[i] == null; type = type.BaseType())
+                {
+                    targets[i] = (type is TypeReference ? ((TypeReference)type).ResolvedType() : type)?.Implementation(methods[i]);
+                }
+            }
+            return new InterfaceMapping(methods, targets);
+        }
+
+        /// <summary>
+        /// The body that a MethodImpl row of this type names for the method, or else a method of
+        /// this type with the method's name.
+        /// </summary>
+        private MethodEntity Implementation(MethodEntity method)
+        {
+            if (Module2 == null || Methods() == null)
+            {
+                return null;
+            }
+            MetadataTables.MetadataTable implTable = Module2.MetadataReader().Metadata().GetTable(MetadataTables.TableKind.MethodImpl);
+            for (int row = 0; row < implTable.RowCount(); row++)
+            {
+                if (implTable.RowAt(row).GetCell(0).AsInt32() == MetadataToken() && Module2.GetItem(implTable.RowAt(row).GetCell(2).AsInt32())?.Name() == method.Name())
+                {
+                    return Module2.GetItem(implTable.RowAt(row).GetCell(1).AsInt32()) as MethodEntity;
+                }
+            }
+            return Array.Find(Methods(), m => m.Name() == method.Name());
+        }
+
         public MethodEntity MethodByToken(int token)
         {
             foreach (MethodEntity method in Methods())
@@ -714,6 +771,30 @@ namespace App.Resources
                 }
             }
             return null;
+        }
+    }
+    /// <summary>
+    /// An interface's methods and, at the same places, the methods of a type that implement them.
+    /// </summary>
+    public class InterfaceMapping
+    {
+        private MethodEntity[] interfaceMethods;
+        private MethodEntity[] targetMethods;
+
+        public InterfaceMapping(MethodEntity[] interfaceMethods, MethodEntity[] targetMethods)
+        {
+            this.interfaceMethods = interfaceMethods;
+            this.targetMethods = targetMethods;
+        }
+
+        public MethodEntity[] GetInterfaceMethods()
+        {
+            return interfaceMethods;
+        }
+
+        public MethodEntity[] GetTargetMethods()
+        {
+            return targetMethods;
         }
     }
 }
