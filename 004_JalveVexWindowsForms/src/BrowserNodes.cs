@@ -119,7 +119,7 @@ namespace JalveVex.Windows.Forms
 	{
 		internal TypeNode(MetadataType type, AssemblyBrowser browser) : base(type, browser, type.GetDisplayText())
 		{
-			ConnectedTo = type.IsNested() ? new MemberDescriptor(type.DeclaringType(), type.Name(), true) : new MemberDescriptor(type, null, false);
+			ConnectedTo = type.IsNested() ? new MemberDescriptor(type.OuterType(), type.Name(), true) : new MemberDescriptor(type, null, false);
 		}
 
 		protected override void AddChildren(DisplayOptions options)

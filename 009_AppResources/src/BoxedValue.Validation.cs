@@ -34,5 +34,17 @@ namespace App.Resources
             }
             return PeValidator.ValidateFile(file, new MessageWriter(RuntimeSettings.Messages));
         }
+
+        /// <summary>
+        /// Checks each metadata table of the opened assembly, as ValidateHeaders its headers.
+        /// </summary>
+        internal bool ValidateMetadata()
+        {
+            if (RuntimeSettings.SkipPeValidation || RuntimeSettings.Messages == null)
+            {
+                return true;
+            }
+            return new MetadataValidator(this, new MessageWriter(RuntimeSettings.Messages)).Validate();
+        }
     }
 }

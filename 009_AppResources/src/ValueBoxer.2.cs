@@ -22,9 +22,18 @@ namespace App.Resources
 		}
 
 		/// <summary>
-		/// Opens the file once and keeps it; null for a null path or a missing file.
+		/// Opens the file once and keeps it, checked by the validators (BoxedValue.RuntimeSettings);
+		/// null for a null path or a missing file.
 		/// </summary>
 		public static BoxedValue LoadAssembly(string file)
+		{
+			return Load(file, true);
+		}
+
+		/// <summary>
+		/// Opens the file once and keeps it; the assemblies that references lead to open unchecked.
+		/// </summary>
+		private static BoxedValue Load(string file, bool validate)
 		{
 			if (file == null || !File.Exists(file))
 				return null;
@@ -33,8 +42,11 @@ namespace App.Resources
 				BoxedValue assembly = GetLoaded(file);
 				if (assembly == null)
 				{
-					BoxedValue.ValidateHeaders(Path.GetFullPath(file));
+					if (validate)
+						BoxedValue.ValidateHeaders(Path.GetFullPath(file));
 					assembly = new BoxedValue(Path.GetFullPath(file));
+					if (validate)
+						assembly.ValidateMetadata();
 					loaded[Path.GetFullPath(file)] = assembly;
 				}
 				return assembly;
@@ -52,7 +64,7 @@ namespace App.Resources
 		/// </summary>
 		public static BoxedValue box(string assemblyName)
 		{
-			return LoadAssembly(DiagnosticsHost.AssemblyNameResolver.Resolve(assemblyName, (string[])null, GetResolveContext(), false));
+			return Load(DiagnosticsHost.AssemblyNameResolver.Resolve(assemblyName, (string[])null, GetResolveContext(), false), false);
 		}
 
 		/// <summary>
