@@ -274,7 +274,6 @@ namespace JalveVex.Windows.Forms
 					dropDownListBox.MouseUp += OnListMouseUp;
 					dropDownListBox.DrawItem += OnListDrawItem;
 					dropDownListBox.KeyDown += OnListKeyDown;
-					dropDownListBox.LostFocus += delegate { CloseDropDown(); };
 				}
 				return dropDownListBox;
 			}
@@ -297,8 +296,8 @@ namespace JalveVex.Windows.Forms
 				if (spinButton == null)
 				{
 					spinButton = CreateButton(new SpinButton());
-					spinButton.UpButton += OnUpBtnClick;
-					spinButton.DownButton += OnDownBtnClick;
+					spinButton.UpButton += delegate(object s, EventArgs e) { OnSpinBtnClick(s, true); };
+					spinButton.DownButton += delegate(object s, EventArgs e) { OnSpinBtnClick(s, false); };
 				}
 				return spinButton;
 			}
@@ -315,21 +314,6 @@ namespace JalveVex.Windows.Forms
 			button.KeyDown += OnBtnKeyDown;
 			Controls.Add(button);
 			return button;
-		}
-
-		private void OnUpBtnClick(object sender, EventArgs e)
-		{
-			SetCommitError(0);
-			try
-			{
-				SetGridState(GridStates.InValueSet, true);
-				ActivePort.Columns.VisibleColumns[ActivePort.Columns.CurrentColumn].IncrementValue(sender, ActivePort.Rows.FocusedNode, this);
-				UpdateEditor(ActivePort);
-			}
-			finally
-			{
-				SetGridState(GridStates.InValueSet, false);
-			}
 		}
 
 		internal void ShowEditor(Control control, FlyGridViewPort port, Rectangle rect)
@@ -389,8 +373,9 @@ namespace JalveVex.Windows.Forms
 		}
 
 		/// <summary>
-		/// Opens a list under a cell and waits until it closes, so the caller can read the item
-		/// picked.
+		/// Opens a list under a cell and waits until an item is picked or the focus leaves the
+		/// editor and the list, so the caller can read the item picked. The editor keeps the
+		/// focus while it is shown.
 		/// </summary>
 		internal void DropDownControl(FlyGridViewPort port, Column col, Control ctl, bool resizable, Rectangle rect, bool editFilter)
 		{
@@ -418,12 +403,29 @@ namespace JalveVex.Windows.Forms
 			holder.Bounds = new Rectangle(Math.Max(0, Math.Min(rect.X, ClientSize.Width - size.Width)), y, size.Width, size.Height);
 			holder.Visible = true;
 			holder.BringToFront();
-			ctl.Focus();
-			while (holder.Visible && !IsDisposed)
+			bool inEditor = edit != null && edit.Visible;
+			if (inEditor)
+			{
+				edit.Focus();
+			}
+			else
+			{
+				ctl.Focus();
+			}
+			// The grid or the button that opened the list lets the mouse go, so the list gets the clicks.
+			Capture = false;
+			if (dropDownButton != null)
+			{
+				dropDownButton.Capture = false;
+			}
+			InternalListBox list = ctl as InternalListBox;
+			while (holder.Visible && !IsDisposed && (ctl.ContainsFocus || (inEditor && edit.Focused))
+				&& (list == null || list.ClickedIndex == -1))
 			{
 				Application.DoEvents();
 				Thread.Sleep(10);
 			}
+			CloseDropDown();
 		}
 
 		internal void CloseDropDown()
@@ -474,6 +476,7 @@ namespace JalveVex.Windows.Forms
 				items.Add(new FilterHelper(column.GetTextValue(value), new Filter(ConditionOperator.Equals, value)));
 			}
 			header.Offset(port.Bounds.Location);
+			HideEditor(true);
 			SetGridState(GridStates.FilterLaunched, true);
 			try
 			{
@@ -745,10 +748,7 @@ namespace JalveVex.Windows.Forms
 			{
 				return;
 			}
-			if (rows.FocusedNode != null && rows.FocusedRow == -1)
-			{
-				HideEditor();
-			}
+			HideEditor();
 			rootPort.SetTopRow(rootPort.TopRow);
 			Invalidate();
 		}

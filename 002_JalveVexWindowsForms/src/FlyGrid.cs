@@ -21,13 +21,17 @@ namespace JalveVex.Windows.Forms
 	{
 		#region Event capturing
 
-		private void OnDownBtnClick(object sender, EventArgs e)
+		private void OnSpinBtnClick(object sender, bool up)
 		{
 			SetCommitError(0);
 			try
 			{
 				SetGridState( GridStates.InValueSet, true );
-				ActivePort.Columns.VisibleColumns[ActivePort.Columns.CurrentColumn].DecrementValue(sender, ActivePort.Rows.FocusedNode, this);
+				Column column = ActivePort.Columns.VisibleColumns[ActivePort.Columns.CurrentColumn];
+				if (up)
+					column.IncrementValue(sender, ActivePort.Rows.FocusedNode, this);
+				else
+					column.DecrementValue(sender, ActivePort.Rows.FocusedNode, this);
 
 				UpdateEditor(ActivePort);
 			}

@@ -24,6 +24,7 @@ namespace JalveVex.Windows.Forms
 		public InternalEdit()
 		{
 			BorderStyle = BorderStyle.None;
+			AutoSize = false;
 			Visible = false;
 		}
 

@@ -449,23 +449,11 @@ internal class GridPrinter
             {
                 Rectangle dstBounds = new Rectangle(Point.Empty, bounds.Size);
                 viewport.Bounds = new Rectangle(Point.Empty, dstBounds.Size);
-                Metafile? metafile = null;
-                using (Graphics g = grid.FlyGrid.CreateGraphics())
-                {
-                    IntPtr hdc = g.GetHdc();
-                    try
-                    {
-                        // The metafile is made against the screen device so the grid records in
-                        // pixel units at its screen size.
-                        metafile = new Metafile(hdc, dstBounds, MetafileFrameUnit.Pixel, EmfType.EmfOnly);
-                    }
-                    finally
-                    {
-                        g.ReleaseHdc(hdc);
-                    }
-                }
+                // A bitmap at the grid's screen size is drawn into: Mono's GDI+ records no
+                // metafile, so one would print blank.
+                Image page = new Bitmap(dstBounds.Width, dstBounds.Height);
                 GridDrawInfo info = new GridDrawInfo(viewport, true);
-                using (Graphics g = Graphics.FromImage(metafile))
+                using (Graphics g = Graphics.FromImage(page))
                 {
                     grid.FlyGrid.PrepareInfo(info, g, dstBounds);
                     info.startRow = startRow;
@@ -475,7 +463,7 @@ internal class GridPrinter
                     info.endCol = endCol;
                     Grids.Drawing.GridPainter.PaintGrid(info);
                 }
-                return metafile;
+                return page;
             }
             catch (Exception)
             {

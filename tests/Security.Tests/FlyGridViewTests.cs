@@ -1,0 +1,132 @@
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using JalveVex.Windows.Forms;
+using JalveVex.Windows.Forms.Data;
+using JalveVex.Windows.Forms.Grids;
+using JalveVex.Windows.Forms.Printing;
+using Xunit;
+
+namespace Security.Tests
+{
+	/// <summary>FlyGrid's view: rows under scrolling, editing, tab order and page splitting.</summary>
+	public class FlyGridViewTests
+	{
+		private class TestGrid : FlyGrid
+		{
+			public bool Tab(bool forward) => ColumnNodeTabSelection(forward);
+		}
+
+		private static TestGrid MakeGrid(Form form, int rows)
+		{
+			var grid = new TestGrid { Dock = DockStyle.Fill };
+			grid.Columns.Items.AddRange(new Column[] { new HierachyColumn("Name", "Name"), new Column("Size", "Size"), new Column("Note", "Note") });
+			for (int i = 0; i < rows; i++)
+				grid.Rows.Items.Add(new NodeBase("n" + i, i, ""));
+			form.ClientSize = new Size(400, 200);
+			form.Controls.Add(grid);
+			form.Show();
+			return grid;
+		}
+
+		[Fact]
+		public void RowsMapToNodesUnderScrolling()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 40);
+				FlyGridViewPort port = grid.ActivePort;
+				int pitch = grid.Rows.DefaultRowHeight + 1;
+				Point firstRow = new Point(60, grid.Columns.HeadersHeight + pitch / 2);
+				Assert.Equal("n0", port.HitTest(firstRow).Node.Text);
+
+				port.SetTopRow(10);
+				Assert.Equal("n10", port.HitTest(firstRow).Node.Text);
+				Assert.Equal("n12", port.HitTest(new Point(60, firstRow.Y + 2 * pitch)).Node.Text);
+				Assert.Equal(grid.Columns.HeadersHeight + 2 * pitch, port.InternalGetRectangle(12, port.Bounds).Y);
+
+				// Scrolling past the end stops with the last page full.
+				port.SetTopRow(1000);
+				Assert.Equal(40 - port.VisibleRowsCount, port.TopRow);
+				grid.Selected = grid.Rows.Items[0];
+				Assert.Equal(0, port.TopRow);
+			}
+		}
+
+		[Fact]
+		public void EditsCommitConvertedValuesAndEscapeCancels()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 3);
+				NodeBase node = grid.Rows.Items[1];
+				Column size = grid.Columns.Items[1];
+				grid.Focus();
+				grid.Selected = node;
+				grid.FocusRow(grid.ActivePort, 1, 1);
+				Assert.True(grid.Editor.Visible);
+				Assert.Equal("1", grid.Editor.Text);
+
+				grid.Editor.Focus();
+				grid.Editor.Text = "7";
+				Assert.True(grid.OnEscape(grid.Editor));
+				Assert.Equal("1", grid.Editor.Text);
+				Assert.Equal(1, size.GetValue(node));
+
+				grid.Editor.Text = "7";
+				Assert.True(grid.Commit());
+				Assert.Equal(7, size.GetValue(node));
+				Assert.True(node.Modified);
+
+				// Text the cell's type can't take is refused and the value stays.
+				grid.Editor.Text = "seven";
+				Assert.False(grid.Commit());
+				Assert.Equal(7, size.GetValue(node));
+			}
+		}
+
+		[Fact]
+		public void TabMovesAlongColumnsThenRowsAndBackFromTheAddNewRow()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 2);
+				grid.Rows.Items.Add(new AddNewNode());
+				grid.Selected = grid.Rows.Items[0];
+				Assert.True(grid.Tab(true));
+				Assert.Equal(1, grid.Columns.CurrentColumn);
+				grid.Tab(true);
+				grid.Tab(true);
+				Assert.Equal(1, grid.Rows.FocusedRow);
+				Assert.Equal(0, grid.Columns.CurrentColumn);
+
+				grid.Selected = grid.Rows.Items[2];
+				grid.Columns.CurrentColumn = 0;
+				Assert.True(grid.Tab(false));
+				Assert.Equal(1, grid.Rows.FocusedRow);
+				Assert.Equal(2, grid.Columns.CurrentColumn);
+			}
+		}
+
+		[Fact]
+		public void PrintSplitsColumnsIntoPagesUpToEndColumn()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 3);
+				foreach (Column c in grid.Columns.Items)
+					c.Width = 400;
+				var settings = new PrintSettings { Options = PrintOptions.None, EndCol = 1 };
+				var printer = new GridPrinter(grid.ActivePort, settings);
+				var preview = new PreviewPrintController();
+				printer.PrintDocument.PrintController = preview;
+				printer.PrintDocument.Print();
+				Assert.Equal(2, preview.GetPreviewPageInfo().Length);
+
+				settings.EndCol = -1;
+				printer.PrintDocument.Print();
+				Assert.Equal(3, preview.GetPreviewPageInfo().Length);
+			}
+		}
+	}
+}
