@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Reflection;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using JalveVex.Windows.Forms;
@@ -82,6 +83,40 @@ namespace Security.Tests
 				grid.Editor.Text = "seven";
 				Assert.False(grid.Commit());
 				Assert.Equal(7, size.GetValue(node));
+			}
+		}
+
+		[Fact]
+		public void DialogButtonClickAndDropDownPickReachTheCell()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 3);
+				Column size = grid.Columns.Items[1], note = grid.Columns.Items[2];
+				note.EditorStyle = EditorStyle.Dialog;
+				grid.DialogButtonClick += (s, port, column, node) => column.SetValue(node, "from dialog");
+				grid.Focus();
+				grid.Selected = grid.Rows.Items[1];
+				grid.FocusRow(grid.ActivePort, 1, 2);
+				var click = new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0);
+				typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid.DialogButton, new object[] { click });
+				typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid.DialogButton, new object[] { click });
+				Assert.Equal("from dialog", note.GetValue(grid.Rows.Items[1]));
+
+				// A drop-down of numbers: the item picked is stored as a number.
+				size.EditorStyle = EditorStyle.DropDown;
+				size.ValueList = new object[] { 10, 20, 30 };
+				grid.FocusRow(grid.ActivePort, 1, 1);
+				var pick = new Timer { Interval = 50 };
+				pick.Tick += delegate
+				{
+					pick.Stop();
+					grid.DropDownListBox.ClickedIndex = 2;
+					grid.OnListClick(grid.DropDownListBox, System.EventArgs.Empty);
+				};
+				pick.Start();
+				grid.PopupDialog(grid.ActivePort, 1, 1);
+				Assert.Equal(30, size.GetValue(grid.Rows.Items[1]));
 			}
 		}
 
