@@ -316,8 +316,15 @@ namespace JalveVex.Windows.Forms
 			return button;
 		}
 
+		/// <summary>Shows the editor or a button over a cell; the text box is centred in the cell's height.</summary>
 		internal void ShowEditor(Control control, FlyGridViewPort port, Rectangle rect)
 		{
+			TextBoxBase box = control as TextBoxBase;
+			if (box != null && box.PreferredHeight < rect.Height)
+			{
+				rect.Y += (rect.Height - box.PreferredHeight) / 2;
+				rect.Height = box.PreferredHeight;
+			}
 			control.Bounds = rect;
 			control.Visible = true;
 		}
@@ -505,6 +512,12 @@ namespace JalveVex.Windows.Forms
 		protected virtual bool OnIsReadOnly(NodeBase node)
 		{
 			return node is ISeparatorNode || node is IReadOnlyNode;
+		}
+
+		/// <summary>True for the cell the editor is shown on.</summary>
+		internal bool IsEditedCell(NodeBase node, int col)
+		{
+			return edit != null && edit.Visible && edit.Node == node && col == columns.CurrentColumn;
 		}
 
 		internal bool ShouldRenderReadOnly(NodeBase node)

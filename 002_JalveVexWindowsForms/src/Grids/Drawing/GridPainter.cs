@@ -174,7 +174,7 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 				text.Width -= width;
 			}
 			Color color = grid.ForeColor;
-			if (info.cellSelected)
+			if (info.cellSelected && !grid.IsEditedCell(node, info.col))
 			{
 				Brush selection = SelectionBrush(info);
 				g.FillRectangle(selection, text);
