@@ -41,6 +41,7 @@ namespace JalveVex.Windows.Forms
 		private Rows rows;
 		private Columns columns;
 		private FlyGridViewPort rootPort;
+		private FlyGridViewPort activePort;
 		private VScrollBar vBar;
 		private HScrollBar hBar;
 		private GridOptions options = GridOptions.Default;
@@ -131,11 +132,11 @@ namespace JalveVex.Windows.Forms
 			}
 		}
 
-		/// <summary>The port that has the focus (the grid has one port).</summary>
+		/// <summary>The port that has the focus (the grid's own port until another is focused).</summary>
 		public FlyGridViewPort ActivePort
 		{
-			get { return rootPort; }
-			set { }
+			get { return activePort ?? rootPort; }
+			set { activePort = value; }
 		}
 
 		internal FlyGridViewPort ActiveRootPort

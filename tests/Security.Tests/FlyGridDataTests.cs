@@ -19,7 +19,7 @@ namespace Security.Tests
 			grid.Columns.Items.AddRange(new[] { name, kind, owner });
 			grid.Rows.Items.AddRange(new[] {
 				new NodeBase("a", "Doc", "ann"), new NodeBase("b", "Doc", "bob"),
-				new NodeBase("c", "Img", "bob"), new NodeBase("d", "", "ann") });
+				new NodeBase("c", "Img", "bob"), new NodeBase("d", null, "ann") });
 		}
 
 		private List<string> Shown()
@@ -54,11 +54,17 @@ namespace Security.Tests
 			Assert.Equal("a1", grid.Rows.Items[1].GetPrev().Text);
 			Assert.Equal("d", grid.Rows.RootNode.GetLast().Text);
 			Assert.Equal(1, a.Items[0].Level);
+
+			// Nodes that leave the tree are no longer focused.
+			grid.Selected = a.Items[0];
+			grid.Rows.Items.Clear();
+			Assert.Null(grid.Selected);
 		}
 
 		[Fact]
 		public void GroupingByOneAndTwoColumnsKeepsEveryRowAndUngroupRestoresThem()
 		{
+			// d's kind is null: it gets a group of its own, captioned empty.
 			grid.Rows.Group(GroupOptions.SeparateGroups, kind);
 			Assert.Equal(new[] { "Doc", "Img", "" }, Shown().FindAll(s => s == "Doc" || s == "Img" || s == ""));
 			Assert.Equal(new[] { "a", "b", "c", "d" }, Leaves(grid.Rows.RootNode));

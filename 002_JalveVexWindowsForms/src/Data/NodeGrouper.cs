@@ -88,7 +88,7 @@ namespace JalveVex.Windows.Forms.Data
             {
                 // One group node per distinct key, captioned with the key's text, and its rows or
                 // subgroups go beneath it.
-                GroupNode cn = new GroupNode(group.Keys[i].ToString(), p);
+                GroupNode cn = new GroupNode(Convert.ToString(group.Keys[i]), p);
                 nodes.Add(cn);
 
                 object o = group.Values[i];

@@ -78,6 +78,17 @@ namespace JalveVex.Windows.Forms.Grids
 			dirty = true;
 			if (updateCount == 0 && grid != null)
 			{
+				foreach (NodeBase node in selection.ToArray())
+				{
+					if (node.Owner != root)
+					{
+						SetSelected(node, false);
+					}
+				}
+				if (focusedNode != null && focusedNode.Owner != root)
+				{
+					SetFocusedNode(null);
+				}
 				grid.OnRowsChanged();
 			}
 		}
