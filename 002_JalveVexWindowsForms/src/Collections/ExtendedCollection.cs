@@ -133,16 +133,6 @@ namespace JalveVex.Collections
 			InnerList.CopyTo(array, index);
 		}
 
-		public object[] ToArray(Type type)
-		{
-			Array a = Array.CreateInstance(type, Count);
-			for (int i = 0; i < a.Length; i++)
-			{
-				a.SetValue(InnerList[i], i);
-			}
-			return (object[])a;
-		}
-
 		protected virtual void OnInsert(int index, object value) { }
 		protected virtual void OnInsertComplete(int index, object value) { OnChanged(); }
 		protected virtual void OnRemove(int index, object value) { }

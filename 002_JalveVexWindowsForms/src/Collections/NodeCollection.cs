@@ -19,11 +19,6 @@ namespace JalveVex.Collections
 			this.owner = owner;
 		}
 
-		public NodeBase Owner
-		{
-			get { return owner; }
-		}
-
 		public virtual NodeBase this[int index]
 		{
 			get { return InnerList[index] as NodeBase; }

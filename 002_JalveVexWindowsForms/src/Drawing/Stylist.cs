@@ -11,7 +11,6 @@ namespace JalveVex.Windows.Drawing
 		RowHeader,
 		DialogButton,
 		SpinButton,
-		Cell,
 	}
 
 	[Flags]
