@@ -198,4 +198,13 @@ namespace JalveVex.Windows.Forms
 		{
 		}
 	}
+
+	/// <summary>A row of texts, one a column, as the search results list them; Tag holds its image id.</summary>
+	public class TreeViewNode : NodeBase
+	{
+		public TreeViewNode(string[] texts, int imageId) : base((object[])texts)
+		{
+			Tag = imageId;
+		}
+	}
 }
