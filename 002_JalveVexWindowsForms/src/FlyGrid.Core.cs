@@ -22,6 +22,11 @@ namespace JalveVex.Windows.Forms
 		Rectangle Bounds { get; }
 	}
 
+	/// <summary>The grid under the name the find panels and the VS tool window use.</summary>
+	public class AdvGrid : FlyGrid
+	{
+	}
+
 	/// <summary>A control that holds grid columns.</summary>
 	public interface IColumnsHolder
 	{

@@ -136,9 +136,4 @@ namespace JalveVex.Windows.Forms
 	public delegate bool NodeCellFocusChangingHandler(object sender, FlyGridViewPort port, NodeBase node, int col);
 	public delegate void NodeCellFocusChangeHandler(object sender, FlyGridViewPort port, NodeBase node, int col);
 	public delegate void DialogButtonClickHandler(object sender, FlyGridViewPort port, Column column, NodeBase node);
-
-	/// <summary>The assembly browser is a FlyGrid (shared/PLAN.md).</summary>
-	public class AdvGrid : FlyGrid
-	{
-	}
 }
