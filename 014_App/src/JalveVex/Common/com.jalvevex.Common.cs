@@ -14,13 +14,13 @@ namespace JalveVex.Common
         symbol,
         whitespace,
         directives,
-        Null = defaulttext,
-        Keyword = reswords,
-        String = strings,
-        Comment = comments,
         Type,
         XmlAttribute,
         XmlValue,
-        NoStringString
+        NoStringString,
+        Null = defaulttext,
+        Keyword = reswords,
+        String = strings,
+        Comment = comments
     }
 }
