@@ -56,8 +56,6 @@ namespace App
 
 		public MessagesPane Messages { get { return messages; } }
 
-		public TabControl Documents { get { return documents; } }
-
 		public AssemblyBrowser Browser { get { return browser; } }
 
 		private void OnOpen(object sender, EventArgs e)
