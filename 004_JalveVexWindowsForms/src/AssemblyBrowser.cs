@@ -66,7 +66,6 @@ namespace JalveVex.Windows.Forms
 					return open;
 				}
 			}
-			assembly.EnsureLoaded();
 			BrowserNode added = new BrowserNode(assembly, this, assembly.GetDisplayText());
 			Rows.Items.Add(added);
 			return added;
