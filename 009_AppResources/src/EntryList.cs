@@ -56,6 +56,11 @@ namespace App.Resources
             return this.count;
         }
 
+        public EntryRecord[] GetRecords() { return this.records; }
+        public PairBase[] GetHandlers() { return this.pairs; }
+        public MethodEntity GetMethod() { return this.owner; }
+        public int GetMaxStack() { return this.elementType; }
+
         [SpecialName]
         public MetadataType[] GetKeys()
         {

@@ -129,7 +129,7 @@ namespace App.Resources
 				{
 					try
 					{
-						this.__nc555eab45d08845ae9f10d45(codeTypes[i] as EntryRecord);
+						this.WriteInstruction(codeTypes[i] as EntryRecord);
 					}
 					catch(Exception e)
 					{
@@ -138,26 +138,26 @@ namespace App.Resources
 				}
 				else if( codeTypes[i] is TryBlock)
 				{
-					this.__nc555eab45d08845ae9f10d45(codeTypes[i] as TryBlock);																	
+					this.WriteTryBlock(codeTypes[i] as TryBlock);																	
 				}
 				else if( codeTypes[i] is CatchHandler)
 				{
-					this.__nc555eab45d08845ae9f10d45(codeTypes[i] as CatchHandler);
+					this.WriteHandler(codeTypes[i] as CatchHandler);
 				}
 				else if( codeTypes[i] is FinallyHandler)
 				{
-					this.__nc555eab45d08845ae9f10d45(codeTypes[i] as FinallyHandler);
+					this.WriteHandler(codeTypes[i] as FinallyHandler);
 				}
 				else if( codeTypes[i] is NestedScope)
 				{
-					this.__nc555eab45d08845ae9f10d45(codeTypes[i] as NestedScope);
+					this.WriteScope(codeTypes[i] as NestedScope);
 				}	
 			}
 		}
 
         private void WriteParameters(MethodEntity methodDef)
         {
-            MetadataItem[] para = methodDef.gkb();
+            MetadataItem[] para = methodDef.GenericArguments() ?? new MetadataItem[0];
 
             // A method with no parameters writes nothing, not even empty parentheses.
             if (para.Length == 0)
@@ -175,7 +175,7 @@ namespace App.Resources
 
                 if ((object)para[i] is MetadataType)
                 {
-                    this.__nc555eab45d08845ae9f10d45((object)para[i] as MetadataType, false);
+                    this.WriteTypeName((object)para[i] as MetadataType, false);
                     // Type parameters are written by the type writer, and the name below is
                     // skipped for them.
                     continue;
@@ -197,23 +197,23 @@ namespace App.Resources
 
                             // The same special constraint is written again before each listed
                             // constraint type.
-                            ImageFlags md = referencedTypDef.Attributes() & ImageFlags.SpecialConstraintMask;
+                            System.Reflection.GenericParameterAttributes md = referencedTypDef.Attributes() & System.Reflection.GenericParameterAttributes.SpecialConstraintMask;
 
-                            if (md == ImageFlags.ReferenceTypeConstraint)
+                            if (md == System.Reflection.GenericParameterAttributes.ReferenceTypeConstraint)
                             {
                                 Output.Focus(classConstraint);
                             }
-                            else if (md == ImageFlags.NotNullableValueTypeConstraint)
+                            else if (md == System.Reflection.GenericParameterAttributes.NotNullableValueTypeConstraint)
                             {
                                 Output.Focus(valueTypeConstraint);                                
                             }
-                            else if (md == ImageFlags.DefaultConstructorConstraint)
+                            else if (md == System.Reflection.GenericParameterAttributes.DefaultConstructorConstraint)
                             {
                                 Output.Append(System.Reflection.ConstructorInfo.ConstructorName);
                             }
 
                             Output.Append("(");
-                            this.__nc555eab45d08845ae9f10d45(arrayRefTypes[k], false);
+                            this.WriteTypeName(arrayRefTypes[k], false);
                             Output.Append(")");
                         }
                     }                    
@@ -246,7 +246,7 @@ namespace App.Resources
 					Output.Focus(getterPrefix);								
 				}
 
-				this.__nc555eab45d08845ae9f10d45(flags[i].Method, false, false, true, true, false);
+				this.WriteMethod(flags[i].Method, false, false, true, true, false);
 				Output.Refresh();
 			}
 
@@ -284,8 +284,7 @@ namespace App.Resources
 				// back to where it started.
 				Output.SetPosition(Output.GetPosition() + 1);
 				Output.Focus(prefix);					
-				events[i].Method.__n2f0fd1e89b8de1d57292742e();
-				this.__nc555eab45d08845ae9f10d45(events[i].Method, false, false, true, false, false);
+								this.WriteMethod(events[i].Method, false, false, true, false, false);
 				Output.SetPosition(Output.GetPosition() - 1);
                 Output.Refresh();
             }

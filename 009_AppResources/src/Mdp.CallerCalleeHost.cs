@@ -150,6 +150,18 @@ namespace App.Resources {
         public override MetadataKind Kind() {
             return MetadataKind.GenericParameter;
         }
+        /// <summary>Column 1 of the GenericParam record: variance and special constraints</summary>
+        public System.Reflection.GenericParameterAttributes Attributes() {
+            return Row != null ? (System.Reflection.GenericParameterAttributes)Row.GetCell(1).AsInt32() : System.Reflection.GenericParameterAttributes.None;
+        }
+        /// <summary>The types of the parameter's GenericParamConstraint rows</summary>
+        public MetadataType[] Constraints() {
+            if (!constraintsLoaded && Module2 != null) {
+                constraints = Module2.GetGenericConstraints(this);
+                constraintsLoaded = true;
+            }
+            return constraints;
+        }
     }
     /// <summary>
     /// A method parameter record

@@ -37,7 +37,7 @@ namespace App.Resources
 
             if (Output != null)
             {
-                Output.__nace3d0efbc39e7f137583913();
+                Output.Open();
             }
 
 			MetadataKind category;
@@ -53,27 +53,27 @@ namespace App.Resources
 				{
 					case MetadataKind.Method:
                         MethodEntity methodDef = member as MethodEntity;
-                        __n2f0fd1e89b8de1d57292742e(methodDef);
+                        WriteMethod(methodDef);
 						break;
 					case MetadataKind.Property:
 						PropertyDefinition propertyDef = member as PropertyDefinition;
-						__nc555eab45d08845ae9f10d45(propertyDef);
+						WriteProperty(propertyDef);
 						break;
 					case MetadataKind.Event:
                         EventDefinition eventDef = member as EventDefinition;
-						__nc555eab45d08845ae9f10d45(eventDef);
+						WriteEvent(eventDef);
 						break;
 					case MetadataKind.Field:
 						FieldDefinition fieldDef = member as FieldDefinition;
-						__nc555eab45d08845ae9f10d45(fieldDef);
+						WriteField(fieldDef);
 						break;
 					case MetadataKind.Type:
 						MetadataType typeDef = member as MetadataType;
-						__n084fed08b978af4d7d196a74(typeDef);
+						WriteType(typeDef);
 						break;
 					case MetadataKind.CustomAttribute:							
 						CustomAttribute CADef = member as CustomAttribute;
-						__nc555eab45d08845ae9f10d45(CADef);
+						WriteAttribute(CADef);
 						break;
 					// Nested types are skipped here and write nothing.
 					case MetadataKind.NestedType:
@@ -105,6 +105,14 @@ namespace App.Resources
         protected virtual void WriteEvent(EventDefinition eventDef)
         {
             
+        }
+
+        protected virtual void WriteField(FieldDefinition fieldDef)
+        {
+        }
+
+        protected virtual void WriteAttribute(CustomAttribute attribute)
+        {
         }
 
 

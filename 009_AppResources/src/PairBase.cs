@@ -19,5 +19,11 @@ namespace App.Resources
             this.from = from;
             this.to = to;
         }
+
+        /// <summary>The protected range: offset in Low, length in High.</summary>
+        public Span2 TrySpan() { return from; }
+
+        /// <summary>The handler range: offset in Low, length in High.</summary>
+        public Span2 HandlerSpan() { return to; }
     }
 }

@@ -14,5 +14,8 @@ namespace App.Resources
         {
             this.token = tk;
         }
+
+        /// <summary>The offset where the filter's code starts.</summary>
+        public int FilterOffset() { return token; }
     }
 }
