@@ -10,7 +10,7 @@ namespace App.Resources
     /// by the caller; the arrays are stored as given, not copied here.
     /// </summary>
     [ComVisible(false), DefaultMember("Item")]
-    public class EntryList : IEnumerable
+    public partial class EntryList : IEnumerable
     {
         private int count;
         private ushort elementType;

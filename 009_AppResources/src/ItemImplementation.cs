@@ -1,5 +1,5 @@
 namespace App.Resources {
-    public class FieldDefinition : ReferenceEntity {
+    public partial class FieldDefinition : ReferenceEntity {
         private byte[] initialValue;
         private bool initialValueLoaded;
 

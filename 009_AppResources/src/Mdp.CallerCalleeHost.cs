@@ -166,7 +166,7 @@ namespace App.Resources {
     /// <summary>
     /// A method parameter record
     /// </summary>
-    public class ParameterItem : MetadataItem {
+    public partial class ParameterItem : MetadataItem {
         private MetadataType parameterType;
         private MethodEntity method;
         private int sequence = -1;
@@ -373,7 +373,7 @@ namespace App.Resources {
     /// <summary>
     /// A member record with an optional signature type.
     /// </summary>
-    public class MemberItem : MetadataItem {
+    public partial class MemberItem : MetadataItem {
         internal MetadataType Signature;
         internal MemberItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }

@@ -8,7 +8,7 @@ namespace App.Resources
     /// Type built from a metadata row and token, or a stand-alone wrapper when the store and row
     /// are null. Most queries read columns of the row and the tables of the owning store.
     /// </summary>
-    public class MetadataType : MemberItem
+    public partial class MetadataType : MemberItem
     {
         private MetadataType declaringType;
         private MetadataType cachedType;
@@ -216,7 +216,7 @@ namespace App.Resources
         [System.Runtime.CompilerServices.SpecialName]
         public MetadataType DeclaringType()
         {
-            return declaringType;
+            return OuterType();
         }
 
         public virtual string Namespace()

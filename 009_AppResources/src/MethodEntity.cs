@@ -6,7 +6,7 @@ namespace App.Resources
     /// Method or member reference whose access and static checks decode
     /// System.Reflection.MethodAttributes from MethodFlags.
     /// </summary>
-    public class MethodEntity : ReferenceEntity
+    public partial class MethodEntity : ReferenceEntity
     {
         protected byte[] signatureBytes;
         internal ParameterSignature context;

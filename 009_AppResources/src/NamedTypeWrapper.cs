@@ -6,7 +6,7 @@ namespace App.Resources
     /// Decorates another member with a suffix, such as an array, by-ref or pointer marker. The kind
     /// controls the IsArray, IsByRef and IsPointer answers. It has no store or row of its own.
     /// </summary>
-    public class NamedTypeWrapper : MetadataType
+    public partial class NamedTypeWrapper : MetadataType
     {
         private MemberItem wrappedItem;
         private MessageKind kind;

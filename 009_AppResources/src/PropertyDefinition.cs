@@ -1,5 +1,5 @@
 namespace App.Resources {
-    public class PropertyDefinition : MemberItem {
+    public partial class PropertyDefinition : MemberItem {
         internal PropertyDefinition(BoxedValue module, PeFile.MetadataReader.TableRow row, int index)
             : base(module, row, index) {
         }

@@ -6,7 +6,7 @@ namespace App.Resources
     /// Adapts a System.Type to the MetadataType shape. A null type gives -1, an empty string, null
     /// or false instead of throwing.
     /// </summary>
-    public class RuntimeTypeReference : MetadataType
+    public partial class RuntimeTypeReference : MetadataType
     {
         private Type runtimeType;
 

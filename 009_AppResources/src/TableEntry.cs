@@ -4,7 +4,7 @@ namespace App.Resources
     /// Base of every metadata item (the assembly, its rows and the synthetic types): an identity
     /// in a loaded assembly, a name, a kind and a token.
     /// </summary>
-    public class TableEntry
+    public partial class TableEntry
     {
         /// <summary>
         /// The item's token; -1 when it has no row.

@@ -182,7 +182,7 @@ namespace App.Resources
 					TypeDefinition method = null;
 					if (((NamedItem)member).GetMemberKind() == MemberKind.Property)
 					{
-						AttributeSource[] accessors = (member as ParameterSource).GetAccessors();
+						AttributeSource[] accessors = (member as ParameterSource).GetMethodSemantics();
 						if (accessors.Length != 0)
 						{
 							method = accessors[0].Method;
@@ -199,7 +199,7 @@ namespace App.Resources
 					}
 					else if (((NamedItem)member).GetMemberKind() == MemberKind.Event)
 					{
-						AttributeSource[] accessors = (member as MemberSymbolEntry).GetAccessors();
+						AttributeSource[] accessors = (member as MemberSymbolEntry).GetMethodSemantics();
 						if (accessors.Length != 0)
 						{
 							method = accessors[0].Method;
@@ -750,7 +750,7 @@ namespace App.Resources
 			}
 		}
 
-		private void SetParameterDirection(CustomAttribute parameter, CodeParameterDeclarationExpression declaration, TypeSymbol parameterType)
+		private void SetParameterDirection(ParameterItem parameter, CodeParameterDeclarationExpression declaration, TypeSymbol parameterType)
 		{
 			EnumSymbol composite = parameter.GetParameterType() as EnumSymbol;
 			if (composite != null && !((TypeSymbol)composite).IsArray())
@@ -771,16 +771,16 @@ namespace App.Resources
 			}
 		}
 
-		private void AddParameters(CodeTypeMember member, TypeSymbol owner, TypeDefinition method, CustomAttribute[] parameters)
+		private void AddParameters(CodeTypeMember member, TypeSymbol owner, TypeDefinition method, ParameterItem[] parameters)
 		{
 			AddParameters(member, owner, method, parameters, null);
 		}
 
-		private void AddParameters(CodeTypeMember member, TypeSymbol owner, TypeDefinition method, CustomAttribute[] parameters, CustomAttribute[] originalParameters)
+		private void AddParameters(CodeTypeMember member, TypeSymbol owner, TypeDefinition method, ParameterItem[] parameters, ParameterItem[] originalParameters)
 		{
 			int index = 0;
 			bool paramArrayImported = false;
-			foreach (CustomAttribute parameter in parameters)
+			foreach (ParameterItem parameter in parameters)
 			{
 				index++;
 				string name = string.Empty;
@@ -808,7 +808,7 @@ namespace App.Resources
 				}
 				// Original parameters are matched by position only when both lists have the same
 				// length; otherwise the method's own parameters give the direction.
-				CustomAttribute original = (originalParameters != null && parameters.Length == originalParameters.Length) ? originalParameters[index - 1] : null;
+				ParameterItem original = (originalParameters != null && parameters.Length == originalParameters.Length) ? originalParameters[index - 1] : null;
 				if (original != null)
 				{
 					SetParameterDirection(original, declaration, parameterType);
@@ -1552,7 +1552,7 @@ namespace App.Resources
 
 		#region method bodies
 
-		internal IdFactory ConvertMethodBody(TypeDefinition method, MethodDefinition body, CodeStatementList statements)
+		internal IdFactory ConvertMethodBody(TypeDefinition method, EntryList body, CodeStatementList statements)
 		{
 			IdFactory factory = new IdFactory(statements, method, body, this, generator, namingConventions, optimizeCode, extractVariableNames);
 			if ((outputFlags & CodeDomTypeReferences.RedirectedBody) != 0)
@@ -1597,7 +1597,7 @@ namespace App.Resources
 			if (!method.IsAbstract() && method.GetCodeSize() != 0)
 			{
 				CodeStatementList statements = new CodeStatementList((StatementOwner)null);
-				MethodDefinition body = method.GetBody();
+				EntryList body = method.GetBody();
 				if (!body.IsAvailable)
 				{
 					statements.AddStatement(new CommentNode(StringTable.DecodeSegment46()));
