@@ -1,0 +1,701 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.CodeDom;
+
+// The code model the decompiler builds and the generators print: System.CodeDom nodes with a kind
+// and the accessors the converter, the rewriter, the flowchart builder and the generators read.
+// The nodes live in App.Resources, the namespace their callers name them from; several share a
+// name with a System.CodeDom class, and the callers' own namespace is the one that wins.
+namespace App.Resources
+{
+	internal enum ExpressionKind
+	{
+		Primitive, Snippet, ThisReference, BaseReference, TypeReference, DefaultValue, ArgumentReference,
+		VariableReference, DelegateInvoke, MethodReference, MethodInvoke, PropertyReference, Indexer,
+		ArrayIndexer, ArrayCreate, ObjectCreate, DelegateCreate, Cast, TypeOf, BinaryOperator, Lambda,
+		AnonymousMethod, Query
+	}
+
+	internal enum StatementKind
+	{
+		Empty, Comment, Expression, Assign, Return, Throw, If, DoWhile, While, For, ForEach, Try, Goto,
+		Label, VariableDeclaration, AttachEvent, Using, Yield, Nested
+	}
+
+	/// <summary>The operators of <see cref="ag"/>: CodeDom's binary operators and the unary ones it lacks.</summary>
+	internal enum BinaryOperatorType
+	{
+		Add, Subtract, Multiply, Divide, Modulus, Assign, IdentityInequality, IdentityEquality, ValueEquality,
+		BitwiseOr, BitwiseAnd, BooleanOr, BooleanAnd, LessThan, LessThanOrEqual, GreaterThan, GreaterThanOrEqual,
+		ExclusiveOr, ShiftLeft, ShiftRight, Negate, Not, BitwiseNot
+	}
+
+	/// <summary>What an exit statement of the VB generator leaves: the method, a try or a catch.</summary>
+	internal enum ExitKind
+	{
+		Method, TryStart, CatchStart
+	}
+
+	/// <summary>The keys the converter and the generators store in a node's UserData.</summary>
+	internal enum UserDataKey
+	{
+		AttributesLast, ChainedConstructor, ConvertedMethod, Definition, DelegateMethod, HiddenType, IsPartial,
+		LambdaMarker, LambdaMethod, MarshalFlag, MarshalTarget, Member, MemberAccess, MemberCategory, Method,
+		Namespace, NamespaceHeader, ReplacedMemberName, Source, Symbol, SyntheticStatement, Type, TypeDefinition,
+		Unsafe, keyLane
+	}
+
+	/// <summary>A statement list or a statement: each knows the node that holds it.</summary>
+	internal interface IModelNode
+	{
+		IModelNode GetParent();
+		void SetParent(IModelNode parent);
+	}
+
+	internal abstract class ExpressionNode : CodeExpression
+	{
+		internal abstract ExpressionKind Kind();
+	}
+
+	internal abstract class StatementNode : CodeStatement, IModelNode
+	{
+		private IModelNode parent;
+		internal abstract StatementKind Kind();
+		public IModelNode GetParent() { return parent; }
+		public void SetParent(IModelNode value) { parent = value; }
+		/// <summary>The list that holds the statement directly, or null.</summary>
+		internal CodeStatementList GetOwnerList() { return parent as CodeStatementList; }
+		/// <summary>The statement's position in its list, or -1.</summary>
+		internal int GetIndex() { CodeStatementList list = GetOwnerList(); return list == null ? -1 : list.IndexOf(this); }
+	}
+
+	/// <summary>The holder a statement list is made for (a method body, a block, a clause).</summary>
+	internal interface StatementOwner : IModelNode
+	{
+	}
+
+	internal class CodeStatementList : IModelNode, IEnumerable
+	{
+		private readonly List<StatementNode> items = new List<StatementNode>();
+		private IModelNode parent;
+
+		internal CodeStatementList() { }
+		internal CodeStatementList(StatementOwner owner) { parent = owner; }
+
+		public IModelNode GetParent() { return parent; }
+		public void SetParent(IModelNode value) { parent = value; }
+		public int Count { get { return items.Count; } }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+		internal StatementNode StatementAt(int index) { return items[index]; }
+		internal void SetStatement(int index, StatementNode statement) { items[index] = statement; statement.SetParent(this); }
+		internal void AddStatement(StatementNode statement) { items.Add(statement); statement.SetParent(this); }
+		internal void InsertStatement(int index, StatementNode statement) { items.Insert(index, statement); statement.SetParent(this); }
+		internal void AddStatements(CodeStatementList list) { foreach (StatementNode s in list) AddStatement(s); }
+		internal void RemoveAt(int index) { items.RemoveAt(index); }
+		internal int IndexOf(StatementNode statement) { return items.IndexOf(statement); }
+		internal void Clear() { items.Clear(); }
+	}
+
+	internal class CodeExpressionList : IEnumerable
+	{
+		private readonly List<ExpressionNode> items = new List<ExpressionNode>();
+
+		internal CodeExpressionList() { }
+		internal CodeExpressionList(IEnumerable<ExpressionNode> items) { if (items != null) this.items.AddRange(items); }
+
+		public int Count { get { return items.Count; } }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+		internal ExpressionNode ItemAt(int index) { return items[index]; }
+		internal void SetItem(int index, ExpressionNode item) { items[index] = item; }
+		internal void AddItem(ExpressionNode item) { items.Add(item); }
+		internal void Clear() { items.Clear(); }
+	}
+
+	/// <summary>The catch clauses of a try.</summary>
+	internal class StatementBlock : IEnumerable
+	{
+		private readonly List<CatchClauseSource> items = new List<CatchClauseSource>();
+		public int Count { get { return items.Count; } }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+		internal CatchClauseSource GetItem(int index) { return items[index]; }
+		internal void AddItem(CatchClauseSource clause) { items.Add(clause); }
+	}
+
+	// ---- expressions ----
+
+	internal class CodePrimitiveExpression : ExpressionNode
+	{
+		private readonly object value;
+		internal CodePrimitiveExpression(object value) { this.value = value; }
+		internal object GetValue() { return value; }
+		internal override ExpressionKind Kind() { return ExpressionKind.Primitive; }
+	}
+
+	internal class SnippetExpression : ExpressionNode
+	{
+		private readonly string text;
+		internal SnippetExpression(string text) { this.text = text; }
+		internal string GetText() { return text; }
+		internal override ExpressionKind Kind() { return ExpressionKind.Snippet; }
+	}
+
+	/// <summary>"this": the instance the members of the current type are reached through.</summary>
+	internal class EventMember : ExpressionNode
+	{
+		internal override ExpressionKind Kind() { return ExpressionKind.ThisReference; }
+	}
+
+	internal class BaseReference : ExpressionNode
+	{
+		internal override ExpressionKind Kind() { return ExpressionKind.BaseReference; }
+	}
+
+	/// <summary>A type named as the target of a static member.</summary>
+	internal class TypeReferenceExpression : ExpressionNode
+	{
+		private readonly CodeTypeReference type;
+		internal TypeReferenceExpression(CodeTypeReference type) { this.type = type; }
+		internal CodeTypeReference GetReferencedType() { return type; }
+		internal override ExpressionKind Kind() { return ExpressionKind.TypeReference; }
+	}
+
+	/// <summary>The default value of a type.</summary>
+	internal class CodeDefaultValueExpression : ExpressionNode
+	{
+		private readonly CodeTypeReference type;
+		internal CodeDefaultValueExpression(CodeTypeReference type) { this.type = type; }
+		internal CodeTypeReference GetReferencedType() { return type; }
+		internal override ExpressionKind Kind() { return ExpressionKind.DefaultValue; }
+	}
+
+	internal class TypeOfExpression : ExpressionNode
+	{
+		private readonly CodeTypeReference type;
+		internal TypeOfExpression(CodeTypeReference type) { this.type = type; }
+		internal CodeTypeReference GetReferencedType() { return type; }
+		internal override ExpressionKind Kind() { return ExpressionKind.TypeOf; }
+	}
+
+	/// <summary>A method parameter used in the body.</summary>
+	internal class CodeArgumentReference : ExpressionNode
+	{
+		private readonly string name;
+		private readonly DeclarationStatementSource declaration;
+		private readonly bool isArgument;
+		internal CodeArgumentReference(string name) { this.name = name; isArgument = true; }
+		internal CodeArgumentReference(DeclarationStatementSource declaration, bool isArgument)
+		{
+			this.declaration = declaration;
+			this.name = declaration != null ? declaration.GetVariableName() : null;
+			this.isArgument = isArgument;
+		}
+		internal string GetParameterName() { return name; }
+		internal DeclarationStatementSource GetDeclaration() { return declaration; }
+		internal bool IsArgument() { return isArgument; }
+		internal override ExpressionKind Kind() { return ExpressionKind.ArgumentReference; }
+	}
+
+	/// <summary>A local variable used in the body.</summary>
+	internal class CodeVariableReference : ExpressionNode
+	{
+		private readonly string name;
+		internal CodeVariableReference(string name) { this.name = name; }
+		internal string GetVariableName() { return name; }
+		internal override ExpressionKind Kind() { return ExpressionKind.VariableReference; }
+	}
+
+	/// <summary>The member-access nodes: a target (null for a static member written bare) and a name.</summary>
+	internal abstract class MemberAccessNode : ExpressionNode
+	{
+		private ExpressionNode targetObject;
+		private readonly string memberName;
+		protected MemberAccessNode(ExpressionNode targetObject, string memberName)
+		{
+			this.targetObject = targetObject;
+			this.memberName = memberName;
+		}
+		/// <summary>The expression the member is reached through (one name for the generators'
+		/// GetTargetObject, TargetObject and ug).</summary>
+		internal ExpressionNode GetTargetObject() { return targetObject; }
+		internal void SetTargetObject(ExpressionNode value) { targetObject = value; }
+		internal string GetMemberName() { return memberName; }
+	}
+
+	/// <summary>A field read or written.</summary>
+	internal class CodeDelegateInvokeExpression : MemberAccessNode
+	{
+		internal CodeDelegateInvokeExpression(ExpressionNode targetObject, string fieldName) : base(targetObject, fieldName) { }
+		internal override ExpressionKind Kind() { return ExpressionKind.DelegateInvoke; }
+	}
+
+	/// <summary>A property read or written.</summary>
+	internal class VariableReference : MemberAccessNode
+	{
+		internal VariableReference(ExpressionNode targetObject, string propertyName) : base(targetObject, propertyName) { }
+		internal override ExpressionKind Kind() { return ExpressionKind.PropertyReference; }
+	}
+
+	/// <summary>The method a call names.</summary>
+	internal class AttributeArgument : MemberAccessNode
+	{
+		private readonly List<CodeTypeReference> typeArguments = new List<CodeTypeReference>();
+		internal AttributeArgument(ExpressionNode targetObject, string methodName) : base(targetObject, methodName) { }
+		internal List<CodeTypeReference> GetTypeArguments() { return typeArguments; }
+		internal override ExpressionKind Kind() { return ExpressionKind.MethodReference; }
+	}
+
+	/// <summary>A method call.</summary>
+	internal class AttributeList : ExpressionNode
+	{
+		private readonly AttributeArgument method;
+		private readonly CodeExpressionList arguments;
+		internal AttributeList(AttributeArgument method, params ExpressionNode[] arguments)
+		{
+			this.method = method;
+			this.arguments = new CodeExpressionList(arguments);
+		}
+		internal AttributeArgument GetMethod() { return method; }
+		internal CodeExpressionList GetArguments() { return arguments; }
+		internal override ExpressionKind Kind() { return ExpressionKind.MethodInvoke; }
+	}
+
+	/// <summary>A delegate called: target(arguments).</summary>
+	internal class ConstructorInvoke : ExpressionNode
+	{
+		private readonly ExpressionNode targetObject;
+		private readonly CodeExpressionList arguments;
+		internal ConstructorInvoke(ExpressionNode targetObject, params ExpressionNode[] arguments)
+		{
+			this.targetObject = targetObject;
+			this.arguments = new CodeExpressionList(arguments);
+		}
+		internal ExpressionNode GetTargetObject() { return targetObject; }
+		internal CodeExpressionList GetArguments() { return arguments; }
+		internal override ExpressionKind Kind() { return ExpressionKind.DelegateInvoke; }
+	}
+
+	/// <summary>An indexer: target[indices].</summary>
+	internal class CodeIndexerReference : ExpressionNode
+	{
+		private readonly ExpressionNode targetObject;
+		private readonly CodeExpressionList indices;
+		internal CodeIndexerReference(ExpressionNode targetObject, params ExpressionNode[] indices)
+		{
+			this.targetObject = targetObject;
+			this.indices = new CodeExpressionList(indices);
+		}
+		internal ExpressionNode GetTargetObject() { return targetObject; }
+		internal CodeExpressionList GetIndices() { return indices; }
+		internal override ExpressionKind Kind() { return ExpressionKind.Indexer; }
+	}
+
+	/// <summary>An array element: target[indices].</summary>
+	internal class CodeArrayIndexerExpression : ExpressionNode
+	{
+		private readonly ExpressionNode targetObject;
+		private readonly CodeExpressionList indices;
+		internal CodeArrayIndexerExpression(ExpressionNode targetObject, params ExpressionNode[] indices)
+		{
+			this.targetObject = targetObject;
+			this.indices = new CodeExpressionList(indices);
+		}
+		internal ExpressionNode GetTargetObject() { return targetObject; }
+		internal CodeExpressionList GetIndices() { return indices; }
+		internal override ExpressionKind Kind() { return ExpressionKind.ArrayIndexer; }
+	}
+
+	/// <summary>A new array: of a size, or filled from initializers.</summary>
+	internal class CodeArrayCreateExpression : ExpressionNode
+	{
+		private readonly CodeTypeReference createType;
+		private readonly CodeExpressionList initializers;
+		private readonly ExpressionNode sizeExpression;
+		private readonly int size;
+		internal CodeArrayCreateExpression(CodeTypeReference createType, params ExpressionNode[] initializers)
+		{
+			this.createType = createType;
+			this.initializers = new CodeExpressionList(initializers);
+			this.size = this.initializers.Count;
+		}
+		internal CodeArrayCreateExpression(CodeTypeReference createType, ExpressionNode sizeExpression)
+		{
+			this.createType = createType;
+			this.initializers = new CodeExpressionList();
+			this.sizeExpression = sizeExpression;
+		}
+		internal CodeTypeReference GetCreateType() { return createType; }
+		internal CodeExpressionList GetInitializers() { return initializers; }
+		internal ExpressionNode GetSizeExpression() { return sizeExpression; }
+		internal int GetSize() { return size; }
+		internal override ExpressionKind Kind() { return ExpressionKind.ArrayCreate; }
+	}
+
+	/// <summary>A new object: new T(arguments), with an optional object or collection initializer.</summary>
+	internal class ArrayCreate : ExpressionNode
+	{
+		private readonly CodeTypeReference createType;
+		private readonly CodeExpressionList arguments;
+		private readonly CodeStatementList initializerStatements = new CodeStatementList();
+		private bool skipInitializer;
+		internal ArrayCreate(CodeTypeReference createType, params ExpressionNode[] arguments)
+		{
+			this.createType = createType;
+			this.arguments = new CodeExpressionList(arguments);
+		}
+		internal CodeTypeReference GetCreateType() { return createType; }
+		internal CodeExpressionList GetArguments() { return arguments; }
+		internal CodeStatementList GetInitializerStatements() { return initializerStatements; }
+		internal bool SkipsInitializer() { return skipInitializer; }
+		internal void SetSkipInitializer(bool value) { skipInitializer = value; }
+		internal override ExpressionKind Kind() { return ExpressionKind.ObjectCreate; }
+	}
+
+	/// <summary>A delegate made from a method: new D(target.method).</summary>
+	internal class CodeObjectCreateExpression : MemberAccessNode
+	{
+		private readonly CodeTypeReference delegateType;
+		internal CodeObjectCreateExpression(CodeTypeReference delegateType, ExpressionNode targetObject, string methodName) : base(targetObject, methodName)
+		{
+			this.delegateType = delegateType;
+		}
+		internal CodeTypeReference GetCreateType() { return delegateType; }
+		internal override ExpressionKind Kind() { return ExpressionKind.DelegateCreate; }
+	}
+
+	internal class CodeCastExpression : ExpressionNode
+	{
+		private readonly CodeTypeReference targetType;
+		private readonly ExpressionNode expression;
+		internal CodeCastExpression(CodeTypeReference targetType, ExpressionNode expression)
+		{
+			this.targetType = targetType;
+			this.expression = expression;
+		}
+		internal CodeTypeReference GetTargetType() { return targetType; }
+		internal ExpressionNode GetExpression() { return expression; }
+		internal override ExpressionKind Kind() { return ExpressionKind.Cast; }
+	}
+
+	/// <summary>An operator: left op right, or op left for the unary ones (right is null).</summary>
+	internal class ag : ExpressionNode
+	{
+		private readonly ExpressionNode left;
+		private readonly BinaryOperatorType op;
+		private readonly ExpressionNode right;
+		internal ag(ExpressionNode left, BinaryOperatorType op, ExpressionNode right)
+		{
+			this.left = left;
+			this.op = op;
+			this.right = right;
+		}
+		internal ag(ExpressionNode left, CodeBinaryOperatorType op, ExpressionNode right) : this(left, (BinaryOperatorType)(int)op, right) { }
+		internal ExpressionNode GetLeft() { return left; }
+		internal BinaryOperatorType GetOperator() { return op; }
+		internal ExpressionNode GetRight() { return right; }
+		internal override ExpressionKind Kind() { return ExpressionKind.BinaryOperator; }
+	}
+
+	/// <summary>A lambda or an anonymous method: parameters and a body held as a method.</summary>
+	internal class AnonymousMethodExpression : ExpressionNode
+	{
+		internal CodeMethodDeclaration Method;
+		private readonly bool isLambda;
+		internal AnonymousMethodExpression(CodeMethodDeclaration method, bool isLambda)
+		{
+			Method = method;
+			this.isLambda = isLambda;
+		}
+		internal override ExpressionKind Kind() { return isLambda ? ExpressionKind.Lambda : ExpressionKind.AnonymousMethod; }
+	}
+
+	// ---- statements ----
+
+	internal class EmptyStatement : StatementNode
+	{
+		internal override StatementKind Kind() { return StatementKind.Empty; }
+	}
+
+	/// <summary>A comment line among the statements.</summary>
+	internal class CommentNode : StatementNode
+	{
+		private readonly string text;
+		internal CommentNode(string text) { this.text = text; }
+		internal string GetText() { return text; }
+		internal override StatementKind Kind() { return StatementKind.Comment; }
+	}
+
+	internal class CodeExpressionStatement : StatementNode
+	{
+		private readonly ExpressionNode expression;
+		internal CodeExpressionStatement(ExpressionNode expression) { this.expression = expression; }
+		internal ExpressionNode GetExpression() { return expression; }
+		internal override StatementKind Kind() { return StatementKind.Expression; }
+	}
+
+	internal class CodeAssignmentStatement : StatementNode
+	{
+		private readonly ExpressionNode left;
+		private readonly ExpressionNode right;
+		internal CodeAssignmentStatement(ExpressionNode left, ExpressionNode right)
+		{
+			this.left = left;
+			this.right = right;
+		}
+		internal ExpressionNode GetLeft() { return left; }
+		internal ExpressionNode GetRight() { return right; }
+		internal override StatementKind Kind() { return StatementKind.Assign; }
+	}
+
+	/// <summary>return [expression] (for the VB generator also an exit from a try or catch).</summary>
+	internal class ReturnStatementSource : StatementNode
+	{
+		private readonly ExpressionNode expression;
+		private readonly ExitKind exitKind;
+		internal ReturnStatementSource(ExpressionNode expression) { this.expression = expression; }
+		internal ReturnStatementSource(ExpressionNode expression, ExitKind exitKind) { this.expression = expression; this.exitKind = exitKind; }
+		internal ExpressionNode GetExpression() { return expression; }
+		internal ExitKind GetExitKind() { return exitKind; }
+		internal override StatementKind Kind() { return StatementKind.Return; }
+	}
+
+	/// <summary>throw [expression].</summary>
+	internal class CodeReturnStatement : StatementNode
+	{
+		private readonly ExpressionNode expression;
+		internal CodeReturnStatement(ExpressionNode expression) { this.expression = expression; }
+		internal ExpressionNode GetExpression() { return expression; }
+		internal override StatementKind Kind() { return StatementKind.Throw; }
+	}
+
+	/// <summary>Statements that hold statement lists; each list knows the statement.</summary>
+	internal abstract class BlockStatement : StatementNode, StatementOwner
+	{
+		protected CodeStatementList NewList() { return new CodeStatementList(this); }
+	}
+
+	internal class IfStatementSource : BlockStatement
+	{
+		private readonly ExpressionNode condition;
+		private readonly CodeStatementList trueStatements;
+		private readonly CodeStatementList falseStatements;
+		internal IfStatementSource(ExpressionNode condition)
+		{
+			this.condition = condition;
+			trueStatements = NewList();
+			falseStatements = NewList();
+		}
+		internal ExpressionNode GetCondition() { return condition; }
+		internal CodeStatementList GetTrueStatements() { return trueStatements; }
+		internal CodeStatementList GetFalseStatements() { return falseStatements; }
+		internal override StatementKind Kind() { return StatementKind.If; }
+	}
+
+	/// <summary>The loops: do-while (condition after the body), while, for and foreach.</summary>
+	internal class DoWhileStatement : BlockStatement
+	{
+		private readonly ExpressionNode condition;
+		private readonly CodeStatementList statements;
+		internal DoWhileStatement(ExpressionNode condition)
+		{
+			this.condition = condition;
+			statements = NewList();
+		}
+		internal ExpressionNode GetCondition() { return condition; }
+		internal CodeStatementList GetStatements() { return statements; }
+		internal override StatementKind Kind() { return StatementKind.DoWhile; }
+	}
+
+	internal class CatchClauseSource : BlockStatement
+	{
+		private readonly CodeTypeReference catchType;
+		private readonly string variableName;
+		private readonly CodeStatementList statements;
+		internal CatchClauseSource(CodeTypeReference catchType, string variableName)
+		{
+			this.catchType = catchType;
+			this.variableName = variableName;
+			statements = NewList();
+		}
+		internal CodeTypeReference GetCatchType() { return catchType; }
+		internal string GetCatchTypeName() { return catchType != null ? catchType.BaseType : string.Empty; }
+		internal string GetVariableName() { return variableName; }
+		internal CodeStatementList GetStatements() { return statements; }
+		internal override StatementKind Kind() { return StatementKind.Nested; }
+	}
+
+	internal class TryStatementSource : BlockStatement
+	{
+		private readonly CodeStatementList tryStatements;
+		private readonly StatementBlock catchClauses = new StatementBlock();
+		private readonly CodeStatementList finallyStatements;
+		internal TryStatementSource()
+		{
+			tryStatements = NewList();
+			finallyStatements = NewList();
+		}
+		internal CodeStatementList GetTryStatements() { return tryStatements; }
+		internal StatementBlock GetCatchClauses() { return catchClauses; }
+		internal CodeStatementList GetFinallyStatements() { return finallyStatements; }
+		internal void AddCatch(CatchClauseSource clause) { catchClauses.AddItem(clause); clause.SetParent(this); }
+		internal override StatementKind Kind() { return StatementKind.Try; }
+	}
+
+	/// <summary>using (resource) { statements }.</summary>
+	internal class CodeUsingStatement : BlockStatement
+	{
+		private readonly ExpressionNode resource;
+		private readonly CodeStatementList statements;
+		internal CodeUsingStatement(ExpressionNode resource)
+		{
+			this.resource = resource;
+			statements = NewList();
+		}
+		internal ExpressionNode GetResource() { return resource; }
+		internal CodeStatementList GetStatements() { return statements; }
+		internal override StatementKind Kind() { return StatementKind.Using; }
+	}
+
+	/// <summary>A block of statements inside statements (also a nested array initializer).</summary>
+	internal class NestedStatement : BlockStatement
+	{
+		private readonly CodeStatementList statements;
+		internal NestedStatement() { statements = NewList(); }
+		internal CodeStatementList GetStatements() { return statements; }
+		internal override StatementKind Kind() { return StatementKind.Nested; }
+	}
+
+	/// <summary>goto label.</summary>
+	internal class GotoStatementSource : StatementNode
+	{
+		private readonly string label;
+		internal GotoStatementSource(string label) { this.label = label; }
+		internal string GetLabel() { return label; }
+		internal override StatementKind Kind() { return StatementKind.Goto; }
+	}
+
+	/// <summary>label: [statement].</summary>
+	internal class ExpressionStatementSource : StatementNode
+	{
+		private readonly string label;
+		private readonly StatementNode statement;
+		internal ExpressionStatementSource(string label, StatementNode statement = null)
+		{
+			this.label = label;
+			this.statement = statement;
+		}
+		internal string GetLabel() { return label; }
+		internal StatementNode GetStatement() { return statement; }
+		internal override StatementKind Kind() { return StatementKind.Label; }
+	}
+
+	/// <summary>A local declared: type name [= init].</summary>
+	internal class DeclarationStatementSource : StatementNode
+	{
+		private readonly CodeTypeReference variableType;
+		private readonly string variableName;
+		private ExpressionNode initExpression;
+		internal DeclarationStatementSource(CodeTypeReference variableType, string variableName, ExpressionNode initExpression = null)
+		{
+			this.variableType = variableType;
+			this.variableName = variableName;
+			this.initExpression = initExpression;
+		}
+		internal CodeTypeReference GetVariableType() { return variableType; }
+		internal string GetVariableName() { return variableName; }
+		internal ExpressionNode GetInitExpression() { return initExpression; }
+		internal void SetInitExpression(ExpressionNode value) { initExpression = value; }
+		internal override StatementKind Kind() { return StatementKind.VariableDeclaration; }
+	}
+
+	/// <summary>An event handler attached: target.event += value.</summary>
+	internal class CodePropertyAssignment : StatementNode
+	{
+		private readonly CodeDelegateInvokeExpression target;
+		private readonly ExpressionNode value;
+		internal CodePropertyAssignment(CodeDelegateInvokeExpression target, ExpressionNode value)
+		{
+			this.target = target;
+			this.value = value;
+		}
+		internal CodeDelegateInvokeExpression GetTarget() { return target; }
+		internal ExpressionNode GetValue() { return value; }
+		internal override StatementKind Kind() { return StatementKind.AttachEvent; }
+	}
+
+	// ---- declarations ----
+
+	internal class TypeParameterNode : CodeTypeParameter
+	{
+		private readonly CodeModel.NamedItem item;
+		internal TypeParameterNode(CodeModel.NamedItem item, string name, CodeTypeReference[] constraints) : base(name)
+		{
+			this.item = item;
+			if (constraints != null) Constraints.AddRange(constraints);
+		}
+		internal CodeModel.NamedItem GetItem() { return item; }
+	}
+
+	internal class CodeTypeDeclaration2 : CodeTypeDeclaration
+	{
+		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
+		internal CodeTypeDeclaration2(string name) : base(name) { }
+		internal List<TypeParameterNode> GetTypeParameters() { return typeParameters; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Symbol] as CodeModel.NamedItem; }
+	}
+
+	/// <summary>A delegate type: its return type and parameters.</summary>
+	internal class CodeInterfaceDeclaration : CodeTypeDeclaration2
+	{
+		private CodeTypeReference returnType = new CodeTypeReference(typeof(void));
+		private readonly CodeParameterDeclarationExpressionCollection parameters = new CodeParameterDeclarationExpressionCollection();
+		internal CodeInterfaceDeclaration(string name) : base(name) { }
+		internal CodeTypeReference GetReturnType() { return returnType; }
+		internal void SetReturnType(CodeTypeReference value) { returnType = value; }
+		internal CodeParameterDeclarationExpressionCollection GetParameters() { return parameters; }
+	}
+
+	internal class CodeMethodDeclaration : CodeMemberMethod
+	{
+		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
+		internal List<TypeParameterNode> GetTypeParameters() { return typeParameters; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+		/// <summary>True when the body starts with statements the VB generator writes before the rest.</summary>
+		internal bool HasProlog() { return UserData.Contains(UserDataKey.LambdaMarker); }
+	}
+
+	internal class CodeEntryPointDeclaration : CodeMethodDeclaration
+	{
+	}
+
+	internal class CodeStaticConstructorDeclaration : CodeMethodDeclaration
+	{
+	}
+
+	internal class CodeConstructorDeclaration : CodeMethodDeclaration
+	{
+		private readonly CodeExpressionList baseArguments = new CodeExpressionList();
+		private readonly CodeExpressionList thisArguments = new CodeExpressionList();
+		internal CodeExpressionList BaseArguments() { return baseArguments; }
+		internal CodeExpressionList ThisArguments() { return thisArguments; }
+	}
+
+	internal class CodeFieldDeclaration : CodeMemberField
+	{
+		internal CodeFieldDeclaration(CodeTypeReference type, string name) : base(type, name) { }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+	}
+
+	/// <summary>A property: its accessors are methods (get, set) held in order.</summary>
+	internal class CodePropertyDeclaration : CodeMemberProperty
+	{
+		private readonly List<CodeMethodDeclaration> accessors = new List<CodeMethodDeclaration>();
+		internal List<CodeMethodDeclaration> GetAccessors() { return accessors; }
+		internal CodeParameterDeclarationExpressionCollection GetParameters() { return Parameters; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+	}
+
+	internal class CodeEventDeclaration : CodeMemberEvent
+	{
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+	}
+}

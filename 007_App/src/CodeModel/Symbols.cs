@@ -1,0 +1,91 @@
+using System;
+
+// The symbol layer as the code generators read it: what a model node's Symbol/Definition user
+// data points at. These are interfaces so the metadata reader's items (009: MetadataType,
+// TableEntry, ...) can stand behind them (issue 12 joins them); each holds only what the
+// generators ask.
+namespace CodeModel
+{
+	internal enum SymbolKind
+	{
+		Type, ValueType, ImportedType, TypeParameter, MethodTypeParameter, Method, Field, Property, Event
+	}
+
+	/// <summary>Any named item of an assembly.</summary>
+	internal interface NamedItem
+	{
+		string GetName();
+	}
+
+	/// <summary>A member that knows the type declaring it.</summary>
+	internal interface SymbolSource : NamedItem
+	{
+		TypeSymbol GetDeclaringType();
+	}
+
+	/// <summary>A member of a type as a type lists it.</summary>
+	internal interface MemberSymbolEntry : NamedItem
+	{
+	}
+
+	internal interface TypeSymbol : NamedItem
+	{
+		SymbolKind GetKind();
+		string GetNamespace();
+		bool IsInterface();
+		bool IsNested();
+		bool HasValueTypeConstraint();
+		bool HasStructConstraint();
+		TypeSymbol[] GetBaseTypes();
+		MemberSymbolEntry[] GetMembers();
+	}
+
+	internal interface EnumSymbol : TypeSymbol
+	{
+	}
+
+	/// <summary>A type symbol standing for a method (its return type resolves it).</summary>
+	internal interface ExecutableSymbol : TypeSymbol
+	{
+		TypeSymbol GetReturnType();
+		TypeSymbol ResolveType();
+	}
+
+	/// <summary>A type of the running framework (System.Type behind it).</summary>
+	internal interface ImportedTypeSymbol : TypeSymbol
+	{
+		Type GetRuntimeType();
+	}
+
+	internal interface CustomAttribute : NamedItem
+	{
+	}
+
+	/// <summary>A method's definition.</summary>
+	internal interface TypeDefinition : SymbolSource
+	{
+		bool IsInterfaceMember();
+		bool IsVarArg();
+		bool IsOverride();
+		bool IsPrivateImplementation();
+		bool HasOptionalParameters();
+		CustomAttribute[] GetCustomAttributes();
+	}
+
+	/// <summary>An accessor of a property or an event.</summary>
+	internal interface AttributeSource
+	{
+		TypeDefinition Method { get; }
+	}
+
+	/// <summary>A property or an event: its accessors.</summary>
+	internal interface ParameterSource : SymbolSource
+	{
+		AttributeSource[] GetAccessors();
+	}
+
+	/// <summary>A field.</summary>
+	internal interface SourceMetadata : SymbolSource
+	{
+	}
+}
