@@ -117,6 +117,11 @@ namespace QWhale.Editor
 			set { box.BackColor = value; }
 		}
 
+		public void AppendText(string text)
+		{
+			box.AppendText(text);
+		}
+
 		public bool ReadOnly
 		{
 			get { return box.ReadOnly; }
