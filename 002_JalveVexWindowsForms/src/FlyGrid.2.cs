@@ -473,6 +473,23 @@ namespace JalveVex.Windows.Forms
 			return retval;
 		}
 
+		/// <summary>
+		/// Focuses a node the user clicked or moved to, selecting by the modifier keys held
+		/// (Rows.SetFocusedNode).
+		/// </summary>
+		internal bool FocusNodeBy(FlyGridViewPort port, NodeBase node, int col, Keys keys)
+		{
+			selectKeys = keys;
+			try
+			{
+				return FocusNode(port, node, col, true);
+			}
+			finally
+			{
+				selectKeys = null;
+			}
+		}
+
 		internal void FocusCol(FlyGridViewPort port, int col)
 		{
 			Rectangle rect = port.GetClientRect(GetRectOnContext(ActiveRootPort, port));
@@ -625,7 +642,7 @@ namespace JalveVex.Windows.Forms
 				oldcol = port.Columns.CurrentColumn;
 
 				// return if the focused row and col have not changed
-				if (port.Rows.SetFocusedNode(newnode)) {
+				if (port.Rows.SetFocusedNode(newnode, selectKeys)) {
 					retval = true;
 
 					port.ResetVisibleRowsCount();

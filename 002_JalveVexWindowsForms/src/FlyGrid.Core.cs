@@ -68,6 +68,7 @@ namespace JalveVex.Windows.Forms
 		private NodeBase modifiedNode;
 		private NodeBase lastClickedEntry;
 		private Point lastMouseDown = InvalidPosition;
+		private Keys? selectKeys;
 		private long rowSelectTime;
 		private bool onClickLostFocus;
 		private Hashtable cxtsStore;
@@ -876,7 +877,7 @@ namespace JalveVex.Windows.Forms
 						OnNodeCheckBoxClick(port, hi.Node, hi.Col);
 						break;
 					case HitArea.RowHeader:
-						FocusNode(port, hi.Node, port.Columns.CurrentColumn, true);
+						FocusNodeBy(port, hi.Node, port.Columns.CurrentColumn, ModifierKeys);
 						break;
 					case HitArea.Cell:
 						OnMouseClick(port, hi.Node, hi.Col, p.X, p.Y, e.Clicks, e.Button);

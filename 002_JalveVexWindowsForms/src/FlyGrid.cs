@@ -1015,7 +1015,7 @@ namespace JalveVex.Windows.Forms
 		protected virtual void OnNodeClick(FlyGridViewPort port, NodeBase node, int col)
 		{
 			lastClickedEntry = node;
-			FocusNode(port, lastClickedEntry, col, true);
+			FocusNodeBy(port, lastClickedEntry, col, ModifierKeys);
 
 			Column c = port.Columns.VisibleColumns[col];
 			if (NodeClick != null)

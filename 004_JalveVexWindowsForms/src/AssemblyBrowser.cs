@@ -30,6 +30,7 @@ namespace JalveVex.Windows.Forms
 
 		public AssemblyBrowser()
 		{
+			Options |= GridOptions.MultiSelect;
 			Columns.Items.Add(new HierachyColumn("Name", "Name") { Width = 400, ReadOnly = true });
 			NodeExpandChanging += delegate(object sender, NodeBase node)
 			{

@@ -54,6 +54,34 @@ namespace Security.Tests
 			}
 		}
 
+		/// <summary>Clicks as "row" (plain), "C row" (Control) or "S row" (Shift).</summary>
+		[Theory]
+		[InlineData(true, "1 C3", "n1 n3")]
+		[InlineData(true, "1 C3 C1", "n3")]
+		[InlineData(true, "1 S3", "n1 n2 n3")]
+		[InlineData(true, "1 C3 S5", "n3 n4 n5")]
+		[InlineData(true, "1 S3 4", "n4")]
+		[InlineData(false, "1 C3 S5", "n5")]
+		public void ClicksSelectByModifierKeysOnlyWithMultiSelect(bool multiSelect, string clicks, string selected)
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 6);
+				if (multiSelect)
+					grid.Options |= GridOptions.MultiSelect;
+				foreach (string click in clicks.Split(' '))
+				{
+					Keys keys = click[0] == 'C' ? Keys.Control : click[0] == 'S' ? Keys.Shift : Keys.None;
+					grid.FocusNodeBy(grid.ActivePort, grid.Rows.Items[click[click.Length - 1] - '0'], 0, keys);
+				}
+				var names = new System.Collections.Generic.List<string>();
+				foreach (NodeBase node in grid.Rows.Items)
+					if (node.Selected)
+						names.Add(node.Text);
+				Assert.Equal(selected, string.Join(" ", names));
+			}
+		}
+
 		[Fact]
 		public void EditsCommitConvertedValuesAndEscapeCancels()
 		{

@@ -571,7 +571,7 @@ namespace JalveVex.Windows.Forms.Grids
 			NodeBase node = rows.GetNodeFromRow(row);
 			if (node != null)
 			{
-				grid.FocusNode(this, node, col, true);
+				grid.FocusNodeBy(this, node, col, Control.ModifierKeys);
 			}
 		}
 

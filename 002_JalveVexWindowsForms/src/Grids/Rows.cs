@@ -175,23 +175,48 @@ namespace JalveVex.Windows.Forms.Grids
 		/// </summary>
 		public bool SetFocusedNode(NodeBase node)
 		{
+			return SetFocusedNode(node, null);
+		}
+
+		/// <param name="keys">The modifier keys of the user's click or move, or null when the
+		/// program focuses the node. With GridOptions.MultiSelect, Control adds or removes the node
+		/// and makes it the anchor, and Shift selects the rows from the anchor to it; a plain click
+		/// or move selects the node alone.</param>
+		internal bool SetFocusedNode(NodeBase node, Keys? keys)
+		{
 			if (node != null && GetRowFromNode(node) == -1)
 			{
 				return false;
 			}
-			if (node == focusedNode)
+			if (node == focusedNode && !keys.HasValue)
 			{
 				return true;
 			}
+			bool multi = node != null && keys.HasValue && grid != null && (grid.Options & GridOptions.MultiSelect) != 0;
 			NodeBase old = focusedNode;
 			focusedNode = node;
-			if (node != null && !HasMultipleSelection(node))
+			if (multi && (keys.Value & Keys.Shift) != 0 && anchorNode != null && GetRowFromNode(anchorNode) != -1)
 			{
-				ClearSelection(false);
+				ClearSelection(true);
+				int from = GetRowFromNode(anchorNode), to = GetRowFromNode(node);
+				for (int row = Math.Min(from, to); row <= Math.Max(from, to); row++)
+				{
+					SetSelected(GetNodeFromRow(row), true);
+				}
+			}
+			else if (multi && (keys.Value & Keys.Control) != 0)
+			{
+				SetSelected(node, !node.Selected);
+				anchorNode = node;
+				grid.Invalidate();
+			}
+			else if (node != null && (keys.HasValue || !HasMultipleSelection(node)))
+			{
+				ClearSelection(multi);
 				SetSelected(node, true);
 				anchorNode = node;
 			}
-			if (grid != null)
+			if (grid != null && node != old)
 			{
 				grid.InvalidateNode(grid.ActivePort, old);
 				grid.InvalidateNode(grid.ActivePort, node);
