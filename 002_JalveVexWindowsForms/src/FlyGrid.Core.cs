@@ -848,7 +848,7 @@ namespace JalveVex.Windows.Forms
 			{
 				Focus();
 			}
-			FlyGridViewPort port = ActivePort;
+			FlyGridViewPort port = PortAt(e.Location);
 			Point p = new Point(e.X - port.Bounds.X, e.Y - port.Bounds.Y);
 			HitTestInfo hi = port.HitTest(p);
 			lastMouseDown = e.Location;
@@ -887,6 +887,21 @@ namespace JalveVex.Windows.Forms
 			finally
 			{
 				lastMouseDown = InvalidPosition;
+			}
+		}
+
+		/// <summary>The port under a point: an expanded nested grid's port where it is shown, else the grid's own.</summary>
+		private FlyGridViewPort PortAt(Point p)
+		{
+			FlyGridViewPort port = rootPort;
+			while (true)
+			{
+				NestedGridNode nested = port.HitTest(new Point(p.X - port.Bounds.X, p.Y - port.Bounds.Y)).Node as NestedGridNode;
+				if (nested == null || !nested.Expanded || !nested.NestedInternal.Bounds.Contains(p))
+				{
+					return port;
+				}
+				port = nested.NestedInternal;
 			}
 		}
 

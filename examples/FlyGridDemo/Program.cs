@@ -9,7 +9,8 @@ using JalveVex.Windows.Forms.Printing;
 
 // FlyGrid in a window: expand (+/- or double-click), select, edit a cell (Note: text, Kind:
 // drop-down, Owner: dialog button, Size: spin), group and filter (toolbar or the Kind header's
-// filter button), sort (click a header) and open the print preview.
+// filter button), sort (click a header) and open the print preview. Ctrl-click and Shift-click
+// select several rows; "Archive" expands to a grid of its own.
 static class Program
 {
 	[STAThread]
@@ -43,7 +44,11 @@ class DemoForm : Form
 		NodeBase photos = new NodeBase("Photos", "Folder", 2, "bob", "");
 		photos.Items.Add(new NodeBase("sea.png", "Image", 640, "bob", "holiday"));
 		photos.Items.Add(new NodeBase("hill.png", "Image", 512, "ann", ""));
-		grid.Rows.Items.AddRange(new NodeBase[] { docs, photos, new NodeBase("readme.txt", "Document", 1, "ann", "") });
+		NestedGridNode archive = new NestedGridNode(grid, "Archive", "Folder", 2, "ann", "a grid of its own");
+		archive.NestedColumns.Items.AddRange(new Column[] { new Column("File", "File") { Width = 160 }, new Column("Year", "Year") { Width = 80 } });
+		archive.NestedRows.Items.AddRange(new NodeBase[] { new NodeBase("old.txt", 2019), new NodeBase("older.txt", 2015) });
+		grid.Rows.Items.AddRange(new NodeBase[] { docs, photos, archive, new NodeBase("readme.txt", "Document", 1, "ann", "") });
+		grid.Options |= GridOptions.MultiSelect;
 		docs.Expanded = true;
 		grid.Dock = DockStyle.Fill;
 		grid.DialogButtonClick += OnDialogButton;

@@ -83,6 +83,32 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void ExpandedNestedGridIsPaintedInItsRowAndOwnsItsRows()
+		{
+			using (var form = new Form())
+			{
+				var grid = MakeGrid(form, 3);
+				var nested = new NestedGridNode(grid, "nested", 0, "") { NestedHeight = 50 };
+				nested.NestedColumns.Items.Add(new Column("File", "File"));
+				nested.NestedRows.Items.Add(new NodeBase("inner"));
+				grid.Rows.Items.Add(nested);
+				grid.Rows.Items.Add(new NodeBase("after", 0, ""));
+				nested.Expanded = true;
+				form.Refresh();
+				Application.DoEvents();
+
+				FlyGridViewPort port = grid.ActivePort, inner = nested.NestedInternal;
+				Rectangle holderRow = port.InternalGetRectangle(3, port.Bounds);
+				Assert.Equal(new Rectangle(port.Bounds.X + port.RowHeaderWidth + grid.Rows.HeadersWidth, port.Bounds.Y + holderRow.Y + grid.Rows.DefaultRowHeight,
+					port.GetClientRect(port.Bounds).Width - port.RowHeaderWidth - grid.Rows.HeadersWidth, nested.NestedHeight), inner.Bounds);
+				Assert.Same(nested, port.HitTest(new Point(60, holderRow.Bottom - 2)).Node);
+				Assert.Equal("after", port.HitTest(new Point(60, holderRow.Bottom + 2)).Node.Text);
+				Assert.Same(inner, grid.GetPort(nested.NestedRows.Items[0]));
+				Assert.Equal("inner", inner.HitTest(new Point(30, nested.NestedColumns.HeadersHeight + 3)).Node.Text);
+			}
+		}
+
+		[Fact]
 		public void EditsCommitConvertedValuesAndEscapeCancels()
 		{
 			using (var form = new Form())

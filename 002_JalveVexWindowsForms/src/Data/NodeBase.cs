@@ -449,6 +449,22 @@ namespace JalveVex.Windows.Forms.Data
 		NodeBase Holder { get; }
 	}
 
+	/// <summary>The root of a nested grid's rows.</summary>
+	internal class NestedRootNode : RootNode, INestedRoot
+	{
+		private readonly NodeBase holder;
+
+		internal NestedRootNode(NodeBase holder)
+		{
+			this.holder = holder;
+		}
+
+		public NodeBase Holder
+		{
+			get { return holder; }
+		}
+	}
+
 	/// <summary>A node whose cells can't be edited.</summary>
 	public interface IReadOnlyNode
 	{
@@ -482,9 +498,33 @@ namespace JalveVex.Windows.Forms.Data
 	{
 	}
 
+	/// <summary>
+	/// A row that, expanded, shows a grid of its own (NestedColumns, NestedRows) in a port inside
+	/// the row, NestedHeight pixels high, below the row's own cells.
+	/// </summary>
 	public class NestedGridNode : NodeBase, INestedGridNode
 	{
 		internal FlyGridViewPort NestedInternal;
+		public int NestedHeight = 120;
+
+		public NestedGridNode(FlyGrid grid, params object[] values)
+			: base(values)
+		{
+			Columns columns = new Columns(grid);
+			NestedInternal = new FlyGridViewPort(grid, false, new Rows(grid, columns), columns) { holder = this };
+			NestedRows.RootNode = new NestedRootNode(this);
+			HasChildren = true;
+		}
+
+		public Columns NestedColumns
+		{
+			get { return NestedInternal.Columns; }
+		}
+
+		public Rows NestedRows
+		{
+			get { return NestedInternal.Rows; }
+		}
 
 		/// <summary>Records where the nested port is painted within the given port.</summary>
 		internal void UpdateNestedPaintBounds(FlyGridViewPort context, FlyGridViewPort port)

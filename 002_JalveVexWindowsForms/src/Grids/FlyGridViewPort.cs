@@ -73,6 +73,7 @@ namespace JalveVex.Windows.Forms.Grids
 		private GridDrawInfo drawInfo;
 		private ScrollBarInfo vScroll;
 		private ScrollBarInfo hScroll;
+		internal NestedGridNode holder;
 
 		public FlyGridViewPort(FlyGrid grid, bool preview, Rows rows, Columns columns)
 			: this(grid, preview, rows, columns, null, null)
@@ -95,8 +96,9 @@ namespace JalveVex.Windows.Forms.Grids
 		public Rows Rows { get { return rows; } }
 		public Columns Columns { get { return columns; } }
 		public bool Preview { get { return preview; } }
-		public bool Nested { get { return false; } }
-		public NestedGridNode Holder { get { return null; } }
+		/// <summary>True for the port of a nested grid, whose Holder is the row that shows it.</summary>
+		public bool Nested { get { return holder != null; } }
+		public NestedGridNode Holder { get { return holder; } }
 		public ScrollBarInfo VScrollBar { get { return vScroll; } }
 		public ScrollBarInfo HScrollBar { get { return hScroll; } }
 
@@ -160,7 +162,37 @@ namespace JalveVex.Windows.Forms.Grids
 		/// <summary>The rows that fit whole in the port.</summary>
 		public int VisibleRowsCount
 		{
-			get { return Math.Max(1, (GetClientRect(bounds).Height - HeaderHeight) / RowPitch); }
+			get { return Math.Max(1, RowsFitting(topRow, 1)); }
+		}
+
+		/// <summary>How many rows fit whole from a row on, counted down (step 1) or up (step -1).</summary>
+		private int RowsFitting(int row, int step)
+		{
+			int room = GetClientRect(bounds).Height - HeaderHeight, count = 0;
+			for (int r = row; r >= 0 && r < RowCount; r += step, count++)
+			{
+				room -= rows.InternalGetRowHeight(r) + grid.HorzLineWidth;
+				if (room < 0)
+				{
+					break;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>The top of a row, rows being of their own heights.</summary>
+		private int RowTop(int row)
+		{
+			int y = HeaderHeight;
+			for (int r = topRow; r < row; r++)
+			{
+				y += rows.InternalGetRowHeight(r) + grid.HorzLineWidth;
+			}
+			for (int r = row; r < topRow; r++)
+			{
+				y -= rows.InternalGetRowHeight(r) + grid.HorzLineWidth;
+			}
+			return y;
 		}
 
 		#endregion
@@ -223,7 +255,7 @@ namespace JalveVex.Windows.Forms.Grids
 		internal Rectangle InternalGetRectangle(int row, Rectangle rect)
 		{
 			int width = WidthOf(0, columns.VisibleColumns.Length);
-			return new Rectangle(RowHeaderWidth, HeaderHeight + (row - topRow) * RowPitch, width, rows.InternalGetRowHeight(row));
+			return new Rectangle(RowHeaderWidth, RowTop(row), width, rows.InternalGetRowHeight(row));
 		}
 
 		/// <summary>One cell.</summary>
@@ -293,7 +325,7 @@ namespace JalveVex.Windows.Forms.Grids
 		/// <summary>Scrolls so that a row is first, as far as the rows below allow.</summary>
 		internal void SetTopRow(int row)
 		{
-			topRow = Math.Max(0, Math.Min(row, RowCount - VisibleRowsCount));
+			topRow = Math.Max(0, Math.Min(row, RowCount - Math.Max(1, RowsFitting(RowCount - 1, -1))));
 			UpdateScrollBars();
 			Invalidate();
 		}
@@ -414,7 +446,12 @@ namespace JalveVex.Windows.Forms.Grids
 				}
 				return hi;
 			}
-			hi.Row = topRow + (p.Y - HeaderHeight) / RowPitch;
+			hi.Row = topRow;
+			for (int y = HeaderHeight + rows.InternalGetRowHeight(topRow) + grid.HorzLineWidth; y <= p.Y && hi.Row < RowCount; )
+			{
+				hi.Row++;
+				y += rows.InternalGetRowHeight(hi.Row) + grid.HorzLineWidth;
+			}
 			hi.Node = rows.GetNodeFromRow(hi.Row);
 			if (hi.Node == null)
 			{

@@ -150,9 +150,11 @@ namespace JalveVex.Windows.Forms.Grids
 			return node != null && rowOfNode.TryGetValue(node, out row) ? row : -1;
 		}
 
+		/// <summary>The row's height: an expanded nested grid row holds its grid below its cells.</summary>
 		internal int InternalGetRowHeight(int row)
 		{
-			return DefaultRowHeight;
+			NestedGridNode nested = GetNodeFromRow(row) as NestedGridNode;
+			return nested != null && nested.Expanded ? DefaultRowHeight + nested.NestedHeight : DefaultRowHeight;
 		}
 
 		#endregion

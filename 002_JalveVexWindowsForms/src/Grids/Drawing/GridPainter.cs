@@ -35,6 +35,7 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 			int bottom = port.HeaderHeight;
 			bool horzLines = (grid.Options & GridOptions.ShowHorzLines) != 0;
 			bool rowSelect = (grid.Options & GridOptions.RowSelect) != 0;
+			List<NestedGridNode> nestedShown = new List<NestedGridNode>();
 			using (Pen linePen = new Pen(SystemColors.ControlLight))
 			{
 				for (int r = firstRow; r <= lastRow; r++)
@@ -48,6 +49,18 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 					info.node = node;
 					info.row = r;
 					rowRect.Width = Math.Max(0, client.Width - rowRect.X);
+					int rowBottom = rowRect.Bottom;
+					NestedGridNode nested = node as NestedGridNode;
+					if (nested != null && nested.Expanded)
+					{
+						// The nested grid takes the row below its cells, within this port's bounds.
+						rowRect.Height = port.Rows.DefaultRowHeight;
+						Rectangle area = Rectangle.FromLTRB(rowRect.X + port.Rows.HeadersWidth, rowRect.Bottom, client.Right, rowBottom);
+						area.Offset(port.Bounds.Location);
+						nested.NestedInternal.Bounds = area;
+						nested.UpdateNestedPaintBounds(grid.ActiveRootPort, nested.NestedInternal);
+						nestedShown.Add(nested);
+					}
 					info.rowRect = rowRect;
 					DrawRowBackground(info, rowRect);
 					foreach (int c in order)
@@ -55,6 +68,7 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 						info.col = c;
 						info.currentColumn = cols[c];
 						info.cellRect = port.InternalGetRectangle(c, r, client);
+						info.cellRect.Height = rowRect.Height;
 						info.cellSelected = node.Selected && (rowSelect || c == info.FocusedColumn);
 						info.Text = cols[c].GetTextValue(node);
 						DrawCell(info);
@@ -66,9 +80,9 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 					}
 					if (horzLines)
 					{
-						g.DrawLine(linePen, port.RowHeaderWidth, rowRect.Bottom, client.Right, rowRect.Bottom);
+						g.DrawLine(linePen, port.RowHeaderWidth, rowBottom, client.Right, rowBottom);
 					}
-					bottom = rowRect.Bottom + grid.HorzLineWidth;
+					bottom = rowBottom + grid.HorzLineWidth;
 				}
 				Rectangle header = new Rectangle(0, 0, client.Width, port.HeaderHeight);
 				foreach (int c in order)
@@ -88,6 +102,35 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 			{
 				Rectangle corner = new Rectangle(0, 0, port.RowHeaderWidth, port.HeaderHeight);
 				DrawManager.Paint(grid, g, grid.GetCornerLayout(corner, false, port.Rows.HeadersColor), corner, PaintAs.AsColumn, info);
+			}
+			foreach (NestedGridNode nested in nestedShown)
+			{
+				PaintNested(info, nested.NestedInternal);
+			}
+		}
+
+		/// <summary>Paints a nested grid's port over its rectangle in the row that holds it.</summary>
+		private static void PaintNested(GridDrawInfo info, FlyGridViewPort nested)
+		{
+			Graphics g = info.g;
+			FlyGridViewPort port = info.grid;
+			GraphicsState state = g.Save();
+			GridDrawInfo nestedInfo = null;
+			try
+			{
+				g.TranslateTransform(nested.Bounds.X - port.Bounds.X, nested.Bounds.Y - port.Bounds.Y);
+				g.IntersectClip(new Rectangle(Point.Empty, nested.Bounds.Size));
+				nestedInfo = port.FlyGrid.PrepareInfo(nested, g, nested.Bounds);
+				PaintGrid(nestedInfo);
+				g.DrawRectangle(SystemPens.ControlDark, 0, 0, nested.Bounds.Width - 1, nested.Bounds.Height - 1);
+			}
+			finally
+			{
+				if (nestedInfo != null && nestedInfo.Font != null)
+				{
+					nestedInfo.Font.Dispose();
+				}
+				g.Restore(state);
 			}
 		}
 
