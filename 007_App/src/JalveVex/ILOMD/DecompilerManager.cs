@@ -2365,8 +2365,8 @@ namespace JalveVex.ILOMD
 
 			public void Clear()
 			{
-				// Truncates the underlying stream. Text still buffered in the StreamWriter is not
-				// discarded by this call.
+				// Text still buffered goes out first, so that none of it lands after the cut.
+				writer.Flush();
 				writer.BaseStream.SetLength(0L);
 			}
 
