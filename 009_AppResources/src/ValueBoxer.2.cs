@@ -59,12 +59,21 @@ namespace App.Resources
 		}
 
 		/// <summary>
+		/// Where a reference that is not beside the open assemblies nor in the runtime's folder is
+		/// looked for next: the assembly locator, which may ask the user (the program's start sets it).
+		/// </summary>
+		public static App.Shared.IAssemblyInfo Locator;
+
+		/// <summary>
 		/// Loads an assembly by its display name, looked for beside the open assemblies and in the
-		/// runtime's folder.
+		/// runtime's folder, then through the Locator.
 		/// </summary>
 		public static BoxedValue box(string assemblyName)
 		{
-			return Load(DiagnosticsHost.AssemblyNameResolver.Resolve(assemblyName, (string[])null, GetResolveContext(), false), false);
+			string file = DiagnosticsHost.AssemblyNameResolver.Resolve(assemblyName, (string[])null, GetResolveContext(), false);
+			if (file == null && Locator != null)
+				file = App.Shared.AssemblyLocator.ResolveWithPrompt(assemblyName, GetResolveContext(), Locator, (Locator.Mode & App.Shared.AssemblyOptions.DoNotAsk) != 0);
+			return Load(file, false);
 		}
 
 		/// <summary>

@@ -13,7 +13,10 @@ namespace App
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+			App.Resources.ValueBoxer.Locator = new App.Shared.ReferenceFolders();
 			Application.Run(new MainForm(args));
+			if (App.Shared.AssemblyNameCache.HasChanges)
+				App.Shared.AssemblyNameCache.SaveCache();
 		}
 	}
 }

@@ -299,7 +299,7 @@ namespace App.Shared
 		/// These strings are used as suffixes on the assembly name, as in name + ext, when building
 		/// file names.
 		/// </summary>
-		private static string[] extensions = { "mine.a.", "Status.Source.JalveVex.", "JalveVex.", "Microsoft.", "System.", "StatusCompetions.", "RayCaster." };
+		private static string[] extensions = { ".dll", ".exe" };
 		/// <summary>
 		/// Compared after ToUpper, so the prefixes are stored in upper case too.
 		/// </summary>
@@ -405,7 +405,7 @@ namespace App.Shared
 					Application.DoEvents();
 					if( l.RememberCheckBox.Checked && senior != null )
 					{
-						senior.notAskBeforeProcessExit( AssemblyOptions.DoNotAsk );
+						senior.Mode |= AssemblyOptions.DoNotAsk;
 					}
 					return l.SelectedPath;
 				}
@@ -523,8 +523,8 @@ namespace App.Shared
 		/// </summary>
 		public static void SaveCache()
 		{
-			// Rewrites the whole section from names, so entries removed from the list disappear
-			// from the file.
+			// Rewrites the whole section from the cache's entries, each name with its path (none for
+			// a cancelled one), so entries removed from the cache disappear from the file.
 			XmlDocument doc = XmlHelpers.LoadXmlDocument( configPath );
 			if( doc != null )
 			{
@@ -536,10 +536,11 @@ namespace App.Shared
 				if( section != null )
 				{
 					section.RemoveAll();
-					if( names != null && names.Count > 0 )
+					if( GetPaths().Count > 0 )
 					{
-						foreach( string name in names )
+						foreach( DictionaryEntry entry in GetPaths() )
 						{
+							string name = ( string )entry.Key;
 							string nodeName = null;
 							try
 							{
@@ -557,6 +558,12 @@ namespace App.Shared
 								XmlAttribute attr = doc.CreateAttribute( TextConstants.DEFAULT_colName );
 								attr.Value = name;
 								node.Attributes.Append( attr );
+							}
+							if( entry.Value != null )
+							{
+								XmlAttribute path = doc.CreateAttribute( valueName );
+								path.Value = ( string )entry.Value;
+								node.Attributes.Append( path );
 							}
 						}
 					}

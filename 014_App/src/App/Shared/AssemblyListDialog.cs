@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.XPath;
-using Ionic.Zip;
 using System.Reflection;
 
 namespace App.Shared

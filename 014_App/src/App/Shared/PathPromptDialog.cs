@@ -53,7 +53,7 @@ namespace App.Shared
 		protected override void OnCreateControl()
 		{
 			base.OnCreateControl();
-			StartupInitializer.PlaceWindow( StartupInitializer.WindowSettings );
+			StartupInitializer.PlaceWindow( this, StartupInitializer.WindowSettings );
 		}
     }
 }

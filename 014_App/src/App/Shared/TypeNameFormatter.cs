@@ -79,7 +79,7 @@ namespace App.Shared
 			}
 			catch
 			{
-				ret = true;
+				ret = false;
 			}
 
 			return ret;

@@ -66,7 +66,8 @@ namespace App.Shared
     public enum AssemblyOptions
     {
         None = 0,
-        Signed = 1
+        Signed = 1,
+        DoNotAsk = 2
     }
 
     public enum Glyph
