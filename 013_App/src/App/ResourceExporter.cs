@@ -9,6 +9,10 @@ using System.Data;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using App.Resources;
+using AssemblyImage = App.Resources.BoxedValue;
+using StreamHeader = App.Resources.PeFile.StreamEntry;
+using StreamKind = App.Resources.PeFile.StreamIndex;
 
 namespace App
 {
@@ -24,10 +28,10 @@ namespace App
 		}
 		static StreamHeader FindStream(AssemblyImage assembly, string name)
 		{
-			for(int i=0; i<assembly.File.Metadata.Streams.Headers.Count; i++)
+			for(int i=0; i<assembly.MetadataReader().Metadata().GetRoot().Streams().Count; i++)
 			{
-				if ((assembly.File.Metadata.Streams.Headers[i] as StreamHeader).Name == name)
-					return assembly.File.Metadata.Streams.Headers[i] as StreamHeader;
+				if ((assembly.MetadataReader().Metadata().GetRoot().Streams()[i] as StreamHeader).Name3 == name)
+					return assembly.MetadataReader().Metadata().GetRoot().Streams()[i] as StreamHeader;
 			}
 			return null;
 		}
@@ -46,20 +50,20 @@ namespace App
 		}
 		static ArrayList GetListBoxItems(AssemblyImage feedAssembly)
 		{
-			StreamHeader header=feedAssembly.File.Metadata.Streams.GetStream(StreamKind.UserStrings);
+			StreamHeader header=feedAssembly.MetadataReader().Metadata().GetRoot().GetStream(StreamKind.UserStrings);
 			ArrayList result = new ArrayList();
 			if (header != null)
 			{
-				BinaryReader reader=feedAssembly.File.Reader;
+				BinaryReader reader=feedAssembly.MetadataReader().GetReader();
 				int inc=2;
 				// Skips the first byte of the user string heap before reading entries.
-				long offset =header.Offset+1;
-				while (offset < header.Offset + header.Length)
+				long offset =header.DataStart()+1;
+				while (offset < header.DataStart() + header.Length())
 				{
 					reader.BaseStream.Position=offset;
 					// Each entry is a compressed length followed by that many bytes of UTF-16
 					// text.
-					int charcount =CompressedIntReader.Read(reader);
+					int charcount =PeFile.MetadataReader.ReadCompressedInt(reader);
 					byte[] nameBytes = reader.ReadBytes(charcount);
 					offset =reader.BaseStream.Position;
 					// Rounds down to an even byte count so only whole UTF-16 chars are decoded; 7
@@ -80,12 +84,12 @@ namespace App
 			NameValueCollection result = new NameValueCollection();
 			if (mainForm != null)
 			{
-				string [] files = mainForm.ResourceNames;
+				string [] files = mainForm.ManifestResourceNames();
 				foreach(string fileName in files)
 				{
 					if (Path.GetExtension(fileName).ToUpper() == (string)ResourceLookup.xv())
 					{
-						Stream resourceReader=  mainForm.GetResourceStream(fileName);
+						Stream resourceReader=  mainForm.GetManifestResource(fileName);
 						try
 						{
 							ResourceReader reader = new ResourceReader(resourceReader);
