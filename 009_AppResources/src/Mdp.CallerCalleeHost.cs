@@ -150,11 +150,23 @@ namespace App.Resources {
         public override MetadataKind Kind() {
             return MetadataKind.GenericParameter;
         }
+        /// <summary>Column 1 of the GenericParam record: variance and special constraints</summary>
+        public System.Reflection.GenericParameterAttributes Attributes() {
+            return Row != null ? (System.Reflection.GenericParameterAttributes)Row.GetCell(1).AsInt32() : System.Reflection.GenericParameterAttributes.None;
+        }
+        /// <summary>The types of the parameter's GenericParamConstraint rows</summary>
+        public MetadataType[] Constraints() {
+            if (!constraintsLoaded && Module2 != null) {
+                constraints = Module2.GetGenericConstraints(this);
+                constraintsLoaded = true;
+            }
+            return constraints;
+        }
     }
     /// <summary>
     /// A method parameter record
     /// </summary>
-    public class ParameterItem : MetadataItem {
+    public partial class ParameterItem : MetadataItem {
         private MetadataType parameterType;
         private MethodEntity method;
         private int sequence = -1;
@@ -361,7 +373,7 @@ namespace App.Resources {
     /// <summary>
     /// A member record with an optional signature type.
     /// </summary>
-    public class MemberItem : MetadataItem {
+    public partial class MemberItem : MetadataItem {
         internal MetadataType Signature;
         internal MemberItem(BoxedValue module, PeFile.MetadataReader.TableRow row, int index) : base(module, row, index) {
         }
