@@ -93,7 +93,7 @@ namespace FlowchartExtensions
 		/// Returns the location below the last placed object, which callers use as the next
 		/// vertical position. A zero width means it is computed here from this collection.
 		/// </summary>
-		private Point PlanLayout(UmlObjectsCollection _coll,int _width_level, int _depth_level, Graphics g, Point locSet, float _max_wid,
+		protected Point PlanLayout(UmlObjectsCollection _coll,int _width_level, int _depth_level, Graphics g, Point locSet, float _max_wid,
 			UmlObject prev_obj)
 		{
 			if(_max_wid==0)

@@ -5,7 +5,7 @@ using JalveVex.UML;
 
 namespace FlowchartExtensions
 {
-	public partial class LinearLayout : UmlArranger
+	public partial class LinearLayout : FlowchartLayout
 	{
 	
 		#region Implementation of IArranger

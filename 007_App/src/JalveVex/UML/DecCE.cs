@@ -18,16 +18,12 @@ namespace JalveVex.UML
 			this.BackColor = Color.BlueViolet;
 			this.ForeColor = Color.Yellow;
 		}
-		/// <summary>
-		/// BackColor is saved only when it differs from black, so the constructor's blue-violet
-		/// default is still written out.
-		/// </summary>
 		public override bool ShouldSerializeBackColor()
 		{
-			return this.BackColor!=Color.Black;
+			return this.BackColor!=Color.BlueViolet;
 		}
 
-		public override FlowShape Shape
+		public override UmlShape Shape
 		{
 			get
 			{
@@ -63,7 +59,7 @@ namespace JalveVex.UML
 		{
 			return this.BackColor!=Color.Red;
 		}
-		public override JalveVex.UML.FlowShape Shape
+		public override JalveVex.UML.UmlShape Shape
 		{
 			get
 			{

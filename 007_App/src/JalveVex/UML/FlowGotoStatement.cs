@@ -1,5 +1,4 @@
 using System.Drawing;
-using JalveVex.Controls;
 using UmlCore;
 
 namespace JalveVex.UML
