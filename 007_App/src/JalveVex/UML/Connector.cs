@@ -26,8 +26,8 @@ namespace JalveVex.UML
 	/// <summary>
 	/// The path of a link: it leaves its start object by one of the shape's out sides and enters
 	/// the end object by one of its in sides, taking the nearest pair of sides that face each
-	/// other, with square bends. When no pair faces the other way (a jump back up), it goes
-	/// around on the right of both objects.
+	/// other, with square bends. When no pair faces the other (a jump back up), it goes around
+	/// on the right of both objects.
 	/// </summary>
 	public class Connector
 	{
@@ -48,8 +48,9 @@ namespace JalveVex.UML
 					PointF p1=from.RequestConnectionPoint(os, UmlShape.SidePoint(a, os), this);
 					PointF q1=to.RequestConnectionPoint(ins, UmlShape.SidePoint(b, ins), this);
 					float score=Math.Abs(p1.X-q1.X)+Math.Abs(p1.Y-q1.Y);
+					// a jump back comes in from above when it can: its way over stays clear of the column
 					if(!Ahead(os, p1, q1) || !Ahead(ins, q1, p1))
-						score+=100000;
+						score+=ins==Connections.TopCenter ? 100000 : 200000;
 					if(score<best)
 					{
 						best=score; p=p1; q=q1; s=os; t=ins;
