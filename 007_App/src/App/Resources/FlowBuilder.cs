@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using System.Resources;
 using System.CodeDom;
 using System.CodeDom.Compiler;
+using ParentLink = FlowchartExtensions.ConnectorHolder;
+using ConditionBranch = FlowchartExtensions.ConnectorLabel;
 
 namespace App.Resources{
 	public partial class FlowBuilder
@@ -254,17 +256,8 @@ namespace App.Resources{
 					t.GetStatements().Add(tc);
 					t.GetLinks().Add(new ParentLink(tc));
 
-					// When a finally block exists, its holder is added and catch clauses are not
-					// turned into nodes at all. Catch holders appear only when there is no
-					// finally.
-					if(tfs.GetFinallyStatements().Count>0)
-					{
-						JalveVex.UML.FinallyStatementsHolder fn = new JalveVex.UML.FinallyStatementsHolder();
-						this.AppendStatementList(tfs.GetFinallyStatements(), fn.GetStatements(), fn);
-						t.GetStatements().Add(fn);
-						t.GetLinks().Add(new ParentLink(fn));
-					}
-					else if(tfs.GetCatchClauses().Count>0)
+					// The catch holders, then the finally holder.
+					if(tfs.GetCatchClauses().Count>0)
 					{
 						for(int x=0;x<tfs.GetCatchClauses().Count;x++)
 						{
@@ -275,6 +268,13 @@ namespace App.Resources{
 							t.GetStatements().Add(cc);
 							t.GetLinks().Add(new ParentLink(cc));
 						}
+					}
+					if(tfs.GetFinallyStatements().Count>0)
+					{
+						JalveVex.UML.FinallyStatementsHolder fn = new JalveVex.UML.FinallyStatementsHolder();
+						this.AppendStatementList(tfs.GetFinallyStatements(), fn.GetStatements(), fn);
+						t.GetStatements().Add(fn);
+						t.GetLinks().Add(new ParentLink(fn));
 					}
 
 					ret = t;
@@ -357,16 +357,16 @@ namespace App.Resources{
 		{
 			foreach(JalveVex.UML.UmlObject o in b)
 			{
-				foreach(JalveVex.UML.FlowLink n in o.GetLinks())
+				foreach(JalveVex.UML.UmlConnector n in o.GetLinks())
 				{
 					if(n.GetTarget()==i)
 					{
 						return o;
 					}
 				}
-				if(o is JalveVex.UML.ICollectionHolder)
+				if(o is JalveVex.UML.IUmlObjectsCollectionContainer)
 				{
-					JalveVex.UML.ICollectionHolder ofh = o as JalveVex.UML.ICollectionHolder;
+					JalveVex.UML.IUmlObjectsCollectionContainer ofh = o as JalveVex.UML.IUmlObjectsCollectionContainer;
 					for(int x=0;x<ofh.CollectionCount;x++)
 					{
 						JalveVex.UML.UmlObjectsCollection lst = ofh.GetCollection(x);
@@ -378,9 +378,9 @@ namespace App.Resources{
 			}
 			return null;
 		}
-		private JalveVex.UML.FlowLink FindLinkTo(JalveVex.UML.UmlObject i, JalveVex.UML.UmlObject n)
+		private JalveVex.UML.UmlConnector FindLinkTo(JalveVex.UML.UmlObject i, JalveVex.UML.UmlObject n)
 		{
-			foreach(JalveVex.UML.FlowLink t in i.GetLinks())
+			foreach(JalveVex.UML.UmlConnector t in i.GetLinks())
 			{
 				if(t.GetTarget()==n)
 					return t;
@@ -407,7 +407,7 @@ namespace App.Resources{
 					{
 						for(int x=0;x<s.GetLinks().Count;x++)
 						{
-							JalveVex.UML.FlowLink t = s.GetLinks().GetItem(x);
+							JalveVex.UML.UmlConnector t = s.GetLinks().GetItem(x);
 							if(!(t is ConditionBranch))
 							{
 								ConditionBranch ln = new ConditionBranch(false.ToString(), t.GetTarget());
@@ -441,7 +441,7 @@ namespace App.Resources{
 
 				// Nested arms, try, catch and finally holders are resolved recursively after the
 				// node's own links.
-				JalveVex.UML.ICollectionHolder h =  a.GetItem(i) as JalveVex.UML.ICollectionHolder;
+				JalveVex.UML.IUmlObjectsCollectionContainer h =  a.GetItem(i) as JalveVex.UML.IUmlObjectsCollectionContainer;
 				if(h!=null)
 				{
 					for(int x=0;x<h.CollectionCount;x++)
