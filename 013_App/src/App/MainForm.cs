@@ -13,7 +13,7 @@ namespace App
 	/// The main window: the host of the parts. It holds the browser area, the document area and
 	/// the messages pane, and answers the services the parts ask for.
 	/// </summary>
-	public class MainForm : Form, IServiceProvider, IBrowserSelection
+	public class MainForm : Form, IServiceProvider, IBrowserSelection, INotificationService
 	{
 		private readonly string[] filesToOpen;
 		private readonly AssemblyBrowser browser = new AssemblyBrowser();
@@ -32,6 +32,9 @@ namespace App
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => Close()));
 			menu.Items.Add(file);
+			var search = new ToolStripMenuItem("&Search");
+			search.DropDownItems.Add(new ToolStripMenuItem("&Search assemblies...", null, OnSearchAssemblies, Keys.Control | Keys.Shift | Keys.F));
+			menu.Items.Add(search);
 
 			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
 			documents.Dock = DockStyle.Fill;
@@ -42,6 +45,7 @@ namespace App
 			var main = new SplitContainer { Dock = DockStyle.Fill };
 			browser.Dock = DockStyle.Fill;
 			main.Panel1.Controls.Add(browser);
+			browserArea = main.Panel1;
 			main.Panel2.Controls.Add(right);
 
 			Controls.Add(main);
@@ -113,6 +117,30 @@ namespace App
 					items.Add(browserNode.Item);
 				if (node.Expanded)
 					CollectSelected(node.Items, items);
+			}
+		}
+
+		// Search (jobs 10, 11): the assembly search panel below the browser; Hide(Id) hides a panel.
+		private Control browserArea;
+		private Search.AssemblySearchPanel searchPanel;
+
+		private void OnSearchAssemblies(object sender, EventArgs e)
+		{
+			if (searchPanel == null)
+			{
+				searchPanel = new Search.AssemblySearchPanel(this) { Dock = DockStyle.Bottom, Height = 280 };
+				browserArea.Controls.Add(searchPanel);
+			}
+			searchPanel.Visible = true;
+			searchPanel.SelectNextControl(searchPanel, true, true, true, false);
+		}
+
+		public void Hide(Guid id)
+		{
+			if (searchPanel != null && searchPanel.Id == id)
+			{
+				searchPanel.Visible = false;
+				browser.Focus();
 			}
 		}
 

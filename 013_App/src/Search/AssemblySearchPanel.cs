@@ -9,6 +9,8 @@ using JalveVex.Windows.Forms.Grids;
 using JalveVex.Windows.Forms.Data;
 
 using JalveVex.ILOMD;
+using App;
+using App.Resources;
 
 namespace Search
 {
@@ -53,7 +55,7 @@ namespace Search
                    {
                        // The node is looked up again in its browser by the assembly reference it
                        // points to. When that lookup returns null, nothing is selected.
-                       target = NodeSearcher.SearchNode(target.AssemblyBrowser, (IAssemblyReference)target.ConnectedTo);
+                       target = NodeSearcher.SearchNode(target.AssemblyBrowser, (MemberDescriptor)target.ConnectedTo);
                    }
                    if (target != null)
                    {
@@ -77,7 +79,7 @@ namespace Search
           this.fGrid.BeginInit();
           try
           {
-              GridUtils.SetReadOnly(fGrid, false);
+              GridUtils.SetReadOnly(fGrid, true);
               fGrid.Rows.Items.Clear();
               // htConnections maps each result row to its source BrowserNode. It is rebuilt on
               // every search, so rows from an earlier search no longer resolve.
@@ -91,9 +93,9 @@ namespace Search
               foreach (BrowserNode selectNode in nodes)
               {
                   object obj = selectNode.ConnectedTo;
-                  // Only nodes connected to an IAssemblyReference get a row; all other nodes are
-                  // left out.
-                  if (obj is IAssemblyReference)
+                  // Only nodes connected to a MemberDescriptor (types and members) get a row; all
+                  // other nodes are left out.
+                  if (obj is MemberDescriptor)
                   {
                       string[] txts = new string[fGrid.Columns.Items.Count];
                       GridUtils.FillTexts(obj, GridUtils.GetEditors(), txts, out lId);
@@ -123,7 +125,7 @@ namespace Search
               mBrowserResult.Enabled = mFindNext.Enabled;
               try
               {
-                IBrowserService browserService = _sp.GetService(typeof(IBrowserService)) as IBrowserService;
+                IBrowserSelection browserService = _sp.GetService(typeof(IBrowserSelection)) as IBrowserSelection;
                 if (browserService != null)
                 {
                     BrowserNode[] nodes = NodeSearcher.SearchForNodes(browserService.GetBrowser() as AssemblyBrowser, text, mode, inNames);
