@@ -2,6 +2,9 @@ namespace Diagnostics.Tasks {
     using System;
     using System.Collections;
     using System.Windows.Forms;
+    using MetadataRowTable = App.Resources.PeFile.MetadataReader.MetadataTable;
+    using MetadataToken = App.Resources.PeFile.MetadataReader;
+    using TableKind = App.Resources.PeFile.MetadataReader.TableKind;
     internal partial class GroupedValuesTask : ReportTaskBase {
         public GroupedValuesTask(string name, System.IServiceProvider serviceProvider, JalveVex.Info.Informer informer) : base(name, (string)ResourceStrings.GroupedValuesCaption()) {
             m_ServiceProvider = serviceProvider;
@@ -13,13 +16,13 @@ namespace Diagnostics.Tasks {
         /// </summary>
         private System.Collections.Hashtable BuildImpl(ProjectNode x) {
             if (x != null) {
-                MetadataRowTable props = x.GetModule().GetMetadata().GetTable(TableKind.InterfaceImpl);
+                MetadataRowTable props = x.GetModule().Metadata().GetTable(TableKind.InterfaceImpl);
                 System.Collections.Hashtable result = new System.Collections.Hashtable();
                 try {
-                    this.InitProgress(props.GetRowCount());
-                    for (int i = 0; i < props.GetRowCount(); ++i) {
-                        int sectionKey = props.GetRow(i).GetColumn(1).ToInt32();
-                        int rowValue = props.GetRow(i).GetColumn(0).ToInt32();
+                    this.InitProgress(props.RowCount());
+                    for (int i = 0; i < props.RowCount(); ++i) {
+                        int sectionKey = props.RowAt(i).GetCell(1).AsInt32();
+                        int rowValue = props.RowAt(i).GetCell(0).AsInt32();
                         // Each key holds a bare int while it has one value, and becomes an
                         // ArrayList once a second value arrives. Readers of the table must handle
                         // both shapes. Example: rows (5,7) and (6,7) give key 7 the list [5,6],
@@ -56,7 +59,7 @@ namespace Diagnostics.Tasks {
             IProjectNodeService fgs = (IProjectNodeService)m_ServiceProvider.GetService(typeof(IProjectNodeService));
             if (fgs != null) {
                 ProjectNode _Source = fgs.GetActiveNode();
-                base.InitStatusMessage(string.Format((string)ResourceStrings.GroupedValuesStatus(), ((ProjectItemNode)_Source).GetSourceName()));
+                base.InitStatusMessage(string.Format((string)ResourceStrings.GroupedValuesStatus(), ((ProjectItemNode)_Source)?.GetSourceName()));
                 System.Collections.Hashtable _RowValues4SectionKeys = BuildImpl(_Source);
                 if (_RowValues4SectionKeys != null) {
                     IUiInvoker stpgs = (IUiInvoker)m_ServiceProvider.GetService(typeof(IUiInvoker));
@@ -82,16 +85,16 @@ namespace Diagnostics.Tasks {
         }
         private System.Collections.Hashtable BuildImpl(ProjectNode x) {
             if (x != null) {
-                MetadataRowTable props = x.GetModule().GetMetadata().GetTable(TableKind.TypeDef);
+                MetadataRowTable props = x.GetModule().Metadata().GetTable(TableKind.TypeDef);
                 System.Collections.Hashtable result = new System.Collections.Hashtable();
                 try {
-                    this.InitProgress(props.GetRowCount());
-                    for (int i = 0; i < props.GetRowCount(); ++i) {
-                        int elementKnd = props.GetRow(i).GetColumn(0).GetKnd();
+                    this.InitProgress(props.RowCount());
+                    for (int i = 0; i < props.RowCount(); ++i) {
+                        int elementKnd = props.RowAt(i).GetCell(0).AsInt32();
                         // Only rows with bit 0x20 clear are kept. The key is a token built from
                         // the zero-based row index.
                         if (0 == (elementKnd & 0x20)) {
-                            result[MetadataToken.Make(TableKind.TypeDef, i)] = props.GetRow(i).GetColumn(3).ToInt32();
+                            result[MetadataToken.MakeToken(TableKind.TypeDef, i)] = props.RowAt(i).GetCell(3).AsInt32();
                         }
                         this.StepProgress(i);
                     }
@@ -106,7 +109,7 @@ namespace Diagnostics.Tasks {
             IProjectNodeService fgs = (IProjectNodeService)m_ServiceProvider.GetService(typeof(IProjectNodeService));
             if (fgs != null) {
                 ProjectNode _Source = fgs.GetActiveNode();
-                base.InitStatusMessage(string.Format((string)ResourceStrings.FlaggedValuesStatus(), ((ProjectItemNode)_Source).GetSourceName()));
+                base.InitStatusMessage(string.Format((string)ResourceStrings.FlaggedValuesStatus(), ((ProjectItemNode)_Source)?.GetSourceName()));
                 System.Collections.Hashtable _RowValues4SectionKeys = BuildImpl(_Source);
                 if (_RowValues4SectionKeys != null) {
                     IUiInvoker stpgs = (IUiInvoker)m_ServiceProvider.GetService(typeof(IUiInvoker));
@@ -138,9 +141,9 @@ namespace Diagnostics.Tasks {
                     _Sources = new ProjectNode[] { Main_source };
                 }
                 JalveVex.ILOMD.Options.Project Project = flyService.GetProject();
-                // The status line uses the project name for several sources and the single node's
-                // source name otherwise.
-                base.InitStatusMessage(string.Format((string)ResourceStrings.ProjectReportStatus(), _Sources.Length > 1 ? Project.GetName() : ((ProjectItemNode)_Sources[0]).GetSourceName()));
+                // The status line uses the single node's source name for one source and the project
+                // name otherwise.
+                base.InitStatusMessage(string.Format((string)ResourceStrings.ProjectReportStatus(), _Sources.Length != 1 ? Project.GetName() : ((ProjectItemNode)_Sources[0]).GetSourceName()));
                 System.Collections.Hashtable Tooltips = HierarchyBuilder.BuildForRcInfo(_Sources, this);
                 if (Tooltips != null) {
                     IUiInvoker mainWinTreeViewsProvider = (IUiInvoker)m_ServiceProvider.GetService(typeof(IUiInvoker));
