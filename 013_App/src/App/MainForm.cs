@@ -13,7 +13,7 @@ namespace App
 	/// The main window: the host of the parts. It holds the browser area, the document area and
 	/// the messages pane, and answers the services the parts ask for.
 	/// </summary>
-	public class MainForm : Form, IServiceProvider, IBrowserSelection, INotificationService
+	public partial class MainForm : Form, IServiceProvider, IBrowserSelection, INotificationService
 	{
 		private readonly string[] filesToOpen;
 		private readonly AssemblyBrowser browser = new AssemblyBrowser();
@@ -35,6 +35,7 @@ namespace App
 			var search = new ToolStripMenuItem("&Search");
 			search.DropDownItems.Add(new ToolStripMenuItem("&Search assemblies...", null, OnSearchAssemblies, Keys.Control | Keys.Shift | Keys.F));
 			menu.Items.Add(search);
+			menu.Items.Add(ReportsMenu());
 
 			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
 			documents.Dock = DockStyle.Fill;
