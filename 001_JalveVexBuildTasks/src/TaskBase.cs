@@ -98,11 +98,13 @@ namespace JalveVex.Build.Tasks
 
 			string[] fileList = input.Split(InputSeperator);
 			// Paths are combined with the project file's folder; rooted entries stay as given, and
-			// "..\a.dll" collapses to a full path.
+			// "..\a.dll" collapses to a full path. An empty entry stays empty for DoPreValidation to
+			// report.
 			string projectPath = Path.GetDirectoryName(this.BuildEngine.ProjectFileOfTaskNode);
 			for (int i = 0; i < fileList.Length; i++)
 			{
-				fileList[i] = System.IO.Path.GetFullPath(System.IO.Path.Combine(projectPath, fileList[i]));
+				if (fileList[i].Length > 0)
+					fileList[i] = System.IO.Path.GetFullPath(System.IO.Path.Combine(projectPath, fileList[i]));
 			}
 
 			return string.Join(InputSeperator.ToString(), fileList);
