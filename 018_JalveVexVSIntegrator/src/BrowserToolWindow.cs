@@ -133,9 +133,6 @@ namespace JalveVex.VSIntegrator
 					splitter.BorderStyle = BorderStyle.FixedSingle;
 					splitter.Dock = DockStyle.Bottom;
 					splitter.Height = 4;
-					// The splitter is added before the grid. Both dock to the bottom, so the grid
-					// sits at the bottom edge, with the splitter between it and the browser.
-					g.Controls.Add(splitter);
 
 					if (GetService(typeof(SVsHelpService)) is SVsHelpService s)
 					{
@@ -144,6 +141,9 @@ namespace JalveVex.VSIntegrator
 					}
 					if (infoGrid != null)
 					{
+						// The splitter is added before the grid. Both dock to the bottom, so the grid
+						// sits at the bottom edge, with the splitter between it and the browser.
+						g.Controls.Add(splitter);
 						infoGrid.Dock = DockStyle.Bottom;
 						g.Controls.Add(infoGrid);
 					}

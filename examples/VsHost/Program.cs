@@ -1,0 +1,63 @@
+using System;
+using System.ComponentModel.Design;
+using System.Drawing;
+using System.Windows.Forms;
+using JalveVex.ILOMD;
+using SVsHelpService = JalveVex.Services.SVsHelpService;
+using JalveVex.VSIntegrator;
+using Microsoft.VisualStudio.Shell.Interop;
+
+/// <summary>
+/// Visual Studio's part for the package's tool window (018) and output pane (017), which can't run
+/// here: it creates the tool window as Visual Studio does, with the package as its service provider,
+/// shows the window in a Form and gives VSILOMessages an output pane that prints.
+/// VsHost.exe [assembly…] opens the assemblies in the window's browser.
+/// </summary>
+static class Program
+{
+	[STAThread]
+	static void Main(string[] args)
+	{
+		TextBox output = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Bottom, Height = 160 };
+		VSILOMessages messages = new VSILOMessages(new OutputPane(output));
+
+		SpicesIntegrator package = new SpicesIntegrator();
+		((IServiceContainer)package).AddService(typeof(SVsHelpService), new SVsHelpService(keyword => messages.AddLine("F1 help: " + keyword)));
+		BrowserToolWindow window = new BrowserToolWindow();
+		window.Package = package;
+		window.OnToolWindowCreated();
+
+		Form frame = new Form { Text = window.Caption, Size = new Size(900, 650) };
+		frame.Controls.Add((Control)window.Window);
+		frame.Controls.Add(output);
+		window.GetInfoGrid(true);
+		messages.Activate();
+		foreach (string path in args)
+		{
+			package.AsmBrowserFactory.GetBrowser(false).AddAssembly(path);
+			messages.AddLine("Opened " + path);
+		}
+		messages.AddFormatted("Assembly Browser ready\r\n", JalveVex.Common.SyntaxId.reswords);
+		Application.Run(frame);
+	}
+
+	/// <summary>The output window's pane: writes to the text box and to standard output.</summary>
+	class OutputPane : IVsOutputWindowPane
+	{
+		private const int S_OK = 0, E_NOTIMPL = unchecked((int)0x80004001);
+		private readonly TextBox box;
+		private string name = "Assembly Browser";
+
+		public OutputPane(TextBox box) { this.box = box; }
+		public int OutputString(string text) { box.AppendText(text); Console.Write(text); return S_OK; }
+		public int OutputStringThreadSafe(string text) { return OutputString(text); }
+		public int Activate() { box.Visible = true; return S_OK; }
+		public int Hide() { box.Visible = false; return S_OK; }
+		public int Clear() { box.Clear(); return S_OK; }
+		public int GetName(ref string paneName) { paneName = name; return S_OK; }
+		public int SetName(string paneName) { name = paneName; return S_OK; }
+		public int FlushToTaskList() { return E_NOTIMPL; }
+		public int OutputTaskItemString(string text, VSTASKPRIORITY priority, VSTASKCATEGORY category, string subcategory, int bitmap, string file, uint line, string itemText) { return E_NOTIMPL; }
+		public int OutputTaskItemStringEx(string text, VSTASKPRIORITY priority, VSTASKCATEGORY category, string subcategory, int bitmap, string file, uint line, string itemText, string lookupKeyword) { return E_NOTIMPL; }
+	}
+}
