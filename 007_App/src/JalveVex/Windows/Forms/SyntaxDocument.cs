@@ -3,7 +3,10 @@ using JalveVex.Common;
 
 namespace JalveVex.Windows.Forms
 {
-	public partial class SyntaxDocument
+	/// <summary>
+	/// The code editor's document; here only what the output panes ask of it.
+	/// </summary>
+	public class SyntaxDocument
 	{
 		/// <summary>
 		/// The colour text of the given syntax kind is shown in.
