@@ -62,7 +62,7 @@ namespace App.Resources
 		PointerToPointer
 	}
 
-	public partial class TableEntry
+	public partial class TableEntry : CodeModel.NamedItem
 	{
 		public string GetName() { return Name(); }
 		public int GetToken() { return MetadataToken(); }
