@@ -8,7 +8,7 @@ using System.CodeDom;
 // name with a System.CodeDom class, and the callers' own namespace is the one that wins.
 namespace App.Resources
 {
-	internal enum ExpressionKind
+	public enum ExpressionKind
 	{
 		Primitive, Snippet, ThisReference, BaseReference, TypeReference, DefaultValue, ArgumentReference,
 		VariableReference, DelegateInvoke, MethodReference, MethodInvoke, PropertyReference, Indexer,
@@ -16,14 +16,14 @@ namespace App.Resources
 		AnonymousMethod, Query
 	}
 
-	internal enum StatementKind
+	public enum StatementKind
 	{
 		Empty, Comment, Expression, Assign, Return, Throw, If, DoWhile, While, For, ForEach, Try, Goto,
 		Label, VariableDeclaration, AttachEvent, Using, Yield, Nested
 	}
 
 	/// <summary>The operators of <see cref="ag"/>: CodeDom's binary operators and the unary ones it lacks.</summary>
-	internal enum BinaryOperatorType
+	public enum BinaryOperatorType
 	{
 		Add, Subtract, Multiply, Divide, Modulus, Assign, IdentityInequality, IdentityEquality, ValueEquality,
 		BitwiseOr, BitwiseAnd, BooleanOr, BooleanAnd, LessThan, LessThanOrEqual, GreaterThan, GreaterThanOrEqual,
@@ -31,13 +31,13 @@ namespace App.Resources
 	}
 
 	/// <summary>What an exit statement of the VB generator leaves: the method, a try or a catch.</summary>
-	internal enum ExitKind
+	public enum ExitKind
 	{
 		Method, TryStart, CatchStart
 	}
 
 	/// <summary>The keys the converter and the generators store in a node's UserData.</summary>
-	internal enum UserDataKey
+	public enum UserDataKey
 	{
 		AttributesLast, ChainedConstructor, ConvertedMethod, Definition, DelegateMethod, HiddenType, IsPartial,
 		LambdaMarker, LambdaMethod, MarshalFlag, MarshalTarget, Member, MemberAccess, MemberCategory, Method,
@@ -46,18 +46,18 @@ namespace App.Resources
 	}
 
 	/// <summary>A statement list or a statement: each knows the node that holds it.</summary>
-	internal interface IModelNode
+	public interface IModelNode
 	{
 		IModelNode GetParent();
 		void SetParent(IModelNode parent);
 	}
 
-	internal abstract class ExpressionNode : CodeExpression
+	public abstract class ExpressionNode : CodeExpression
 	{
 		internal abstract ExpressionKind Kind();
 	}
 
-	internal abstract class StatementNode : CodeStatement, IModelNode
+	public abstract class StatementNode : CodeStatement, IModelNode
 	{
 		private IModelNode parent;
 		internal abstract StatementKind Kind();
@@ -70,11 +70,11 @@ namespace App.Resources
 	}
 
 	/// <summary>The holder a statement list is made for (a method body, a block, a clause).</summary>
-	internal interface StatementOwner : IModelNode
+	public interface StatementOwner : IModelNode
 	{
 	}
 
-	internal class CodeStatementList : IModelNode, IEnumerable
+	public class CodeStatementList : IModelNode, IEnumerable
 	{
 		private readonly List<StatementNode> items = new List<StatementNode>();
 		private IModelNode parent;
@@ -96,7 +96,7 @@ namespace App.Resources
 		internal void Clear() { items.Clear(); }
 	}
 
-	internal class CodeExpressionList : IEnumerable
+	public class CodeExpressionList : IEnumerable
 	{
 		private readonly List<ExpressionNode> items = new List<ExpressionNode>();
 
@@ -112,7 +112,7 @@ namespace App.Resources
 	}
 
 	/// <summary>The catch clauses of a try.</summary>
-	internal class StatementBlock : IEnumerable
+	public class StatementBlock : IEnumerable
 	{
 		private readonly List<CatchClauseSource> items = new List<CatchClauseSource>();
 		public int Count { get { return items.Count; } }
@@ -123,7 +123,7 @@ namespace App.Resources
 
 	// ---- expressions ----
 
-	internal class CodePrimitiveExpression : ExpressionNode
+	public class CodePrimitiveExpression : ExpressionNode
 	{
 		private readonly object value;
 		internal CodePrimitiveExpression(object value) { this.value = value; }
@@ -131,7 +131,7 @@ namespace App.Resources
 		internal override ExpressionKind Kind() { return ExpressionKind.Primitive; }
 	}
 
-	internal class SnippetExpression : ExpressionNode
+	public class SnippetExpression : ExpressionNode
 	{
 		private readonly string text;
 		internal SnippetExpression(string text) { this.text = text; }
@@ -140,18 +140,18 @@ namespace App.Resources
 	}
 
 	/// <summary>"this": the instance the members of the current type are reached through.</summary>
-	internal class EventMember : ExpressionNode
+	public class EventMember : ExpressionNode
 	{
 		internal override ExpressionKind Kind() { return ExpressionKind.ThisReference; }
 	}
 
-	internal class BaseReference : ExpressionNode
+	public class BaseReference : ExpressionNode
 	{
 		internal override ExpressionKind Kind() { return ExpressionKind.BaseReference; }
 	}
 
 	/// <summary>A type named as the target of a static member.</summary>
-	internal class TypeReferenceExpression : ExpressionNode
+	public class TypeReferenceExpression : ExpressionNode
 	{
 		private readonly CodeTypeReference type;
 		internal TypeReferenceExpression(CodeTypeReference type) { this.type = type; }
@@ -160,7 +160,7 @@ namespace App.Resources
 	}
 
 	/// <summary>The default value of a type.</summary>
-	internal class CodeDefaultValueExpression : ExpressionNode
+	public class CodeDefaultValueExpression : ExpressionNode
 	{
 		private readonly CodeTypeReference type;
 		internal CodeDefaultValueExpression(CodeTypeReference type) { this.type = type; }
@@ -168,7 +168,7 @@ namespace App.Resources
 		internal override ExpressionKind Kind() { return ExpressionKind.DefaultValue; }
 	}
 
-	internal class TypeOfExpression : ExpressionNode
+	public class TypeOfExpression : ExpressionNode
 	{
 		private readonly CodeTypeReference type;
 		internal TypeOfExpression(CodeTypeReference type) { this.type = type; }
@@ -177,7 +177,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A method parameter used in the body.</summary>
-	internal class CodeArgumentReference : ExpressionNode
+	public class CodeArgumentReference : ExpressionNode
 	{
 		private readonly string name;
 		private readonly DeclarationStatementSource declaration;
@@ -196,7 +196,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A local variable used in the body.</summary>
-	internal class CodeVariableReference : ExpressionNode
+	public class CodeVariableReference : ExpressionNode
 	{
 		private readonly string name;
 		internal CodeVariableReference(string name) { this.name = name; }
@@ -205,7 +205,7 @@ namespace App.Resources
 	}
 
 	/// <summary>The member-access nodes: a target (null for a static member written bare) and a name.</summary>
-	internal abstract class MemberAccessNode : ExpressionNode
+	public abstract class MemberAccessNode : ExpressionNode
 	{
 		private ExpressionNode targetObject;
 		private readonly string memberName;
@@ -222,21 +222,21 @@ namespace App.Resources
 	}
 
 	/// <summary>A field read or written.</summary>
-	internal class CodeDelegateInvokeExpression : MemberAccessNode
+	public class CodeDelegateInvokeExpression : MemberAccessNode
 	{
 		internal CodeDelegateInvokeExpression(ExpressionNode targetObject, string fieldName) : base(targetObject, fieldName) { }
 		internal override ExpressionKind Kind() { return ExpressionKind.DelegateInvoke; }
 	}
 
 	/// <summary>A property read or written.</summary>
-	internal class VariableReference : MemberAccessNode
+	public class VariableReference : MemberAccessNode
 	{
 		internal VariableReference(ExpressionNode targetObject, string propertyName) : base(targetObject, propertyName) { }
 		internal override ExpressionKind Kind() { return ExpressionKind.PropertyReference; }
 	}
 
 	/// <summary>The method a call names.</summary>
-	internal class AttributeArgument : MemberAccessNode
+	public class AttributeArgument : MemberAccessNode
 	{
 		private readonly List<CodeTypeReference> typeArguments = new List<CodeTypeReference>();
 		internal AttributeArgument(ExpressionNode targetObject, string methodName) : base(targetObject, methodName) { }
@@ -245,7 +245,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A method call.</summary>
-	internal class AttributeList : ExpressionNode
+	public class AttributeList : ExpressionNode
 	{
 		private readonly AttributeArgument method;
 		private readonly CodeExpressionList arguments;
@@ -260,7 +260,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A delegate called: target(arguments).</summary>
-	internal class ConstructorInvoke : ExpressionNode
+	public class ConstructorInvoke : ExpressionNode
 	{
 		private readonly ExpressionNode targetObject;
 		private readonly CodeExpressionList arguments;
@@ -275,7 +275,7 @@ namespace App.Resources
 	}
 
 	/// <summary>An indexer: target[indices].</summary>
-	internal class CodeIndexerReference : ExpressionNode
+	public class CodeIndexerReference : ExpressionNode
 	{
 		private readonly ExpressionNode targetObject;
 		private readonly CodeExpressionList indices;
@@ -290,7 +290,7 @@ namespace App.Resources
 	}
 
 	/// <summary>An array element: target[indices].</summary>
-	internal class CodeArrayIndexerExpression : ExpressionNode
+	public class CodeArrayIndexerExpression : ExpressionNode
 	{
 		private readonly ExpressionNode targetObject;
 		private readonly CodeExpressionList indices;
@@ -305,7 +305,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A new array: of a size, or filled from initializers.</summary>
-	internal class CodeArrayCreateExpression : ExpressionNode
+	public class CodeArrayCreateExpression : ExpressionNode
 	{
 		private readonly CodeTypeReference createType;
 		private readonly CodeExpressionList initializers;
@@ -331,7 +331,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A new object: new T(arguments), with an optional object or collection initializer.</summary>
-	internal class ArrayCreate : ExpressionNode
+	public class ArrayCreate : ExpressionNode
 	{
 		private readonly CodeTypeReference createType;
 		private readonly CodeExpressionList arguments;
@@ -351,7 +351,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A delegate made from a method: new D(target.method).</summary>
-	internal class CodeObjectCreateExpression : MemberAccessNode
+	public class CodeObjectCreateExpression : MemberAccessNode
 	{
 		private readonly CodeTypeReference delegateType;
 		internal CodeObjectCreateExpression(CodeTypeReference delegateType, ExpressionNode targetObject, string methodName) : base(targetObject, methodName)
@@ -362,7 +362,7 @@ namespace App.Resources
 		internal override ExpressionKind Kind() { return ExpressionKind.DelegateCreate; }
 	}
 
-	internal class CodeCastExpression : ExpressionNode
+	public class CodeCastExpression : ExpressionNode
 	{
 		private readonly CodeTypeReference targetType;
 		private readonly ExpressionNode expression;
@@ -377,7 +377,7 @@ namespace App.Resources
 	}
 
 	/// <summary>An operator: left op right, or op left for the unary ones (right is null).</summary>
-	internal class ag : ExpressionNode
+	public class ag : ExpressionNode
 	{
 		private readonly ExpressionNode left;
 		private readonly BinaryOperatorType op;
@@ -396,7 +396,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A lambda or an anonymous method: parameters and a body held as a method.</summary>
-	internal class AnonymousMethodExpression : ExpressionNode
+	public class AnonymousMethodExpression : ExpressionNode
 	{
 		internal CodeMethodDeclaration Method;
 		private readonly bool isLambda;
@@ -410,13 +410,13 @@ namespace App.Resources
 
 	// ---- statements ----
 
-	internal class EmptyStatement : StatementNode
+	public class EmptyStatement : StatementNode
 	{
 		internal override StatementKind Kind() { return StatementKind.Empty; }
 	}
 
 	/// <summary>A comment line among the statements.</summary>
-	internal class CommentNode : StatementNode
+	public class CommentNode : StatementNode
 	{
 		private readonly string text;
 		internal CommentNode(string text) { this.text = text; }
@@ -424,7 +424,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.Comment; }
 	}
 
-	internal class CodeExpressionStatement : StatementNode
+	public class CodeExpressionStatement : StatementNode
 	{
 		private readonly ExpressionNode expression;
 		internal CodeExpressionStatement(ExpressionNode expression) { this.expression = expression; }
@@ -432,7 +432,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.Expression; }
 	}
 
-	internal class CodeAssignmentStatement : StatementNode
+	public class CodeAssignmentStatement : StatementNode
 	{
 		private readonly ExpressionNode left;
 		private readonly ExpressionNode right;
@@ -447,7 +447,7 @@ namespace App.Resources
 	}
 
 	/// <summary>return [expression] (for the VB generator also an exit from a try or catch).</summary>
-	internal class ReturnStatementSource : StatementNode
+	public class ReturnStatementSource : StatementNode
 	{
 		private readonly ExpressionNode expression;
 		private readonly ExitKind exitKind;
@@ -459,7 +459,7 @@ namespace App.Resources
 	}
 
 	/// <summary>throw [expression].</summary>
-	internal class CodeReturnStatement : StatementNode
+	public class CodeReturnStatement : StatementNode
 	{
 		private readonly ExpressionNode expression;
 		internal CodeReturnStatement(ExpressionNode expression) { this.expression = expression; }
@@ -468,12 +468,12 @@ namespace App.Resources
 	}
 
 	/// <summary>Statements that hold statement lists; each list knows the statement.</summary>
-	internal abstract class BlockStatement : StatementNode, StatementOwner
+	public abstract class BlockStatement : StatementNode, StatementOwner
 	{
 		protected CodeStatementList NewList() { return new CodeStatementList(this); }
 	}
 
-	internal class IfStatementSource : BlockStatement
+	public class IfStatementSource : BlockStatement
 	{
 		private readonly ExpressionNode condition;
 		private readonly CodeStatementList trueStatements;
@@ -491,7 +491,7 @@ namespace App.Resources
 	}
 
 	/// <summary>The loops: do-while (condition after the body), while, for and foreach.</summary>
-	internal class DoWhileStatement : BlockStatement
+	public class DoWhileStatement : BlockStatement
 	{
 		private readonly ExpressionNode condition;
 		private readonly CodeStatementList statements;
@@ -505,7 +505,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.DoWhile; }
 	}
 
-	internal class CatchClauseSource : BlockStatement
+	public class CatchClauseSource : BlockStatement
 	{
 		private readonly CodeTypeReference catchType;
 		private readonly string variableName;
@@ -523,7 +523,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.Nested; }
 	}
 
-	internal class TryStatementSource : BlockStatement
+	public class TryStatementSource : BlockStatement
 	{
 		private readonly CodeStatementList tryStatements;
 		private readonly StatementBlock catchClauses = new StatementBlock();
@@ -541,7 +541,7 @@ namespace App.Resources
 	}
 
 	/// <summary>using (resource) { statements }.</summary>
-	internal class CodeUsingStatement : BlockStatement
+	public class CodeUsingStatement : BlockStatement
 	{
 		private readonly ExpressionNode resource;
 		private readonly CodeStatementList statements;
@@ -556,7 +556,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A block of statements inside statements (also a nested array initializer).</summary>
-	internal class NestedStatement : BlockStatement
+	public class NestedStatement : BlockStatement
 	{
 		private readonly CodeStatementList statements;
 		internal NestedStatement() { statements = NewList(); }
@@ -565,7 +565,7 @@ namespace App.Resources
 	}
 
 	/// <summary>goto label.</summary>
-	internal class GotoStatementSource : StatementNode
+	public class GotoStatementSource : StatementNode
 	{
 		private readonly string label;
 		internal GotoStatementSource(string label) { this.label = label; }
@@ -574,7 +574,7 @@ namespace App.Resources
 	}
 
 	/// <summary>label: [statement].</summary>
-	internal class ExpressionStatementSource : StatementNode
+	public class ExpressionStatementSource : StatementNode
 	{
 		private readonly string label;
 		private readonly StatementNode statement;
@@ -589,7 +589,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A local declared: type name [= init].</summary>
-	internal class DeclarationStatementSource : StatementNode
+	public class DeclarationStatementSource : StatementNode
 	{
 		private readonly CodeTypeReference variableType;
 		private readonly string variableName;
@@ -608,7 +608,7 @@ namespace App.Resources
 	}
 
 	/// <summary>An event handler attached: target.event += value.</summary>
-	internal class CodePropertyAssignment : StatementNode
+	public class CodePropertyAssignment : StatementNode
 	{
 		private readonly CodeDelegateInvokeExpression target;
 		private readonly ExpressionNode value;
@@ -624,7 +624,7 @@ namespace App.Resources
 
 	// ---- declarations ----
 
-	internal class TypeParameterNode : CodeTypeParameter
+	public class TypeParameterNode : CodeTypeParameter
 	{
 		private readonly CodeModel.NamedItem item;
 		internal TypeParameterNode(CodeModel.NamedItem item, string name, CodeTypeReference[] constraints) : base(name)
@@ -635,7 +635,7 @@ namespace App.Resources
 		internal CodeModel.NamedItem GetItem() { return item; }
 	}
 
-	internal class CodeTypeDeclaration2 : CodeTypeDeclaration
+	public class CodeTypeDeclaration2 : CodeTypeDeclaration
 	{
 		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
 		internal CodeTypeDeclaration2(string name) : base(name) { }
@@ -644,7 +644,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A delegate type: its return type and parameters.</summary>
-	internal class CodeInterfaceDeclaration : CodeTypeDeclaration2
+	public class CodeInterfaceDeclaration : CodeTypeDeclaration2
 	{
 		private CodeTypeReference returnType = new CodeTypeReference(typeof(void));
 		private readonly CodeParameterDeclarationExpressionCollection parameters = new CodeParameterDeclarationExpressionCollection();
@@ -654,7 +654,7 @@ namespace App.Resources
 		internal CodeParameterDeclarationExpressionCollection GetParameters() { return parameters; }
 	}
 
-	internal class CodeMethodDeclaration : CodeMemberMethod
+	public class CodeMethodDeclaration : CodeMemberMethod
 	{
 		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
 		internal List<TypeParameterNode> GetTypeParameters() { return typeParameters; }
@@ -663,15 +663,15 @@ namespace App.Resources
 		internal bool HasProlog() { return UserData.Contains(UserDataKey.LambdaMarker); }
 	}
 
-	internal class CodeEntryPointDeclaration : CodeMethodDeclaration
+	public class CodeEntryPointDeclaration : CodeMethodDeclaration
 	{
 	}
 
-	internal class CodeStaticConstructorDeclaration : CodeMethodDeclaration
+	public class CodeStaticConstructorDeclaration : CodeMethodDeclaration
 	{
 	}
 
-	internal class CodeConstructorDeclaration : CodeMethodDeclaration
+	public class CodeConstructorDeclaration : CodeMethodDeclaration
 	{
 		private readonly CodeExpressionList baseArguments = new CodeExpressionList();
 		private readonly CodeExpressionList thisArguments = new CodeExpressionList();
@@ -679,14 +679,14 @@ namespace App.Resources
 		internal CodeExpressionList ThisArguments() { return thisArguments; }
 	}
 
-	internal class CodeFieldDeclaration : CodeMemberField
+	public class CodeFieldDeclaration : CodeMemberField
 	{
 		internal CodeFieldDeclaration(CodeTypeReference type, string name) : base(type, name) { }
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
 	}
 
 	/// <summary>A property: its accessors are methods (get, set) held in order.</summary>
-	internal class CodePropertyDeclaration : CodeMemberProperty
+	public class CodePropertyDeclaration : CodeMemberProperty
 	{
 		private readonly List<CodeMethodDeclaration> accessors = new List<CodeMethodDeclaration>();
 		internal List<CodeMethodDeclaration> GetAccessors() { return accessors; }
@@ -694,7 +694,7 @@ namespace App.Resources
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
 	}
 
-	internal class CodeEventDeclaration : CodeMemberEvent
+	public class CodeEventDeclaration : CodeMemberEvent
 	{
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
 	}

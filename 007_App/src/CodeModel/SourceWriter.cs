@@ -3,13 +3,13 @@ using System.Text;
 namespace CodeModel
 {
 	/// <summary>How a piece of generated text is shown (colour, link).</summary>
-	internal enum WriteOptions
+	public enum WriteOptions
 	{
 		None, Keyword, Reference, Declaration, Comment, Literal, Number, Punctuation
 	}
 
 	/// <summary>Where generated text goes: a document, a file, a flowchart label.</summary>
-	internal interface ICodeWriter
+	public interface ICodeWriter
 	{
 		void Reset();
 		void Write(string value);
@@ -27,7 +27,7 @@ namespace CodeModel
 	}
 
 	/// <summary>The writers the decompiler manager hands to the generators.</summary>
-	internal interface ICodeOutput : ICodeWriter
+	public interface ICodeOutput : ICodeWriter
 	{
 	}
 
@@ -36,7 +36,7 @@ namespace CodeModel
 	/// at line starts, and blocks and scopes bracketing the code of a node. The text is kept, and
 	/// sent on to a writer when one is given.
 	/// </summary>
-	internal class SourceWriter
+	public class SourceWriter
 	{
 		private readonly StringBuilder text = new StringBuilder();
 		private ICodeWriter target;

@@ -6,29 +6,29 @@ using System;
 // generators ask.
 namespace CodeModel
 {
-	internal enum SymbolKind
+	public enum SymbolKind
 	{
 		Type, ValueType, ImportedType, TypeParameter, MethodTypeParameter, Method, Field, Property, Event
 	}
 
 	/// <summary>Any named item of an assembly.</summary>
-	internal interface NamedItem
+	public interface NamedItem
 	{
 		string GetName();
 	}
 
 	/// <summary>A member that knows the type declaring it.</summary>
-	internal interface SymbolSource : NamedItem
+	public interface SymbolSource : NamedItem
 	{
 		TypeSymbol GetDeclaringType();
 	}
 
 	/// <summary>A member of a type as a type lists it.</summary>
-	internal interface MemberSymbolEntry : NamedItem
+	public interface MemberSymbolEntry : NamedItem
 	{
 	}
 
-	internal interface TypeSymbol : NamedItem
+	public interface TypeSymbol : NamedItem
 	{
 		SymbolKind GetKind();
 		string GetNamespace();
@@ -40,29 +40,29 @@ namespace CodeModel
 		MemberSymbolEntry[] GetMembers();
 	}
 
-	internal interface EnumSymbol : TypeSymbol
+	public interface EnumSymbol : TypeSymbol
 	{
 	}
 
 	/// <summary>A type symbol standing for a method (its return type resolves it).</summary>
-	internal interface ExecutableSymbol : TypeSymbol
+	public interface ExecutableSymbol : TypeSymbol
 	{
 		TypeSymbol GetReturnType();
 		TypeSymbol ResolveType();
 	}
 
 	/// <summary>A type of the running framework (System.Type behind it).</summary>
-	internal interface ImportedTypeSymbol : TypeSymbol
+	public interface ImportedTypeSymbol : TypeSymbol
 	{
 		Type GetRuntimeType();
 	}
 
-	internal interface CustomAttribute : NamedItem
+	public interface CustomAttribute : NamedItem
 	{
 	}
 
 	/// <summary>A method's definition.</summary>
-	internal interface TypeDefinition : SymbolSource
+	public interface TypeDefinition : SymbolSource
 	{
 		bool IsInterfaceMember();
 		bool IsVarArg();
@@ -73,19 +73,19 @@ namespace CodeModel
 	}
 
 	/// <summary>An accessor of a property or an event.</summary>
-	internal interface AttributeSource
+	public interface AttributeSource
 	{
 		TypeDefinition Method { get; }
 	}
 
 	/// <summary>A property or an event: its accessors.</summary>
-	internal interface ParameterSource : SymbolSource
+	public interface ParameterSource : SymbolSource
 	{
 		AttributeSource[] GetAccessors();
 	}
 
 	/// <summary>A field.</summary>
-	internal interface SourceMetadata : SymbolSource
+	public interface SourceMetadata : SymbolSource
 	{
 	}
 }

@@ -149,19 +149,19 @@ namespace App.Resources
 					// Element assignments go to the current output while the declaration goes to
 					// the preamble writer; the preamble must be emitted ahead of this output or
 					// the temporary is used before it is declared.
-					GetOutput().WriteReference(tempName, null);					
-					GetOutput().Write(StringTable.DecodeAt4024Len2() + x.ToString() + StringTable.DecodeSegment31());
-					GenerateTypedExpression(type, common.GetItem(x));
-					GetOutput().Write(StringTable.ExtraString01());
+					Output.WriteReference(tempName, null);					
+					Output.Write(StringTable.DecodeAt4024Len2() + x.ToString() + StringTable.DecodeSegment31());
+					GenerateExpression(common.ItemAt(x));
+					Output.Write(StringTable.ExtraString01());
 				}
-				GetOutput().Write(tempName);
+				Output.Write(tempName);
 			}
 			else
 			{
-				GetOutput().WriteKeyword(StringTable.ExtraString02());
+				Output.WriteKeyword(StringTable.ExtraString02());
 				
-				WriteType(a.GetCreateType());				
-				GetOutput().Write(StringTable.DecodeAt4024Len2());
+				OutputType(a.GetCreateType());				
+				Output.Write(StringTable.DecodeAt4024Len2());
 				// An explicit size expression takes precedence over the numeric size.
 				if (a.GetSizeExpression() != null) 
 				{
@@ -169,22 +169,22 @@ namespace App.Resources
 				}
 				else
 				{
-					GetOutput().Write(a.GetSize().ToString());
+					Output.Write(a.GetSize().ToString());
 				}
-				GetOutput().Write(StringTable.DecodeAt4030Len2());
+				Output.Write(StringTable.DecodeAt4030Len2());
 			}
 		}
 
 		protected override void GenerateLoop(CodeObjectCreateExpression a)
 		{
-			GetOutput().WriteKeyword(StringTable.ExtraString02());
+			Output.WriteKeyword(StringTable.ExtraString02());
 			
-			WriteType(a.GetCreateType());				
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
+			OutputType(a.GetCreateType());				
+			Output.Write(StringTable.DecodeTextAt380Len2());
 			GenerateExpression(a.GetTargetObject());
-			GetOutput().Write(StringTable.SegmentAt416Len4());
-			WriteIdentifier(a.GetMemberName(),null,false);
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
+			Output.Write(StringTable.SegmentAt416Len4());
+			OutputIdentifier(a.GetMemberName(),null,false);
+			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateAssignment(CodeDelegateInvokeExpression a)
@@ -196,21 +196,21 @@ namespace App.Resources
 				// anything else each get their own text. An unresolved target falls to the last
 				// case.
 				if (a.GetTargetObject() is TypeReferenceExpression)
-					GetOutput().Write(StringTable.LookupString986Of4());
+					Output.Write(StringTable.LookupString986Of4());
 				else
 				{
 					var vt = ResolveType(a.GetTargetObject());
 					if (vt != null && IsValueTypeSymbol(vt))
-						GetOutput().Write(StringTable.SegmentAt106Len2());
+						Output.Write(StringTable.SegmentAt106Len2());
 					else
-						GetOutput().Write(StringTable.DecodeSegment11());
+						Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			WriteIdentifier(a.GetMethodName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
 		}
 		protected override void GenerateVariableReference(CodeVariableReference a)
 		{
-			WriteIdentifier(a.GetVariableName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetVariableName(),a.UserData[UserDataKey.keyLane],false);
 		}
 
 		protected override void GenerateMethodInvoke(ConstructorInvoke a)
@@ -219,9 +219,9 @@ namespace App.Resources
 			if (a.GetTargetObject() != null)
 			{
 				GenerateExpression(a.GetTargetObject());
-				GetOutput().Write(StringTable.DecodeSegment11());
-				GetOutput().WriteReference(StringTable.DecodeTextAt400Len8(), null);
-				GetOutput().Write(StringTable.DecodeAt4024Len2());
+				Output.Write(StringTable.DecodeSegment11());
+				Output.WriteReference(StringTable.DecodeTextAt400Len8(), null);
+				Output.Write(StringTable.DecodeAt4024Len2());
 				bool first = true;
 				foreach (System.CodeDom.CodeExpression argument in a.GetArguments())
 				{
@@ -231,18 +231,18 @@ namespace App.Resources
 					}
 					else
 					{
-						GetOutput().Write(StringTable.SegmentAt416Len4());
+						Output.Write(StringTable.SegmentAt416Len4());
 					}
 					GenerateExpression(argument);
 				}
-				GetOutput().Write(StringTable.DecodeAt4030Len2());
+				Output.Write(StringTable.DecodeAt4030Len2());
 			}
 		}
 
 		protected override void GenerateCast(CodeArrayIndexerExpression a)
 		{
 			GenerateExpression(a.GetTargetObject());
-			GetOutput().Write(StringTable.DecodeAt4024Len2());
+			Output.Write(StringTable.DecodeAt4024Len2());
 			bool first = true;
 			foreach (System.CodeDom.CodeExpression index in a.GetIndices())
 			{
@@ -252,22 +252,22 @@ namespace App.Resources
 				}
 				else
 				{
-					GetOutput().Write(StringTable.SegmentAt416Len4());
+					Output.Write(StringTable.SegmentAt416Len4());
 				}
 				GenerateExpression(index);
 			}
-			GetOutput().Write(StringTable.DecodeAt4030Len2());
+			Output.Write(StringTable.DecodeAt4030Len2());
 		}
 
 		protected override void GenerateThrow(SnippetExpression a)
 		{
-			GetOutput().Write(a.GetText());
+			Output.Write(a.GetText());
 		}
 
 		protected override void GenerateCallExpression(AttributeList a)
 		{
 			GenerateOperatorExpression(a.GetMethod());
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
+			Output.Write(StringTable.DecodeTextAt380Len2());
 			bool first = true;
 			foreach (System.CodeDom.CodeExpression argument in a.GetArguments())
 			{
@@ -277,11 +277,11 @@ namespace App.Resources
 				}
 				else
 				{
-					GetOutput().Write(StringTable.SegmentAt416Len4());
+					Output.Write(StringTable.SegmentAt416Len4());
 				}
-				GenerateExpression(argument, GetOutput(), GetOptions());
+				GenerateExpression(argument);
 			}
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
+			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateOperatorExpression(AttributeArgument a)
@@ -292,17 +292,17 @@ namespace App.Resources
 				// wrapped in the grouping text so the member access binds to the whole target.
 				if (a.GetTargetObject() is AttributeArgument)
 				{
-					GetOutput().Write(StringTable.DecodeTextAt380Len2());
+					Output.Write(StringTable.DecodeTextAt380Len2());
 					GenerateExpression(a.GetTargetObject());
-					GetOutput().Write(StringTable.DecodeTextAt394Len2());			
+					Output.Write(StringTable.DecodeTextAt394Len2());			
 				}
 				else
 				{
-					if(a.GetTargetObject() is OperatorExpression)
+					if(a.GetTargetObject() is ag)
 					{
-						GetOutput().Write(StringTable.DecodeTextAt380Len2());
+						Output.Write(StringTable.DecodeTextAt380Len2());
 						GenerateExpression(a.GetTargetObject());
-						GetOutput().Write(StringTable.DecodeTextAt394Len2());			
+						Output.Write(StringTable.DecodeTextAt394Len2());			
 					}
 					else
 					{
@@ -312,20 +312,20 @@ namespace App.Resources
 					// Default-value expressions are treated like type references for the choice of
 					// separator.
 					if (a.GetTargetObject() is TypeReferenceExpression || a.GetTargetObject() is CodeDefaultValueExpression)
-						GetOutput().Write(StringTable.LookupString986Of4());
+						Output.Write(StringTable.LookupString986Of4());
 					else if (targetTp != null && IsValueTypeSymbol(targetTp))
-						GetOutput().Write(StringTable.SegmentAt106Len2());
+						Output.Write(StringTable.SegmentAt106Len2());
 					else
-						GetOutput().Write(StringTable.DecodeSegment11());
+						Output.Write(StringTable.DecodeSegment11());
 				}
-				WriteIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
+				OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
 				return;
 			}
 			// Without a target, the member name is written as a reference after replacing every
 			// value-type separator in it with the type-path separator.
 			StringBuilder name = new StringBuilder(a.GetMemberName());
 			name.Replace(StringTable.SegmentAt106Len2(), StringTable.LookupString986Of4());
-			GetOutput().WriteReference(name.ToString(), a.UserData[UserDataKey.keyLane]);
+			Output.WriteReference(name.ToString(), a.UserData[UserDataKey.keyLane]);
 		}
 
 		protected override void GenerateCatch(CodeIndexerReference a)
@@ -334,20 +334,20 @@ namespace App.Resources
 			{
 				GenerateExpression(a.GetTargetObject());
 			}
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
-			WriteExpressionList(a.GetIndices());
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			OutputExpressionList(a.GetIndices());
+			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateGoto(ArrayCreate a)
 		{
-			var tpv = ResolveType(a.GetElementType());
+			var tpv = ResolveType(a.GetCreateType());
 			if (tpv == null || !IsValueTypeSymbol(tpv))
-				GetOutput().WriteKeyword(StringTable.ExtraString02());
-			WriteType(a.GetElementType());
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
-			WriteExpressionList(a.GetDimensions());
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
+				Output.WriteKeyword(StringTable.ExtraString02());
+			OutputType(a.GetCreateType());
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			OutputExpressionList(a.GetArguments());
+			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateTypeDeclaration(CodeExpressionStatement a)
@@ -357,54 +357,54 @@ namespace App.Resources
 			// construct can place it.
 			if (inlineStatement == false)
 			{
-				GetOutput().WriteLine(StringTable.ExtraString01());
+				Output.WriteLine(StringTable.ExtraString01());
 			}
 		}
 
 		protected override void GenerateEventReference(CodeReturnStatement a)
 		{
-			GetOutput().WriteKeyword(StringTable.DecodeAt24296Len10());
+			Output.WriteKeyword(StringTable.DecodeAt24296Len10());
 			
 			if (a.GetExpression() != null)
 			{
-				GetOutput().Write(StringTable.DecodeTextAt36Len2());
+				Output.Write(StringTable.DecodeTextAt36Len2());
 				GenerateExpression(a.GetExpression());
 			}
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			Output.WriteLine(StringTable.ExtraString01());
 
 		}
 
 		protected override void GenerateComment(System.CodeDom.CodeComment a)
 		{
-			string text = EscapeComment(a.Text);
+			string text = FormatCommentText(a.Text);
 			if(a.DocComment) 
 			{ 
-				GetOutput().WriteComment(StringTable.LookupString25664Of8());
+				Output.WriteComment(StringTable.LookupString25664Of8());
 			} 
 			else 
 			{ 
-				GetOutput().WriteComment(StringTable.ExtraString03()); 
+				Output.WriteComment(StringTable.ExtraString03()); 
 			}
-			GetOutput().WriteComment(text);
-			GetOutput().WriteLine();
+			Output.WriteComment(text);
+			Output.WriteLine();
 		}
 
 		protected override void GenerateProperty(ReturnStatementSource a)
 		{
-			GetOutput().WriteKeyword(StringTable.DecodeAt12604Len12());
+			Output.WriteKeyword(StringTable.DecodeAt12604Len12());
 			
 			if (a.GetExpression() != null)
 			{
-				GetOutput().Write(StringTable.DecodeTextAt36Len2());
+				Output.Write(StringTable.DecodeTextAt36Len2());
 				GenerateExpression(a.GetExpression());
 			}
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			Output.WriteLine(StringTable.ExtraString01());
 		}
 
 		protected override void GenerateField(TryStatementSource a)
 		{
-			GetOutput().WriteKeyword(StringTable.DecodeAt11966Len6());
-			WriteOpeningBrace();
+			Output.WriteKeyword(StringTable.DecodeAt11966Len6());
+			OutputStartingBrace();
 			SetIndent(GetIndent()+1);
 			GenerateStatements(a.GetTryStatements());
 			SetIndent(GetIndent()-1);
@@ -416,22 +416,22 @@ namespace App.Resources
 			{
 				foreach(CatchClauseSource e in ei)
 				{
-					GetOutput().Write(StringTable.SegmentAt178Len2());
+					Output.Write(StringTable.SegmentAt178Len2());
 					if (GetOptions().ElseOnClosing)
 					{
-						GetOutput().Write(StringTable.DecodeTextAt36Len2());
+						Output.Write(StringTable.DecodeTextAt36Len2());
 					}
 					else
 					{
-						GetOutput().WriteLine();
+						Output.WriteLine();
 					}
-					GetOutput().WriteKeyword(StringTable.DecodeSegment21());
-					GetOutput().Write(StringTable.DecodeTextAt380Len2());
-					WriteType(e.GetCatchType());
-					WriteIdentifier(StringTable.DecodeSegment22(),null,false);
-					WriteIdentifier(e.GetVariableName(),null,false);
-					GetOutput().Write(StringTable.DecodeTextAt394Len2());
-					WriteOpeningBrace();
+					Output.WriteKeyword(StringTable.DecodeSegment21());
+					Output.Write(StringTable.DecodeTextAt380Len2());
+					OutputType(e.GetCatchType());
+					OutputIdentifier(StringTable.DecodeSegment22(),null,false);
+					OutputIdentifier(e.GetVariableName(),null,false);
+					Output.Write(StringTable.DecodeTextAt394Len2());
+					OutputStartingBrace();
 					SetIndent(GetIndent()+1);
 					GenerateStatements(e.GetStatements());
 					SetIndent(GetIndent()-1);
@@ -440,23 +440,23 @@ namespace App.Resources
 			CodeStatementList ed = a.GetFinallyStatements();
 			if (ed.Count > 0)
 			{
-				GetOutput().Write(StringTable.SegmentAt178Len2());
+				Output.Write(StringTable.SegmentAt178Len2());
 				if (GetOptions().ElseOnClosing)
 				{
-					GetOutput().Write(StringTable.DecodeTextAt36Len2());
+					Output.Write(StringTable.DecodeTextAt36Len2());
 				}
 				else
 				{
-					GetOutput().WriteLine();
+					Output.WriteLine();
 				}
-				GetOutput().WriteKeyword(StringTable.LookupString1742Of18());
-				WriteOpeningBrace();
+				Output.WriteKeyword(StringTable.LookupString1742Of18());
+				OutputStartingBrace();
 				SetIndent(GetIndent()+1);
 				GenerateStatements(ed);
 				SetIndent(GetIndent()-1);
 			}
 			// This closing text ends the last block written, whether try, catch or finally.
-			GetOutput().WriteLine(StringTable.SegmentAt178Len2());
+			Output.WriteLine(StringTable.SegmentAt178Len2());
 		}
 
 		protected override void GenerateEnumMember(CodePropertyAssignment a)
@@ -467,28 +467,28 @@ namespace App.Resources
 				var vt = ResolveType(a.GetTarget().GetTargetObject());
 				if (a.GetTarget().GetTargetObject() is TypeReferenceExpression)
 				{
-					GetOutput().Write(StringTable.LookupString986Of4());
+					Output.Write(StringTable.LookupString986Of4());
 				}
 				else if (vt != null && IsValueTypeSymbol(vt))
 				{
-					GetOutput().Write(StringTable.SegmentAt106Len2());
+					Output.Write(StringTable.SegmentAt106Len2());
 				}
 				else
 				{
-					GetOutput().Write(StringTable.DecodeSegment11());
+					Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			WriteIdentifier(a.GetTarget().GetMemberName(),a.GetTarget().UserData[UserDataKey.keyLane],false);
-			GetOutput().Write(StringTable.DecodeAt21982Len8());
+			OutputIdentifier(a.GetTarget().GetMemberName(),a.GetTarget().UserData[UserDataKey.keyLane],false);
+			Output.Write(StringTable.DecodeAt21982Len8());
 			GenerateExpression(a.GetValue());
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			Output.WriteLine(StringTable.ExtraString01());
 		}
 
 		protected override void GenerateIndexer(GotoStatementSource a)
 		{
-			GetOutput().WriteKeyword(StringTable.DecodeAt14930Len10());
-			GetOutput().Write(a.GetLabel()) ;
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			Output.WriteKeyword(StringTable.DecodeAt14930Len10());
+			Output.Write(a.GetLabel()) ;
+			Output.WriteLine(StringTable.ExtraString01());
 		}
 
 		protected override void GenerateAttribute(ExpressionStatementSource a)
@@ -496,8 +496,8 @@ namespace App.Resources
 			// The label is written one indent level out from the statements around it, and the
 			// indent is restored before the labelled statement.
 			SetIndent(GetIndent()-1);
-			GetOutput().Write(a.GetLabel()) ;
-			GetOutput().WriteLine(StringTable.DecodeAt396Len2());
+			Output.Write(a.GetLabel()) ;
+			Output.WriteLine(StringTable.DecodeAt396Len2());
 			SetIndent(GetIndent()+1);
 			if (a.GetStatement() != null) 
 			{
@@ -507,17 +507,17 @@ namespace App.Resources
 
 		protected override void GenerateTypeParameter(DeclarationStatementSource a)
 		{
-			WriteDeclaration(a.GetVariableType(),a.GetVariableName(),a.UserData[UserDataKey.keyLane]);
+			OutputTypeNamePair(a.GetVariableType(),a.GetVariableName(),a.UserData[UserDataKey.keyLane]);
 			if (a.GetInitExpression() != null)
 			{
-				GetOutput().Write(StringTable.DecodeAt20914Len6());
+				Output.Write(StringTable.DecodeAt20914Len6());
 				GenerateExpression(a.GetInitExpression());
 			}
 			// Same inline rule as expression statements: the terminator is omitted while
 			// inlineStatement is set.
 			if (inlineStatement == false)
 			{
-				GetOutput().WriteLine(StringTable.ExtraString01());
+				Output.WriteLine(StringTable.ExtraString01());
 			}
 		}
 
@@ -533,14 +533,14 @@ namespace App.Resources
 			// Events are skipped inside delegates and enums, and on the second pass, so each event
 			// is written once.
 			if (IsCurrentDelegate() || IsCurrentEnum() || currentPass == 2) return;
-			GetOutput().MarkLocation(a.UserData[UserDataKey.keyLane]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
 			if (a.PrivateImplementationType == null)
-				WriteAccessModifiers(a.Attributes, a.GetSymbol());
+				OutputMemberAccess(a.Attributes, a.GetSymbol());
 			if (a.CustomAttributes.Count > 0)
 			{
-				WriteAttributes(a.CustomAttributes);
+				OutputAttributes(a.CustomAttributes, false);
 			}
-			GetOutput().WriteKeyword(StringTable.DecodeSegment20());
+			Output.WriteKeyword(StringTable.DecodeSegment20());
 			string str = a.Name;
 			if (a.PrivateImplementationType != null)
 			{
@@ -548,13 +548,13 @@ namespace App.Resources
 				// and takes no access modifiers.
 				str = a.PrivateImplementationType.BaseType + StringTable.SegmentAt106Len2() + str;
 			}
-			WriteDeclaration(a.Type, str, null);
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			OutputTypeNamePair(a.Type, str, null);
+			Output.WriteLine(StringTable.ExtraString01());
 		}
 
 		protected override void GenerateSnippetMember(System.CodeDom.CodeSnippetTypeMember a)
 		{
-			GetOutput().Write(a.Text);
+			Output.Write(a.Text);
 		}
 
 		/// <summary>
@@ -564,25 +564,25 @@ namespace App.Resources
 		/// </summary>
 		protected override void GenerateMemberSignature(CodeMethodDeclaration a, CodeTypeDeclaration2 b, CodeGeneratorBase.GeneratorFlags g = default(CodeGeneratorBase.GeneratorFlags))
 		{
-			GetOutput().MarkLocation(a.UserData[UserDataKey.keyLane]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
 			// Reset per member so nesting state from the previous member does not carry over.
 			memberLevel = 0;
 			if (a.CustomAttributes.Count > 0 && currentPass == 1)
 			{
-				WriteAttributes(a.CustomAttributes);
+				OutputAttributes(a.CustomAttributes, false);
 			}
 			if (a.ReturnTypeCustomAttributes.Count > 0 && currentPass == 1)
 			{
-				WriteAttributes(a.ReturnTypeCustomAttributes,StringTable.LookupString12604Of16());
+				OutputAttributes(a.ReturnTypeCustomAttributes, false, StringTable.LookupString12604Of16());
 			}
 
 			if (!IsCurrentInterface() && currentPass == 1 && a.PrivateImplementationType == null)
-				WriteAccessModifiers(a.Attributes, a.GetSymbol());
+				OutputMemberAccess(a.Attributes, a.GetSymbol());
 			var f = a.GetSymbol() as CodeModel.TypeDefinition;
 
 			if (currentPass != 1)
 			{
-				GetOutput().WriteKeyword(StringTable.DecodeSegment10());
+				Output.WriteKeyword(StringTable.DecodeSegment10());
 			}
 			else if (!IsCurrentInterface() && a.PrivateImplementationType == null)
 			{
@@ -591,53 +591,53 @@ namespace App.Resources
 					GenerateMemberAttributes(a.Attributes, a.GetSymbol());
 			}
 
-			WriteType(a.ReturnType);
-			GetOutput().Write(StringTable.DecodeTextAt36Len2());
+			OutputType(a.ReturnType);
+			Output.Write(StringTable.DecodeTextAt36Len2());
 			if (a.PrivateImplementationType != null)
 			{
-				GetOutput().WriteReference(a.PrivateImplementationType.BaseType, null);
-				GetOutput().Write(StringTable.SegmentAt106Len2());
+				Output.WriteReference(a.PrivateImplementationType.BaseType, null);
+				Output.Write(StringTable.SegmentAt106Len2());
 			}
 			else if (currentPass == 2 && GetTypePath()!= "" )
 			{
-				GetOutput().WriteReference(GetTypePath() + StringTable.LookupString986Of4(), null);
+				Output.WriteReference(GetTypePath() + StringTable.LookupString986Of4(), null);
 			}
-			WriteIdentifier(a.Name,null,false);
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
-			WriteParameters(a.Parameters);
+			OutputIdentifier(a.Name,null,false);
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			OutputParameters(a.Parameters);
 			// Vararg methods get an extra trailing keyword, preceded by a separator only when
 			// there are other parameters.
 			if (f != null && f.IsVarArg())
 			{
 				if (a.Parameters.Count > 0)
-					GetOutput().Write(StringTable.SegmentAt416Len4());
-				GetOutput().WriteKeyword(StringTable.ExtraString07());
+					Output.Write(StringTable.SegmentAt416Len4());
+				Output.WriteKeyword(StringTable.ExtraString07());
 			}
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
+			Output.Write(StringTable.DecodeTextAt394Len2());
 			WriteTypeConstraints(a.ReturnType);
 
 			if (currentPass == 1)
 			{
-				GetOutput().WriteLine(StringTable.ExtraString01());
+				Output.WriteLine(StringTable.ExtraString01());
 			}
 			else if (!IsCurrentInterface() && (a.Attributes & System.CodeDom.MemberAttributes.ScopeMask) != System.CodeDom.MemberAttributes.Abstract)
 			{
-				GetOutput().BeginBlock(a);
-				WriteOpeningBrace();
+				Output.BeginBlock(a);
+				OutputStartingBrace();
 				SetIndent(GetIndent()+1);
 				GenerateStatements(a.Statements);
 				SetIndent(GetIndent()-1);
-				GetOutput().Write(StringTable.SegmentAt178Len2());
-				GetOutput().EndBlock();
-				GetOutput().WriteLine();
+				Output.Write(StringTable.SegmentAt178Len2());
+				Output.EndBlock();
+				Output.WriteLine();
 			}
 			else
 			{
-				GetOutput().WriteLine(StringTable.ExtraString01());
+				Output.WriteLine(StringTable.ExtraString01());
 			}
 		}
 
-		protected override void WriteMemberModifiers(System.CodeDom.MemberAttributes a, CodeModel.NamedItem b)
+		protected override void GenerateMemberAttributes(System.CodeDom.MemberAttributes a, CodeModel.NamedItem b)
 		{
 			// Scope flags are checked first; only when none of the listed scopes matches are the
 			// access flags consulted. Final writes nothing.
@@ -645,19 +645,19 @@ namespace App.Resources
 			switch (x)
 			{
 				case System.CodeDom.MemberAttributes.Abstract:
-					GetOutput().WriteKeyword(StringTable.ExtraString04());
+					Output.WriteKeyword(StringTable.ExtraString04());
 					break;
 				case System.CodeDom.MemberAttributes.Final:
 					break;
 				case System.CodeDom.MemberAttributes.Static:
-					GetOutput().WriteKeyword(StringTable.ExtraString05());
+					Output.WriteKeyword(StringTable.ExtraString05());
 					break;
 				case System.CodeDom.MemberAttributes.Override:
 					// The keyword is suppressed when the declaring type is an interface; a member
 					// without a resolvable declaring type still gets it.
 					var tp = b != null && b is CodeModel.SymbolSource ? (b as CodeModel.SymbolSource).GetDeclaringType(): null ;
 					if (!(tp != null && tp.IsInterface()))
-						GetOutput().WriteKeyword(StringTable.ExtraString06());
+						Output.WriteKeyword(StringTable.ExtraString06());
 					break;
 				default:
 					x = a & System.CodeDom.MemberAttributes.AccessMask;
@@ -667,7 +667,7 @@ namespace App.Resources
 						case System.CodeDom.MemberAttributes.Public:
 							// Only if not interface
 							var owner = b != null && b is CodeModel.SymbolSource ? (b as CodeModel.SymbolSource).GetDeclaringType() : null;
-							if (!(owner != null && owner.IsInterface())) GetOutput().WriteKeyword(StringTable.ExtraString06());
+							if (!(owner != null && owner.IsInterface())) Output.WriteKeyword(StringTable.ExtraString06());
 							break;
 					}
 					break;
@@ -682,18 +682,18 @@ namespace App.Resources
 				var vt = ResolveType(a.GetTargetObject());
 				if (a.GetTargetObject() is TypeReferenceExpression)
 				{
-					GetOutput().Write(StringTable.LookupString986Of4());
+					Output.Write(StringTable.LookupString986Of4());
 				}
 				else if (vt != null && IsValueTypeSymbol(vt))
 				{
-					GetOutput().Write(StringTable.SegmentAt106Len2());
+					Output.Write(StringTable.SegmentAt106Len2());
 				}
 				else
 				{
-					GetOutput().Write(StringTable.DecodeSegment11());
+					Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			WriteIdentifier(a.GetVariableName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
 		}
 
 		protected override void GenerateMethod(CodeConstructorDeclaration a, CodeTypeDeclaration2 b)
@@ -704,65 +704,65 @@ namespace App.Resources
 			// with its base call and body.
 			if (currentPass == 1)
 			{
-				WriteAccessModifiers(a.Attributes, a.GetSymbol());
+				OutputMemberAccess(a.Attributes, a.GetSymbol());
 				if (a.CustomAttributes.Count > 0)
 				{
-					WriteAttributes(a.CustomAttributes);
+					OutputAttributes(a.CustomAttributes, false);
 				}
-				WriteIdentifier(GetTypeName(b),b.UserData[UserDataKey.keyLane],false);
-				GetOutput().Write(StringTable.DecodeTextAt380Len2());
-				WriteParameters(a.Parameters);
-				GetOutput().WriteLine(StringTable.ExtraString08());
+				OutputIdentifier(b.Name,b.UserData[UserDataKey.keyLane],false);
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(a.Parameters);
+				Output.WriteLine(StringTable.ExtraString08());
 			}
 			else
 			{
-				GetOutput().WriteKeyword(StringTable.DecodeSegment10());
-				GetOutput().WriteReference(GetTypePath(), null);
-				GetOutput().Write(StringTable.LookupString986Of4());
+				Output.WriteKeyword(StringTable.DecodeSegment10());
+				Output.WriteReference(GetTypePath(), null);
+				Output.Write(StringTable.LookupString986Of4());
 
-				GetOutput().WriteReference(GetCurrentTypeName(), null);
-				GetOutput().Write(StringTable.DecodeTextAt380Len2());
-				WriteParameters(a.Parameters);
-				GetOutput().Write(StringTable.DecodeTextAt394Len2());
+				Output.WriteReference(GetCurrentTypeName(), null);
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(a.Parameters);
+				Output.Write(StringTable.DecodeTextAt394Len2());
 
-				CodeExpressionList bs = a.GetBaseArguments();
+				CodeExpressionList bs = a.BaseArguments();
 				if (bs.Count > 0)
 				{
-					GetOutput().Write(StringTable.ExtraString09());
+					Output.Write(StringTable.ExtraString09());
 					// If the first base type cannot be written, for example when BaseTypes is
 					// empty, a fixed keyword is written instead so the base-argument list still
 					// has a target.
 					try
 					{
-						WriteType(b.BaseTypes[0]);
+						OutputType(b.BaseTypes[0]);
 					}
 					catch
 					{
-						GetOutput().WriteKeyword(StringTable.LookupString14892Of8());
+						Output.WriteKeyword(StringTable.LookupString14892Of8());
 					}
-					GetOutput().Write(StringTable.DecodeTextAt380Len2());
-					WriteExpressionList(bs); // base arguments
-					GetOutput().Write(StringTable.DecodeTextAt394Len2());
+					Output.Write(StringTable.DecodeTextAt380Len2());
+					OutputExpressionList(bs); // base arguments
+					Output.Write(StringTable.DecodeTextAt394Len2());
 				}
-				GetOutput().BeginBlock(a);
-				WriteOpeningBrace();
+				Output.BeginBlock(a);
+				OutputStartingBrace();
 				SetIndent(GetIndent()+1);
 				// Chained constructor arguments become the first statement of the body, ahead of
 				// the constructor's own statements.
-				CodeExpressionList bs2 = a.GetChainedArguments();
+				CodeExpressionList bs2 = a.ThisArguments();
 				if (bs2.Count > 0)
 				{
-					GetOutput().WriteReference(GetCurrentTypeName(), null);
-					GetOutput().Write(StringTable.DecodeTextAt380Len2());
-					WriteExpressionList(bs2);
-					GetOutput().WriteLine(StringTable.ExtraString08());
+					Output.WriteReference(GetCurrentTypeName(), null);
+					Output.Write(StringTable.DecodeTextAt380Len2());
+					OutputExpressionList(bs2);
+					Output.WriteLine(StringTable.ExtraString08());
 				}
 
 				GenerateStatements(a.Statements);
 				SetIndent(GetIndent()-1);
-				GetOutput().Write(StringTable.SegmentAt178Len2());
-				GetOutput().EndBlock();
-				GetOutput().WriteLine();
+				Output.Write(StringTable.SegmentAt178Len2());
+				Output.EndBlock();
+				Output.WriteLine();
 			}
 			
 		}
@@ -771,17 +771,17 @@ namespace App.Resources
 		{
 			// Static constructors are only written for classes and structs.
 			if (!IsCurrentClass() && !IsCurrentStruct()) return;
-			GetOutput().WriteKeyword(StringTable.ExtraString05());
-			GetOutput().WriteReference(GetCurrentTypeName(), null);
-			GetOutput().Write(StringTable.DecodeAt17742Len4());
-			GetOutput().BeginBlock(a);
-			WriteOpeningBrace();
+			Output.WriteKeyword(StringTable.ExtraString05());
+			Output.WriteReference(GetCurrentTypeName(), null);
+			Output.Write(StringTable.DecodeAt17742Len4());
+			Output.BeginBlock(a);
+			OutputStartingBrace();
 			SetIndent(GetIndent()+1);
 			GenerateStatements(a.Statements);
 			SetIndent(GetIndent()-1);
-			GetOutput().Write(StringTable.SegmentAt178Len2());
-			GetOutput().EndBlock();
-			GetOutput().WriteLine();
+			Output.Write(StringTable.SegmentAt178Len2());
+			Output.EndBlock();
+			Output.WriteLine();
 		}
 
 		protected override void GenerateTypeStart(CodeTypeDeclaration2 a)
@@ -791,18 +791,18 @@ namespace App.Resources
 			typeTrailer = "";
 			if (currentPass == 1)
 			{
-				GetOutput().MarkLocation(a.UserData[UserDataKey.keyLane]);
+				Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
 				// Access modifiers go before or after the attribute block depending on
 				// ModifiersFirst, and are written exactly once.
 				if (ModifiersFirst()) WriteTypeAccess(a.TypeAttributes);
 				if (a.CustomAttributes.Count > 0)
 				{
-					WriteAttributeBlock(a.CustomAttributes);
-					GetOutput().WriteLine();
+					OutputAttributes(a.CustomAttributes, false);
+					Output.WriteLine();
 				}
 				if (!ModifiersFirst()) WriteTypeAccess(a.TypeAttributes);
 				WriteTypeKind(a.TypeAttributes,a.IsStruct,a.IsEnum);
-				WriteIdentifier(a.Name, null, false);
+				OutputIdentifier(a.Name, null, false);
 				bool flag = true;
 				foreach (System.CodeDom.CodeTypeReference type in a.BaseTypes)
 				{
@@ -812,20 +812,20 @@ namespace App.Resources
 					{
 						if (flag)
 						{
-							GetOutput().Write(StringTable.ExtraString09());
+							Output.Write(StringTable.ExtraString09());
 							flag = false; // Only for the first derived class
 						}
 						else
 						{
-							GetOutput().Write(StringTable.SegmentAt416Len4());
+							Output.Write(StringTable.SegmentAt416Len4());
 						}
-						GetOutput().WriteKeyword(StringTable.ExtraString10());
-						GetOutput().WriteReference(GetBaseTypeName(type), type.UserData[UserDataKey.keyLane]);
+						Output.WriteKeyword(StringTable.ExtraString10());
+						Output.WriteReference(GetBaseTypeName(type), type.UserData[UserDataKey.keyLane]);
 					}	
 				}
 
-				GetOutput().BeginBlock(a);
-				WriteOpeningBrace();
+				Output.BeginBlock(a);
+				OutputStartingBrace();
 				SetIndent(GetIndent()+1);
 				WriteTypePrologue(a);
 			}
@@ -856,10 +856,10 @@ namespace App.Resources
 				if (IsCurrentDelegate() == false)
 				{
 					SetIndent(GetIndent()-1);
-					GetOutput().WriteLine(StringTable.DecodeSegment08());
-					GetOutput().EndBlock();
-					GetOutput().WriteLine();
-					GetOutput().Write(typeTrailer);
+					Output.WriteLine(StringTable.DecodeSegment08());
+					Output.EndBlock();
+					Output.WriteLine();
+					Output.Write(typeTrailer);
 				}
 			}
 		}
@@ -873,21 +873,21 @@ namespace App.Resources
 				// is closed three times.
 				for (int i = 0; i < a.Name.Split(new char[] { '.' }).Length; i++)
 				{
-					GetOutput().Write(StringTable.SegmentAt178Len2());
+					Output.Write(StringTable.SegmentAt178Len2());
 				}
-				GetOutput().WriteLine();
-				GetOutput().EndBlock();
+				Output.WriteLine();
+				Output.EndBlock();
 			}
 		}
 
 		protected override void GenerateAttributes(System.CodeDom.CodeAttributeDeclarationCollection a)
 		{
-			GetOutput().Write(StringTable.DecodeAt4024Len2());
+			Output.Write(StringTable.DecodeAt4024Len2());
 		}
 
 		protected override void GenerateReturnTypeAttributes(System.CodeDom.CodeAttributeDeclarationCollection a)
 		{
-			GetOutput().Write(StringTable.DecodeAt4030Len2());
+			Output.Write(StringTable.DecodeAt4030Len2());
 		}
 
 		/// <summary>
@@ -963,7 +963,7 @@ namespace App.Resources
 		protected override void GenerateType(CodeTypeDeclaration2 a)
 		{
 			PrepareType(a);
-			GenerateCommentStatements(a.Comments);
+			GenerateComments(a.Comments);
 			GenerateTypeStart(a);
 
 			GenerateNestedTypes(a);
@@ -991,12 +991,12 @@ namespace App.Resources
 				CodeStaticConstructorDeclaration method = typeMember as CodeStaticConstructorDeclaration;
 				if (method != null)
 				{
-					SetCurrentMember(typeMember);
+					CurrentMember = typeMember;
 					if (GetOptions().BlankLinesBetweenMembers)
 					{
-						GetOutput().WriteLine();
+						Output.WriteLine();
 					}
-					GenerateCommentStatements(GetCurrentMember().Comments);
+					GenerateComments(CurrentMember.Comments);
 					if (method.LinePragma != null)
 					{
 						StartLinePragma(method.LinePragma);
@@ -1017,12 +1017,12 @@ namespace App.Resources
 				CodeConstructorDeclaration constructor = typeMember as CodeConstructorDeclaration;
 				if (constructor != null)
 				{
-					SetCurrentMember(typeMember);
+					CurrentMember = typeMember;
 					if (GetOptions().BlankLinesBetweenMembers)
 					{
-						GetOutput().WriteLine();
+						Output.WriteLine();
 					}
-					GenerateCommentStatements(GetCurrentMember().Comments);
+					GenerateComments(CurrentMember.Comments);
 					if (constructor.LinePragma != null)
 					{
 						StartLinePragma(constructor.LinePragma);
@@ -1043,12 +1043,12 @@ namespace App.Resources
 				System.CodeDom.CodeSnippetTypeMember snippet = typeMember as System.CodeDom.CodeSnippetTypeMember;
 				if (snippet != null)
 				{
-					SetCurrentMember(typeMember);
+					CurrentMember = typeMember;
 					if (GetOptions().BlankLinesBetweenMembers)
 					{
-						GetOutput().WriteLine();
+						Output.WriteLine();
 					}
-					GenerateCommentStatements(GetCurrentMember().Comments);
+					GenerateComments(CurrentMember.Comments);
 					if (snippet.LinePragma != null)
 					{
 						StartLinePragma(snippet.LinePragma);
@@ -1073,7 +1073,7 @@ namespace App.Resources
 				{
 					if (GetOptions().BlankLinesBetweenMembers)
 					{
-						GetOutput().WriteLine();
+						Output.WriteLine();
 					}
 					GenerateNestedType(nested);
 				}
@@ -1085,14 +1085,14 @@ namespace App.Resources
 		/// Types are generated twice: pass 1 writes declarations, pass 2 writes qualified member
 		/// definitions; memberLevel is reset between passes.
 		/// </summary>
-		protected override void GenerateNamespace2(System.CodeDom.CodeNamespace a)
+		protected override void GenerateNamespace(System.CodeDom.CodeNamespace a)
 		{
-			GenerateCommentStatements(a.Comments);
+			GenerateComments(a.Comments);
 			GenerateNamespaceStart(a);
 			WriteNamespaceHeader(a);
-			GetOutput().WriteLine();
+			Output.WriteLine();
 			GenerateImports(a);
-			GetOutput().WriteLine();
+			Output.WriteLine();
 			currentPass = 1;
 			GenerateTypes(a);
 			currentPass = 2;
@@ -1101,15 +1101,15 @@ namespace App.Resources
 			GenerateNamespaceEnd(a);
 		}
 
-		protected override void WriteFloatLiteral(float a)
+		protected override void GenerateFloat(float a)
 		{
 			string str = a.ToString(CultureInfo.InvariantCulture);
-			GetOutput().WriteLiteral(str);
+			Output.WriteLiteral(str);
 			// A suffix is appended only when the invariant-culture text contains the separator
 			// searched for, so whole values such as 2 get no suffix.
 			if (str.IndexOf(StringTable.SegmentAt106Len2()) >= 0)
 			{
-				GetOutput().WriteLiteral(StringTable.LookupString286Of2());
+				Output.WriteLiteral(StringTable.LookupString286Of2());
 			}
 		}
 
@@ -1117,34 +1117,34 @@ namespace App.Resources
 		{
 			WriteTypeAccess(a.TypeAttributes);
 			WriteTypeKind(a.TypeAttributes,a.IsStruct,a.IsEnum);
-			WriteIdentifier(a.Name,a.UserData[UserDataKey.keyLane],false);
-			GetOutput().WriteLine(StringTable.ExtraString01());
+			OutputIdentifier(a.Name,a.UserData[UserDataKey.keyLane],false);
+			Output.WriteLine(StringTable.ExtraString01());
 		}
 
-		protected override void GenerateParameter(CodeWhileStatement a)
+		protected override void GenerateParameter(IfStatementSource a)
 		{
-			GetOutput().WriteKeyword(StringTable.LookupString1698Of14());
-			GetOutput().Write(StringTable.DecodeTextAt380Len2());
+			Output.WriteKeyword(StringTable.LookupString1698Of14());
+			Output.Write(StringTable.DecodeTextAt380Len2());
 			GenerateExpression(a.GetCondition());
-			GetOutput().Write(StringTable.DecodeTextAt394Len2());
-			WriteOpeningBrace();
+			Output.Write(StringTable.DecodeTextAt394Len2());
+			OutputStartingBrace();
 			int jj = GetIndent();
 			SetIndent(jj+1);
-			GenerateStatements(a.GetStatements());
+			GenerateStatements(a.GetTrueStatements());
 			// The else keyword and statements are written inside the same braces at one deeper
 			// level, and that level is restored before the single closing text.
-			if(a.GetElseStatements().Count > 0)
+			if(a.GetFalseStatements().Count > 0)
 			{
-				GetOutput().WriteKeyword(StringTable.LookupString21194Of16());
+				Output.WriteKeyword(StringTable.LookupString21194Of16());
 				jj = GetIndent();
 				SetIndent(jj+1);
-				GenerateStatements(a.GetElseStatements());
+				GenerateStatements(a.GetFalseStatements());
 				jj = GetIndent();
 				SetIndent(jj-1);
 			}
 			jj = GetIndent();
 			SetIndent(jj-1);
-			GetOutput().WriteLine(StringTable.SegmentAt178Len2());
+			Output.WriteLine(StringTable.SegmentAt178Len2());
 		}
 		
 	}

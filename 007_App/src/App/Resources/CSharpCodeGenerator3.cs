@@ -10,7 +10,7 @@ using CodeModel;
 namespace App.Resources
 {	
 	[System.Reflection.DefaultMember("Item")]
-	internal class CSharpCodeGenerator3 : CodeGeneratorBase
+	internal partial class CSharpCodeGenerator3 : CodeGeneratorBase
 	{
 		private const int MaxLineLength = 80;
 		private const GeneratorSupport Supports =
@@ -88,7 +88,7 @@ namespace App.Resources
 			Output.WriteLine();
 
 			int numCount;
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
 			if (!preChecked)
 				IsInsideMethod = true;
@@ -124,13 +124,13 @@ namespace App.Resources
 						Output.TabsEnabled = false;
 					if (!preChecked)
 						IsInsideMethod = false;
-					OutputArrayInitializer(((NestedStatement)expression).Statements());
+					OutputArrayInitializer(((NestedStatement)expression).GetStatements());
 				}
 				else
 				{
 					// Only expression statements carry an expression. Other statement kinds give
 					// null and get no prefix token.
-					ExpressionNode codeExpression = (expression.Kind() == StatementKind.Expression) ? ((CodeExpressionStatement)expression).Expression() : null;
+					ExpressionNode codeExpression = (expression.Kind() == StatementKind.Expression) ? ((CodeExpressionStatement)expression).GetExpression() : null;
 					// Primitives, array creations and snippets are written bare. Any other
 					// expression gets a prefix token first.
 					if (codeExpression != null
@@ -147,7 +147,7 @@ namespace App.Resources
 				IsInsideMethod = false;
 			// Indent is read again rather than reusing the saved value, so the method steps back
 			// exactly one level from wherever nested output left it.
-			indent = Indent;
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			Output.WriteLine();
 			Output.Write((string)StringTable.SegmentAt178Len2());
@@ -287,7 +287,7 @@ namespace App.Resources
 			{
 				TypeSymbol decl = b != null
 				  && b is SymbolSource ?
-				  ((SymbolSource)b).DeclaringType()
+				  ((SymbolSource)b).GetDeclaringType()
 				  :
 				  null;
 				bool isExplicit = decl != null && decl.IsInterface();
@@ -299,10 +299,10 @@ namespace App.Resources
 					ParameterSource cf = b as ParameterSource;
 					if(cf != null)
 					{
-						AttributeSource[] cats = cf.GetSources();
+						AttributeSource[] cats = cf.GetAccessors();
 						if(cats != null && cats.Length > 0)
 						{
-							decm = cats[0].Definition;
+							decm = cats[0].Method;
 						}
 					}
 				}
@@ -364,13 +364,13 @@ namespace App.Resources
         {
 			Output.WriteKeyword((string)StringTable.DoLoopStartText());
 			Output.WriteLine();
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
-			OutputStatements(a.Statements());
-			indent = Indent;
+			GenerateStatements(a.GetStatements());
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			Output.WriteKeyword((string)StringTable.DoLoopWhileText());
-			GenerateExpression(a.Condition());
+			GenerateExpression(a.GetCondition());
 			Output.WriteLine();
 		}
 
@@ -378,11 +378,11 @@ namespace App.Resources
             (CodeUsingStatement a)
         {
 			Output.WriteKeyword((string)StringTable.UsingStartText());
-			GenerateExpression(a.Resource());
-			int indent = Indent;
+			GenerateExpression(a.GetResource());
+			int indent = GetIndent();
 			SetIndent(indent + 1);
-			OutputStatements(a.Statements());
-			indent = Indent;
+			GenerateStatements(a.GetStatements());
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			
 			Output.WriteLine((string)StringTable.UsingEndText());
@@ -392,10 +392,10 @@ namespace App.Resources
             (CodeReturnStatement a)
         {
 			Output.WriteKeyword((string)StringTable.ReturnKeywordText());
-			if (a.Expression() != null) 
+			if (a.GetExpression() != null) 
 			{
 				Output.Write((string)StringTable.DecodeTextAt36Len2());
-				GenerateExpression(a.Expression());
+				GenerateExpression(a.GetExpression());
 			}
 			Output.WriteLine();
 		}
@@ -408,8 +408,8 @@ namespace App.Resources
             (CodeArrayCreateExpression e)
         {
 			bool nullAttr =
-				CodeConverter.IsNullableReference(e.CreateType());
-			CodeExpressionList prmtr = e.Initializers();
+				CodeConverter.IsNullableReference(e.GetCreateType());
+			CodeExpressionList prmtr = e.GetInitializers();
 						
 			if (!nullAttr) 
 			{
@@ -417,12 +417,12 @@ namespace App.Resources
 				Output.WriteKeyword((string)StringTable.NewKeywordText());
 				// The return value is discarded. The call is repeated just below, where its result
 				// is used.
-				e.SizeExpression();
+				e.GetSizeExpression();
 				
 				// A size is passed only when there are no initializers. The explicit size
 				// expression is preferred, and the numeric Size is used otherwise.
-				OutputCreateType(e.CreateType(), (e.Initializers() == null || e.Initializers().Count == 0) 
-					? ( e.SizeExpression() != null ? (object)e.SizeExpression() : new CodePrimitiveExpression((object)e.Size()) ) : null);
+				OutputCreateType(e.GetCreateType(), (e.GetInitializers() == null || e.GetInitializers().Count == 0) 
+					? ( e.GetSizeExpression() != null ? (object)e.GetSizeExpression() : new CodePrimitiveExpression((object)e.GetSize()) ) : null);
 			}
 			if (prmtr.Count > 0) 
 			{
@@ -431,11 +431,11 @@ namespace App.Resources
 				// of eight given to OutputExpressionList below.
 				if(prmtr.Count > 8)
 					Output.WriteLine();
-				int indent = Indent;
+				int indent = GetIndent();
 				SetIndent(indent + 1);
-				OutputCreateType(e.CreateType(), prmtr);
-				this.OutputExpressionList(prmtr, false, 8, e.CreateType());
-				indent = Indent;
+				OutputCreateType(e.GetCreateType(), prmtr);
+				this.OutputExpressionList(prmtr, false, 8, e.GetCreateType());
+				indent = GetIndent();
 				SetIndent(indent - 1);
 				if(prmtr.Count > 8)
 					Output.WriteLine();
@@ -447,12 +447,12 @@ namespace App.Resources
             (CodeObjectCreateExpression  a)
         {
 			Output.WriteKeyword((string)StringTable.NewKeywordText());
-			OutputType(a.DelegateType());
+			OutputType(a.GetCreateType());
 			Output.Write((string)StringTable.DecodeTextAt380Len2());
 			Output.WriteKeyword((string)StringTable.DecodeAt26398Len20());
-			GenerateExpression(a.TargetObject());
+			GenerateExpression(a.GetTargetObject());
 			Output.Write((string)StringTable.SegmentAt106Len2());
-			OutputIdentifier(a.MethodName(), null, true);		
+			OutputIdentifier(a.GetMemberName(), null, true);		
 		
 			Output.Write((string)StringTable.DecodeTextAt394Len2());
 		}
@@ -464,13 +464,13 @@ namespace App.Resources
         protected override void GenerateAssignment
             (CodeDelegateInvokeExpression a)
         {
-			if(a.TargetObject() != null
+			if(a.GetTargetObject() != null
 				&& !inDefaultValue)
 			{
-				GenerateExpression(a.TargetObject());
+				GenerateExpression(a.GetTargetObject());
 				Output.Write((string)StringTable.SegmentAt106Len2());
 			}
-			string sVarRef = a.MemberName();
+			string sVarRef = a.GetMemberName();
 			SourceMetadata nRef = a.UserData[UserDataKey.Source] as SourceMetadata;
 			// When NeedsEscape is true, a prefix is put before the name to escape a name that
 			// clashes with a keyword.
@@ -500,7 +500,7 @@ namespace App.Resources
                 && !IsInsideProperty)
 			{
 				CodePropertyDeclaration cgr = CurrentMember as CodePropertyDeclaration;
-				if(cgr.Accessors().Count > 0)
+				if(cgr.GetAccessors().Count > 0)
 				{
                     TypeDefinition at
                       = (cgr.UserData[UserDataKey.Definition] as
@@ -508,17 +508,17 @@ namespace App.Resources
 					string nCtorAssign = null;
                     if (at != null)
 					{
-                        CustomAttribute[] cts = at.GetCustomAttributes();
+                        CodeModel.CustomAttribute[] cts = at.GetCustomAttributes();
 						if(cts != null && cts.Length > 0)
                             nCtorAssign = cts[cts.Length - 1].GetName();
 					}
-					if(nCtorAssign == a.VariableName())
+					if(nCtorAssign == a.GetVariableName())
 					{
 						GenerateTryCatch(null);
 					}
 					else
 					{
-						OutputIdentifier(a.VariableName(), a.UserData[UserDataKey.Source], false);
+						OutputIdentifier(a.GetVariableName(), a.UserData[UserDataKey.Source], false);
 					}
 				}
 				else 
@@ -528,7 +528,7 @@ namespace App.Resources
 			}
 			else
 			{
-				OutputIdentifier(a.VariableName(), 
+				OutputIdentifier(a.GetVariableName(), 
 					a.UserData[UserDataKey.Source], false);
 			}
 		}
@@ -536,14 +536,14 @@ namespace App.Resources
         protected override void GenerateMethodInvoke
             (ConstructorInvoke a)
         {
-			if(a.TargetObject() != null)
-				GenerateExpression(a.TargetObject());
+			if(a.GetTargetObject() != null)
+				GenerateExpression(a.GetTargetObject());
 
 			// Variable references are skipped. Other targets whose symbol name starts with a fixed
 			// prefix get an extra member reference appended before the argument list.
-			if (a.TargetObject() != null && !(a.TargetObject() is VariableReference))
+			if (a.GetTargetObject() != null && !(a.GetTargetObject() is VariableReference))
 			{
-                TypeSymbol dec = a.TargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
+                TypeSymbol dec = a.GetTargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
 				if(dec != null && dec.GetName().StartsWith((string)StringTable.DecodeTextAt94Len26()))
 				{
 					Output.Write((string)StringTable.SegmentAt106Len2());
@@ -553,7 +553,7 @@ namespace App.Resources
 			Output.Write((string)StringTable.DecodeTextAt380Len2());
 			bool defaultDontAddinLine=true; 
 
-			foreach (CodeExpression input in a.Arguments()) 
+			foreach (CodeExpression input in a.GetArguments()) 
 			{	
 				if(defaultDontAddinLine)
 					defaultDontAddinLine=false;
@@ -567,10 +567,10 @@ namespace App.Resources
         protected override void GenerateCast
             (CodeArrayIndexerExpression a)
         {
-			GenerateExpression(a.TargetObject());
-			if (a.TargetObject() != null)
+			GenerateExpression(a.GetTargetObject());
+			if (a.GetTargetObject() != null)
 			{
-                TypeSymbol dec = a.TargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
+                TypeSymbol dec = a.GetTargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
 				// This is an exact name match, where the invocation case above uses a prefix
 				// match.
 				if(dec != null && dec.GetName() == (string)StringTable.DecodeTextAt94Len26())
@@ -582,7 +582,7 @@ namespace App.Resources
 			Output.Write((string)StringTable.DecodeTextAt380Len2());
 			bool defaultDontAddinLine=true; 
 
-			foreach (CodeExpression input in a.Indices()) 
+			foreach (CodeExpression input in a.GetIndices()) 
 			{	
 				if(defaultDontAddinLine)
 					defaultDontAddinLine=false;
@@ -596,21 +596,21 @@ namespace App.Resources
         protected override void GenerateThrow
             (SnippetExpression a)
         {
-			Output.Write(a.Text());
+			Output.Write(a.GetText());
 		}
 
-        protected override void GenerateAttributeList
+        protected override void GenerateCallExpression
             (AttributeList a)
         {
-			GenerateOperatorExpression(a.Target());
-            TypeSymbol d = a.Arguments().Count == 0 ?
-				(a.Target().UserData[UserDataKey.Symbol] as TypeSymbol) : null;
+			GenerateOperatorExpression(a.GetMethod());
+            TypeSymbol d = a.GetArguments().Count == 0 ?
+				(a.GetMethod().UserData[UserDataKey.Symbol] as TypeSymbol) : null;
 			// An empty argument list is still written in brackets when the target resolves to an
 			// enum symbol.
-			if (a.Arguments().Count > 0 || d != null && d is EnumSymbol)
+			if (a.GetArguments().Count > 0 || d != null && d is EnumSymbol)
 			{
 				Output.Write((string)StringTable.DecodeTextAt380Len2());
-				OutputExpressionList(a.Arguments());
+				OutputExpressionList(a.GetArguments());
 				Output.Write((string)StringTable.DecodeTextAt394Len2());
 			}
 		}
@@ -618,24 +618,24 @@ namespace App.Resources
         protected override void GenerateOperatorExpression
             (AttributeArgument a)
         {
-			if (a.TargetObject() != null) 
+			if (a.GetTargetObject() != null) 
 			{	
-				if (a.TargetObject() is AttributeArgument)
+				if (a.GetTargetObject() is AttributeArgument)
 				{
 					Output.Write((string)StringTable.DecodeTextAt380Len2());
-					GenerateExpression(a.TargetObject());
+					GenerateExpression(a.GetTargetObject());
 					Output.Write((string)StringTable.DecodeTextAt394Len2());
 				}
-				else if(Output == null || a.TargetObject().Kind()!=ExpressionKind.ThisReference)
+				else if(Output == null || a.GetTargetObject().Kind()!=ExpressionKind.ThisReference)
 				{
 					// While the fixed-name method's body is being written, this flag is set. For
 					// the two cast method names it rewrites the target as a cast to the first base
 					// type with the given name. The rewrite changes the expression tree in place.
 					if (IsEmittingTypeAttributes)
 					{
-						if(a.MemberName() == (string)StringTable.CastMethodNameText1() || a.MemberName() == (string)StringTable.CastMethodNameText2())
+						if(a.GetMemberName() == (string)StringTable.CastMethodNameText1() || a.GetMemberName() == (string)StringTable.CastMethodNameText2())
 						{
-                            TypeSymbol deCtt = a.TargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
+                            TypeSymbol deCtt = a.GetTargetObject().UserData[UserDataKey.Symbol] as TypeSymbol;
                             ExecutableSymbol nRef = deCtt as ExecutableSymbol;
 							
 							if(nRef != null)
@@ -660,7 +660,7 @@ namespace App.Resources
 									{
 										if(nResult[i].GetName() == (string)StringTable.CastTargetTypeNameText())
 										{
-                                            CodeCastExpression itemR = new CodeCastExpression(Provider.ConvertTypeReference(nResult[i], (SymbolSource)null), a.TargetObject());
+                                            CodeCastExpression itemR = new CodeCastExpression(Provider.ConvertTypeReference(nResult[i], (SymbolSource)null), a.GetTargetObject());
 											a.SetTargetObject(itemR);
 											break;															
 										}
@@ -670,14 +670,14 @@ namespace App.Resources
 						}
 					}
 
-					GenerateExpression(a.TargetObject());
+					GenerateExpression(a.GetTargetObject());
 					Output.Write((string)StringTable.SegmentAt106Len2());
 				}
 			}
-			OutputIdentifier(a.MemberName(), a.UserData[UserDataKey.Source],
+			OutputIdentifier(a.GetMemberName(), a.UserData[UserDataKey.Source],
 				true);
 
-			if ((a.TypeParameters().Count > 0)) 
+			if ((a.GetTypeArguments().Count > 0)) 
 			{
 				OutputTypeParameters(a);
 			}		
@@ -686,23 +686,23 @@ namespace App.Resources
         protected override void GenerateCatch
             (CodeIndexerReference a)
         {
-			if (a.TargetObject() != null) 
+			if (a.GetTargetObject() != null) 
 			{	
-				if (a.TargetObject() is CodePropertyReference)
+				if (a.GetTargetObject() is VariableReference)
 				{
-					GeneratePropertyReference((CodePropertyReference)a.TargetObject());
+					GenerateLabel((VariableReference)a.GetTargetObject());
 				}
 				else
 				{
 					bool perfGenerate = true;
-					CodeDelegateInvokeExpression nSeek = a.TargetObject() as CodeDelegateInvokeExpression;
+					CodeDelegateInvokeExpression nSeek = a.GetTargetObject() as CodeDelegateInvokeExpression;
 					// For a member access on an event member, the name is matched, after removing
 					// a fixed suffix, against the members of the target's type. The first match is
 					// written as a navigable identifier in place of the whole target expression.
-					if(nSeek != null && nSeek.TargetObject() is EventMember)
+					if(nSeek != null && nSeek.GetTargetObject() is EventMember)
 					{
-                        TypeSymbol deCtt = nSeek.TargetObject() != null ?
-							nSeek.TargetObject().UserData[UserDataKey.Symbol]
+                        TypeSymbol deCtt = nSeek.GetTargetObject() != null ?
+							nSeek.GetTargetObject().UserData[UserDataKey.Symbol]
 							as TypeSymbol : null;
 						if(deCtt != null)
 						{
@@ -710,13 +710,13 @@ namespace App.Resources
 							if(itemD != null && itemD.Length > 0)
 							{
 								string baseCtorReference = 
-									nSeek.MemberName() != null ? 
-									( nSeek.MemberName().EndsWith(
+									nSeek.GetMemberName() != null ? 
+									( nSeek.GetMemberName().EndsWith(
 									(string)StringTable.DecodeAt4818Len10() )
-									? nSeek.MemberName().Substring(0, 
-									nSeek.MemberName().Length -  ((string)StringTable.DecodeAt4818Len10()).Length )
-									: nSeek.MemberName())
-									: nSeek.MemberName();
+									? nSeek.GetMemberName().Substring(0, 
+									nSeek.GetMemberName().Length -  ((string)StringTable.DecodeAt4818Len10()).Length )
+									: nSeek.GetMemberName())
+									: nSeek.GetMemberName();
 								foreach(MemberSymbolEntry expression in itemD)
 								{
 									string x = expression.GetName();
@@ -733,13 +733,13 @@ namespace App.Resources
 						}
 					}
 					if(perfGenerate)
-						GenerateExpression(a.TargetObject());
+						GenerateExpression(a.GetTargetObject());
 				}
 			}
-			if (a.Indices().Count > 0) 
+			if (a.GetIndices().Count > 0) 
 			{
 				Output.Write((string)StringTable.DecodeTextAt380Len2());
-				OutputExpressionList(a.Indices());
+				OutputExpressionList(a.GetIndices());
 				Output.Write((string)StringTable.DecodeTextAt394Len2());
 			}
 		}
@@ -747,58 +747,58 @@ namespace App.Resources
         protected override void GenerateGoto
             (ArrayCreate  a)
         {
-			bool isStructArray = CodeConverter.IsNullableReference(a.ElementType());
+			bool isStructArray = CodeConverter.IsNullableReference(a.GetCreateType());
 			// Values with the marshal flag, rank 0 and at most one value are written as that
 			// single value, or as null when there are none, with no creation syntax at all.
-			if (CodeConverter.HasMarshalFlag(a.ElementType()) && a.ElementType().ArrayRank == 0 && a.Values().Count <= 1)
+			if (CodeConverter.HasMarshalFlag(a.GetCreateType()) && a.GetCreateType().ArrayRank == 0 && a.GetArguments().Count <= 1)
 			{
-				GenerateExpression(a.Values().Count == 1
-					? a.Values().ItemAt(0)
+				GenerateExpression(a.GetArguments().Count == 1
+					? a.GetArguments().ItemAt(0)
 					: new CodePrimitiveExpression((object)null));
 				return;
 			}
 			Output.WriteKeyword((string)StringTable.NewKeywordText());
 			// A ranked array with no values gets the type followed by empty bounds, and nothing
 			// else.
-			if (a.ElementType().ArrayRank > 0 
-				&& a.Values().Count == 0)
+			if (a.GetCreateType().ArrayRank > 0 
+				&& a.GetArguments().Count == 0)
 			{
-				OutputCreateType(a.ElementType(), (object)a.Values());
+				OutputCreateType(a.GetCreateType(), (object)a.GetArguments());
 				Output.Write((string)StringTable.EmptyArrayBoundsText());
 				return;
 			}
 			else 
 			{
 				if(!isStructArray)
-					OutputCreateType(a.ElementType(), (object)a.Values());
-				else if(a.Values().Count > 0) // если содержит данные
+					OutputCreateType(a.GetCreateType(), (object)a.GetArguments());
+				else if(a.GetArguments().Count > 0) // если содержит данные
 				{
-					if(a.ElementType().ArrayRank == 0)
+					if(a.GetCreateType().ArrayRank == 0)
 					{
 						Output.WriteKeyword((string)StringTable.StructNewText());
 					}
 					Output.Write((string)StringTable.SegmentAt174Len2());
-					OutputInitializerList(a.Values(), a.ElementType());
+					OutputInitializerList(a.GetArguments(), a.GetCreateType());
 					Output.Write((string)StringTable.SegmentAt178Len2());
 				}
 			}
-			if (!a.SkipInitializer() && a.InitializerStatements().Count > 0)
+			if (!a.SkipsInitializer() && a.GetInitializerStatements().Count > 0)
 			{
 				// Collection-initializer syntax is used only when every statement is marked
 				// synthetic. Otherwise object-initializer syntax is used, and only for rank 0.
-				if (AreAllItemsMarked(a.InitializerStatements()))
+				if (AreAllItemsMarked(a.GetInitializerStatements()))
 				  Output.WriteKeyword((string)StringTable.CollectionInitializerText());
-				else if(a.ElementType().ArrayRank == 0)
+				else if(a.GetCreateType().ArrayRank == 0)
 				  Output.WriteKeyword((string)StringTable.ObjectInitializerText());
 
-				OutputArrayInitializer(a.InitializerStatements());
+				OutputArrayInitializer(a.GetInitializerStatements());
 			}
 		}
 
         protected override void GenerateTypeDeclaration
             (CodeExpressionStatement a)
         {
-			GenerateExpression(a.Expression());
+			GenerateExpression(a.GetExpression());
 			// Inside a method, the caller controls line breaks, so none is written here.
 			if (!IsInsideMethod)
 				Output.WriteLine();
@@ -819,19 +819,19 @@ namespace App.Resources
         protected override void GenerateProperty
             (ReturnStatementSource a)
         {
-			if (a.Kind() == ExitKind.TryStart) 
+			if (a.GetExitKind() == ExitKind.TryStart) 
 			{
 				Output.WriteKeyword((string)StringTable.ExitPrefixText());
 			}
 
 			Output.WriteKeyword((string)StringTable.ExitKeywordText());
-			if (a.Kind() == ExitKind.CatchStart) 
+			if (a.GetExitKind() == ExitKind.CatchStart) 
 			{
 				Output.WriteKeyword((string)StringTable.ExitSuffixText());
 			}
-			else if(a.Expression() != null ) 
+			else if(a.GetExpression() != null ) 
 			{
-				GenerateExpression(a.Expression());
+				GenerateExpression(a.GetExpression());
 			}
 			Output.WriteLine();
 		}
@@ -847,12 +847,12 @@ namespace App.Resources
 
 			Output.WriteLine();
 			StatementBlock catches;
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
-			OutputStatements(a.TryStatements());
-			indent = Indent;
+			GenerateStatements(a.GetTryStatements());
+			indent = GetIndent();
 			SetIndent(indent - 1);
-			catches = a.CatchClauses();
+			catches = a.GetCatchClauses();
 			if (catches.Count > 0)
 			{
 				foreach (CatchClauseSource cccc in catches)
@@ -860,30 +860,30 @@ namespace App.Resources
 					Output.WriteKeyword((string)StringTable.DecodeAt1490Len12());
 					// The exception type and local name are written only when the clause has both
 					// a non-empty name and a body. Otherwise only the bare keyword is written.
-					if(cccc.CatchExceptionType()!=null
-							&& cccc.LocalName()!=null
-							&& cccc.LocalName()!=string.Empty
-							&&  cccc.Statements().Count > 0 )
+					if(cccc.GetCatchType()!=null
+							&& cccc.GetVariableName()!=null
+							&& cccc.GetVariableName()!=string.Empty
+							&&  cccc.GetStatements().Count > 0 )
 							OutputTypeNamePair(
-								cccc.CatchExceptionType(), cccc.LocalName(), null
+								cccc.GetCatchType(), cccc.GetVariableName(), null
 								);
 					Output.WriteLine();
-					indent = Indent;
+					indent = GetIndent();
 					SetIndent(indent + 1);
-					OutputStatements(cccc.Statements());
-					indent = Indent;
+					GenerateStatements(cccc.GetStatements());
+					indent = GetIndent();
 					SetIndent(indent - 1);
 				}
 			}
 			else
 			{
-				CodeStatementList stmt = a.FinallyStatements();
+				CodeStatementList stmt = a.GetFinallyStatements();
 				Output.WriteKeyword((string)StringTable.DecodeAt1070Len14());
 				Output.WriteLine();
-				indent = Indent;
+				indent = GetIndent();
 				SetIndent(indent + 1);
-				OutputStatements(stmt);
-				indent = Indent;
+				GenerateStatements(stmt);
+				indent = GetIndent();
 				SetIndent(indent - 1);
 			}
 			Output.WriteKeyword((string)StringTable.DecodeAt5464Len14());
@@ -898,16 +898,16 @@ namespace App.Resources
 			// creation whose method name is in the class's member table is dropped entirely.
 			if(IsCurrentClass())
 			{
-				CodeObjectCreateExpression created = a.Value() as CodeObjectCreateExpression;
+				CodeObjectCreateExpression created = a.GetValue() as CodeObjectCreateExpression;
 				if(created != null)
 				{
-                    TypeSymbol myTo = CurrentClass != null ? (CurrentClass.Symbol()
+                    TypeSymbol myTo = GetCurrentType() != null ? (GetCurrentType().GetSymbol()
 						as TypeSymbol) : null;
                     CSharpCodeGenerator3.MemberTable t = myTo != null ? GetMemberTable(myTo) : null;
 
 					if(t != null
 					   && t.MemberLookup().Contains(
-						   created.MethodName())
+						   created.GetMemberName())
 						)
 					{
 						CodeMethodDeclaration cs = CurrentMember as CodeMethodDeclaration;
@@ -921,9 +921,9 @@ namespace App.Resources
 
 			Output.WriteKeyword((string)StringTable.DecodeAt3330Len22());
 
-		    GenerateTargetExpression(a.Target());
+		    GenerateTargetExpression(a.GetTarget());
 			Output.Write((string)StringTable.SegmentAt416Len4());
-            e = a.Value() as AnonymousMethodExpression;
+            e = a.GetValue() as AnonymousMethodExpression;
 			// A one-statement anonymous method is written inline, as signature plus body, and no
 			// line break is added here.
 			if(e != null && e.Method != null 
@@ -935,7 +935,7 @@ namespace App.Resources
 				GenerateMemberSignature(e.Method , null , GeneratorFlags.Body);
 				return;
 			}
-			GenerateExpression(a.Value());
+			GenerateExpression(a.GetValue());
 			Output.WriteLine();
 		}
 
@@ -943,7 +943,7 @@ namespace App.Resources
             (GotoStatementSource a)
         {
 			Output.WriteKeyword((string)StringTable.DecodeAt14930Len10());
-			Output.WriteLine(a.Label());
+			Output.WriteLine(a.GetLabel());
 		}
 
         protected override void GenerateAttribute
@@ -951,14 +951,14 @@ namespace App.Resources
         {			
 			// Labels are written one indent level out from the code around them, and the level is
 			// restored afterwards.
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent - 1);
-			Output.Write(a.Label());
+			Output.Write(a.GetLabel());
 			Output.WriteLine((string)StringTable.DecodeAt396Len2());
-			indent = Indent;
+			indent = GetIndent();
 			SetIndent(indent + 1);
-			if(a.Statement() != null)
-				GenerateStatement(a.Statement());
+			if(a.GetStatement() != null)
+				GenerateStatement(a.GetStatement());
 		}
 
         protected override void GenerateTypeParameter
@@ -967,17 +967,17 @@ namespace App.Resources
 			if(!IsInsideMethod)
 				Output.WriteKeyword((string)StringTable.DecodeAt12764Len8());
 
-			if (a.InitExpression() != null && a.InitExpression().Kind() == ExpressionKind.ArrayCreate) 
+			if (a.GetInitExpression() != null && a.GetInitExpression().Kind() == ExpressionKind.ObjectCreate) 
 			{
-				ArrayCreate arrayItem = (ArrayCreate)a.InitExpression();
+				ArrayCreate arrayItem = (ArrayCreate)a.GetInitExpression();
 				
-				if (CodeConverter.HasMarshalFlag(arrayItem.ElementType()) && arrayItem.ElementType().ArrayRank == 0 && arrayItem.Values().Count <= 1)
+				if (CodeConverter.HasMarshalFlag(arrayItem.GetCreateType()) && arrayItem.GetCreateType().ArrayRank == 0 && arrayItem.GetArguments().Count <= 1)
 				{
-					OutputTypeNamePair(a.VariableType(), a.VariableName(),  a.UserData[UserDataKey.Source]);
-					if (arrayItem.Values().Count == 1)
+					OutputTypeNamePair(a.GetVariableType(), a.GetVariableName(),  a.UserData[UserDataKey.Source]);
+					if (arrayItem.GetArguments().Count == 1)
 					{
 						Output.Write((string)StringTable.DecodeAt20914Len6());
-						GenerateExpression(arrayItem.Values().Count == 1 ? arrayItem.Values().ItemAt(0) : 
+						GenerateExpression(arrayItem.GetArguments().Count == 1 ? arrayItem.GetArguments().ItemAt(0) : 
 							new CodePrimitiveExpression((object)null));
 					}
 				}
@@ -986,17 +986,17 @@ namespace App.Resources
 					// The full typed declaration is used when there are nested element types, live
 					// initializers or values. Otherwise the name is written with a type clause and
 					// the creation follows it.
-					if(arrayItem.ElementType().ArrayElementType != null 
-						|| !arrayItem.SkipInitializer() && arrayItem.InitializerStatements().Count > 0 
-						|| arrayItem.Values().Count > 0
+					if(arrayItem.GetCreateType().ArrayElementType != null 
+						|| !arrayItem.SkipsInitializer() && arrayItem.GetInitializerStatements().Count > 0 
+						|| arrayItem.GetArguments().Count > 0
 						)
 					{
-						OutputTypeNamePair(a.VariableType(), a.VariableName(),  a.UserData[UserDataKey.Source]);
+						OutputTypeNamePair(a.GetVariableType(), a.GetVariableName(),  a.UserData[UserDataKey.Source]);
 						Output.Write((string)StringTable.DecodeAt20914Len6());
 					}
 					else
 					{	
-						OutputIdentifier(a.VariableName(), a.VariableType().UserData[UserDataKey.Source], false);
+						OutputIdentifier(a.GetVariableName(), a.GetVariableType().UserData[UserDataKey.Source], false);
 						Output.WriteKeyword((string)StringTable.DecodeAt3616Len8());
 					}
 					GenerateExpression(arrayItem);
@@ -1004,11 +1004,11 @@ namespace App.Resources
 			}
 			else
 			{
-				OutputTypeNamePair(a.VariableType(), a.VariableName(),  a.UserData[UserDataKey.Source]);
-				if (a.InitExpression() != null)
+				OutputTypeNamePair(a.GetVariableType(), a.GetVariableName(),  a.UserData[UserDataKey.Source]);
+				if (a.GetInitExpression() != null)
 				{
 					Output.Write((string)StringTable.DecodeAt20914Len6());
-					GenerateExpression(a.InitExpression());
+					GenerateExpression(a.GetInitExpression());
 				}
 			}
 			if(!IsInsideMethod)
@@ -1047,7 +1047,7 @@ namespace App.Resources
 				OutputAttributes(a.CustomAttributes, false);
 			}
 			if(!IsCurrentInterface())
-			  OutputTypeAttributes(a.Attributes, a.Symbol());
+			  OutputMemberAccess(a.Attributes, a.GetSymbol());
 			Output.WriteKeyword((string)StringTable.DecodeAt12654Len12());
 			OutputMemberType(a.Type, a);
 			Output.WriteLine();
@@ -1077,9 +1077,9 @@ namespace App.Resources
 			}
 			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			string mName = a.Name;
-            string retType = a.Symbol() != null ? a.Symbol().GetName() : null;
-            TypeDefinition nRef = a.Symbol() != null
-                  ? a.Symbol() as TypeDefinition : null;
+            string retType = a.GetSymbol() != null ? a.GetSymbol().GetName() : null;
+            TypeDefinition nRef = a.GetSymbol() != null
+                  ? a.GetSymbol() as TypeDefinition : null;
 			
             bool localImpl=nRef != null && nRef.IsPrivateImplementation();
 			
@@ -1107,13 +1107,13 @@ namespace App.Resources
 			// return value.
 			bool isVoidReturn = a.ReturnType.BaseType.Length == 0 || String.Compare(a.ReturnType.BaseType, typeof(void).FullName, true, CultureInfo.InvariantCulture) == 0;
 
-            TypeDefinition virt = a.Symbol() as TypeDefinition;
+            TypeDefinition virt = a.GetSymbol() as TypeDefinition;
 
 			if (c==GeneratorFlags.Full)
 			{
 				if (!IsCurrentInterface())
 				{
-					OutputTypeAttributes(a.Attributes, a.Symbol());
+					OutputMemberAccess(a.Attributes, a.GetSymbol());
 
 					if(a.PrivateImplementationType == null && !localImpl)
 					{
@@ -1132,7 +1132,7 @@ namespace App.Resources
 							OutputVirtualModifier(a.Attributes);
 						}
 						
-						GenerateMemberAttributes(a.Attributes, a.Symbol());
+						GenerateMemberAttributes(a.Attributes, a.GetSymbol());
 					}
 				}
 				else if(a.ImplementationTypes.Count == 0)
@@ -1147,7 +1147,7 @@ namespace App.Resources
 				
 				this.OutputIdentifier(a.Name, virt, false);
 
-                if (a.TypeParameters().Count > 0)
+                if (a.GetTypeParameters().Count > 0)
                 {
                     OutputTypeParameters(a);
                 }
@@ -1245,7 +1245,7 @@ namespace App.Resources
 						this.OutputIdentifier(retType, a.PrivateImplementationType.UserData[UserDataKey.Source], true);
 					}
 
-					currentSymbol = CurrentClass != null ? CurrentClass.Symbol() as TypeSymbol : null;
+					currentSymbol = GetCurrentType() != null ? GetCurrentType().GetSymbol() as TypeSymbol : null;
 					tTemp = currentSymbol != null ? GetMemberTable(currentSymbol) : null;
                     // A method whose name is in the class's member table gets that expression
                     // appended as a default value. inDefaultValue is reset in finally, so an
@@ -1290,10 +1290,10 @@ namespace App.Resources
 							switch (us) 
 							{
 								case StatementKind.Expression:
-									nSingle=((CodeExpressionStatement)defCse).Expression();
+									nSingle=((CodeExpressionStatement)defCse).GetExpression();
 									break;
 								case StatementKind.Return:
-									nSingle=((ReturnStatementSource)defCse).Expression();
+									nSingle=((ReturnStatementSource)defCse).GetExpression();
 									break;
 							}
 						}
@@ -1327,7 +1327,7 @@ namespace App.Resources
 						Output.WriteKeyword((string)(isVoidReturn ? StringTable.DecodeAt86Len6() : StringTable.DecodeAt3308Len16()));
 						if(c==GeneratorFlags.LocalDeclaration)
 							this.OutputIdentifier(mName, virt, false);
-						if (a.TypeParameters().Count > 0)
+						if (a.GetTypeParameters().Count > 0)
 						{
 							OutputTypeParameters(a);
 						}
@@ -1346,7 +1346,7 @@ namespace App.Resources
 					}
 					Output.BeginBlock(a);
 					Output.WriteLine();
-					int indent = Indent;
+					int indent = GetIndent();
 					SetIndent(indent + 1);
 
 					// IsEmittingTypeAttributes is on only while the fixed-name method's statements
@@ -1357,14 +1357,14 @@ namespace App.Resources
 					try
 					{
 						if(a.HasProlog())
-							this.OutputProlog(a.Symbol());
-						OutputStatements(a.Statements);
+							this.OutputProlog(a.GetSymbol());
+						GenerateStatements(a.Statements);
 					}
 					finally
 					{
 						IsEmittingTypeAttributes = false;
 					}
-					indent = Indent;
+					indent = GetIndent();
 					SetIndent(indent - 1);
 					if(isVoidReturn)
 					{
@@ -1388,15 +1388,15 @@ namespace App.Resources
         protected override void GenerateLabel
             (VariableReference a)
         {
-			if (a.TargetObject() != null) 
+			if (a.GetTargetObject() != null) 
 			{
-				if(Output == null || a.TargetObject().Kind()!=ExpressionKind.ThisReference)
+				if(Output == null || a.GetTargetObject().Kind()!=ExpressionKind.ThisReference)
 				{
-					GenerateExpression(a.TargetObject());
+					GenerateExpression(a.GetTargetObject());
 					Output.Write((string)StringTable.SegmentAt106Len2());
 				}
 			}	
-			OutputIdentifier(a.VariableName(), a.UserData[UserDataKey.Source], true);
+			OutputIdentifier(a.GetMemberName(), a.UserData[UserDataKey.Source], true);
 		}
 
         protected override void GenerateMethod
@@ -1411,19 +1411,19 @@ namespace App.Resources
 			}
 			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			
-			OutputTypeAttributes(a.Attributes, ((CodeMethodDeclaration)a).Symbol());
+			OutputMemberAccess(a.Attributes, ((CodeMethodDeclaration)a).GetSymbol());
 			Output.WriteKeyword((string)StringTable.DecodeAt19826Len14());
 			/* описываем Параметры */
 			Output.Write((string)StringTable.DecodeTextAt380Len2());
 			this.OutputParameters(a.Parameters);
 			Output.Write((string)StringTable.DecodeTextAt394Len2());
 			CodeExpressionList baseArgs, chainedArgs;
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
 			Output.BeginBlock(a);
 			Output.WriteLine();
-			baseArgs = a.BaseConstructorArgs();
-			chainedArgs = a.ChainedConstructorArgs();
+			baseArgs = a.BaseArguments();
+			chainedArgs = a.ThisArguments();
 			// Chained constructor arguments win over base arguments; at most one initializer call
 			// is written.
 			if(chainedArgs.Count > 0)
@@ -1445,8 +1445,8 @@ namespace App.Resources
 				Output.Write((string)StringTable.DecodeTextAt394Len2());
 			}
 			Output.WriteLine();
-			OutputStatements(a.Statements);
-			indent = Indent;
+			GenerateStatements(a.Statements);
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			Output.WriteKeyword((string)StringTable.DecodeAt7008Len14());
 			Output.EndBlock();
@@ -1464,10 +1464,10 @@ namespace App.Resources
 			Output.Write((string)StringTable.DecodeAt17742Len4());
 			Output.BeginBlock(a);
 			Output.WriteLine();
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
-			OutputStatements(a.Statements);
-			indent = Indent;
+			GenerateStatements(a.Statements);
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			Output.WriteKeyword((string)StringTable.DecodeAt7008Len14());
 			Output.EndBlock();
@@ -1494,7 +1494,7 @@ namespace App.Resources
 					Output.WriteKeyword((string)StringTable.DecodeAt1384Len14());
 				}
 				del = (CodeInterfaceDeclaration)a;
-				if (del.DelegateReturnType().BaseType.Length > 0 && string.Compare(del.DelegateReturnType().BaseType, (string)StringTable.DecodeTextAt21478Len22(), true, CultureInfo.InvariantCulture) != 0)
+				if (del.GetReturnType().BaseType.Length > 0 && string.Compare(del.GetReturnType().BaseType, (string)StringTable.DecodeTextAt21478Len22(), true, CultureInfo.InvariantCulture) != 0)
 				{
 					Output.WriteKeyword((string)StringTable.DecodeAt8378Len36());
 				}
@@ -1504,16 +1504,16 @@ namespace App.Resources
 				}
 				OutputIdentifier(a.Name, a.UserData[UserDataKey.Source], false);
 				Output.Write((string)StringTable.DecodeTextAt380Len2());
-				OutputParameters(del.DelegateParameters());
+				OutputParameters(del.GetParameters());
 				Output.Write((string)StringTable.DecodeTextAt394Len2());
-				if (a.TypeParameters().Count > 0)
+				if (a.GetTypeParameters().Count > 0)
 				{
 					OutputTypeParameters(a);
 				}
-				if (del.DelegateReturnType().BaseType.Length > 0 && string.Compare(del.DelegateReturnType().BaseType, (string)StringTable.DecodeTextAt21478Len22(), true, CultureInfo.InvariantCulture) != 0)
+				if (del.GetReturnType().BaseType.Length > 0 && string.Compare(del.GetReturnType().BaseType, (string)StringTable.DecodeTextAt21478Len22(), true, CultureInfo.InvariantCulture) != 0)
 				{
 					Output.WriteKeyword((string)StringTable.DecodeAt3616Len8());
-					OutputType(del.DelegateReturnType());
+					OutputType(del.GetReturnType());
 				}
 			}
 			else if (a.IsEnum)
@@ -1563,7 +1563,7 @@ namespace App.Resources
 				{
 					OutputIdentifier(a.Name, a.UserData[UserDataKey.Source], false);
 				}
-				if (a.TypeParameters().Count > 0)
+				if (a.GetTypeParameters().Count > 0)
 				{
 					OutputTypeParameters(a);
 				}
@@ -1582,7 +1582,7 @@ namespace App.Resources
 				// type is a struct or interface, and the rest go in the implements clause.
 				if (!baseWritten || a.BaseTypes.Count != 1 || !(a.BaseTypes[0].BaseType == (string)StringTable.DecodeAt3830Len32()))
 				{
-					indent = Indent;
+					indent = GetIndent();
 					SetIndent(indent + 1);
 					foreach (CodeTypeReference baseType in a.BaseTypes)
 					{
@@ -1604,21 +1604,21 @@ namespace App.Resources
 						}
 						OutputType(baseType);
 					}
-					indent = Indent;
+					indent = GetIndent();
 					SetIndent(indent - 1);
 				}
 			}
 			// Leaves the indent raised one level. GenerateTypeEnd lowers it again.
 			Output.BeginBlock(a);
 			Output.WriteLine();
-			indent = Indent;
+			indent = GetIndent();
 			SetIndent(indent + 1);
 		}
 
         protected override void GenerateTypeEnd
             (CodeTypeDeclaration2 a)
         {
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent - 1);
 			// Delegates have no body, so no end keyword is written for them. The indent is still
 			// lowered.
@@ -1651,7 +1651,7 @@ namespace App.Resources
 			}
 		}
 
-        protected override void OutputNamespace
+        protected override void GenerateNamespace
             (System.CodeDom.CodeNamespace a)
         {
 			if (HasUserFlag(a, UserDataKey.NamespaceHeader, true))
@@ -1702,7 +1702,7 @@ namespace App.Resources
         {
 			if (a.Name != null && a.Name.Length > 0)
 			{
-				int indent = Indent;
+				int indent = GetIndent();
 				SetIndent(indent - 1);
 				Output.WriteKeyword((string)StringTable.DecodeAt23808Len26());
 				Output.EndBlock();
@@ -1792,28 +1792,28 @@ namespace App.Resources
         /// level, and the else branch two levels.
         /// </summary>
         protected override void GenerateParameter
-            (CodeWhileStatement  a)
+            (IfStatementSource  a)
         {
 			Output.WriteKeyword((string)StringTable.DecodeAt20550Len14());
 			// условие
-			GenerateExpression(a.Condition());
+			GenerateExpression(a.GetCondition());
 
-			int indent = Indent;
+			int indent = GetIndent();
 			SetIndent(indent + 1);
-			OutputStatements(a.TrueStatements());
+			GenerateStatements(a.GetTrueStatements());
 						
-			if(a.FalseStatements().Count > 0)
+			if(a.GetFalseStatements().Count > 0)
 			{
 				Output.WriteKeyword((string)StringTable.DecodeAt29562Len18());
 				Output.WriteLine();
-				indent = Indent;
+				indent = GetIndent();
 				SetIndent(indent + 1);
-				OutputStatements(a.FalseStatements());
-				indent = Indent;
+				GenerateStatements(a.GetFalseStatements());
+				indent = GetIndent();
 				SetIndent(indent - 1);
 			}
 			
-			indent = Indent;
+			indent = GetIndent();
 			SetIndent(indent - 1);
 			Output.WriteKeyword((string)StringTable.DecodeAt1522Len20());
 			Output.WriteLine();

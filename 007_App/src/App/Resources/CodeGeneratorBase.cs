@@ -12,7 +12,7 @@ namespace App.Resources
     {
         protected const int IndentWidth = 8;
         private CodeGeneratorOptions options;
-        private TypeDeclaration currentType;
+        private CodeTypeDeclaration2 currentType;
         private CodeNamespace currentNamespace;
         private CodeTypeMember currentMember;
         private bool isInTypeBody;
@@ -26,62 +26,41 @@ namespace App.Resources
         protected List<string> Keywords;
         protected CodeConverter Provider;
 
-        public abstract bool IsValidIdentifierExpression(ExpressionKind expression);
-        public abstract bool IsValidStatement(MemberReference statement);
-        protected abstract string NullToken();
-        protected abstract LanguageType GetLanguage();
         protected abstract bool SupportsFeature(GeneratorSupport support);
         protected abstract bool IsKeyword(string value);
         protected abstract string QuoteIdentifier(string value);
         protected abstract string EscapeString(string value);
-        protected abstract string GetTypeName(CodeTypeReference typeReference);
-        protected abstract void GenerateBlock(AttributeSpec element);
-        protected abstract void GenerateConditional(ArrayCreation element);
-        protected abstract void GenerateDelegateCall(ConditionalStatement element);
-        protected abstract void GenerateLoop(DelegateInvoke element);
-        protected abstract void GenerateAssignment(IndexerAccess element);
-        protected abstract void GenerateAssignmentStatement(AssignmentStatement element);
-        protected abstract void GenerateReturn(ObjectCreation element);
-        protected abstract void GenerateMethodInvoke(Lambda element);
-        protected abstract void GenerateCast(BinaryExpression element);
-        protected abstract void GenerateThrow(TypeOfExpression element);
-        protected abstract void GenerateCastExpression(CastExpression element);
-        protected abstract void GenerateOperatorExpression(ThisReference element);
-        protected abstract void GenerateBinaryOperator(NullLiteral element);
-        protected abstract void GenerateCatch(ParameterReference element);
-        protected abstract void GenerateGoto(VariableDeclaration element);
-        protected abstract void GenerateLabel(ReturnStatement element);
-        protected abstract void GenerateTryCatch(ThrowStatement element);
-        protected abstract void GenerateVariableReference(TryCatchStatement element);
-        protected abstract void GenerateTypeDeclaration(IterationStatement element);
-        protected abstract void GenerateEventReference(LabelStatement element);
+        protected abstract void GenerateBlock(CodeArrayCreateExpression element);
+        protected abstract void GenerateLoop(CodeObjectCreateExpression element);
+        protected abstract void GenerateAssignment(CodeDelegateInvokeExpression element);
+        protected abstract void GenerateVariableReference(CodeVariableReference element);
+        protected abstract void GenerateMethodInvoke(ConstructorInvoke element);
+        protected abstract void GenerateCast(CodeArrayIndexerExpression element);
+        protected abstract void GenerateThrow(SnippetExpression element);
+        protected abstract void GenerateCallExpression(AttributeList element);
+        protected abstract void GenerateOperatorExpression(AttributeArgument element);
+        protected abstract void GenerateCatch(CodeIndexerReference element);
+        protected abstract void GenerateGoto(ArrayCreate element);
+        protected abstract void GenerateTypeDeclaration(CodeExpressionStatement element);
+        protected abstract void GenerateEventReference(CodeReturnStatement element);
         protected abstract void GenerateComment(CodeComment comment);
         protected abstract void GenerateProperty(ReturnStatementSource element);
-        protected abstract void GenerateDelegate(IfStatementSource element);
         protected abstract void GenerateField(TryStatementSource element);
-        protected abstract void GenerateConstructor(ChainedCall element);
-        protected abstract void GenerateEnumMember(DefaultValue element);
-        protected abstract void GenerateEvent(ArrayIndexer element);
+        protected abstract void GenerateEnumMember(CodePropertyAssignment element);
         protected abstract void GenerateIndexer(GotoStatementSource element);
         protected abstract void GenerateAttribute(ExpressionStatementSource element);
-        protected abstract void GenerateInterfaceMember(AttributeDeclaration element);
-        protected abstract void GenerateParameter(AccessorBlock element);
         protected abstract void GenerateTypeParameter(DeclarationStatementSource element);
+        protected abstract void GenerateParameter(IfStatementSource element);
+        protected abstract void GenerateLabel(VariableReference element);
         protected abstract void StartLinePragma(CodeLinePragma linePragma);
         protected abstract void EndLinePragma(CodeLinePragma linePragma);
-        protected abstract void GenerateMethodSignature(MethodHeader header, TypeDeclaration type);
-        protected abstract void GenerateOperator(ConstructorHeader header);
         protected abstract void GenerateSnippetMember(CodeSnippetTypeMember member);
-        protected abstract void GenerateEntryPoint(EventMember member, TypeDeclaration type);
-        protected abstract void GenerateMemberSignature(FieldMember member, TypeDeclaration type, GeneratorFlags flags = GeneratorFlags.Default);
-        protected abstract void GenerateMemberBody(PropertyHeader header, TypeDeclaration type);
-        protected abstract void GenerateMethod(PropertyMember member, TypeDeclaration type);
-        protected abstract void GenerateTypeMember(MethodMember member);
-        protected abstract void GenerateTypeStart(TypeDeclaration type);
-        protected abstract void GenerateTypeEnd(TypeDeclaration type);
-        protected abstract void GenerateNamespaceStart(CodeNamespace ns);
+        protected abstract void GenerateMemberSignature(CodeMethodDeclaration member, CodeTypeDeclaration2 type, GeneratorFlags flags = GeneratorFlags.Default);
+        protected abstract void GenerateMethod(CodeConstructorDeclaration member, CodeTypeDeclaration2 type);
+        protected abstract void GenerateTypeMember(CodeStaticConstructorDeclaration member);
+        protected abstract void GenerateTypeStart(CodeTypeDeclaration2 type);
+        protected abstract void GenerateTypeEnd(CodeTypeDeclaration2 type);
         protected abstract void GenerateNamespaceEnd(CodeNamespace ns);
-        protected abstract void GenerateNamespaceImport(CodeNamespaceImport import);
         protected abstract void GenerateAttributes(CodeAttributeDeclarationCollection attributes);
         protected abstract void GenerateReturnTypeAttributes(CodeAttributeDeclarationCollection attributes);
         protected abstract string FormatName(string name);
@@ -93,22 +72,22 @@ namespace App.Resources
 
         protected bool IsCurrentClass()
         {
-            return ((this.currentType != null) && !(this.currentType is DelegateDeclaration)) && this.currentType.IsClass;
+            return ((this.currentType != null) && !(this.currentType is CodeInterfaceDeclaration)) && this.currentType.IsClass;
         }
 
         protected bool IsCurrentStruct()
         {
-            return ((this.currentType != null) && !(this.currentType is DelegateDeclaration)) && this.currentType.IsStruct;
+            return ((this.currentType != null) && !(this.currentType is CodeInterfaceDeclaration)) && this.currentType.IsStruct;
         }
 
         protected bool IsCurrentEnum()
         {
-            return ((this.currentType != null) && !(this.currentType is DelegateDeclaration)) && this.currentType.IsEnum;
+            return ((this.currentType != null) && !(this.currentType is CodeInterfaceDeclaration)) && this.currentType.IsEnum;
         }
 
         protected bool IsCurrentDelegate()
         {
-            return ((this.currentType != null) && (this.currentType is DelegateDeclaration));
+            return ((this.currentType != null) && (this.currentType is CodeInterfaceDeclaration));
         }
 
         public bool IsInTypeBody()
@@ -121,7 +100,7 @@ namespace App.Resources
         /// properties, entry point, methods, snippets, fields, events, remaining members, nested
         /// types, end. Changing the order changes the emitted text.
         /// </summary>
-        protected virtual void GenerateType(TypeDeclaration type)
+        protected virtual void GenerateType(CodeTypeDeclaration2 type)
         {
             this.currentType = type;
             this.GenerateComments(type.Comments);
@@ -129,7 +108,7 @@ namespace App.Resources
             // AttributesLast counts only when the key is present and holds true; a missing key
             // means attributes are written before the members.
             bool attributesLast = type.UserData.Contains(UserDataKey.AttributesLast) && ((bool) type.UserData[UserDataKey.AttributesLast]);
-            bool hasAttributes = this.CheckTypeAttributes(type.GetAttributes());
+            bool hasAttributes = this.CheckTypeAttributes(type.CustomAttributes);
             if (!attributesLast)
             {
                 // The flag is set only for the attribute pass, and the finally resets it even when
@@ -145,7 +124,7 @@ namespace App.Resources
                 }
             }
             this.GeneratePropertyMembers(type);
-            this.GenerateEntryPointMember(type);
+            this.GenerateTrailingMembers(type);
             this.GenerateMethodMembers(type);
             this.GenerateSnippetMembers(type);
             this.GenerateFields(type);
@@ -176,19 +155,19 @@ namespace App.Resources
         /// Writes every MethodMember of the type. A member that throws is written as two comment
         /// lines, the message and then the stack trace, and the loop goes on with the next member.
         /// </summary>
-        private void GenerateMethodMembers(TypeDeclaration type)
+        private void GenerateMethodMembers(CodeTypeDeclaration2 type)
         {
             bool flag = false;
             foreach (CodeTypeMember member in type.Members)
             {
                 try
                 {
-                    if (member is MethodMember)
+                    if (member is CodeStaticConstructorDeclaration)
                     {
                         this.currentMember = member;
                         if (this.options.BlankLinesBetweenMembers)
                         {
-                            this.Output().WriteLine();
+                            this.Output.WriteLine();
                         }
                         // The region is opened once, before the first method, and only inside a
                         // type body; flag records that it must be closed after the loop.
@@ -198,7 +177,7 @@ namespace App.Resources
                             flag = true;
                         }
                         this.GenerateComments(this.currentMember.Comments);
-                        MethodMember method = (MethodMember) member;
+                        CodeStaticConstructorDeclaration method = (CodeStaticConstructorDeclaration) member;
                         if (method.LinePragma != null)
                         {
                             this.StartLinePragma(method.LinePragma);
@@ -214,8 +193,8 @@ namespace App.Resources
                 }
                 catch (Exception exception)
                 {
-                    this.GenerateCommentText(new CommentText(StringTable.ErrorMessagePrefix() + exception.Message));
-                    this.GenerateCommentText(new CommentText(StringTable.StackTracePrefix() + ErrorUtils.ExceptionText.GetStackTrace(exception)));
+                    this.GenerateCommentText(new CommentNode(StringTable.ErrorMessagePrefix() + exception.Message));
+                    this.GenerateCommentText(new CommentNode(StringTable.StackTracePrefix() + DiagnosticsHost.ExceptionInfo.GetDetails(exception)));
                 }
             }
             // Closes the region only if one was opened, so a type with no methods writes no empty
@@ -232,11 +211,11 @@ namespace App.Resources
         /// </summary>
         protected void GenerateTypes(CodeNamespace ns)
         {
-            foreach (TypeDeclaration type in ns.Types)
+            foreach (CodeTypeDeclaration2 type in ns.Types)
             {
                 if (this.options.BlankLinesBetweenMembers)
                 {
-                    this.Output().WriteLine();
+                    this.Output.WriteLine();
                 }
                 this.GenerateCodeFromType(type, this.output, this.options);
             }
@@ -248,7 +227,7 @@ namespace App.Resources
         /// </summary>
         protected virtual void ValidateIdentifier(string value)
         {
-            if (!this.IsValidIdentifier(value))
+            if (!this.IsKeyword(value))
             {
                 throw new ArgumentException(StringTable.InvalidIdentifierMessage(), value);
             }
@@ -263,19 +242,19 @@ namespace App.Resources
         /// Writes every PropertyMember, grouped in one region like the methods, with the same
         /// error-to-comment handling per member.
         /// </summary>
-        private void GeneratePropertyMembers(TypeDeclaration type)
+        private void GeneratePropertyMembers(CodeTypeDeclaration2 type)
         {
             bool flag = false;
             foreach (CodeTypeMember member in type.Members)
             {
                 try
                 {
-                    if (member is PropertyMember)
+                    if (member is CodeConstructorDeclaration)
                     {
                         this.currentMember = member;
                         if (this.options.BlankLinesBetweenMembers)
                         {
-                            this.Output().WriteLine();
+                            this.Output.WriteLine();
                         }
                         if (!flag && this.IsInTypeBody())
                         {
@@ -283,7 +262,7 @@ namespace App.Resources
                             flag = true;
                         }
                         this.GenerateComments(this.currentMember.Comments);
-                        PropertyMember property = (PropertyMember) member;
+                        CodeConstructorDeclaration property = (CodeConstructorDeclaration) member;
                         if (property.LinePragma != null)
                         {
                             this.StartLinePragma(property.LinePragma);
@@ -291,10 +270,10 @@ namespace App.Resources
                         // Chained arguments are checked first; base arguments are checked only
                         // when there are no chained ones. The type definition comes from UserData
                         // and may be null when the key is missing or holds another type.
-                        if (property.ChainedArguments().Count > 0)
+                        if (property.ThisArguments().Count > 0)
                         {
                             CodeModel.TypeDefinition definition = property.UserData[UserDataKey.TypeDefinition] as CodeModel.TypeDefinition;
-                            Reporting.ArgumentChecker.Check(property.ChainedArguments(), definition, this.Provider);
+                            Reporting.ArgumentChecker.Check(property.ThisArguments(), definition, this.Provider);
                         }
                         else if (property.BaseArguments().Count > 0)
                         {
@@ -311,8 +290,8 @@ namespace App.Resources
                 }
                 catch (Exception exception)
                 {
-                    this.GenerateCommentText(new CommentText(StringTable.ErrorMessagePrefix() + exception.Message));
-                    this.GenerateCommentText(new CommentText(StringTable.StackTracePrefix() + ErrorUtils.ExceptionText.GetStackTrace(exception)));
+                    this.GenerateCommentText(new CommentNode(StringTable.ErrorMessagePrefix() + exception.Message));
+                    this.GenerateCommentText(new CommentNode(StringTable.StackTracePrefix() + DiagnosticsHost.ExceptionInfo.GetDetails(exception)));
                 }
             }
             if (flag)
@@ -325,7 +304,7 @@ namespace App.Resources
         /// Snippet members get no region. The try is inside the type test, so only snippets can
         /// produce error comments here.
         /// </summary>
-        private void GenerateSnippetMembers(TypeDeclaration type)
+        private void GenerateSnippetMembers(CodeTypeDeclaration2 type)
         {
             foreach (CodeTypeMember member in type.Members)
             {
@@ -336,7 +315,7 @@ namespace App.Resources
                         this.currentMember = member;
                         if (this.options.BlankLinesBetweenMembers)
                         {
-                            this.Output().WriteLine();
+                            this.Output.WriteLine();
                         }
                         this.GenerateComments(this.currentMember.Comments);
                         CodeSnippetTypeMember snippet = (CodeSnippetTypeMember) member;
@@ -352,8 +331,8 @@ namespace App.Resources
                     }
                     catch (Exception exception)
                     {
-                        this.GenerateCommentText(new CommentText(StringTable.ErrorMessagePrefix() + exception.Message));
-                        this.GenerateCommentText(new CommentText(StringTable.StackTracePrefix() + ErrorUtils.ExceptionText.GetStackTrace(exception)));
+                        this.GenerateCommentText(new CommentNode(StringTable.ErrorMessagePrefix() + exception.Message));
+                        this.GenerateCommentText(new CommentNode(StringTable.StackTracePrefix() + DiagnosticsHost.ExceptionInfo.GetDetails(exception)));
                     }
                 }
             }
@@ -364,14 +343,14 @@ namespace App.Resources
         /// property) whose name matches the table string. The break stops the loop after it is
         /// written.
         /// </summary>
-        private void GenerateEntryPointMember(TypeDeclaration type)
+        protected void GenerateTrailingMembers(CodeTypeDeclaration2 type)
         {
             bool flag = false;
             foreach (CodeTypeMember member in type.Members)
             {
                 try
                 {
-                    if (((member is FieldMember) && !(member is MethodMember)) && !(member is PropertyMember))
+                    if (((member is CodeMethodDeclaration) && !(member is CodeStaticConstructorDeclaration)) && !(member is CodeConstructorDeclaration))
                     {
                         this.currentMember = member;
                         // Members with any other name are skipped without output, so no blank line
@@ -382,7 +361,7 @@ namespace App.Resources
                         }
                         if (this.options.BlankLinesBetweenMembers)
                         {
-                            this.Output().WriteLine();
+                            this.Output.WriteLine();
                         }
                         if (!flag && this.IsInTypeBody())
                         {
@@ -390,16 +369,16 @@ namespace App.Resources
                             flag = true;
                         }
                         this.GenerateComments(this.currentMember.Comments);
-                        FieldMember field = (FieldMember) member;
+                        CodeMethodDeclaration field = (CodeMethodDeclaration) member;
                         if (field.LinePragma != null)
                         {
                             this.StartLinePragma(field.LinePragma);
                         }
                         // An EventMember goes to GenerateEntryPoint; any other field is written as
                         // a signature with default flags.
-                        if (member is EventMember)
+                        if (member is CodeEntryPointDeclaration)
                         {
-                            this.GenerateEntryPoint((EventMember) member, type);
+                            this.GenerateEntryPoint((CodeEntryPointDeclaration) member, type);
                         }
                         else
                         {
@@ -415,8 +394,8 @@ namespace App.Resources
                 }
                 catch (Exception exception)
                 {
-                    this.GenerateCommentText(new CommentText(StringTable.ErrorMessagePrefix() + exception.Message));
-                    this.GenerateCommentText(new CommentText(StringTable.StackTracePrefix() + ErrorUtils.ExceptionText.GetStackTrace(exception)));
+                    this.GenerateCommentText(new CommentNode(StringTable.ErrorMessagePrefix() + exception.Message));
+                    this.GenerateCommentText(new CommentNode(StringTable.StackTracePrefix() + DiagnosticsHost.ExceptionInfo.GetDetails(exception)));
                 }
             }
             if (flag)
@@ -433,14 +412,14 @@ namespace App.Resources
         {
             this.GenerateComments(ns.Comments);
             this.GenerateNamespaceStart(ns);
-            this.Output().BeginScope(ns);
+            this.Output.BeginScope(ns);
             this.GenerateImports(ns);
             // A blank line always separates the imports from the first type, even when there are
             // no imports.
-            this.Output().WriteLine();
+            this.Output.WriteLine();
             this.GenerateTypes(ns);
             this.GenerateNamespaceEnd(ns);
-            this.Output().EndScope();
+            this.Output.EndScope();
         }
 
         /// <summary>
@@ -453,13 +432,13 @@ namespace App.Resources
             MemberAttributes masked = attributes & MemberAttributes.VTableMask;
             if (masked == MemberAttributes.New)
             {
-                this.Output().WriteKeyword(StringTable.NewKeyword());
+                this.Output.WriteKeyword(StringTable.NewKeyword());
             }
             masked = attributes & MemberAttributes.ScopeMask;
             switch (masked)
             {
                 case MemberAttributes.Abstract:
-                    this.Output().WriteKeyword(StringTable.AbstractKeyword());
+                    this.Output.WriteKeyword(StringTable.AbstractKeyword());
                     return;
 
                 // Final writes nothing and also suppresses the access keyword.
@@ -467,11 +446,11 @@ namespace App.Resources
                     return;
 
                 case MemberAttributes.Static:
-                    this.Output().WriteKeyword(StringTable.StaticKeyword());
+                    this.Output.WriteKeyword(StringTable.StaticKeyword());
                     return;
 
                 case MemberAttributes.Override:
-                    this.Output().WriteKeyword(StringTable.OverrideKeyword());
+                    this.Output.WriteKeyword(StringTable.OverrideKeyword());
                     return;
             }
             masked = attributes & MemberAttributes.AccessMask;
@@ -481,12 +460,12 @@ namespace App.Resources
                 // writes none.
                 case MemberAttributes.Family:
                 case MemberAttributes.Public:
-                    this.Output().WriteKeyword(StringTable.AccessKeyword());
+                    this.Output.WriteKeyword(StringTable.AccessKeyword());
                     return;
             }
         }
 
-        protected virtual void GenerateMethodReturn(MethodReturn methodReturn)
+        protected virtual void GenerateMethodReturn(AnonymousMethodExpression methodReturn)
         {
             // The method is written inline with no owning type, since a return position has none.
             this.GenerateMemberSignature(methodReturn.Method, null, GeneratorFlags.Inline);
@@ -495,7 +474,7 @@ namespace App.Resources
         protected virtual void GenerateFloat(float value)
         {
             // Invariant culture keeps the decimal separator independent of the machine's locale.
-            this.Output().WriteNumber(value.ToString(StringTable.FloatFormat(), CultureInfo.InvariantCulture));
+            this.Output.WriteNumber(value.ToString(StringTable.FloatFormat(), CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -515,7 +494,7 @@ namespace App.Resources
             if (this.isGeneratingExpression)
             {
                 object expression = this.CurrentExpression();
-                return ((expression != null) && (((expression is CastExpression) || (expression is VariableDeclaration)) || (expression is Lambda)));
+                return ((expression != null) && (((expression is CodeCastExpression) || (expression is DeclarationStatementSource)) || (expression is AnonymousMethodExpression)));
             }
             return false;
         }
@@ -525,28 +504,28 @@ namespace App.Resources
         /// then the while condition in parentheses. The indent is restored before the closing brace
         /// so it lines up with the keyword.
         /// </summary>
-        protected virtual void GenerateFor(DoWhileStatement statement)
+        protected virtual void GenerateDoWhile(DoWhileStatement statement)
         {
-            this.Output().WriteKeyword(StringTable.DecodeAt278Len4());
+            this.Output.WriteKeyword(StringTable.DecodeAt278Len4());
             this.OutputStartingBrace();
             int indent = this.GetIndent();
             this.SetIndent(indent + 1);
             this.GenerateStatements(statement.GetStatements());
             indent = this.GetIndent();
             this.SetIndent(indent - 1);
-            this.Output().WritePunctuationLine(StringTable.SegmentAt178Len2());
-            this.Output().WriteKeyword(StringTable.DecodeAt10814Len10());
-            this.Output().WritePunctuation(StringTable.ConditionStart());
+            this.Output.WritePunctuationLine(StringTable.SegmentAt178Len2());
+            this.Output.WriteKeyword(StringTable.DecodeAt10814Len10());
+            this.Output.WritePunctuation(StringTable.ConditionStart());
             this.GenerateExpression(statement.GetCondition());
-            this.Output().WritePunctuationLine(StringTable.ConditionEnd());
+            this.Output.WritePunctuationLine(StringTable.ConditionEnd());
         }
 
         /// <summary>
         /// Statements with no language form are written as a comment so the output stays parseable.
         /// </summary>
-        protected virtual void GenerateDefault(CodeUsingStatement statement)
+        protected virtual void GenerateUsing(CodeUsingStatement statement)
         {
-            this.GenerateStatement(new CommentText(StringTable.UnsupportedStatementComment()));
+            this.GenerateStatement(new CommentNode(StringTable.UnsupportedStatementComment()));
         }
 
         protected virtual void GenerateCompileUnit(CodeCompileUnit unit)
@@ -558,7 +537,7 @@ namespace App.Resources
         {
         }
 
-        protected virtual bool ContainsKeyword(string value)
+        protected virtual bool IsReservedWord(string value)
         {
             return this.Keywords.Contains(value);
         }
@@ -573,20 +552,6 @@ namespace App.Resources
             this.Context = new GeneratorContext();
             this.Provider = provider;
             this.InitializeKeywords();
-        }
-
-        /// <summary>
-        /// Only conditional expressions are evaluated; null or any other expression type gives
-        /// false. The ref flag result is discarded.
-        /// </summary>
-        private bool IsSimpleConditional(ExpressionNode expression)
-        {
-            if ((expression != null) && (expression.GetExpressionType() == ExpressionType.Conditional))
-            {
-                bool flag = false;
-                return this.EvaluateConditional((ConditionalStatement) expression, ref flag);
-            }
-            return false;
         }
 
         /// <summary>
@@ -623,7 +588,11 @@ namespace App.Resources
             Default,
             Inline,
             Nested,
-            Forced
+            Forced,
+            Full,
+            Signature,
+            Body,
+            LocalDeclaration
         }
     }
 }

@@ -1842,5 +1842,29 @@ namespace App.Resources
 		internal static string igx() { return "igx"; }
 		internal static string ijs() { return "ijs"; }
 		internal static string iwk() { return "iwk"; }
+		internal static string ImportKeyword() { return "ImportKeyword"; }
+		internal static string PropertyGetKeyword() { return "PropertyGetKeyword"; }
+		internal static string PropertySetKeyword() { return "PropertySetKeyword"; }
+		internal static string RegionStartKeyword() { return "RegionStartKeyword"; }
+		internal static string RegionEndKeyword() { return "RegionEndKeyword"; }
+		internal static string ThisKeyword() { return "ThisKeyword"; }
+		internal static string BaseKeyword() { return "BaseKeyword"; }
+		internal static string TypeOfKeyword() { return "TypeOfKeyword"; }
+		internal static string NullKeyword() { return "NullKeyword"; }
+		internal static string TrueKeyword() { return "TrueKeyword"; }
+		internal static string FalseKeyword() { return "FalseKeyword"; }
+		internal static string PublicKeyword() { return "PublicKeyword"; }
+		internal static string ProtectedKeyword() { return "ProtectedKeyword"; }
+		internal static string InternalKeyword() { return "InternalKeyword"; }
+		internal static string PrivateKeyword() { return "PrivateKeyword"; }
+		internal static string NamespaceKeywordText() { return "NamespaceKeywordText"; }
+		internal static string StringJoinText() { return "StringJoinText"; }
+		internal static string OfKeywordText() { return "OfKeywordText"; }
+		internal static string OverridableModifierText() { return "OverridableModifierText"; }
+		internal static string EnumKeywordText() { return "EnumKeywordText"; }
+		internal static string InterfaceKeywordText() { return "InterfaceKeywordText"; }
+		internal static string StructureKeywordText() { return "StructureKeywordText"; }
+		internal static string ClassKeywordText() { return "ClassKeywordText"; }
+		internal static string PropertyValueKeywordText() { return "PropertyValueKeywordText"; }
 	}
 }
