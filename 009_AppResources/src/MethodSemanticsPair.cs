@@ -3,7 +3,7 @@ namespace App.Resources
     /// <summary>
     /// One MethodSemantics row: what the method does for its property or event.
     /// </summary>
-    public class MethodSemanticsPair
+    public partial class MethodSemanticsPair
     {
         public PermissionFlags Semantics;
         public MethodEntity Method;

@@ -6,7 +6,7 @@ namespace App.Resources
     /// Stands for a TypeRef or TypeSpec row. The constructor that takes a parent passes only the
     /// store, row and token to the base.
     /// </summary>
-    public class TypeReference : MetadataType
+    public partial class TypeReference : MetadataType
     {
         private MetadataType resolvedType;
 

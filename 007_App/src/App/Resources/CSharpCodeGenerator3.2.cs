@@ -197,7 +197,7 @@ namespace App.Resources
 		}
 
 		/// <summary>The statements a method's prolog stands for are already among its statements.</summary>
-		private void OutputProlog(NamedItem method)
+		private void OutputProlog(CodeModel.NamedItem method)
 		{
 			GenerateCommentText(new CommentNode(method != null ? method.GetName() : string.Empty));
 		}

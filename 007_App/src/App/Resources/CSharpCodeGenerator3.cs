@@ -279,7 +279,7 @@ namespace App.Resources
         /// </summary>
         protected override void GenerateMemberAttributes
             (System.CodeDom.MemberAttributes a,
-            NamedItem b)
+            CodeModel.NamedItem b)
         {
 			MemberAttributes access = a & MemberAttributes.ScopeMask;
 			MemberAttributes cvisi = a & MemberAttributes.AccessMask;
@@ -299,7 +299,7 @@ namespace App.Resources
 					ParameterSource cf = b as ParameterSource;
 					if(cf != null)
 					{
-						AttributeSource[] cats = cf.GetAccessors();
+						AttributeSource[] cats = cf.GetMethodSemantics();
 						if(cats != null && cats.Length > 0)
 						{
 							decm = cats[0].Method;

@@ -199,7 +199,7 @@ namespace App.Resources
 					}
 					else if (((NamedItem)member).GetMemberKind() == MemberKind.Event)
 					{
-						AttributeSource[] accessors = (member as MemberSymbolEntry).GetMethodSemantics();
+						AttributeSource[] accessors = (member as EventDefinition).GetMethodSemantics();
 						if (accessors.Length != 0)
 						{
 							method = accessors[0].Method;

@@ -10,14 +10,14 @@ global using AssemblyCache = App.Resources.ValueBoxer;
 global using SymbolSource = App.Resources.MemberItem;
 global using SourceMetadata = App.Resources.FieldDefinition;
 global using ParameterSource = App.Resources.PropertyDefinition;
-global using MemberSymbolEntry = App.Resources.EventDefinition;
+global using MemberSymbolEntry = App.Resources.MemberItem;
 global using AttributeInfo = App.Resources.CustomAttribute;
 global using AttributeSource = App.Resources.MethodSemanticsPair;
 global using ReturnParameter = App.Resources.ParameterItem;
 global using GenericParameter = App.Resources.GenericParamItem;
 global using GenericParameterInfo = App.Resources.GenericParamItem;
 global using EnumSymbol = App.Resources.NamedTypeWrapper;
-global using ExecutableSymbol = App.Resources.NamedTypeWrapper;
+global using ExecutableSymbol = App.Resources.TypeReference;
 global using RuntimeTypeSymbol = App.Resources.RuntimeTypeReference;
 
 using System;
@@ -100,16 +100,44 @@ namespace App.Resources
 		}
 	}
 
-	public partial class MemberItem
+	public partial class MemberItem : CodeModel.SymbolSource
 	{
+		CodeModel.TypeSymbol CodeModel.SymbolSource.GetDeclaringType() { return OuterType(); }
 		public MetadataType GetDeclaringType() { return OuterType(); }
 		public MetadataType DeclaringType() { return OuterType(); }
 		public string GetMemberName() { return Name(); }
 		public bool IsUnsafe() { return false; }
 	}
 
-	public partial class MetadataType
+	public partial class MetadataType : CodeModel.TypeSymbol
 	{
+		public virtual CodeModel.SymbolKind GetKind() { return IsValueType() || IsEnum() ? CodeModel.SymbolKind.ValueType : CodeModel.SymbolKind.Type; }
+
+		/// <summary>For a type parameter: whether it carries the struct (not-nullable value type) constraint.</summary>
+		public bool HasValueTypeConstraint() { return false; }
+		public bool HasStructConstraint() { return false; }
+
+		/// <summary>The base type and the interfaces.</summary>
+		public MetadataType[] GetBaseTypes()
+		{
+			System.Collections.Generic.List<MetadataType> types = new System.Collections.Generic.List<MetadataType>();
+			if (BaseType() != null) types.Add(BaseType());
+			types.AddRange(GetInterfaces());
+			return types.ToArray();
+		}
+		CodeModel.TypeSymbol[] CodeModel.TypeSymbol.GetBaseTypes() { return GetBaseTypes(); }
+
+		/// <summary>Fields, methods, properties and events, as the type lists them.</summary>
+		public MemberItem[] GetMembers()
+		{
+			System.Collections.Generic.List<MemberItem> members = new System.Collections.Generic.List<MemberItem>();
+			members.AddRange(GetFields());
+			members.AddRange(Methods() ?? new MethodEntity[0]);
+			members.AddRange(GetProperties());
+			members.AddRange(GetEvents());
+			return members.ToArray();
+		}
+		CodeModel.MemberSymbolEntry[] CodeModel.TypeSymbol.GetMembers() { return Array.ConvertAll(GetMembers(), m => (CodeModel.MemberSymbolEntry)m); }
 		public TypeAttributes GetAttributes() { return TypeFlags(); }
 		public MetadataType GetBaseType()
 		{
@@ -158,8 +186,12 @@ namespace App.Resources
 		public bool IsNestedFamilyOrAssembly() { return (TypeFlags() & TypeAttributes.VisibilityMask) == TypeAttributes.NestedFamORAssem; }
 	}
 
-	public partial class MethodEntity
+	public partial class MethodEntity : CodeModel.TypeDefinition
 	{
+		public bool IsInterfaceMember() { return OuterType() != null && OuterType().IsInterface(); }
+		public bool IsPrivateImplementation() { return IsPrivate() && GetImplementedMethod() != null; }
+		public bool HasOptionalParameters() { return Array.Exists(GetParameters() ?? new ParameterItem[0], p => p.IsOptional()); }
+		CodeModel.CustomAttribute[] CodeModel.TypeDefinition.GetCustomAttributes() { return GetCustomAttributes(); }
 		public MethodAttributes GetMethodAttributes() { return AccessAttributes(); }
 		public bool IsConstructor() { return Name() == ConstructorInfo.ConstructorName || Name() == ConstructorInfo.TypeConstructorName; }
 		public bool IsExtern() { return IsPinvokeImpl() || IsInternalCall() || IsRuntime(); }
@@ -206,7 +238,7 @@ namespace App.Resources
 		public bool IsAvailable { get { return records != null; } }
 	}
 
-	public partial class FieldDefinition
+	public partial class FieldDefinition : CodeModel.SourceMetadata
 	{
 		public FieldAttributes GetFieldAttributes() { return GetAttributes(); }
 		public MetadataType GetFieldType() { return FieldType(); }
@@ -229,7 +261,6 @@ namespace App.Resources
 	{
 		public MetadataType GetElementType() { return WrappedType() as MetadataType; }
 		public int GetRank() { return IsArray() ? 1 : 0; }
-		public MetadataType GetBaseSymbol() { return null; }
 		public CompositeKind GetCompositeKind()
 		{
 			switch (Kind4())
@@ -242,8 +273,41 @@ namespace App.Resources
 		}
 	}
 
-	public partial class RuntimeTypeReference
+	public partial class TypeReference
 	{
+		/// <summary>The definition the reference names, where its assembly is loaded.</summary>
+		public MetadataType GetBaseSymbol() { return ResolvedType(); }
+		public MetadataType ResolveType() { return ResolvedType(); }
+	}
+
+	public partial class RuntimeTypeReference : CodeModel.ImportedTypeSymbol
+	{
+		public override CodeModel.SymbolKind GetKind() { return CodeModel.SymbolKind.ImportedType; }
 		public Type GetRuntimeType() { return runtimeType; }
+	}
+}
+
+namespace App.Resources
+{
+	public partial class MemberItem : CodeModel.MemberSymbolEntry
+	{
+	}
+
+	public partial class CustomAttribute : CodeModel.CustomAttribute
+	{
+	}
+
+	public partial class NamedTypeWrapper : CodeModel.EnumSymbol
+	{
+	}
+
+	public partial class MethodSemanticsPair : CodeModel.AttributeSource
+	{
+		CodeModel.TypeDefinition CodeModel.AttributeSource.Method { get { return Method; } }
+	}
+
+	public partial class PropertyDefinition : CodeModel.ParameterSource
+	{
+		CodeModel.AttributeSource[] CodeModel.ParameterSource.GetAccessors() { return GetMethodSemantics(); }
 	}
 }
