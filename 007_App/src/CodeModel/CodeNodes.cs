@@ -189,7 +189,7 @@ namespace App.Resources
 			this.name = declaration != null ? declaration.GetVariableName() : null;
 			this.isArgument = isArgument;
 		}
-		internal string GetParameterName() { return name; }
+		internal string GetName() { return name; }
 		internal DeclarationStatementSource GetDeclaration() { return declaration; }
 		internal bool IsArgument() { return isArgument; }
 		internal override ExpressionKind Kind() { return ExpressionKind.ArgumentReference; }
@@ -635,11 +635,23 @@ namespace App.Resources
 		internal CodeModel.NamedItem GetItem() { return item; }
 	}
 
+	/// <summary>The type parameters of a generic type or method.</summary>
+	public class TypeParameterList : IEnumerable
+	{
+		private readonly List<TypeParameterNode> items = new List<TypeParameterNode>();
+		public int Count { get { return items.Count; } }
+		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
+		internal TypeParameterNode ItemAt(int index) { return items[index]; }
+		internal void AddItem(TypeParameterNode item) { items.Add(item); }
+		/// <summary>The names, separated for a declaration's type parameter list.</summary>
+		internal string JoinNames(string separator) { return string.Join(separator, items.ConvertAll(p => p.Name).ToArray()); }
+	}
+
 	public class CodeTypeDeclaration2 : CodeTypeDeclaration
 	{
-		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
+		private readonly TypeParameterList typeParameters = new TypeParameterList();
 		internal CodeTypeDeclaration2(string name) : base(name) { }
-		internal List<TypeParameterNode> GetTypeParameters() { return typeParameters; }
+		internal TypeParameterList TypeParameters() { return typeParameters; }
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Symbol] as CodeModel.NamedItem; }
 	}
 
@@ -656,8 +668,8 @@ namespace App.Resources
 
 	public class CodeMethodDeclaration : CodeMemberMethod
 	{
-		private readonly List<TypeParameterNode> typeParameters = new List<TypeParameterNode>();
-		internal List<TypeParameterNode> GetTypeParameters() { return typeParameters; }
+		private readonly TypeParameterList typeParameters = new TypeParameterList();
+		internal TypeParameterList TypeParameters() { return typeParameters; }
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
 		/// <summary>True when the body starts with statements the VB generator writes before the rest.</summary>
 		internal bool HasProlog() { return UserData.Contains(UserDataKey.LambdaMarker); }
@@ -685,10 +697,22 @@ namespace App.Resources
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
 	}
 
-	/// <summary>A property: its accessors are methods (get, set) held in order.</summary>
-	public class CodePropertyDeclaration : CodeMemberProperty
+	/// <summary>A property: the bodies of its get and set, and its accessor methods in order.</summary>
+	public class CodePropertyDeclaration : CodeMemberProperty, StatementOwner
 	{
 		private readonly List<CodeMethodDeclaration> accessors = new List<CodeMethodDeclaration>();
+		private readonly CodeStatementList getStatements;
+		private readonly CodeStatementList setStatements;
+		private IModelNode parent;
+		internal CodePropertyDeclaration()
+		{
+			getStatements = new CodeStatementList(this);
+			setStatements = new CodeStatementList(this);
+		}
+		public IModelNode GetParent() { return parent; }
+		public void SetParent(IModelNode value) { parent = value; }
+		internal CodeStatementList GetGetStatements() { return getStatements; }
+		internal CodeStatementList GetSetStatements() { return setStatements; }
 		internal List<CodeMethodDeclaration> GetAccessors() { return accessors; }
 		internal CodeParameterDeclarationExpressionCollection GetParameters() { return Parameters; }
 		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }

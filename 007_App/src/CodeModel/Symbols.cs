@@ -38,6 +38,7 @@ namespace CodeModel
 		bool HasStructConstraint();
 		TypeSymbol[] GetBaseTypes();
 		MemberSymbolEntry[] GetMembers();
+		TypeDefinition[] GetMethods();
 	}
 
 	public interface EnumSymbol : TypeSymbol
@@ -69,6 +70,10 @@ namespace CodeModel
 		bool IsOverride();
 		bool IsPrivateImplementation();
 		bool HasOptionalParameters();
+		bool IsStatic();
+		bool IsSpecialName();
+		System.Reflection.MethodAttributes GetMethodAttributes();
+		TypeSymbol GetReturnType();
 		CustomAttribute[] GetCustomAttributes();
 	}
 

@@ -121,5 +121,18 @@ namespace App.Resources
 			string quote = StringTable.DecodeAt3366Len2();
 			return quote + text.Replace("\\", "\\\\").Replace(quote, "\\" + quote).Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t") + quote;
 		}
+
+		/// <summary>Fields and properties are declared in the class, on the first pass only.</summary>
+		protected override void GenerateFieldDeclaration(CodeMemberField field)
+		{
+			if (currentPass == 1)
+				base.GenerateFieldDeclaration(field);
+		}
+
+		protected override void GeneratePropertyDeclaration(CodeMemberProperty property, CodeTypeDeclaration2 type)
+		{
+			if (currentPass == 1)
+				base.GeneratePropertyDeclaration(property, type);
+		}
 	}
 }

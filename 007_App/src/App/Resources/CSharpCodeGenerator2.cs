@@ -7,7 +7,7 @@ using SC  = System.CodeDom.Compiler;
 using CD  = System.CodeDom;
 namespace App.Resources
 {
-	internal class CSharpCodeGenerator2 : CodeGeneratorBase
+	internal partial class CSharpCodeGenerator2 : CodeGeneratorBase
 	{
 	#region constructor
 
@@ -109,122 +109,125 @@ namespace App.Resources
 
 			if (unit.AssemblyCustomAttributes.Count > 0)
 			{
-				__ne77b9a9ae9e30b0dbdb6f510(unit.AssemblyCustomAttributes, StringTable.LookupString3402Of20());
-				aba().__nf2e769ae290ab0362404f159();
+				OutputAttributes(unit.AssemblyCustomAttributes, false, StringTable.LookupString3402Of20());
+				Output.WriteLine();
 			}
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 		}
 
-		protected override void GenerateNamespace3(CD.CodeNamespace ns)
+		protected override void GenerateNamespace(CD.CodeNamespace ns)
 		{
-			aba(ns.Comments);
+			GenerateComments(ns.Comments);
 			GenerateNamespaceStart(ns);
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt142Len18());
-			aba().__na274f94cd999e19790ed7c21(null);
-			aba().__nf2e769ae290ab0362404f159();
-			abs(ns);
+			Output.WriteKeyword(StringTable.DecodeAt142Len18());
+			Output.BeginBlock(null);
+			Output.WriteLine();
+			GenerateImports(ns);
 
 			// The namespace is written twice. The first pass, with the flag false, emits
 			// declarations only. The second pass, after the section keyword, emits bodies. Every
 			// generator below branches on this flag.
 			inImplementation = false;
+			// The bodies follow once, after the section keyword below, not after each declaration.
+			skipImplementation = true;
 
 			// Indent is raised around the first pass and lowered again before the second section
 			// header, so each raise has a matching lowering. Leaving one out shifts every later
 			// line.
-			int num = abj();
-			__nf299791cddd3d6664f667084 (num + 1);
+			int num = GetIndent();
+			SetIndent(num + 1);
 			GenerateTypes(ns);
-			aba().__nbd7c98c06ca6f38b49c5fbd2();
+			Output.EndBlock();
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
-			num = abj();
-			__nf299791cddd3d6664f667084(num - 1);
+			num = GetIndent();
+			SetIndent(num - 1);
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.cxj());
-			aba().__na274f94cd999e19790ed7c21(null);
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteKeyword(StringTable.cxj());
+			Output.BeginBlock(null);
+			Output.WriteLine();
 
 			// The flag is left true when the method returns. Generators that run after this one
 			// therefore see the body-emitting mode.
 			inImplementation = true;
+			skipImplementation = false;
 			GenerateTypes(ns);
 
 			GenerateNamespaceEnd(ns);
 
-			aba().__nbd7c98c06ca6f38b49c5fbd2();
+			Output.EndBlock();
 		}
 
 		protected override void GenerateNamespaceEnd(CD.CodeNamespace ns)
 		{
 			if (ns.Name != null && ns.Name.Length > 0)
 			{
-				int num = abj();
-				__nf299791cddd3d6664f667084 (num - 1);
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString20174Of8());
-				aba().__nf2e769ae290ab0362404f159();
-				aba().__nbd7c98c06ca6f38b49c5fbd2();
+				int num = GetIndent();
+				SetIndent(num - 1);
+				Output.WriteKeyword(StringTable.LookupString20174Of8());
+				Output.WriteLine();
+				Output.EndBlock();
 			}
 		}
 
 		protected override void GenerateTypeStart(CodeTypeDeclaration2 type)
 		{
-			aba().__n5acf209c0d5f1fb12a057b95(type.UserData[UserDataKey.Definition]);
-			aba().__nf2e769ae290ab0362404f159();
+			Output.MarkDeclaration(type.UserData[UserDataKey.Definition]);
+			Output.WriteLine();
 
 			// A nested type is written qualified by the single outerType. Only one level of
 			// nesting is represented, so deeper nesting gets just the innermost outer name.
 			if (isNested)
 			{
-				aba().__n7c047ccf5fd05a52727e8caf(
+				Output.WriteComment(
 					StringTable.czd() +
 					outerType.Name +
 					StringTable.SegmentAt106Len2() +
 					type.Name +
 					StringTable.LookupString9340Of16());
-				aba().__nf2e769ae290ab0362404f159();
-				aba().__n7c047ccf5fd05a52727e8caf(StringTable.LookupString18202Of44());
+				Output.WriteLine();
+				Output.WriteComment(StringTable.LookupString18202Of44());
 			}
 			else
 			{
-				aba().__n7c047ccf5fd05a52727e8caf
+				Output.WriteComment
 					(StringTable.czd() + type.Name + StringTable.LookupString9340Of16());
 			}
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString8054Of10());
+			Output.WriteKeyword(StringTable.LookupString8054Of10());
 
 			if (isNested)
 			{
-				this.aba (outerType.Name + StringTable.SegmentAt106Len2() + type.Name,
+				OutputIdentifier(outerType.Name + StringTable.SegmentAt106Len2() + type.Name,
 					outerType.UserData[UserDataKey.Definition], false);
 			}
 			else
 			{
-				this.aba (type.Name, type.UserData[UserDataKey.Definition], false);
+				OutputIdentifier(type.Name, type.UserData[UserDataKey.Definition], false);
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt20914Len6());
+			Output.Write(StringTable.DecodeAt20914Len6());
 
 			// Write out base types
 			//
 			if (!type.IsStruct && !type.IsEnum)
 			{
-				aaj(type);
+				WriteClassKind(type);
 
 				// When the type has type parameters, those are written instead of the base-type
 				// list. Its base types are then not listed in this branch.
-				if (type.__nd791cafbed37a8b612f3ac36().Count > 0)
+				if (type.TypeParameters().Count > 0)
 				{
-					__n4a64a107f0cb32536e5bce6c(type);
-					__ne77b9a9ae9e30b0dbdb6f510(type);
+					OutputTypeParameters(type);
+					OutputConstraints(type);
 				}
 				else
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
+					Output.Write(StringTable.DecodeTextAt380Len2());
 					bool flag2 = true;
 
 					foreach (CD.CodeTypeReference typeRef in
@@ -237,13 +240,13 @@ namespace App.Resources
 						}
 						else
 						{
-							aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
+							Output.Write(StringTable.SegmentAt416Len4());
 						}
 
-						abt(typeRef);
+						OutputType(typeRef);
 					}
 
-					aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+					Output.Write(StringTable.DecodeTextAt394Len2());
 				}
 			}
 			else if (type.IsEnum)
@@ -254,10 +257,10 @@ namespace App.Resources
 			}
 			else if (type.IsStruct)
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.cxv());
+				Output.WriteKeyword(StringTable.cxv());
 			}
 
-			aba().__na274f94cd999e19790ed7c21(type);
+			Output.BeginBlock(type);
 		}
 
 		protected override void GenerateTypeEnd(CodeTypeDeclaration2 type)
@@ -266,10 +269,10 @@ namespace App.Resources
 			// and a dedent.
 			if (!IsCurrentDelegate())
 			{
-				aba().__nf2e769ae290ab0362404f159();
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt1718Len6());
-				aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
-				aba().__nbd7c98c06ca6f38b49c5fbd2();
+				Output.WriteLine();
+				Output.WriteKeyword(StringTable.DecodeAt1718Len6());
+				Output.WriteLine(StringTable.ctz());
+				Output.EndBlock();
 			}
 		}
 
@@ -281,7 +284,7 @@ namespace App.Resources
 			if (type.IsEnum && !inImplementation)
 			{
 				GenerateTypeStart(type);
-				aba().__nbae96c78479befbc108efd01(StringTable.LookupString3326Of4());
+				Output.Write(StringTable.LookupString3326Of4());
 
 				for (int i = 0; i < type.Members.Count; i++)
 				{
@@ -290,31 +293,31 @@ namespace App.Resources
 					// members produces an empty list.
 					if (i != 0)
 					{
-						aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
+						Output.Write(StringTable.SegmentAt416Len4());
 					}
 
-					aba().__n78637190a76f7f845d99d5e6(mbr.Name,
+					Output.WriteReference(mbr.Name,
 						mbr.UserData[UserDataKey.Definition]);
 				}
 
-				aba().__n0d2bda9c30f22bd76923512c(StringTable.LookupString8980Of6());
+				Output.WriteLine(StringTable.LookupString8980Of6());
 				return;
 			}
 
-			aad (type);
+			SetCurrentType(type);
 
 			if (!inImplementation)
 			{
-				__n83891d7fe85c33e52c8b4e58(type);
-				aba(type.Comments);
-				aae(type);
+				SortMembers(type);
+				GenerateComments(type.Comments);
+				WriteTypeAttributes(type);
 				GenerateTypeStart(type);
 
-				int num = abj();
-				__nf299791cddd3d6664f667084 (num + 1);
-				aag(type);
-				num = abj();
-				__nf299791cddd3d6664f667084 (num - 1);
+				int num = GetIndent();
+				SetIndent(num + 1);
+				GenerateMemberDeclarations(type);
+				num = GetIndent();
+				SetIndent(num - 1);
 
 				GenerateTypeEnd(type);
 				// In declaration mode the type is generated a second time with the flag forced on,
@@ -324,16 +327,16 @@ namespace App.Resources
 				if (!skipImplementation)
 				{
 					inImplementation = true;
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.cxj());
-					aba().__nf2e769ae290ab0362404f159();
+					Output.WriteKeyword(StringTable.cxj());
+					Output.WriteLine();
 					GenerateType(type);
 					inImplementation = false;
 				}
 			}
 			else
 			{
-				aae(type);
-				aaf(type);
+				WriteTypeAttributes(type);
+				GenerateMemberBodies(type);
 			}
 		}
 
@@ -342,15 +345,20 @@ namespace App.Resources
 			CodeModel.TypeDefinition definition =
 				(CodeModel.TypeDefinition)
 					method.UserData[UserDataKey.Definition];
+			// A method the converter made no definition for (a lambda's) has no modifiers.
+			if (definition == null)
+			{
+				return;
+			}
 
-			CodeModel.__n67df21b268fabeed13b2f2e4 declaringType =
+			CodeModel.TypeSymbol declaringType =
 				((CodeModel.SymbolSource) definition
-					).__n2f0fd1e89b8de1d57292742e();
+					).GetDeclaringType();
 
 			if (declaringType != null)
 			{
 				CodeModel.TypeDefinition[] methods =
-					declaringType.__n084fed08b978af4d7d196a74();
+					declaringType.GetMethods();
 				// Counts members of the declaring type that share this method's name, stopping at
 				// 2. Two or more means the name is overloaded and the overload modifier is
 				// emitted.
@@ -358,7 +366,7 @@ namespace App.Resources
 				foreach (CodeModel.TypeDefinition item in methods)
 				{
 					if (((CodeModel.NamedItem)
-						item).__nc555eab45d08845ae9f10d45() == method.Name)
+						item).GetName() == method.Name)
 					{
 						++i;
 						if (i > 1)
@@ -368,16 +376,16 @@ namespace App.Resources
 
 				if (i > 1)
 				{
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString14198Of20());
+					Output.WriteKeyword(StringTable.LookupString14198Of20());
 				}
 			}
 
-			if (definition.__n15a0a278f5e015f33f6b783f())
+			if (definition.IsStatic())
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString13754Of16());
+				Output.WriteKeyword(StringTable.LookupString13754Of16());
 			}
 
-			R.MethodAttributes attrs = definition.__nc555eab45d08845ae9f10d45();
+			R.MethodAttributes attrs = definition.GetMethodAttributes();
 
 			// Final together with Virtual and a vtable-layout bit counts as sealed. Attributes are
 			// then cleared to PrivateScope, which is 0, so the virtual switch below is skipped.
@@ -391,9 +399,9 @@ namespace App.Resources
 
 			if ((attrs & R.MethodAttributes.Virtual) != 0
 				&& ((CodeModel.SymbolSource)definition
-					).__n2f0fd1e89b8de1d57292742e() != null
+					).GetDeclaringType() != null
 				&& !((CodeModel.SymbolSource)definition
-					).__n2f0fd1e89b8de1d57292742e().__n90a7b3b525076dc48b30c8d5()
+					).GetDeclaringType().IsInterface()
 				)
 			{
 				// The case is chosen by the vtable-layout bits together with Abstract, which
@@ -403,32 +411,32 @@ namespace App.Resources
 					R.MethodAttributes.Abstract))
 				{
 				case R.MethodAttributes.PrivateScope:
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString6706Of20());
+					Output.WriteKeyword(StringTable.LookupString6706Of20());
 					break;
 				case R.MethodAttributes.VtableLayoutMask:
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString12324Of18());
+					Output.WriteKeyword(StringTable.LookupString12324Of18());
 					break;
 				case R.MethodAttributes.Abstract:
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString6706Of40());
+					Output.WriteKeyword(StringTable.LookupString6706Of40());
 					break;
 				case R.MethodAttributes.VtableLayoutMask |
 					R.MethodAttributes.Abstract:
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString12324Of40());
+					Output.WriteKeyword(StringTable.LookupString12324Of40());
 					break;
 				}
 			}
 
 			// This check runs after the earlier one on the same condition, so that modifier can be
 			// written twice. The text here depends on whether the method has any statements.
-			if (definition.__n15a0a278f5e015f33f6b783f())
+			if (definition.IsStatic())
 			{
 				if (method.Statements.Count == 0)
 				{
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString23420Of20());
+					Output.WriteKeyword(StringTable.LookupString23420Of20());
 				}
 				else
 				{
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString13754Of16());
+					Output.WriteKeyword(StringTable.LookupString13754Of16());
 				}
 			}
 		}
@@ -437,30 +445,38 @@ namespace App.Resources
 			(CodeMethodDeclaration method, CodeTypeDeclaration2 type, CodeGeneratorBase.GeneratorFlags flags = default(CodeGeneratorBase.GeneratorFlags))
 		{
 
-			// Members are emitted only inside a class, a struct, or the context that abe()
+			// Members are emitted only inside a class, a struct, or the context that IsCurrentInterface()
 			// reports. Anything else returns before any output.
-			if (!IsCurrentClass() && !IsCurrentStruct() && !abe())
+			if (!IsCurrentClass() && !IsCurrentStruct() && !IsCurrentInterface())
 			{
 				return;
 			}
 
 			if (method.ReturnTypeCustomAttributes.Count > 0)
 			{
-				__ne77b9a9ae9e30b0dbdb6f510(
-					method.ReturnTypeCustomAttributes, StringTable.LookupString12604Of16());
+				OutputAttributes(
+					method.ReturnTypeCustomAttributes, false, StringTable.LookupString12604Of16());
 			}
 
 			if (method.CustomAttributes.Count > 0)
 			{
-				__ne77b9a9ae9e30b0dbdb6f510(method.CustomAttributes);
+				OutputAttributes(method.CustomAttributes, false);
 			}
 
 			CodeModel.TypeDefinition definition =
-				method.adq() as CodeModel.TypeDefinition;
+				method.GetSymbol() as CodeModel.TypeDefinition;
 
-			aba().__nf2e769ae290ab0362404f159();
-			aba().__n5acf209c0d5f1fb12a057b95(method.UserData[UserDataKey.Definition]);
-			GenerateMethodKind(definition);
+			Output.WriteLine();
+			Output.MarkDeclaration(method.UserData[UserDataKey.Definition]);
+			// Without a definition (a lambda's method) the CodeDom return type picks the keyword.
+			if (definition != null)
+			{
+				GenerateMethodKind(definition);
+			}
+			else
+			{
+				Output.WriteKeyword(IsVoid(method.ReturnType) ? StringTable.LookupString9154Of20() : StringTable.LookupString2258Of18());
+			}
 
 			string name = string.Empty;
 
@@ -475,7 +491,7 @@ namespace App.Resources
 				//
 				if (method.PrivateImplementationType != null)
 				{
-					name += aaj(method.PrivateImplementationType.BaseType);
+					name += EscapeString(method.PrivateImplementationType.BaseType);
 					name += StringTable.SegmentAt106Len2();
 				}
 			}
@@ -483,22 +499,22 @@ namespace App.Resources
 			{
 				if (isNested)
 				{
-					name += aba (outerType) + StringTable.SegmentAt106Len2() + aba (type);
+					name += outerType.Name + StringTable.SegmentAt106Len2() + type.Name;
 				}
 				else
 				{
-					name += aba (type);
+					name += type.Name;
 				}
 
 				name += StringTable.SegmentAt106Len2();
 			}
 
 			name += method.Name;
-			this.aba (name, method.adq(), false);
+			OutputIdentifier(name, method.GetSymbol(), false);
 
-			if (method.__nd791cafbed37a8b612f3ac36().Count > 0)
+			if (method.TypeParameters().Count > 0)
 			{
-				__n4a64a107f0cb32536e5bce6c(method);
+				OutputTypeParameters(method);
 			}
 
 			// A static method with no statements skips its parameter list and return type. The
@@ -508,47 +524,51 @@ namespace App.Resources
 				method.Statements.Count != 0)
 			{
 				CodeModel.TypeDefinition msig =
-					method.adq() as CodeModel.TypeDefinition;
+					method.GetSymbol() as CodeModel.TypeDefinition;
 
 				// The parentheses are written when there are parameters or when the signature flag
 				// is set. The extra item is preceded by a separator only when real parameters came
 				// before it.
-				if (method.Parameters.Count > 0 || msig.__ne30b35860c1937b8b4ea2e5b())
+				if (method.Parameters.Count > 0 || (msig != null && msig.IsVarArg()))
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.cud());
-					this.aba(method.Parameters);
+					Output.Write(StringTable.cud());
+					OutputParameters(method.Parameters);
 
-					if (method.Parameters.Count > 0)
+					// The vararg item goes last, after a separator when real parameters came before it.
+					if (msig != null && msig.IsVarArg())
 					{
-						aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
+						if (method.Parameters.Count > 0)
+						{
+							Output.Write(StringTable.SegmentAt416Len4());
+						}
+
+						Output.WriteKeyword(StringTable.DecodeAt11548Len20());
 					}
 
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt11548Len20());
-
-					aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+					Output.Write(StringTable.DecodeTextAt394Len2());
 				}
 
-				if (method.__nd791cafbed37a8b612f3ac36().Count > 0)
+				if (method.TypeParameters().Count > 0)
 				{
-					__ne77b9a9ae9e30b0dbdb6f510(method);
+					OutputConstraints(method);
 				}
 
 				// The return type is written only when the signature's return type name differs
 				// from the compared name, which separates functions from procedures.
-				if (((CodeModel.NamedItem)
-						msig.__n5feceb66ffc86f38d952786c()
-						).__nc555eab45d08845ae9f10d45() != StringTable.DecodeTextAt21478Len22())
+				if (msig != null ? ((CodeModel.NamedItem)
+						msig.GetReturnType()
+						).GetName() != StringTable.DecodeTextAt21478Len22() : !IsVoid(method.ReturnType))
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.cul());
-					abt(method.ReturnType);
+					Output.Write(StringTable.cul());
+					OutputType(method.ReturnType);
 				}
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.ctz());
+			Output.Write(StringTable.ctz());
 
 			if (inImplementation)
 			{
-				if (!abe())
+				if (!IsCurrentInterface())
 				{
 					// In the body pass, abstract members and static members without statements get
 					// no block.
@@ -561,9 +581,7 @@ namespace App.Resources
 					{
 						// Enter statements
 						//
-						aba().__na274f94cd999e19790ed7c21(method);
-						__ne77b9a9ae9e30b0dbdb6f510(method.Statements);
-						aba().__nbd7c98c06ca6f38b49c5fbd2();
+						WriteBody(method.Statements, method);
 					}
 				}
 			}
@@ -576,12 +594,12 @@ namespace App.Resources
 		private void GenerateMethodKind(CodeModel.TypeDefinition definition)
 		{
 			string name = ((CodeModel.NamedItem)
-					definition).__nc555eab45d08845ae9f10d45();
+					definition).GetName();
 
 			// When the definition carries the flag tested here, a known metadata name is swapped
 			// for its display spelling. The checks are independent ifs, so a replacement that
 			// equals a later key would be rewritten again.
-			if (definition.__nd59eced1ded07f84c145592f())
+			if (definition.IsSpecialName())
 			{
 				if (name == StringTable.DecodeTextAt22324Len24())
 				{
@@ -689,27 +707,27 @@ namespace App.Resources
 				}
 			}
 
-			if (definition.__n15a0a278f5e015f33f6b783f())
+			if (definition.IsStatic())
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.cvs());
+				Output.WriteKeyword(StringTable.cvs());
 			}
 
 			// A renamed method was mapped above and takes that keyword. Otherwise the return type
 			// picks one of the two remaining keywords.
 			if (name != ((CodeModel.NamedItem)
-					definition).__nc555eab45d08845ae9f10d45())
+					definition).GetName())
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString7378Of18());
+				Output.WriteKeyword(StringTable.LookupString7378Of18());
 			}
 			else if (((CodeModel.NamedItem)
-					definition.__n5feceb66ffc86f38d952786c()).__nc555eab45d08845ae9f10d45()
+					definition.GetReturnType()).GetName()
 					== StringTable.DecodeTextAt21478Len22())
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString9154Of20());
+				Output.WriteKeyword(StringTable.LookupString9154Of20());
 			}
 			else
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString2258Of18());
+				Output.WriteKeyword(StringTable.LookupString2258Of18());
 			}
 		}
 
@@ -722,51 +740,49 @@ namespace App.Resources
 
 			if (constructor.CustomAttributes.Count > 0)
 			{
-				__ne77b9a9ae9e30b0dbdb6f510(constructor.CustomAttributes);
+				OutputAttributes(constructor.CustomAttributes, false);
 			}
 
 			CodeModel.TypeDefinition msig =
 				(CodeModel.TypeDefinition)
 					constructor.UserData[UserDataKey.Definition];
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString1322Of24());
+			Output.WriteKeyword(StringTable.LookupString1322Of24());
 			string name = string.Empty;
 
 			if (inImplementation)
 			{
 				if (isNested)
 				{
-					name += aaj(outerType.Name + StringTable.SegmentAt106Len2() + type.Name);
+					name += EscapeString(outerType.Name + StringTable.SegmentAt106Len2() + type.Name);
 				}
 				else
 				{
-					name += aaj(type.Name);
+					name += EscapeString(type.Name);
 				}
 
 				// The qualifier and separator are written only in the body pass, so the
 				// declaration shows just the constructor name.
-				name += aaj(StringTable.SegmentAt106Len2());
+				name += EscapeString(StringTable.SegmentAt106Len2());
 			}
 
-			name += aaj(StringTable.czw());
-			aba().__n78637190a76f7f845d99d5e6(name, msig);
+			name += EscapeString(StringTable.czw());
+			Output.WriteReference(name, msig);
 
 			if (constructor.Parameters.Count > 0)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-				this.aba(constructor.Parameters);
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(constructor.Parameters);
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.ctz());
+			Output.Write(StringTable.ctz());
 
 			if (inImplementation)
 			{
-				aba().__na274f94cd999e19790ed7c21(constructor);
-				__ne77b9a9ae9e30b0dbdb6f510(constructor.Statements);
-				aba().__nbd7c98c06ca6f38b49c5fbd2();
+				WriteBody(constructor.Statements, constructor);
 			}
 		}
 
@@ -777,61 +793,59 @@ namespace App.Resources
 				return;
 			}
 
-			aba().__nf2e769ae290ab0362404f159();
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString29136Of36());
+			Output.WriteLine();
+			Output.WriteKeyword(StringTable.LookupString29136Of36());
 			// The static constructor's name is qualified by the current type only in the body
 			// pass. As in the type header, nesting is limited to one outer level.
 			if (inImplementation)
 			{
 				if (isNested)
 				{
-					this.aba(outerType.Name + StringTable.SegmentAt106Len2() +
-						aba().Name, constructor.UserData[UserDataKey.Definition], false);
+					OutputIdentifier(outerType.Name + StringTable.SegmentAt106Len2() +
+						GetCurrentType().Name, constructor.UserData[UserDataKey.Definition], false);
 				}
 				else
 				{
-					aba().__n78637190a76f7f845d99d5e6
-						(aba().Name, constructor.UserData[UserDataKey.Definition]);
+					Output.WriteReference
+						(GetCurrentType().Name, constructor.UserData[UserDataKey.Definition]);
 				}
-				aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
+				Output.Write(StringTable.SegmentAt106Len2());
 			}
-			aba().__n78637190a76f7f845d99d5e6(StringTable.czw(), constructor.UserData[UserDataKey.Definition]);
+			Output.WriteReference(StringTable.czw(), constructor.UserData[UserDataKey.Definition]);
 
 			if (constructor.Parameters.Count > 0)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-				this.aba(constructor.Parameters);
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(constructor.Parameters);
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.ctz());
+			Output.Write(StringTable.ctz());
 
 			if (inImplementation)
 			{
-				aba().__na274f94cd999e19790ed7c21(constructor);
-				__ne77b9a9ae9e30b0dbdb6f510(constructor.Statements);
-				aba().__nbd7c98c06ca6f38b49c5fbd2();
+				WriteBody(constructor.Statements, constructor);
 			}
 		}
 
-		protected override void __n9798ef90eccce993e243ccf6(
+		protected override void StartLinePragma(
 			CD.CodeLinePragma pragma)
 		{
-			aba().__nf2e769ae290ab0362404f159();
-			aba().__n7c047ccf5fd05a52727e8caf(StringTable.LookupString18692Of12());
-			aba().__n7c047ccf5fd05a52727e8caf(pragma.LineNumber.ToString());
-			aba().__n7c047ccf5fd05a52727e8caf(StringTable.DecodeAt17914Len4());
-			aba().__n7c047ccf5fd05a52727e8caf(pragma.FileName);
-			aba().__n7c047ccf5fd05a52727e8caf(StringTable.DecodeAt3366Len2());
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
+			Output.WriteComment(StringTable.LookupString18692Of12());
+			Output.WriteComment(pragma.LineNumber.ToString());
+			Output.WriteComment(StringTable.DecodeAt17914Len4());
+			Output.WriteComment(pragma.FileName);
+			Output.WriteComment(StringTable.DecodeAt3366Len2());
+			Output.WriteLine();
 		}
 
 		protected override void EndLinePragma(
 			CD.CodeLinePragma pragma)
 		{
-			aba().__nf2e769ae290ab0362404f159();
-			aba().__n7c047ccf5fd05a52727e8caf(StringTable.LookupString25966Of26());
-			aba().__n7c047ccf5fd05a52727e8caf(StringTable.LookupString20182Of24());
+			Output.WriteLine();
+			Output.WriteComment(StringTable.LookupString25966Of26());
+			Output.WriteComment(StringTable.LookupString20182Of24());
 		}
 
 		protected string QuoteStringLiteral(string text)
@@ -890,105 +904,105 @@ namespace App.Resources
 		protected override void GenerateBlock(
 			CodeArrayCreateExpression array)
 		{
-			CodeExpressionList initializers = array.ro();
+			CodeExpressionList initializers = array.GetInitializers();
 
 			if (initializers.Count > 0)
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.cyg());
-				abt(array.rn());
-				aba().__nbae96c78479befbc108efd01(StringTable.LookupString27414Of8());
-				aba().__nf2e769ae290ab0362404f159();
+				Output.WriteKeyword(StringTable.cyg());
+				OutputType(array.GetCreateType());
+				Output.Write(StringTable.LookupString27414Of8());
+				Output.WriteLine();
 
-				int num = abj();
-				__nf299791cddd3d6664f667084(num + 1);
-				abc(initializers, false, 8, array.rn());
+				int num = GetIndent();
+				SetIndent(num + 1);
+				OutputExpressionList(initializers, false, 8, array.GetCreateType());
 
-				num = abj();
-				__nf299791cddd3d6664f667084(num - 1);
+				num = GetIndent();
+				SetIndent(num - 1);
 
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 			else
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString27316Of12());
-				aba().__nbae96c78479befbc108efd01(StringTable.LookupString23642Of8());
+				Output.WriteKeyword(StringTable.LookupString27316Of12());
+				Output.Write(StringTable.LookupString23642Of8());
 
-				if (array.rr() != null)
+				if (array.GetSizeExpression() != null)
 				{
 					CodePrimitiveExpression prim =
-						array.rr() as CodePrimitiveExpression;
+						array.GetSizeExpression() as CodePrimitiveExpression;
 					if (prim != null)
 					{
 						// A literal size is written as an upper bound of size − 1, so a length of
 						// 10 gives 0..9. The value must convert to Int64, or Convert throws.
-						long l = Convert.ToInt64(prim.wb());
-						aba().__nbae96c78479befbc108efd01(
+						long l = Convert.ToInt64(prim.GetValue());
+						Output.Write(
 							string.Format(StringTable.LookupString174Of6(), l - 1));
 					}
 					else
 					{
 						// A size that is not a literal is written as an expression followed by a
 						// suffix, which stands in for the computed bound.
-						abc ((CD.CodeExpression)array.rr());
-						aba().__nbae96c78479befbc108efd01(StringTable.LookupString26880Of6());
-						aba().__n04fac9fa126c800ef5320855(StringTable.LookupString124Of2());
+						GenerateExpression((CD.CodeExpression)array.GetSizeExpression());
+						Output.Write(StringTable.LookupString26880Of6());
+						Output.WriteNumber(StringTable.LookupString124Of2());
 					}
 				}
 				else
 				{
-					aba().__nbae96c78479befbc108efd01(string.Format(
-						StringTable.LookupString174Of6(), array.rp() - 1));
+					Output.Write(string.Format(
+						StringTable.LookupString174Of6(), array.GetSize() - 1));
 				}
 
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4030Len2());
+				Output.Write(StringTable.DecodeAt4030Len2());
 
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.LookupString904Of8());
-				__ne77b9a9ae9e30b0dbdb6f510(array.rn());
+				Output.WriteKeyword(StringTable.LookupString904Of8());
+				OutputType(array.GetCreateType());
 			}
 		}
 
 		protected override void GenerateLoop(
 			CodeObjectCreateExpression creation)
 		{
-			abt(creation.ua());
-			aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
-			aba().__n78637190a76f7f845d99d5e6
+			OutputType(creation.GetCreateType());
+			Output.Write(StringTable.SegmentAt106Len2());
+			Output.WriteReference
 				(StringTable.czw(), creation.UserData[UserDataKey.Definition]);
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-			abc((CD.CodeExpression)creation.__n21281585af3a0258ae81cfb2());
-			aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
-			this.aba(creation.uc(), null, false);
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			GenerateExpression((CD.CodeExpression)creation.GetTargetObject());
+			Output.Write(StringTable.SegmentAt106Len2());
+			OutputIdentifier(creation.GetMemberName(), null, false);
+			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateAssignment(
 			CodeDelegateInvokeExpression invoke)
 		{
-			if (invoke.__n21281585af3a0258ae81cfb2() != null)
+			if (invoke.GetTargetObject() != null)
 			{
-				abc((CD.CodeExpression)invoke.__n21281585af3a0258ae81cfb2());
-				if (!(invoke.__n21281585af3a0258ae81cfb2() is CodeDefaultValueExpression))
+				GenerateExpression((CD.CodeExpression)invoke.GetTargetObject());
+				if (!(invoke.GetTargetObject() is CodeDefaultValueExpression))
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
+					Output.Write(StringTable.SegmentAt106Len2());
 				}
 			}
-			this.aba(invoke.vb(), invoke.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(invoke.GetMemberName(), invoke.UserData[UserDataKey.Definition], false);
 		}
 
-		protected override void __nedf7e7408aadbd74d75dce5d(
+		protected override void GenerateVariableReference(
 			CodeVariableReference reference)
 		{
-			this.aba(reference.rf(), null, false);
+			OutputIdentifier(reference.GetVariableName(), null, false);
 		}
 
 		protected override void GenerateMethodInvoke(
 			ConstructorInvoke invoke)
 		{
-			abc((CD.CodeExpression)invoke.__n21281585af3a0258ae81cfb2());
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4024Len2());
+			GenerateExpression((CD.CodeExpression)invoke.GetTargetObject());
+			Output.Write(StringTable.DecodeAt4024Len2());
 
 			bool first = true;
-			foreach (CD.CodeExpression index in invoke.wx())
+			foreach (CD.CodeExpression index in invoke.GetArguments())
 			{
 				if (first)
 				{
@@ -996,22 +1010,22 @@ namespace App.Resources
 				}
 				else
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
+					Output.Write(StringTable.SegmentAt416Len4());
 				}
-				abc(index);
+				GenerateExpression(index);
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4030Len2());
+			Output.Write(StringTable.DecodeAt4030Len2());
 		}
 
 		protected override void GenerateCast(
 			CodeArrayIndexerExpression indexer)
 		{
-			abc((CD.CodeExpression)indexer.__n21281585af3a0258ae81cfb2());
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4024Len2());
+			GenerateExpression((CD.CodeExpression)indexer.GetTargetObject());
+			Output.Write(StringTable.DecodeAt4024Len2());
 
 			bool first = true;
-			foreach (CD.CodeExpression index in indexer.ru())
+			foreach (CD.CodeExpression index in indexer.GetIndices())
 			{
 				if (first)
 				{
@@ -1019,165 +1033,165 @@ namespace App.Resources
 				}
 				else
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
+					Output.Write(StringTable.SegmentAt416Len4());
 				}
-				abc(index);
+				GenerateExpression(index);
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4030Len2());
+			Output.Write(StringTable.DecodeAt4030Len2());
 		}
 
 		protected override void GenerateThrow(
 			SnippetExpression snippet)
 		{
-			aba().__nbae96c78479befbc108efd01(snippet.wk());
+			Output.Write(snippet.GetText());
 		}
 
-		protected override void __nade104c63f539dbc7867955b(
+		protected override void GenerateCallExpression(
 			AttributeList list)
 		{
-			GenerateOperatorExpression(list.vf());
+			GenerateOperatorExpression(list.GetMethod());
 
-			if (list.vg().Count > 0)
+			if (list.GetArguments().Count > 0)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-				abc((System.Collections.IEnumerable)list.vg());
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputExpressionList((System.Collections.IEnumerable)list.GetArguments());
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 		}
 
 		protected override void GenerateOperatorExpression(
 			AttributeArgument argument)
 		{
-			if (argument.__n21281585af3a0258ae81cfb2() != null)
+			if (argument.GetTargetObject() != null)
 			{
-				if (argument.__n21281585af3a0258ae81cfb2() is AttributeArgument)
+				if (argument.GetTargetObject() is AttributeArgument)
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-					abc((CD.CodeExpression)argument.__n21281585af3a0258ae81cfb2());
-					aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+					Output.Write(StringTable.DecodeTextAt380Len2());
+					GenerateExpression((CD.CodeExpression)argument.GetTargetObject());
+					Output.Write(StringTable.DecodeTextAt394Len2());
 				}
 				else
 				{
-					if (argument.__n21281585af3a0258ae81cfb2() is ag)
+					if (argument.GetTargetObject() is ag)
 					{
-						aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-						abc((CD.CodeExpression)argument.__n21281585af3a0258ae81cfb2());
-						aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+						Output.Write(StringTable.DecodeTextAt380Len2());
+						GenerateExpression((CD.CodeExpression)argument.GetTargetObject());
+						Output.Write(StringTable.DecodeTextAt394Len2());
 					}
 					else
 					{
-						abc((CD.CodeExpression)argument.__n21281585af3a0258ae81cfb2());
+						GenerateExpression((CD.CodeExpression)argument.GetTargetObject());
 					}
-					if (!(argument.__n21281585af3a0258ae81cfb2() is
+					if (!(argument.GetTargetObject() is
 							CodeDefaultValueExpression))
 					{
-						aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
+						Output.Write(StringTable.SegmentAt106Len2());
 					}
 				}
 			}
 
 			// Both the instance and the static constructor metadata names are shown under the
 			// single constructor name.
-			if (argument.vk() == R.ConstructorInfo.ConstructorName
-				|| argument.vk() == R.ConstructorInfo.TypeConstructorName)
+			if (argument.GetMemberName() == R.ConstructorInfo.ConstructorName
+				|| argument.GetMemberName() == R.ConstructorInfo.TypeConstructorName)
 			{
-				this.aba(StringTable.czw(), argument.UserData[UserDataKey.Definition], false);
+				OutputIdentifier(StringTable.czw(), argument.UserData[UserDataKey.Definition], false);
 				return;
 			}
 
-			this.aba(argument.vk(), argument.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(argument.GetMemberName(), argument.UserData[UserDataKey.Definition], false);
 		}
 
 		protected override void GenerateCatch(
 			CodeIndexerReference reference)
 		{
-			if (reference.__n21281585af3a0258ae81cfb2() != null)
+			if (reference.GetTargetObject() != null)
 			{
-				abc((CD.CodeExpression)reference.__n21281585af3a0258ae81cfb2());
+				GenerateExpression((CD.CodeExpression)reference.GetTargetObject());
 			}
 
-			if (reference.ug().Count > 0)
+			if (reference.GetIndices().Count > 0)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-				abc((System.Collections.IEnumerable)reference.ug());
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputExpressionList((System.Collections.IEnumerable)reference.GetIndices());
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 		}
 
 		protected override void GenerateGoto(
 			ArrayCreate creation)
 		{
-			abt(creation.vv());
-			aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
+			OutputType(creation.GetCreateType());
+			Output.Write(StringTable.SegmentAt106Len2());
 
-			aba().__n78637190a76f7f845d99d5e6
+			Output.WriteReference
 				(StringTable.czw(), null);
 
-			if (creation.vx().Count > 0)
+			if (creation.GetArguments().Count > 0)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-				abc((System.Collections.IEnumerable)creation.vx());
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt394Len2());
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputExpressionList((System.Collections.IEnumerable)creation.GetArguments());
+				Output.Write(StringTable.DecodeTextAt394Len2());
 			}
 		}
 
 		protected override void GenerateTypeDeclaration(
 			CodeExpressionStatement statement)
 		{
-			abc((CD.CodeExpression)statement.akc());
+			GenerateExpression((CD.CodeExpression)statement.GetExpression());
 
 			// The terminator is added only outside a method body. Inside a method, the statement
 			// writer is expected to add its own.
 			if (!IsInsideMethod)
 			{
-				aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+				Output.WriteLine(StringTable.ctz());
 			}
 		}
 
-		protected override void GenerateIterationStatement (DoWhileStatement statement)
+		protected override void GenerateDoWhile (DoWhileStatement statement)
 		{
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.cxw());
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteKeyword(StringTable.cxw());
+			Output.WriteLine();
 
-			int num = abj();
-			__nf299791cddd3d6664f667084 (num + 1);
+			int num = GetIndent();
+			SetIndent(num + 1);
 
-			this.aba((System.Collections.IEnumerable)statement.akp());
+			GenerateStatements((System.Collections.IEnumerable)statement.GetStatements());
 
-			num = abj();
-			__nf299791cddd3d6664f667084 (num - 1);
+			num = GetIndent();
+			SetIndent(num - 1);
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.czo());
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-			if (statement.akq() != null)
+			Output.WriteKeyword(StringTable.czo());
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			if (statement.GetCondition() != null)
 			{
-				abc((CD.CodeExpression)statement.akq());
+				GenerateExpression((CD.CodeExpression)statement.GetCondition());
 			}
 			else
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.czn());
+				Output.WriteKeyword(StringTable.czn());
 			}
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.DecodeTextAt394Len2());
+			Output.WriteLine(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateEventReference(
 			CodeReturnStatement statement)
 		{
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.cze());
+			Output.WriteKeyword(StringTable.cze());
 
-			if (statement.amu() != null)
+			if (statement.GetExpression() != null)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt36Len2());
-				abc((CD.CodeExpression)statement.amu());
+				Output.Write(StringTable.DecodeTextAt36Len2());
+				GenerateExpression((CD.CodeExpression)statement.GetExpression());
 			}
 			else
 			{
-				aba().__n78637190a76f7f845d99d5e6(StringTable.czf(), null);
+				Output.WriteReference(StringTable.czf(), null);
 			}
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateComment(CD.CodeComment comment)
@@ -1188,291 +1202,291 @@ namespace App.Resources
 			// text is wrapped in block delimiters so that it stays valid.
 			if (text.IndexOf(StringTable.DecodeTextAt454Len2()) == -1)
 			{
-				aba().__n7c047ccf5fd05a52727e8caf(StringTable.czc());
+				Output.WriteComment(StringTable.czc());
 			}
 			else
 			{
 				text = StringTable.czd() + text + StringTable.cuh();
 			}
 
-			aba().__n7c047ccf5fd05a52727e8caf(text);
+			Output.WriteComment(text);
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 		}
 
 		protected override void GenerateProperty(
 			ReturnStatementSource statement)
 		{
-			if (statement.amo() != null)
+			if (statement.GetExpression() != null)
 			{
-				cw node = statement;
+				IModelNode node = statement;
 				CodeStatementList list = null;
 
 				// Walks up the parents to the nearest statement list other than the statement's
 				// own. It ends at the root when there is none, and list may then still hold the
 				// statement's own list.
-				while (node.__naa3c4974f4190d978a8e2914() != null)
+				while (node.GetParent() != null)
 				{
-					node = node.__naa3c4974f4190d978a8e2914();
+					node = node.GetParent();
 					if (node is CodeStatementList)
 					{
 						list = node as CodeStatementList;
-						if ((object)list != (object)statement.aim())
+						if ((object)list != (object)statement.GetOwnerList())
 						{
 							break;
 						}
 					}
 				}
 
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.czb());
-				aba().__nbae96c78479befbc108efd01(StringTable.cyu());
-				abc((CD.CodeExpression)statement.amo());
-				aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+				Output.WriteKeyword(StringTable.czb());
+				Output.Write(StringTable.cyu());
+				GenerateExpression((CD.CodeExpression)statement.GetExpression());
+				Output.WriteLine(StringTable.ctz());
 
 				// The trailing exit is left out only when the statement is the last entry of its
 				// direct parent list. A return anywhere else must leave explicitly.
 				if (list == null
-					|| (object)list != (object)statement.__naa3c4974f4190d978a8e2914()
-					|| statement.__nd5405f4c6d4bc4d774deb62a()
+					|| (object)list != (object)statement.GetParent()
+					|| statement.GetIndex()
 					!= (list.Count - 1))
 				{
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt24220Len8());
-					aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+					Output.WriteKeyword(StringTable.DecodeAt24220Len8());
+					Output.WriteLine(StringTable.ctz());
 				}
 			}
 			else
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt24220Len8());
-				aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+				Output.WriteKeyword(StringTable.DecodeAt24220Len8());
+				Output.WriteLine(StringTable.ctz());
 			}
 		}
 
 		protected override void GenerateParameter(
-			CodeWhileStatement statement)
+			IfStatementSource statement)
 		{
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.ctx());
-			abc((CD.CodeExpression)statement.anr());
+			Output.WriteKeyword(StringTable.ctx());
+			GenerateExpression((CD.CodeExpression)statement.GetCondition());
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.cyy());
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteKeyword(StringTable.cyy());
+			Output.WriteLine();
 
-			int num = abj();
-			__nf299791cddd3d6664f667084 (num + 1);
-			this.aba((System.Collections.IEnumerable)statement.ant());
+			int num = GetIndent();
+			SetIndent(num + 1);
+			GenerateStatements((System.Collections.IEnumerable)statement.GetTrueStatements());
 
-			if (statement.anq().Count > 0)
+			if (statement.GetFalseStatements().Count > 0)
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt8714Len8());
-				aba().__nf2e769ae290ab0362404f159();
+				Output.WriteKeyword(StringTable.DecodeAt8714Len8());
+				Output.WriteLine();
 
-				num = abj();
-				__nf299791cddd3d6664f667084 (num + 1);
-				this.aba((System.Collections.IEnumerable)statement.anq());
+				num = GetIndent();
+				SetIndent(num + 1);
+				GenerateStatements((System.Collections.IEnumerable)statement.GetFalseStatements());
 
-				num = abj();
-				__nf299791cddd3d6664f667084 (num - 1);
+				num = GetIndent();
+				SetIndent(num - 1);
 			}
 
-			num = abj();
-			__nf299791cddd3d6664f667084 (num - 1);
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt1718Len6());
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+			num = GetIndent();
+			SetIndent(num - 1);
+			Output.WriteKeyword(StringTable.DecodeAt1718Len6());
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateField(
 			TryStatementSource statement)
 		{
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
 			// A try that has both handlers and a finally is written as two nested try blocks, each
 			// opening one more indent level. The finally branch below lowers that extra level and
 			// closes the inner block.
-			if (statement.anb().Count > 0
-				&& statement.ana().Count > 0)
+			if (statement.GetFinallyStatements().Count > 0
+				&& statement.GetCatchClauses().Count > 0)
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt11966Len6());
-				aba().__nf2e769ae290ab0362404f159();
-				int num = abj();
-				__nf299791cddd3d6664f667084 (num + 1);
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt11966Len6());
+				Output.WriteKeyword(StringTable.DecodeAt11966Len6());
+				Output.WriteLine();
+				int num = GetIndent();
+				SetIndent(num + 1);
+				Output.WriteKeyword(StringTable.DecodeAt11966Len6());
 			}
 			else
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt11966Len6());
+				Output.WriteKeyword(StringTable.DecodeAt11966Len6());
 			}
 
-			aba().__nf2e769ae290ab0362404f159();
+			Output.WriteLine();
 
-			int num_ = abj();
-			__nf299791cddd3d6664f667084 (num_ + 1);
-			this.aba((System.Collections.IEnumerable)statement.amz());
+			int num_ = GetIndent();
+			SetIndent(num_ + 1);
+			GenerateStatements((System.Collections.IEnumerable)statement.GetTryStatements());
 
-			num_ = abj();
-			__nf299791cddd3d6664f667084 (num_ - 1);
+			num_ = GetIndent();
+			SetIndent(num_ - 1);
 
-			if (statement.ana().Count > 0)
+			if (statement.GetCatchClauses().Count > 0)
 			{
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.cxg());
-				num_ = abj();
-				__nf299791cddd3d6664f667084 (num_ + 1);
-				aba().__nf2e769ae290ab0362404f159();
+				Output.WriteKeyword(StringTable.cxg());
+				num_ = GetIndent();
+				SetIndent(num_ + 1);
+				Output.WriteLine();
 
 				foreach (CatchClauseSource clause in
-					statement.ana())
+					statement.GetCatchClauses())
 				{
 					// A catch that has no type, or catches the root type named here, and has no
 					// variable name, is written with no clause header. Its body then sits directly
 					// under the except keyword.
-					bool catchAll = clause.ajn() == null ||
-						clause.ajn().BaseType == StringTable.DecodeTextAt14330Len26();
-					bool noName = clause.ajk() == null ||
-						clause.ajk().Length == 0;
+					bool catchAll = clause.GetCatchType() == null ||
+						clause.GetCatchType().BaseType == StringTable.DecodeTextAt14330Len26();
+					bool noName = clause.GetVariableName() == null ||
+						clause.GetVariableName().Length == 0;
 
 					if (!catchAll || !noName)
 					{
-						aba().__ncf7830cc4612d9c578ae5b67(StringTable.cyv());
-						abt(clause.ajn());
-						aba().__ncf7830cc4612d9c578ae5b67(StringTable.cyw());
+						Output.WriteKeyword(StringTable.cyv());
+						OutputType(clause.GetCatchType());
+						Output.WriteKeyword(StringTable.cyw());
 					}
 
 					if (!catchAll || !noName)
 					{
-						__nb5fdf3f56ae63088b9030ed7();
+						Output.WriteLine();
 					}
 
-					num_ = abj();
-					__nf299791cddd3d6664f667084 (num_ + 1);
-					this.aba((System.Collections.IEnumerable)clause.ajp());
-					num_ = abj();
-					__nf299791cddd3d6664f667084 (num_ - 1);
+					num_ = GetIndent();
+					SetIndent(num_ + 1);
+					GenerateStatements((System.Collections.IEnumerable)clause.GetStatements());
+					num_ = GetIndent();
+					SetIndent(num_ - 1);
 					if (!catchAll || !noName)
 					{
-						aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt1718Len6());
-						aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+						Output.WriteKeyword(StringTable.DecodeAt1718Len6());
+						Output.WriteLine(StringTable.ctz());
 					}
 				}
 
-				num_ = abj();
-				__nf299791cddd3d6664f667084 (num_ - 1);
+				num_ = GetIndent();
+				SetIndent(num_ - 1);
 			}
 
-			if (statement.anb().Count > 0)
+			if (statement.GetFinallyStatements().Count > 0)
 			{
-				if (statement.ana().Count > 0)
+				if (statement.GetCatchClauses().Count > 0)
 				{
-					num_ = abj();
-					__nf299791cddd3d6664f667084 (num_ - 1);
-					aba().__ncf7830cc4612d9c578ae5b67(StringTable.cyx());
-					aba().__nf2e769ae290ab0362404f159();
+					num_ = GetIndent();
+					SetIndent(num_ - 1);
+					Output.WriteKeyword(StringTable.cyx());
+					Output.WriteLine();
 				}
 
-				aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt1746Len14());
-				aba().__nf2e769ae290ab0362404f159();
+				Output.WriteKeyword(StringTable.DecodeAt1746Len14());
+				Output.WriteLine();
 
-				num_ = abj();
-				__nf299791cddd3d6664f667084 (num_ + 1);
-				this.aba((System.Collections.IEnumerable)statement.anb());
+				num_ = GetIndent();
+				SetIndent(num_ + 1);
+				GenerateStatements((System.Collections.IEnumerable)statement.GetFinallyStatements());
 
-				num_ = abj();
-				__nf299791cddd3d6664f667084 (num_ - 1);
+				num_ = GetIndent();
+				SetIndent(num_ - 1);
 			}
 
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt1718Len6());
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+			Output.WriteKeyword(StringTable.DecodeAt1718Len6());
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateEnumMember(
 			CodePropertyAssignment assignment)
 		{
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.SegmentAt21392Len14());
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeTextAt380Len2());
-			GenerateBinaryOperator(assignment.aiv());
-			aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt416Len4());
-			abc((CD.CodeExpression)assignment.aix());
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.cue());
+			Output.WriteKeyword(StringTable.SegmentAt21392Len14());
+			Output.Write(StringTable.DecodeTextAt380Len2());
+			GenerateExpression(assignment.GetTarget());
+			Output.Write(StringTable.SegmentAt416Len4());
+			GenerateExpression((CD.CodeExpression)assignment.GetValue());
+			Output.WriteLine(StringTable.cue());
 		}
 
 		protected override void GenerateIndexer(
 			GotoStatementSource statement)
 		{
-			aba().__ncf7830cc4612d9c578ae5b67(StringTable.DecodeAt14930Len10());
-			aba().__nbae96c78479befbc108efd01(statement.akf());
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.ctz());
+			Output.WriteKeyword(StringTable.DecodeAt14930Len10());
+			Output.Write(statement.GetLabel());
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateAttribute(ExpressionStatementSource statement)
 		{
 			// Labels are written one level outdented, and the level is restored before the labeled
 			// statement.
-			int num = abj();
-			__nf299791cddd3d6664f667084 (num - 1);
+			int num = GetIndent();
+			SetIndent(num - 1);
 
-			aba().__nbae96c78479befbc108efd01(statement.ame());
-			aba().__n0d2bda9c30f22bd76923512c(StringTable.DecodeAt396Len2());
+			Output.Write(statement.GetLabel());
+			Output.WriteLine(StringTable.DecodeAt396Len2());
 
-			num = abj();
-			__nf299791cddd3d6664f667084 (num + 1);
+			num = GetIndent();
+			SetIndent(num + 1);
 
-			if (statement.amg() != null)
+			if (statement.GetStatement() != null)
 			{
-				abc(statement.amg());
+				GenerateStatement(statement.GetStatement());
 			}
 		}
 
 		protected override void GenerateTypeParameter(
 			DeclarationStatementSource statement)
 		{
-			aba().__nf2e769ae290ab0362404f159();
-			this.aba(statement.anj(), null, false);
+			Output.WriteLine();
+			OutputIdentifier(statement.GetVariableName(), null, false);
 
-			aba().__nbae96c78479befbc108efd01(StringTable.cyp());
+			Output.Write(StringTable.cyp());
 
-			abt(statement.anl());
+			OutputType(statement.GetVariableType());
 
-			if (statement.anh() != null)
+			if (statement.GetInitExpression() != null)
 			{
-				aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt20914Len6());
-				abc((CD.CodeExpression)statement.anh());
+				Output.Write(StringTable.DecodeAt20914Len6());
+				GenerateExpression((CD.CodeExpression)statement.GetInitExpression());
 			}
 
-			aba().__nbae96c78479befbc108efd01(StringTable.ctz());
+			Output.Write(StringTable.ctz());
 		}
 
 		protected override void GenerateSnippetMember(
 			CD.CodeSnippetTypeMember member)
 		{
-			aba().__nbae96c78479befbc108efd01(member.Text);
+			Output.Write(member.Text);
 		}
 
 		protected override void GenerateFloat(float value)
 		{
-			aba().__n04fac9fa126c800ef5320855(value.ToString());
+			Output.WriteNumber(value.ToString());
 		}
 
 		protected override void GenerateLabel(
 			VariableReference reference)
 		{
-			if (reference.__n21281585af3a0258ae81cfb2() != null)
+			if (reference.GetTargetObject() != null)
 			{
-				abc((CD.CodeExpression)reference.__n21281585af3a0258ae81cfb2());
-				if (!(reference.__n21281585af3a0258ae81cfb2() is
+				GenerateExpression((CD.CodeExpression)reference.GetTargetObject());
+				if (!(reference.GetTargetObject() is
 						CodeDefaultValueExpression))
 				{
-					aba().__nbae96c78479befbc108efd01(StringTable.SegmentAt106Len2());
+					Output.Write(StringTable.SegmentAt106Len2());
 				}
 			}
-			this.aba(reference.wf(), reference.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(reference.GetMemberName(), reference.UserData[UserDataKey.Definition], false);
 		}
 
 		protected override void GenerateAttributes(CD.CodeAttributeDeclarationCollection attributes)
 		{
-			aba().__nf2e769ae290ab0362404f159();
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4024Len2());
+			Output.WriteLine();
+			Output.Write(StringTable.DecodeAt4024Len2());
 		}
 
 		protected override void GenerateReturnTypeAttributes(CD.CodeAttributeDeclarationCollection attributes)
 		{
-			aba().__nbae96c78479befbc108efd01(StringTable.DecodeAt4030Len2());
+			Output.Write(StringTable.DecodeAt4030Len2());
 		}
 
 		protected override bool SupportsFeature(SCG.GeneratorSupport feature)
@@ -1499,7 +1513,7 @@ namespace App.Resources
 			{
 				identifier = identifier.Substring(1);
 			}
-			else if (__n4e07408562bedb8b60ce05c1(identifier))
+			else if (IsReservedWord(identifier))
 			{
 				return false;
 			}
@@ -1509,7 +1523,7 @@ namespace App.Resources
 
 		protected override string EscapeString(string identifier)
 		{
-			if (__n4e07408562bedb8b60ce05c1(identifier))
+			if (IsReservedWord(identifier))
 			{
 				return StringTable.DecodeAt4Len2() + identifier;
 			}
@@ -1518,7 +1532,7 @@ namespace App.Resources
 
 		protected override string QuoteIdentifier(string identifier)
 		{
-			if (__n4e07408562bedb8b60ce05c1(identifier))
+			if (IsReservedWord(identifier))
 			{
 				return StringTable.SegmentAt1778Len2() + identifier;
 			}

@@ -13,6 +13,10 @@ namespace App.Resources
 	{
 		private readonly Hashtable memberTables = new Hashtable();
 
+		/// <summary>VB renames WithEvents fields by their hints and writes Implements clauses.</summary>
+		internal override bool UsesMemberNameHints() { return true; }
+		internal override bool ListsImplementedInterfaces() { return true; }
+
 		/// <summary>VB ends a statement with its line.</summary>
 		protected override string StatementEnd()
 		{
@@ -82,8 +86,8 @@ namespace App.Resources
 		private void OutputTypeParameters(object owner)
 		{
 			IEnumerable items = owner is AttributeArgument ? (IEnumerable)((AttributeArgument)owner).GetTypeArguments()
-				: owner is CodeMethodDeclaration ? (IEnumerable)((CodeMethodDeclaration)owner).GetTypeParameters()
-				: ((CodeTypeDeclaration2)owner).GetTypeParameters();
+				: owner is CodeMethodDeclaration ? (IEnumerable)((CodeMethodDeclaration)owner).TypeParameters()
+				: ((CodeTypeDeclaration2)owner).TypeParameters();
 			Output.Write((string)StringTable.DecodeTextAt380Len2());
 			Output.WriteKeyword((string)StringTable.OfKeywordText());
 			bool first = true;

@@ -379,6 +379,7 @@ namespace App.Resources
         {
 			Output.WriteKeyword((string)StringTable.UsingStartText());
 			GenerateExpression(a.GetResource());
+			Output.WriteLine();
 			int indent = GetIndent();
 			SetIndent(indent + 1);
 			GenerateStatements(a.GetStatements());
@@ -1147,7 +1148,7 @@ namespace App.Resources
 				
 				this.OutputIdentifier(a.Name, virt, false);
 
-                if (a.GetTypeParameters().Count > 0)
+                if (a.TypeParameters().Count > 0)
                 {
                     OutputTypeParameters(a);
                 }
@@ -1327,7 +1328,7 @@ namespace App.Resources
 						Output.WriteKeyword((string)(isVoidReturn ? StringTable.DecodeAt86Len6() : StringTable.DecodeAt3308Len16()));
 						if(c==GeneratorFlags.LocalDeclaration)
 							this.OutputIdentifier(mName, virt, false);
-						if (a.GetTypeParameters().Count > 0)
+						if (a.TypeParameters().Count > 0)
 						{
 							OutputTypeParameters(a);
 						}
@@ -1506,7 +1507,7 @@ namespace App.Resources
 				Output.Write((string)StringTable.DecodeTextAt380Len2());
 				OutputParameters(del.GetParameters());
 				Output.Write((string)StringTable.DecodeTextAt394Len2());
-				if (a.GetTypeParameters().Count > 0)
+				if (a.TypeParameters().Count > 0)
 				{
 					OutputTypeParameters(a);
 				}
@@ -1563,7 +1564,7 @@ namespace App.Resources
 				{
 					OutputIdentifier(a.Name, a.UserData[UserDataKey.Source], false);
 				}
-				if (a.GetTypeParameters().Count > 0)
+				if (a.TypeParameters().Count > 0)
 				{
 					OutputTypeParameters(a);
 				}
@@ -1797,6 +1798,7 @@ namespace App.Resources
 			Output.WriteKeyword((string)StringTable.DecodeAt20550Len14());
 			// условие
 			GenerateExpression(a.GetCondition());
+			Output.WriteLine();
 
 			int indent = GetIndent();
 			SetIndent(indent + 1);

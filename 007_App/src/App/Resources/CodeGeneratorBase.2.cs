@@ -72,9 +72,9 @@ namespace App.Resources
 
         /// <summary>
         /// Writes a compile unit, namespace, type, member, statement or expression; with a writer
-        /// the text also goes there, and it is always kept in the output.
+        /// the text also goes there. Returns the text this call wrote.
         /// </summary>
-        internal void Generate(CodeObject code, ICodeWriter writer, CodeGeneratorOptions options)
+        internal string Generate(CodeObject code, ICodeWriter writer, CodeGeneratorOptions options)
         {
             if (writer != null)
             {
@@ -84,6 +84,7 @@ namespace App.Resources
             {
                 this.SetOptions(options);
             }
+            int start = this.output.GetText().Length;
             if (code is CodeCompileUnit)
             {
                 CodeCompileUnit unit = (CodeCompileUnit) code;
@@ -114,6 +115,7 @@ namespace App.Resources
             {
                 this.GenerateExpression((CodeExpression) code);
             }
+            return this.output.GetText().Substring(start);
         }
 
         protected void GenerateCodeFromType(CodeTypeDeclaration2 type, SourceWriter writer, CodeGeneratorOptions options)
@@ -165,7 +167,7 @@ namespace App.Resources
         }
 
         /// <summary>Writes the members of one kind in their order, each after its comments.</summary>
-        private void GenerateMembersWhere(CodeTypeDeclaration2 type, Predicate<CodeTypeMember> which)
+        protected void GenerateMembersWhere(CodeTypeDeclaration2 type, Predicate<CodeTypeMember> which)
         {
             foreach (CodeTypeMember member in type.Members)
             {
@@ -248,12 +250,12 @@ namespace App.Resources
             return attributes.Count > 0;
         }
 
+        /// <summary>
+        /// The attribute pass of GenerateType. The generators write a type's attributes with its
+        /// header (GenerateTypeStart), so the pass itself only brackets IsEmittingTypeAttributes.
+        /// </summary>
         protected void GenerateTypeAttributes(CodeTypeDeclaration2 type)
         {
-            if (this.IsEmittingTypeAttributes)
-            {
-                this.OutputAttributes(type.CustomAttributes, false);
-            }
         }
 
         protected virtual void GenerateEntryPoint(CodeEntryPointDeclaration member, CodeTypeDeclaration2 type)
@@ -312,19 +314,26 @@ namespace App.Resources
             this.OutputTypeNamePair(property.Type, property.Name, item);
             this.OutputStartingBrace();
             this.SetIndent(this.GetIndent() + 1);
-            if (property.HasGet)
+            // A converted property's bodies are its model lists; a CodeDom property's its collections.
+            CodePropertyDeclaration model = property as CodePropertyDeclaration;
+            if (property.HasGet || (model != null && model.GetGetStatements().Count > 0))
             {
-                this.GenerateAccessor(StringTable.PropertyGetKeyword(), property.GetStatements);
+                this.GenerateAccessor(this.AccessorKeyword(true), model != null && model.GetGetStatements().Count > 0 ? (IEnumerable) model.GetGetStatements() : property.GetStatements);
             }
-            if (property.HasSet)
+            if (property.HasSet || (model != null && model.GetSetStatements().Count > 0))
             {
-                this.GenerateAccessor(StringTable.PropertySetKeyword(), property.SetStatements);
+                this.GenerateAccessor(this.AccessorKeyword(false), model != null && model.GetSetStatements().Count > 0 ? (IEnumerable) model.GetSetStatements() : property.SetStatements);
             }
             this.SetIndent(this.GetIndent() - 1);
             this.Output.WritePunctuationLine(StringTable.SegmentAt178Len2());
         }
 
-        private void GenerateAccessor(string keyword, CodeStatementCollection statements)
+        protected virtual string AccessorKeyword(bool getter)
+        {
+            return getter ? StringTable.PropertyGetKeyword() : StringTable.PropertySetKeyword();
+        }
+
+        private void GenerateAccessor(string keyword, IEnumerable statements)
         {
             this.Output.WriteKeyword(keyword);
             if (this.IsCurrentInterface())
@@ -346,6 +355,12 @@ namespace App.Resources
             this.SetIndent(this.GetIndent() - 1);
             this.Output.WritePunctuationLine(StringTable.SegmentAt178Len2());
         }
+
+        // What the converter asks of the language before it builds the model.
+        internal virtual bool MarksOverloads() { return false; }
+        internal virtual bool UsesMemberNameHints() { return false; }
+        internal virtual bool ListsImplementedInterfaces() { return false; }
+        internal virtual bool KeepsMemberOrder() { return false; }
 
         /// <summary>What ends a declaration or a statement.</summary>
         protected virtual string StatementEnd()
@@ -525,7 +540,7 @@ namespace App.Resources
             else if (e is TypeReferenceExpression) this.OutputType(((TypeReferenceExpression) e).GetReferencedType());
             else if (e is CodeDefaultValueExpression) this.OutputType(((CodeDefaultValueExpression) e).GetReferencedType());
             else if (e is TypeOfExpression) this.GenerateTypeOf((TypeOfExpression) e);
-            else if (e is CodeArgumentReference) this.OutputIdentifier(((CodeArgumentReference) e).GetParameterName(), null, true);
+            else if (e is CodeArgumentReference) this.OutputIdentifier(((CodeArgumentReference) e).GetName(), null, true);
             else if (e is CodeVariableReference) this.GenerateVariableReference((CodeVariableReference) e);
             else if (e is CodeDelegateInvokeExpression) this.GenerateAssignment((CodeDelegateInvokeExpression) e);
             else if (e is VariableReference) this.GenerateLabel((VariableReference) e);

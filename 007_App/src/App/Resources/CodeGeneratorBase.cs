@@ -55,7 +55,7 @@ namespace App.Resources
         protected abstract void StartLinePragma(CodeLinePragma linePragma);
         protected abstract void EndLinePragma(CodeLinePragma linePragma);
         protected abstract void GenerateSnippetMember(CodeSnippetTypeMember member);
-        protected abstract void GenerateMemberSignature(CodeMethodDeclaration member, CodeTypeDeclaration2 type, GeneratorFlags flags = GeneratorFlags.Default);
+        protected abstract void GenerateMemberSignature(CodeMethodDeclaration member, CodeTypeDeclaration2 type, GeneratorFlags flags = GeneratorFlags.Full);
         protected abstract void GenerateMethod(CodeConstructorDeclaration member, CodeTypeDeclaration2 type);
         protected abstract void GenerateTypeMember(CodeStaticConstructorDeclaration member);
         protected abstract void GenerateTypeStart(CodeTypeDeclaration2 type);
@@ -382,7 +382,7 @@ namespace App.Resources
                         }
                         else
                         {
-                            this.GenerateMemberSignature(field, type, GeneratorFlags.Default);
+                            this.GenerateMemberSignature(field, type, GeneratorFlags.Full);
                         }
                         if (field.LinePragma != null)
                         {
@@ -585,11 +585,10 @@ namespace App.Resources
 
         internal enum GeneratorFlags
         {
-            Default,
+            Full,
             Inline,
             Nested,
             Forced,
-            Full,
             Signature,
             Body,
             LocalDeclaration

@@ -1866,5 +1866,6 @@ namespace App.Resources
 		internal static string StructureKeywordText() { return "StructureKeywordText"; }
 		internal static string ClassKeywordText() { return "ClassKeywordText"; }
 		internal static string PropertyValueKeywordText() { return "PropertyValueKeywordText"; }
+		internal static string BeginKeywordText() { return "BeginKeywordText"; }
 	}
 }
