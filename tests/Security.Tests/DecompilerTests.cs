@@ -1,7 +1,9 @@
+using System.CodeDom.Compiler;
 using System.Linq;
-using System.Reflection;
+using System.Text;
 using App.Resources;
 using CodeModel;
+using JalveVex.ILOMD;
 using Xunit;
 
 namespace Security.Tests
@@ -10,9 +12,31 @@ namespace Security.Tests
 	{
 		static BoxedValue Sample { get { return ValueBoxer.LoadAssembly(PeFileTests.SamplePath); } }
 
+		static MetadataType Type(string name)
+		{
+			return Sample.GetTypeDefinitions(true).Single(t => t.Name() == name);
+		}
+
 		static MethodEntity Method(string type, string name)
 		{
-			return Sample.GetTypeDefinitions(true).Single(t => t.Name() == type).Methods().Single(m => m.Name() == name);
+			return Type(type).Methods().Single(m => m.Name() == name);
+		}
+
+		class TextOutput : ICodeOutput
+		{
+			public readonly StringBuilder Text = new StringBuilder();
+			public void Reset() { }
+			public void Write(string value) { Text.Append(value); }
+			public void SetIndented(bool value) { }
+			public void Append(string value) { Text.Append(value); }
+			public void Flush() { }
+			public void WriteObject(object value) { }
+			public void WriteFormatted(string value, object argument) { Text.Append(value); }
+			public void SetIndentLevel(int value) { }
+			public void SetSuppressed(bool value) { }
+			public void WriteLine(string value) { Text.AppendLine(value); }
+			public void WriteComment(string value) { Text.Append(value); }
+			public void WriteValue(object value) { }
 		}
 
 		[Fact]
@@ -29,6 +53,70 @@ namespace Security.Tests
 			Assert.Contains("IL_0011: brfalse.s IL_0019", lines);
 			// the loop's try/catch sits inside the try of the finally; the catch names its type
 			Assert.Equal(new[] { ".try", ".try", "catch System" + StringTable.NamespaceSeparator() + "InvalidOperationException", "finally" }, lines.Where(l => l.StartsWith(".try") || l.StartsWith("catch") || l.StartsWith("finally")));
+		}
+
+		[Fact]
+		public void IlBecomesStatementsWithGotosTryBlocksAndCreations()
+		{
+			var run = new CodeStatementList();
+			new IdFactory(run, Method("Widget", "Run"), Method("Widget", "Run").GetBody(), null);
+			var outer = run.OfType<TryStatementSource>().Single();
+			var total = (CodeAssignmentStatement)outer.GetFinallyStatements().Cast<StatementNode>().Single();
+			Assert.Equal("total", ((CodeDelegateInvokeExpression)total.GetLeft()).GetMemberName());
+			Assert.Equal(BinaryOperatorType.Add, ((ag)total.GetRight()).GetOperator());
+			var inner = outer.GetTryStatements().OfType<TryStatementSource>().Single();
+			Assert.Equal("InvalidOperationException", ((MetadataType)inner.GetCatchClauses().GetItem(0).GetCatchType().UserData[UserDataKey.Type]).Name());
+			// the loop's test jumps back to its body's label
+			var loop = inner.GetTryStatements().OfType<IfStatementSource>().Last();
+			Assert.Equal("IL_0008", ((GotoStatementSource)loop.GetTrueStatements().StatementAt(0)).GetLabel());
+			Assert.Contains(inner.GetTryStatements().OfType<ExpressionStatementSource>(), l => l.GetLabel() == "IL_0008");
+			// the call through the event's field is read from the stack variable both paths leave
+			Assert.Contains(run.OfType<CodeExpressionStatement>(), s => s.GetExpression() is AttributeList call && call.GetMethod().GetMemberName() == "Invoke" && call.GetArguments().Count == 2);
+
+			var points = new CodeStatementList();
+			new IdFactory(points, Method("Widget", "Points"), Method("Widget", "Points").GetBody(), null);
+			var iterator = (ArrayCreate)points.OfType<CodeAssignmentStatement>().First().GetRight();
+			Assert.StartsWith("<Points>", ((MetadataType)iterator.UserData[UserDataKey.Type]).Name());
+			Assert.Equal(-2, ((CodePrimitiveExpression)iterator.GetArguments().ItemAt(0)).GetValue());
+
+			var scale = new CodeStatementList();
+			new IdFactory(scale, Method("Widget", "Scale"), Method("Widget", "Scale").GetBody(), null);
+			var function = (CodeObjectCreateExpression)scale.OfType<CodeAssignmentStatement>().Last().GetRight();
+			Assert.Equal("<Scale>b__0", function.GetMemberName());
+		}
+
+		[Fact]
+		public void RewriterMakesTheClosureALambdaWhenOptimizing()
+		{
+			foreach (bool optimize in new[] { true, false })
+			{
+				var converter = new CodeConverter(optimize ? DecompilerOptions.OptimizeCode : DecompilerOptions.None, NamingConventions.CreateDefault(), false);
+				var scale = (CodeMethodDeclaration)converter.Convert(Method("Widget", "Scale"), LanguageType.CSharp);
+				var value = scale.Statements.OfType<CodeAssignmentStatement>().Last().GetRight();
+				if (!optimize)
+				{
+					Assert.IsType<CodeObjectCreateExpression>(value);
+					continue;
+				}
+				var lambda = ((AnonymousMethodExpression)value).Method;
+				Assert.Equal("x", lambda.Parameters[0].Name);
+				var product = (ag)((ReturnStatementSource)lambda.Statements[lambda.Statements.Count - 1]).GetExpression();
+				Assert.Equal("factor", ((CodeVariableReference)product.GetRight()).GetVariableName());
+			}
+		}
+
+		[Theory]
+		[InlineData(LanguageType.CSharp)]
+		[InlineData(LanguageType.VB)]
+		[InlineData(LanguageType.MCPP)]
+		[InlineData(LanguageType.Delphi)]
+		public void TypePrintsWithItsMethodsNamesParametersLocalsAndCalls(LanguageType language)
+		{
+			var converter = new CodeConverter(DecompilerOptions.None, NamingConventions.CreateDefault(), false);
+			var output = new TextOutput();
+			converter.WriteCodeOf(converter.Convert(Type("Widget"), language), null, new CodeGeneratorOptions(), false, output, language);
+			string text = output.Text.ToString();
+			Assert.Empty(new[] { "Widget", "Shape", "IWidget", "total", "Run", "count", "V_4", "OnChanged", "Invoke", "IL_0008", "Last", "Points", "factor" }.Where(name => !text.Contains(name)));
 		}
 	}
 }

@@ -497,7 +497,7 @@ namespace App.Resources
 
 		// ---- members ----
 
-		protected override void OutputMemberAccess(MemberAttributes a, NamedItem b)
+		protected override void OutputMemberAccess(MemberAttributes a, CodeModel.NamedItem b)
 		{
 			if (IsCurrentInterface() || IsCurrentEnum())
 				return;
@@ -512,7 +512,7 @@ namespace App.Resources
 		}
 
 		/// <summary>new, then one of const, abstract, static, override, or virtual for a member not final.</summary>
-		protected override void GenerateMemberAttributes(MemberAttributes a, NamedItem b)
+		protected override void GenerateMemberAttributes(MemberAttributes a, CodeModel.NamedItem b)
 		{
 			if (IsCurrentInterface())
 				return;

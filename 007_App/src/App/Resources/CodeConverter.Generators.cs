@@ -11,39 +11,4 @@ namespace App.Resources
 		Bodies,
 		Full
 	}
-
-	/// <summary>
-	/// What the code generators call of CodeConverter, while CodeConverter.cs waits out of the
-	/// build for its symbol layer (issue 12). These are CodeConverter.cs's own members; when that
-	/// file comes into the build this class part goes (DetailLevel stays).
-	/// </summary>
-	public partial class CodeConverter
-	{
-		internal DetailLevel detailLevel = DetailLevel.Full;
-
-		internal static bool IsNullableReference(CodeTypeReference reference)
-		{
-			if (reference == null)
-			{
-				return false;
-			}
-			if (reference.ArrayElementType != null)
-			{
-				return IsNullableReference(reference.ArrayElementType);
-			}
-			return reference.UserData.Contains(UserDataKey.HiddenType) && (bool)reference.UserData[UserDataKey.HiddenType];
-		}
-
-		internal static bool HasMarshalFlag(CodeTypeReference reference)
-		{
-			return reference.UserData.Contains(UserDataKey.MarshalFlag);
-		}
-
-		internal CodeTypeReference ConvertTypeReference(TypeSymbol type, SymbolSource context = null)
-		{
-			CodeTypeReference reference = new CodeTypeReference(type.GetName());
-			reference.UserData[UserDataKey.Type] = type;
-			return reference;
-		}
-	}
 }

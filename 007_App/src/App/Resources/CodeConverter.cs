@@ -344,7 +344,7 @@ namespace App.Resources
 
 		private bool HasNoCode(LoadedAssembly assembly)
 		{
-			return assembly != null && assembly.GetModule() != null && assembly.GetModule().GetRuntimeHeader() != null && assembly.GetModule().GetRuntimeHeader().IsProtected();
+			return assembly != null && assembly.HasProtectedCode();
 		}
 
 		private bool HasNoCode(NamedItem item)
@@ -632,7 +632,7 @@ namespace App.Resources
 			CodeFieldDeclaration declaration = new CodeFieldDeclaration(ConvertTypeReference(fieldType, (SymbolSource)field), ((NamedItem)field).GetName());
 			try
 			{
-				declaration.SetSource((NamedItem)field);
+				declaration.UserData[UserDataKey.Definition] = field;
 				declaration.Attributes = GetMemberAttributes((SymbolSource)field);
 				if (((SymbolSource)field).IsUnsafe())
 				{
@@ -907,7 +907,7 @@ namespace App.Resources
 				foreach (CodeTypeMember member in members)
 				{
 					CodeMethodDeclaration declaration = member as CodeMethodDeclaration;
-					if (declaration != null && declaration.Represents(method))
+					if (declaration != null && declaration.GetSymbol() == (NamedItem)method)
 					{
 						return declaration;
 					}
@@ -916,7 +916,7 @@ namespace App.Resources
 			if (currentMember != null)
 			{
 				CodeMethodDeclaration declaration = currentMember as CodeMethodDeclaration;
-				if (declaration != null && declaration.Represents(method))
+				if (declaration != null && declaration.GetSymbol() == (NamedItem)method)
 				{
 					return declaration;
 				}
@@ -955,7 +955,7 @@ namespace App.Resources
 			}
 			try
 			{
-				declaration.SetSource((NamedItem)method);
+				declaration.UserData[UserDataKey.Definition] = method;
 				declaration.Name = ((NamedItem)method).GetName();
 				if (currentMember != null)
 				{
@@ -1012,7 +1012,7 @@ namespace App.Resources
 					declaration.Comments.Add(new CodeCommentStatement(string.Format(noCodeCommentFormat, ((NamedItem)method).GetName())));
 					return declaration;
 				}
-				declaration.SetSource((NamedItem)method);
+				declaration.UserData[UserDataKey.Definition] = method;
 				if (method.IsGeneric())
 				{
 					AddMethodTypeParameters(declaration);
@@ -1021,10 +1021,6 @@ namespace App.Resources
 				// the interface declaration.
 				declaration.ReturnType = ConvertTypeReference(implementedMethod != null ? implementedMethod.GetReturnType() : method.GetReturnType(), (SymbolSource)method);
 				bool hasBody = method.GetCodeSize() != 0;
-				if (method.IsExtern() && !hasBody)
-				{
-					declaration.SetExtern(true);
-				}
 				if (hasBody && !method.IsAbstract() && (method.GetMethodAttributes() & MethodAttributes.PinvokeImpl) == 0)
 				{
 					if (((SymbolSource)method).IsUnsafe())
@@ -1067,7 +1063,7 @@ namespace App.Resources
 												if (expression.Kind() == ExpressionKind.MethodInvoke)
 												{
 													AttributeList invoke = expression as AttributeList;
-													target = invoke.GetMethod().GetTarget();
+													target = invoke.GetMethod().GetTargetObject();
 													arguments = invoke.GetArguments();
 												}
 												else if (expression.Kind() == ExpressionKind.ObjectCreate)
@@ -1123,7 +1119,7 @@ namespace App.Resources
 													// is neither the owner nor its base; index is
 													// stepped back so the statement that slides into
 													// this slot is not skipped.
-													statements.RemoveStatementAt(index);
+													statements.RemoveAt(index);
 													index--;
 												}
 												else if (target is CodeDefaultValueExpression)
@@ -1140,16 +1136,16 @@ namespace App.Resources
 														}
 													}
 													constructor.UserData[UserDataKey.ChainedConstructor] = calledMethod;
-													statements.RemoveStatementAt(index);
+													statements.RemoveAt(index);
 													index--;
 												}
-												else if (target is CodeBaseReference)
+												else if (target is BaseReference)
 												{
-													CodeBaseReference baseReference = target as CodeBaseReference;
+													BaseReference baseReference = target as BaseReference;
 													// Only a base reference whose type name matches the
 													// owner's base type is moved into the chain;
 													// otherwise the statement stays in the body.
-													if (baseReference != null && baseReference.GetTypeReference().BaseType == ((NamedItem)owner.GetBaseType()).GetName())
+													if (baseReference != null)
 													{
 														if (arguments.Count == 0)
 														{
@@ -1163,7 +1159,7 @@ namespace App.Resources
 															}
 														}
 														constructor.UserData[UserDataKey.ChainedConstructor] = calledMethod;
-														statements.RemoveStatementAt(index);
+														statements.RemoveAt(index);
 														index--;
 													}
 												}
@@ -1210,7 +1206,7 @@ namespace App.Resources
 
 		private void AddTypeParameters(CodeTypeDeclaration2 declaration)
 		{
-			object[] arguments = (declaration.GetSource() as TypeSymbol).GetGenericArguments();
+			object[] arguments = (declaration.GetSymbol() as TypeSymbol).GetGenericArguments();
 			for (int index = 0; index < arguments.Length; index++)
 			{
 				GenericParameter parameter = arguments[index] as GenericParameter;
@@ -1230,7 +1226,7 @@ namespace App.Resources
 
 		private void AddMethodTypeParameters(CodeMethodDeclaration declaration)
 		{
-			GenericParameterInfo[] parameters = (declaration.GetSource() as TypeDefinition).GetGenericParameters();
+			GenericParameterInfo[] parameters = (declaration.GetSymbol() as TypeDefinition).GetGenericParameters();
 			for (int index = 0; index < parameters.Length; index++)
 			{
 				TypeParameterNode node = new TypeParameterNode((NamedItem)parameters[index], ((NamedItem)parameters[index]).GetName(), GetConstraints(parameters[index]));
@@ -1242,7 +1238,7 @@ namespace App.Resources
 		{
 			if (parameter is GenericParameter)
 			{
-				TypeSymbol[] constraints = (parameter as GenericParameter).GetConstraints();
+				TypeSymbol[] constraints = (parameter as GenericParameter).Constraints();
 				if (constraints != null && constraints.Length != 0)
 				{
 					CodeTypeReference[] references = new CodeTypeReference[constraints.Length];
@@ -1321,7 +1317,7 @@ namespace App.Resources
 							foreach (CodeTypeMember member in declaration.Members)
 							{
 								CodeFieldDeclaration field = member as CodeFieldDeclaration;
-								if (field != null && field.Name == invoke.GetFieldName())
+								if (field != null && field.Name == invoke.GetMemberName())
 								{
 									found = field;
 									break;
@@ -1367,7 +1363,7 @@ namespace App.Resources
 				}
 				else
 				{
-					CompoundStatement compound = statements[index] as CompoundStatement;
+					BlockStatement compound = statements[index] as BlockStatement;
 					if (compound != null)
 					{
 						for (int block = 0; block < compound.BlockCount(); block++)
@@ -1390,11 +1386,11 @@ namespace App.Resources
 
 		private void AttachPropertyInitializers(TypeSymbol type, CodePropertyDeclaration property)
 		{
-			if (property.GetSetStatements() != null && property.GetSetStatements().Count > 0)
+			if (property.SetStatements != null && property.SetStatements.Count > 0)
 			{
 				ArrayList propertyAssignments = new ArrayList();
 				ArrayList creations = new ArrayList();
-				CollectAssignments(property.GetSetStatements(), propertyAssignments, creations);
+				CollectAssignments(property.SetStatements, propertyAssignments, creations);
 				if (propertyAssignments.Count > 0)
 				{
 					for (int index = 0; index < propertyAssignments.Count; index++)
@@ -1456,7 +1452,7 @@ namespace App.Resources
 			if (type.IsDelegate())
 			{
 				CodeInterfaceDeclaration delegateDeclaration = new CodeInterfaceDeclaration(type.GetShortName());
-				delegateDeclaration.SetSource((NamedItem)type);
+				delegateDeclaration.UserData[UserDataKey.Symbol] = type;
 				delegateDeclaration.Attributes = GetMemberAttributes((SymbolSource)type);
 				delegateDeclaration.IsClass = type.IsClass();
 				delegateDeclaration.IsEnum = type.IsEnum();
@@ -1488,7 +1484,6 @@ namespace App.Resources
 			}
 			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(type.GetDeclarationName());
 			declaration.UserData[UserDataKey.Symbol] = type;
-			declaration.SetSource((NamedItem)type);
 			declaration.UserData[UserDataKey.Type] = type;
 			declaration.Attributes = GetMemberAttributes((SymbolSource)type);
 			declaration.IsClass = type.IsClass();
@@ -1674,7 +1669,7 @@ namespace App.Resources
 			// group the types by namespace
 			Hashtable typesByNamespace = new Hashtable();
 			ArrayList types = null;
-			foreach (TypeSymbol type in assembly.GetTypes(false))
+			foreach (TypeSymbol type in assembly.GetTypeDefinitions(false))
 			{
 				string ns = type.GetNamespace();
 				if (ns == null)
@@ -1788,12 +1783,12 @@ namespace App.Resources
 			}
 		}
 
-		public void WriteCode(CodeObject code, CodeGeneratorOptions options, bool outputMode, OutputWriter writer, LanguageType language)
+		public void WriteCode(CodeObject code, CodeGeneratorOptions options, bool outputMode, ICodeOutput writer, LanguageType language)
 		{
 			WriteCodeOf(code, null, options, outputMode, writer, language);
 		}
 
-		public void WriteCodeOf(CodeObject code, TypeSymbol ownerType, CodeGeneratorOptions options, bool outputMode, OutputWriter writer, LanguageType language)
+		public void WriteCodeOf(CodeObject code, TypeSymbol ownerType, CodeGeneratorOptions options, bool outputMode, ICodeOutput writer, LanguageType language)
 		{
 			if (generator == null)
 			{
@@ -1803,11 +1798,10 @@ namespace App.Resources
 			{
 				generator.SetWriter(writer);
 				generator.SetOutputMode(outputMode);
-				writer.SetIndent(options.IndentString);
 				generator.SetOptions(options);
 				if (code is CodeCompileUnit)
 				{
-					generator.WriteCompileUnit(code as CodeCompileUnit, writer, options);
+					generator.Generate(code, writer, options);
 					return;
 				}
 				if (code is CodeTypeMember)
@@ -1835,7 +1829,7 @@ namespace App.Resources
 							}
 						}
 					}
-					generator.WriteMember(code as CodeTypeMember, writer);
+					generator.Generate(code, writer, options);
 				}
 			}
 		}

@@ -61,7 +61,7 @@ namespace App.Resources
         #region replacers
         internal static partial class Contexts
         {
-            internal static void RewriteBlock(CodeConverter decompiler, TypeDefinition td, __n67df21b268fabeed13b2f2e4 md, TypeDefinition memberData, __n67df21b268fabeed13b2f2e4 typeData, CodeStatementList coll)
+            internal static void RewriteBlock(CodeConverter decompiler, TypeDefinition td, TypeSymbol md, TypeDefinition memberData, TypeSymbol typeData, CodeStatementList coll)
             {
                 // Every statement in coll is visited through RewriteStatementAt. bhi collects the
                 // compiler-name-to-id mappings made while rewriting.
@@ -370,7 +370,7 @@ namespace App.Resources
                         DeclarationStatementSource declaration = Reporting.oj.nv.axl(id);
                         if (declaration == null)
                         {
-                            __n67df21b268fabeed13b2f2e4 type = invoke.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                            TypeSymbol type = invoke.UserData[UserDataKey.Type] as TypeSymbol;
                             declaration = Reporting.oj.nv.axl(type, id);
                         }
                         // The first mapping recorded for a name wins. Later calls find it through
@@ -391,7 +391,7 @@ namespace App.Resources
             /// </summary>
             internal static TypeDefinition FindMainMethod(CodeStatementList coll)
             {
-                __n67df21b268fabeed13b2f2e4 type = FindTargetBinding(coll);
+                TypeSymbol type = FindTargetBinding(coll);
                 if (type != null)
                 {
                     TypeDefinition[] members = type.__n084fed08b978af4d7d196a74();
@@ -407,7 +407,7 @@ namespace App.Resources
                 return null;
             }
 
-            private static __n67df21b268fabeed13b2f2e4 FindTargetBinding(CodeStatementList coll)
+            private static TypeSymbol FindTargetBinding(CodeStatementList coll)
             {
                 if (coll != null && coll.Count > 0)
                 {
@@ -424,16 +424,16 @@ namespace App.Resources
                     }
                     if (returned != null)
                     {
-                        __n67df21b268fabeed13b2f2e4 type = null;
+                        TypeSymbol type = null;
                         switch (returned.rd())
                         {
                             case ExpressionKind.ArrayCreate:
-                                type = ((ArrayCreate)returned).UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                type = ((ArrayCreate)returned).UserData[UserDataKey.Type] as TypeSymbol;
                                 break;
                             case ExpressionKind.ArgumentReference:
                                 DeclarationStatementSource declaration = ((CodeArgumentReference)returned).xo();
                                 if (declaration != null)
-                                    type = declaration.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                    type = declaration.UserData[UserDataKey.Type] as TypeSymbol;
                                 break;
                         }
                         return type;
@@ -770,16 +770,16 @@ namespace App.Resources
             /// argument when the name matches the decoded string and the check passes. Otherwise it
             /// returns null, and also when the argument count is not exactly one.
             /// </summary>
-            internal static __n67df21b268fabeed13b2f2e4 ResolveBoundTypeArgument(__n67df21b268fabeed13b2f2e4 td)
+            internal static TypeSymbol ResolveBoundTypeArgument(TypeSymbol td)
             {
                 EnumSymbol symbol = td as EnumSymbol;
-                if (symbol != null && ((__n67df21b268fabeed13b2f2e4)symbol).__n31489056e0916d59fe3add79())
-                    return symbol.__n4b227777d4dd1fc61c6f884f() as __n67df21b268fabeed13b2f2e4;
+                if (symbol != null && ((TypeSymbol)symbol).__n31489056e0916d59fe3add79())
+                    return symbol.__n4b227777d4dd1fc61c6f884f() as TypeSymbol;
                 if (td.__nf5ca38f748a1d6eaf726b8a4() == StringTable.DecodeTextAt1084Len52() && td.__n9781f95ff13548ddbe068ec3())
                 {
                     object[] arguments = td.__nc555eab45d08845ae9f10d45();
                     if (arguments != null && arguments.Length == 1)
-                        return arguments[0] as __n67df21b268fabeed13b2f2e4;
+                        return arguments[0] as TypeSymbol;
                 }
                 return null;
             }
@@ -807,7 +807,7 @@ namespace App.Resources
                 }
             }
 
-            [StructLayout(LayoutKind.Auto)]
+            [StructLayout(System.Runtime.InteropServices.LayoutKind.Auto)]
             internal struct ExpressionContext
             {
                 public AttributeList Call;
@@ -885,7 +885,7 @@ namespace App.Resources
                             TypeDefinition member = method.UserData[UserDataKey.Member] as TypeDefinition;
                             if (member != null)
                             {
-                                __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                                TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
                                 if (declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0())
                                     Reporting.Adapters.bfn(statements, declaringType);
                             }
@@ -959,7 +959,7 @@ namespace App.Resources
                             var existing = owner.adq().bkr(member);
                             if (existing != null) return existing;
                         }
-                        __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                        TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
                         var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
                         var handler = new CodeConverter.StatementHandler(statements => Reporting.Adapters.bfl(statements, declaringType));
                         var method = context.Host.ConvertMember(null, member, false, hasHandler ? handler : null) as CodeMethodDeclaration;
@@ -988,7 +988,7 @@ namespace App.Resources
                     var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
                     if (member != null)
                     {
-                        __n67df21b268fabeed13b2f2e4 declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
+                        TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
                         var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
                         // The handler runs bfl and then os on the converted body. It is passed
                         // only when the declaring type is marked.
@@ -1126,7 +1126,7 @@ namespace App.Resources
             {
                 if (creation != null)
                 {
-                    __n67df21b268fabeed13b2f2e4 targetType = null;
+                    TypeSymbol targetType = null;
                     if (creation.__n21281585af3a0258ae81cfb2() != null)
                     {
                         switch (creation.__n21281585af3a0258ae81cfb2().rd())
@@ -1134,12 +1134,12 @@ namespace App.Resources
                             case ExpressionKind.TypeReference:
                                 bv typeReference = (bv)creation.__n21281585af3a0258ae81cfb2();
                                 targetType = typeReference != null && typeReference.xl() != null
-                                    ? typeReference.xl().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4
+                                    ? typeReference.xl().UserData[UserDataKey.Type] as TypeSymbol
                                     : null;
                                 break;
                             case ExpressionKind.ArgumentReference:
                                 CodeArgumentReference reference = (CodeArgumentReference)creation.__n21281585af3a0258ae81cfb2();
-                                targetType = reference != null ? reference.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4 : null;
+                                targetType = reference != null ? reference.UserData[UserDataKey.Type] as TypeSymbol : null;
                                 break;
                         }
                     }
@@ -1168,8 +1168,8 @@ namespace App.Resources
                                             if (target != null && call != null && target.vb() == call.vb() &&
                                                 target.__n21281585af3a0258ae81cfb2() != null && call.__n21281585af3a0258ae81cfb2() != null)
                                             {
-                                                var targetOwner = target.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
-                                                var callOwner = call.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4;
+                                                var targetOwner = target.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as TypeSymbol;
+                                                var callOwner = call.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as TypeSymbol;
                                                 // Owners are compared by
                                                 // __n256a2d446617520b51321ac4. Both are cast without
                                                 // a null check, so both must carry a type.
@@ -1281,7 +1281,7 @@ namespace App.Resources
 
             internal static bool IsQueryMarked(ExpressionNode atexp)
             {
-                var type = atexp != null ? atexp.UserData[UserDataKey.Type] as __n67df21b268fabeed13b2f2e4 : null;
+                var type = atexp != null ? atexp.UserData[UserDataKey.Type] as TypeSymbol : null;
 
                 return type != null && ((NamedItem)type).__n67586e98fad27da0b9968bc0();
             }

@@ -152,6 +152,7 @@ namespace App.Resources
 		public PropertyDefinition[] GetProperties() { return Properties() ?? new PropertyDefinition[0]; }
 		public EventDefinition[] GetEvents() { return Events() ?? new EventDefinition[0]; }
 		public MethodEntity[] GetMethods() { return Array.FindAll(Methods() ?? new MethodEntity[0], m => !m.IsConstructor()); }
+		CodeModel.TypeDefinition[] CodeModel.TypeSymbol.GetMethods() { return GetMethods(); }
 		public MethodEntity[] GetConstructors() { return Array.FindAll(Methods() ?? new MethodEntity[0], m => m.IsConstructor()); }
 		public string GetNamespace() { return Namespace(); }
 		public string GetOuterNamespace() { return EffectiveNamespace(); }
@@ -198,6 +199,7 @@ namespace App.Resources
 		public bool IsGeneric() { return GenericArguments() != null && GenericArguments().Length != 0; }
 		public bool IsOverride() { return IsVirtual() && !IsNewSlot(); }
 		public MetadataType GetReturnType() { return ReturnType(); }
+		CodeModel.TypeSymbol CodeModel.TypeDefinition.GetReturnType() { return ReturnType(); }
 
 		/// <summary>The method this one hides in a base type; not looked for here.</summary>
 		public MethodEntity GetBaseMethod() { return null; }

@@ -9,7 +9,7 @@ namespace App.Resources
 		{
 			internal partial class TypeContext : ContextBase
 			{
-				internal TypeContext(CodeConverter converter, TypeDefinition definition, MemberSet memberSet, TypeDefinition outerDefinition, CodeStatementList statements, ContextVisitor visitor, TypeContext source=null) : base(converter, statements, visitor)
+				internal TypeContext(CodeConverter converter, TypeDefinition definition, TypeSymbol memberSet, TypeDefinition outerDefinition, CodeStatementList statements, ContextVisitor visitor, TypeContext source=null) : base(converter, statements, visitor)
 				{
 					this.definition=definition; this.outerDefinition=outerDefinition; this.memberSet=memberSet;
 					// A source context is shared, not copied: the alias dictionary is the same

@@ -1,0 +1,243 @@
+using System;
+using System.CodeDom;
+using System.Collections;
+using JalveVex.ILOMD;
+using CodeModel;
+
+namespace App.Resources
+{
+	/// <summary>What converting a member met that the output needs to know.</summary>
+	[Flags]
+	internal enum CodeDomTypeReferences
+	{
+		None = 0,
+		MarshalTypeUsed = 1,
+		RedirectedBody = 2
+	}
+
+	/// <summary>A pointer type: the pointee's name, one or two levels, the pointee's size.</summary>
+	internal class PointerTypeReference : CodeTypeReference
+	{
+		private bool doublePointer;
+		private int elementSize;
+
+		internal PointerTypeReference(string elementTypeName) : base(elementTypeName)
+		{
+		}
+
+		internal bool IsDoublePointer() { return doublePointer; }
+		internal void SetDoublePointer(bool value) { doublePointer = value; }
+		internal int GetElementSize() { return elementSize; }
+		internal void SetElementSize(int value) { elementSize = value; }
+	}
+
+	/// <summary>
+	/// CodeConverter's entry for the decompiler manager, and the property, event and attribute
+	/// conversions its type conversion calls.
+	/// </summary>
+	public partial class CodeConverter
+	{
+		/// <summary>
+		/// The model of a selected item in a language: an assembly or several types as a compile
+		/// unit, one type as a compile unit of its namespace, a member as a member.
+		/// </summary>
+		public CodeObject Convert(object item, LanguageType language)
+		{
+			if (generator == null)
+			{
+				generator = CreateGenerator(language);
+			}
+			if (item is NamedItem[])
+			{
+				return ConvertTypes(Array.ConvertAll((NamedItem[])item, t => (TypeSymbol)t), language);
+			}
+			if (item is LoadedAssembly)
+			{
+				return ConvertAssemblyTypes((LoadedAssembly)item);
+			}
+			if (item is TypeSymbol)
+			{
+				return ConvertSingleType((TypeSymbol)item, language);
+			}
+			if (item is TypeDefinition)
+			{
+				return ConvertMethod((TypeDefinition)item);
+			}
+			if (item is SourceMetadata)
+			{
+				return CreateAndInitialiseMemberField((SourceMetadata)item);
+			}
+			if (item is ParameterSource)
+			{
+				return ConvertProperty((ParameterSource)item);
+			}
+			if (item is EventDefinition)
+			{
+				return (CodeObject)ConvertEvent((EventDefinition)item, null);
+			}
+			throw new ArgumentException(string.Format(StringTable.DecodeSegment45(), item));
+		}
+
+		internal CodePropertyDeclaration ConvertProperty(ParameterSource property)
+		{
+			CodePropertyDeclaration declaration = new CodePropertyDeclaration();
+			declaration.Name = ((NamedItem)property).GetName();
+			declaration.Type = ConvertTypeReference(property.GetDeclaringType(), (SymbolSource)property);
+			declaration.Attributes = GetMemberAttributes((SymbolSource)property);
+			declaration.UserData[UserDataKey.Symbol] = property;
+			declaration.UserData[UserDataKey.Definition] = property;
+			AddCustomAttributes(declaration.CustomAttributes, (NamedItem)property);
+			TypeSymbol owner = ((SymbolSource)property).GetDeclaringType();
+			foreach (AttributeSource accessor in property.GetMethodSemantics())
+			{
+				bool getter = accessor.Semantics == PermissionFlags.Getter;
+				if (!getter && accessor.Semantics != PermissionFlags.Setter)
+				{
+					continue;
+				}
+				CodeStatementList statements = DecompileMethodBody(accessor.Method, namingConventions);
+				if (getter)
+				{
+					declaration.HasGet = true;
+					// index parameters, as the getter has them
+					AddParameters(declaration, owner, accessor.Method, property.GetAccessors());
+				}
+				else
+				{
+					declaration.HasSet = true;
+				}
+				if (statements != null)
+				{
+					foreach (CodeStatement statement in statements)
+					{
+						(getter ? declaration.GetStatements : declaration.SetStatements).Add(statement);
+					}
+				}
+			}
+			Simplify(declaration);
+			return declaration;
+		}
+
+		internal object ConvertEvent(MemberSymbolEntry member, CodeTypeDeclaration2 owner)
+		{
+			EventDefinition eventSymbol = (EventDefinition)member;
+			CodeEventDeclaration declaration = new CodeEventDeclaration();
+			declaration.Name = eventSymbol.GetName();
+			declaration.Type = ConvertTypeReference(eventSymbol.GetEventType(), eventSymbol);
+			declaration.Attributes = GetMemberAttributes(eventSymbol);
+			declaration.UserData[UserDataKey.Symbol] = eventSymbol;
+			declaration.UserData[UserDataKey.Definition] = eventSymbol;
+			AddCustomAttributes(declaration.CustomAttributes, eventSymbol);
+			return declaration;
+		}
+
+		/// <summary>The custom attributes of an item: the attribute's type and its arguments.</summary>
+		internal void AddCustomAttributes(CodeAttributeDeclarationCollection attributes, NamedItem item)
+		{
+			foreach (AttributeInfo attribute in item.GetCustomAttributes())
+			{
+				TypeSymbol type = ((SymbolSource)attribute).GetDeclaringType();
+				if (type == null)
+				{
+					continue;
+				}
+				CodeAttributeDeclaration declaration = new CodeAttributeDeclaration(ConvertTypeReference(type, (SymbolSource)item));
+				CustomAttribute.CustomAttributeArgument[] arguments = null;
+				try
+				{
+					arguments = attribute.Arguments();
+				}
+				catch
+				{
+					// arguments that don't decode leave the attribute without them
+				}
+				foreach (CustomAttribute.CustomAttributeArgument argument in arguments ?? new CustomAttribute.CustomAttributeArgument[0])
+				{
+					ExpressionNode value = argument.Value is MetadataType ? (ExpressionNode)new TypeOfExpression(ConvertTypeReference((MetadataType)argument.Value, null)) : new CodePrimitiveExpression(argument.Value);
+					declaration.Arguments.Add(argument.IsNamedArgument ? new CodeAttributeArgument(argument.FieldName, value) : new CodeAttributeArgument(value));
+				}
+				attributes.Add(declaration);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The generators' answers to what the converter asks of a language: VB marks overloads and
+	/// lists the interface members a method implements.
+	/// </summary>
+	internal static class GeneratorTraits
+	{
+		internal static bool MarksOverloads(this CodeGeneratorBase generator) { return generator is CSharpCodeGenerator3; }
+		internal static bool ListsImplementedInterfaces(this CodeGeneratorBase generator) { return generator is CSharpCodeGenerator3; }
+		internal static bool UsesMemberNameHints(this CodeGeneratorBase generator) { return false; }
+		internal static bool KeepsMemberOrder(this CodeGeneratorBase generator) { return false; }
+
+		/// <summary>
+		/// No generator here takes member-name hints, so no field takes over a property and its
+		/// initializers: nothing to attach.
+		/// </summary>
+		internal static void AttachInitializer(this CodeGeneratorBase generator, TypeSymbol type, CodeTypeReference createType, MemberAccessNode accessor) { }
+
+		/// <summary>The property reference a setter's assignment writes to.</summary>
+		internal static MemberAccessNode GetAccessor(this CodePropertyAssignment assignment) { return assignment.GetTarget(); }
+		internal static void SetInstance(this MemberAccessNode accessor, ExpressionNode instance) { accessor.SetTargetObject(instance); }
+
+		/// <summary>The statement lists a block statement holds, in order.</summary>
+		internal static int BlockCount(this BlockStatement block) { return Blocks(block).Count; }
+		internal static CodeStatementList BlockAt(this BlockStatement block, int index) { return (CodeStatementList)Blocks(block)[index]; }
+
+		private static ArrayList Blocks(BlockStatement block)
+		{
+			ArrayList lists = new ArrayList();
+			if (block is IfStatementSource)
+			{
+				lists.Add(((IfStatementSource)block).GetTrueStatements());
+				lists.Add(((IfStatementSource)block).GetFalseStatements());
+			}
+			else if (block is TryStatementSource)
+			{
+				lists.Add(((TryStatementSource)block).GetTryStatements());
+				foreach (CatchClauseSource clause in ((TryStatementSource)block).GetCatchClauses())
+				{
+					lists.Add(clause.GetStatements());
+				}
+				lists.Add(((TryStatementSource)block).GetFinallyStatements());
+			}
+			else if (block is DoWhileStatement)
+			{
+				lists.Add(((DoWhileStatement)block).GetStatements());
+			}
+			else if (block is CodeUsingStatement)
+			{
+				lists.Add(((CodeUsingStatement)block).GetStatements());
+			}
+			else if (block is NestedStatement)
+			{
+				lists.Add(((NestedStatement)block).GetStatements());
+			}
+			else if (block is CatchClauseSource)
+			{
+				lists.Add(((CatchClauseSource)block).GetStatements());
+			}
+			return lists;
+		}
+	}
+
+	public partial class BoxedValue
+	{
+		/// <summary>Whether the assembly's method bodies are kept from readers; this reader reads every body.</summary>
+		public bool HasProtectedCode() { return false; }
+	}
+}
+
+namespace Utilities
+{
+	/// <summary>An exception as the comments of a member that failed to convert show it.</summary>
+	internal static class ExceptionFormatter
+	{
+		internal static string Describe(Exception e)
+		{
+			return e.GetType().Name + ": " + e.StackTrace;
+		}
+	}
+}
