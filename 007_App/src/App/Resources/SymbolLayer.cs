@@ -247,6 +247,12 @@ namespace App.Resources
 		public object GetConstantValue() { return GetConstant(); }
 		public MarshalAsAttribute GetMarshalAs() { return HasFieldMarshal() && Module2 != null ? BoxedValue.DecodeMarshalAs(Module2.GetFieldMarshal(MetadataToken())) : null; }
 
+		/// <summary>An event's storage has the event's name; it is written as the event.</summary>
+		public override bool IsHidden()
+		{
+			return base.IsHidden() || OuterType() != null && Array.Exists(OuterType().GetEvents(), e => e.Name() == Name());
+		}
+
 		/// <summary>Field RVA data is not turned into initializers.</summary>
 		public bool HasInitialValue() { return false; }
 	}
