@@ -39,13 +39,22 @@ namespace App.Resources
 		/// </summary>
 		private static void RewriteClosures(CodeConverter converter, CodeStatementList statements)
 		{
+			// the variables that delegates of compiler-made methods are made on
 			ArrayList closures = new ArrayList();
+			Replace(statements, delegate(ExpressionNode expression)
+			{
+				CodeObjectCreateExpression creation = expression as CodeObjectCreateExpression;
+				if (creation != null && creation.GetTargetObject() is CodeVariableReference && IsCompilerMade(creation.UserData[UserDataKey.Method] as TableEntry))
+				{
+					closures.Add(((CodeVariableReference)creation.GetTargetObject()).GetVariableName());
+				}
+				return expression;
+			});
 			for (int i = statements.Count - 1; i >= 0; i--)
 			{
 				CodeAssignmentStatement assignment = statements.StatementAt(i) as CodeAssignmentStatement;
-				if (assignment != null && assignment.GetLeft() is CodeVariableReference && assignment.GetRight() is ArrayCreate && IsCompilerMade(assignment.GetRight().UserData[UserDataKey.Type] as TableEntry))
+				if (assignment != null && assignment.GetLeft() is CodeVariableReference && assignment.GetRight() is ArrayCreate && closures.Contains(((CodeVariableReference)assignment.GetLeft()).GetVariableName()))
 				{
-					closures.Add(((CodeVariableReference)assignment.GetLeft()).GetVariableName());
 					statements.RemoveAt(i);
 				}
 			}

@@ -104,7 +104,6 @@ namespace App.Resources
 	{
 		CodeModel.TypeSymbol CodeModel.SymbolSource.GetDeclaringType() { return OuterType(); }
 		public MetadataType GetDeclaringType() { return OuterType(); }
-		public MetadataType DeclaringType() { return OuterType(); }
 		public string GetMemberName() { return Name(); }
 		public bool IsUnsafe() { return false; }
 	}
@@ -247,10 +246,13 @@ namespace App.Resources
 		public object GetConstantValue() { return GetConstant(); }
 		public MarshalAsAttribute GetMarshalAs() { return HasFieldMarshal() && Module2 != null ? BoxedValue.DecodeMarshalAs(Module2.GetFieldMarshal(MetadataToken())) : null; }
 
-		/// <summary>An event's storage has the event's name; it is written as the event.</summary>
+		/// <summary>
+		/// An event's storage has the event's name and is written as the event; an enum's value
+		/// field is the runtime's.
+		/// </summary>
 		public override bool IsHidden()
 		{
-			return base.IsHidden() || OuterType() != null && Array.Exists(OuterType().GetEvents(), e => e.Name() == Name());
+			return base.IsHidden() || IsRuntimeSpecialName() || OuterType() != null && Array.Exists(OuterType().GetEvents(), e => e.Name() == Name());
 		}
 
 		/// <summary>Field RVA data is not turned into initializers.</summary>
