@@ -141,7 +141,7 @@ namespace App.Resources
 				{
 					continue;
 				}
-				CodeAttributeDeclaration declaration = new CodeAttributeDeclaration(ConvertTypeReference(type, (SymbolSource)item));
+				CodeAttributeDeclaration declaration = new CodeAttributeDeclaration(ConvertTypeReference(type, item as SymbolSource));
 				CustomAttribute.CustomAttributeArgument[] arguments = null;
 				try
 				{

@@ -417,7 +417,7 @@ namespace App.Resources
 				{
 					foreach (object argument in type.GetGenericArguments())
 					{
-						if (ContainsHiddenType((TypeSymbol)argument))
+						if (ContainsHiddenType(argument as TypeSymbol))
 						{
 							return true;
 						}

@@ -305,6 +305,12 @@ namespace App.Resources
 
 	public partial class CustomAttribute : CodeModel.CustomAttribute
 	{
+		/// <summary>The attribute's type: the type its row was read for, or else its constructor's.</summary>
+		public override MetadataType OuterType()
+		{
+			MethodEntity constructor = Constructor() as MethodEntity;
+			return base.OuterType() ?? (constructor != null ? constructor.OuterType() : null);
+		}
 	}
 
 	public partial class NamedTypeWrapper : CodeModel.EnumSymbol
