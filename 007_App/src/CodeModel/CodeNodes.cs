@@ -74,9 +74,9 @@ namespace App.Resources
 	{
 	}
 
-	public class CodeStatementList : IModelNode, IEnumerable
+	/// <summary>Statements in order; an IList for the flowchart builder, which walks lists by index.</summary>
+	public class CodeStatementList : CollectionBase, IModelNode
 	{
-		private readonly List<StatementNode> items = new List<StatementNode>();
 		private IModelNode parent;
 
 		internal CodeStatementList() { }
@@ -84,16 +84,12 @@ namespace App.Resources
 
 		public IModelNode GetParent() { return parent; }
 		public void SetParent(IModelNode value) { parent = value; }
-		public int Count { get { return items.Count; } }
-		public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-		internal StatementNode StatementAt(int index) { return items[index]; }
-		internal void SetStatement(int index, StatementNode statement) { items[index] = statement; statement.SetParent(this); }
-		internal void AddStatement(StatementNode statement) { items.Add(statement); statement.SetParent(this); }
-		internal void InsertStatement(int index, StatementNode statement) { items.Insert(index, statement); statement.SetParent(this); }
+		internal StatementNode StatementAt(int index) { return (StatementNode)InnerList[index]; }
+		internal void SetStatement(int index, StatementNode statement) { InnerList[index] = statement; statement.SetParent(this); }
+		internal void AddStatement(StatementNode statement) { InnerList.Add(statement); statement.SetParent(this); }
+		internal void InsertStatement(int index, StatementNode statement) { InnerList.Insert(index, statement); statement.SetParent(this); }
 		internal void AddStatements(CodeStatementList list) { foreach (StatementNode s in list) AddStatement(s); }
-		internal void RemoveAt(int index) { items.RemoveAt(index); }
-		internal int IndexOf(StatementNode statement) { return items.IndexOf(statement); }
-		internal void Clear() { items.Clear(); }
+		internal int IndexOf(StatementNode statement) { return InnerList.IndexOf(statement); }
 	}
 
 	public class CodeExpressionList : IEnumerable
