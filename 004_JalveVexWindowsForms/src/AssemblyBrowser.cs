@@ -34,12 +34,23 @@ namespace JalveVex.Windows.Forms
 			NodeExpandChanging += delegate(object sender, NodeBase node)
 			{
 				BrowserNode browserNode = node as BrowserNode;
-				if (browserNode != null)
+				if (ClearNodesOnCollapse && node.Expanded)
+				{
+					node.Items.Clear();
+					if (browserNode != null)
+					{
+						browserNode.Unpopulate();
+					}
+				}
+				else if (browserNode != null)
 				{
 					browserNode.Populate();
 				}
 			};
 		}
+
+		/// <summary>True when a node that collapses drops its child nodes, to read them again on the next expand.</summary>
+		public bool ClearNodesOnCollapse { get; set; }
 
 		public DisplayOptions DisplayOptions
 		{

@@ -44,6 +44,14 @@ namespace JalveVex.Windows.Forms
 			set { connectedTo = value; }
 		}
 
+		/// <summary>Bold draws the node's text in bold.</summary>
+		public NodeFlags NodeFlags { get; set; }
+
+		public override bool IsBold
+		{
+			get { return (NodeFlags & NodeFlags.Bold) != 0; }
+		}
+
 		/// <summary>The item's identity, as its assembly writes it.</summary>
 		public string SerializableName
 		{
@@ -83,6 +91,13 @@ namespace JalveVex.Windows.Forms
 					HasChildren = false;
 				}
 			}
+		}
+
+		/// <summary>The children are read again on the next expand.</summary>
+		internal void Unpopulate()
+		{
+			populated = false;
+			HasChildren = Item != null || namespaceTypes != null;
 		}
 
 		protected virtual void AddChildren(DisplayOptions options)
@@ -161,6 +176,13 @@ namespace JalveVex.Windows.Forms
 			HasChildren = false;
 		}
 
+		/// <summary>A member standing for itself (ConnectedTo), as the call tree lists them.</summary>
+		internal MemberNode(TableEntry member, AssemblyBrowser browser) : base(member, browser, member != null ? member.Name() : string.Empty)
+		{
+			ConnectedTo = member;
+			HasChildren = false;
+		}
+
 		protected override void AddChildren(DisplayOptions options)
 		{
 		}
@@ -174,6 +196,8 @@ namespace JalveVex.Windows.Forms
 	public class MethodNode : MemberNode
 	{
 		internal MethodNode(MethodEntity method, MetadataType type, AssemblyBrowser browser) : base(method, type, browser) { }
+
+		internal MethodNode(TableEntry method, AssemblyBrowser browser) : base(method, browser) { }
 	}
 
 	public class ConstructorNode : MemberNode

@@ -89,5 +89,6 @@ namespace Sample.Extra
     public static class Helper
     {
         public static string Hello() { return "hello"; }
+        public static string Greet(string name) { return Hello() + ", " + name; }
     }
 }

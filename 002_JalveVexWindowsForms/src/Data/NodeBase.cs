@@ -142,6 +142,12 @@ namespace JalveVex.Windows.Forms.Data
 			return root != null ? new VirtualNodeCollection(root, this) : new NodeCollection(this);
 		}
 
+		/// <summary>True when the node's text is drawn in bold.</summary>
+		public virtual bool IsBold
+		{
+			get { return false; }
+		}
+
 		/// <summary>True when the node has child nodes, or was told it has some not yet loaded.</summary>
 		public bool HasChildren
 		{

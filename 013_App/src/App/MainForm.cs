@@ -13,7 +13,7 @@ namespace App
 	/// The main window: the host of the parts. It holds the browser area, the document area and
 	/// the messages pane, and answers the services the parts ask for.
 	/// </summary>
-	public class MainForm : Form, IServiceProvider, IBrowserSelection
+	public partial class MainForm : Form, IServiceProvider, IBrowserSelection
 	{
 		private readonly string[] filesToOpen;
 		private readonly AssemblyBrowser browser = new AssemblyBrowser();
@@ -32,6 +32,9 @@ namespace App
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => Close()));
 			menu.Items.Add(file);
+			var tools = new ToolStripMenuItem("&Tools");
+			tools.DropDownItems.Add(new ToolStripMenuItem("&Call Tree from Stack Trace...", null, OnMethodTree));
+			menu.Items.Add(tools);
 
 			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };
 			documents.Dock = DockStyle.Fill;

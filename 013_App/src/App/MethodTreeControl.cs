@@ -7,6 +7,15 @@ using System.Windows.Forms;
 using JalveVex.ILOMD.Options;
 using JalveVex.Windows.Forms;
 using JalveVex.Windows.Forms.Data;
+using App.Resources;
+using AssemblyImage = App.Resources.BoxedValue;
+using AssembliesCollector = App.Resources.ValueBoxer;
+using IMemberEntry = App.Resources.TableEntry;
+using IMemberInfo = App.Resources.TableEntry;
+using ITypeEntry = App.Resources.MetadataType;
+using ITypeMember = App.Resources.MemberItem;
+using IMethodReference = App.Resources.MethodDefinition;
+using IAssemblyReference = App.Resources.AssemblyReference;
 
 namespace App
 {
@@ -28,6 +37,8 @@ namespace App
     Project project;
     string path;
     string[] lastMethodItems;
+    CallGraph bComp;
+    JalveVex.ILOGUI.Settings Settings;
 
     #endregion
 
@@ -128,10 +139,9 @@ void Dispose(
         if (components != null) {
           components.Dispose();
         }
-        // The call graph is released and the shared assembly cache is cleared, so any other user
-        // of AssembliesCollector loses its loaded images as well.
+        // The call graph is released; the loaded assemblies stay in AssembliesCollector, which
+        // the browser shares.
         bComp = null;
-        AssembliesCollector.CleanUpCollector();
       }
       base.Dispose(disposing);
     }
@@ -148,6 +158,8 @@ void InitializeComponent(
       label2 = new Label();
       fltAll = new CheckBox();
       SuspendLayout();
+      // The size comes first: Mono anchors each control to the size the parent has when it is added.
+      Size = new Size(474, 419);
       btn.Anchor = AnchorStyles.Top | AnchorStyles.Right;
       btn.BackColor = SystemColors.Info;
       btn.Enabled = false;
@@ -207,7 +219,6 @@ void InitializeComponent(
       Controls.Add(panel1);
       Controls.Add(btn);
       Name = "AttachedMethodBrowser";
-      Size = new Size(474, 419);
       ResumeLayout(false);
       PerformLayout();
     }
@@ -307,7 +318,7 @@ bool IsConvInProj(
       string fn;
       // Only the file name is compared, without the directory, so an assembly with the same name
       // in any folder counts as a project assembly.
-      fn = Path.GetFileName(((IMemberInfo)ic).GetAssembly().GetFileName());
+      fn = Path.GetFileName(((IMemberInfo)ic).Module().Location());
 
       foreach (AssemblyFileName afn in project.AssemblyList) {
         string trg;
@@ -326,11 +337,11 @@ AssemblyImage GetSourceAssembly(
 ) {
       if (ic != null) {
         AssemblyImage asm;
-        asm = ((IMemberInfo)ic).GetAssembly();
+        asm = ((IMemberInfo)ic).Module();
 
         if (asm != null) {
           string fn;
-          fn = Path.GetFileName(asm.GetFileName());
+          fn = Path.GetFileName(asm.Location());
 
           foreach (AssemblyFileName afn in project.AssemblyList) {
             string trg;
@@ -351,7 +362,7 @@ AssemblyImage GetConvInProj(
 ) {
       if (ic != null) {
         AssemblyImage asm;
-        asm = ((IMemberInfo)ic).GetAssembly();
+        asm = ((IMemberInfo)ic).Module();
 
         if (asm != null) {
           foreach (AssemblyFileName afn in project.AssemblyList) {
@@ -360,7 +371,7 @@ AssemblyImage GetConvInProj(
 
             // Unlike GetSourceAssembly, this compares the full path, and then loads the file with
             // the same name from the save directory.
-            if (trg == asm.GetFileName()) {
+            if (trg == asm.Location()) {
               string path;
               path = Path.GetFileName(trg);
 
@@ -386,7 +397,7 @@ IMemberEntry Convert(
         IsConvInProj(orig)
         ) {
         int ti;
-        ti = ((IMemberInfo)orig).GetToken();
+        ti = ((IMemberInfo)orig).MetadataToken();
 
         AssemblyImage asm;
         asm = GetSourceAssembly(orig);
@@ -423,8 +434,6 @@ void brw_NodeExpandChanging(
           mi = node.ConnectedTo as IMemberEntry;
 
           IMemberEntry[] pmis;
-          // bComp is assigned in btn_Click only on the unfiltered path, so expansion relies on
-          // that path having run first.
           pmis = (IMemberEntry[])bComp.GetChildren(mi);
 
           if (pmis != null && pmis.Length > 0) {
@@ -460,13 +469,13 @@ void brw_NodeExpandChanging(
                   ) {
                   bn.NodeFlags = NodeFlags.Bold;
 
-                  if (li > 0 && ((IMemberInfo)pd).GetKind() == MemberKind.MethodReference) {
+                  if (li > 0 && ((IMemberInfo)pd).Kind() == MetadataKind.MethodRef) {
                     IMemberEntry pdt;
 
                     // The unresolved reference is looked up again in the protected copy of the
                     // assembly under the save directory, so the next expansion walks the protected
                     // method.
-                    pdt = GetConvInProj(fc).ResolveMember(pd as IMethodReference);
+                    pdt = GetConvInProj(fc)?.ResolveMethod(pd as IMethodReference);
 
                     if (pdt != null) {
                       pd = pdt;
@@ -497,7 +506,7 @@ void brw_NodeExpandChanging(
                       );
 
                     ils.Log(
-                      ExceptionHelper.GetStackTrace(ex)
+                      DiagnosticsHost.ExceptionInfo.GetDetails(ex)
                       );
                   }
                 }
@@ -514,7 +523,7 @@ void brw_NodeExpandChanging(
 string GetInfo(
       IMemberEntry ic
 ) {
-      return ((IMemberInfo)((ITypeMember)ic).GetDeclaringType()).GetName() + " --> " +
+      return ((IMemberInfo)((ITypeMember)ic).OuterType()).Name() + " --> " +
         AssemblyImage.FormatName((IMemberInfo)ic, NameFormat.Signature);
     }
 
@@ -554,10 +563,10 @@ ITypeEntry GetProject(
 ) {
       // The text is cut after the last dot, keeping the dot, and then cut again before the last "
       // --> ". The part before the arrow is the type name being searched for. If either marker is
-      // missing, LastIndexOf returns -1 and Substring throws.
+      // missing, the whole text is searched for, and is found nowhere.
       projFileName = projFileName.Substring(0, projFileName.LastIndexOf(".") + 1);
       string projSimpleName;
-      projSimpleName = projFileName.Substring(0, projFileName.LastIndexOf(" --> "));
+      projSimpleName = projFileName.LastIndexOf(" --> ") < 0 ? projFileName : projFileName.Substring(0, projFileName.LastIndexOf(" --> "));
 
       IHostContext asl;
 
@@ -571,10 +580,10 @@ ITypeEntry GetProject(
         try {
           if (File.Exists(path)) {
             ITypeEntry[] sti;
-            sti = AssembliesCollector.LoadAssembly(path).GetTypes(true);
+            sti = AssembliesCollector.LoadAssembly(path).GetTypeDefinitions(true);
 
             foreach (ITypeEntry isl in sti) {
-              if (((IMemberInfo)isl).GetName() == projSimpleName) {
+              if (((IMemberInfo)isl).Name() == projSimpleName) {
                 return isl;
               }
             }
@@ -608,6 +617,7 @@ void btn_Click(
         txt.Text = string.Join("\r\n", lastMethodItems);
 
         if (lastMethodItems != null && lastMethodItems.Length > 0) {
+          bComp = new CallGraph(new DecompilerContext((services.GetService(typeof(IHostContext)) as IHostContext).GetOptions()));
           brw.BeginInit();
           try {
             BrowserNode node = null;
@@ -638,7 +648,7 @@ void btn_Click(
 
           if (proj != null) {
             IMemberEntry[] methodLines;
-            methodLines = proj.GetMethods();
+            methodLines = proj.Methods();
 
             DecompilerContext ev;
             ev = new DecompilerContext((services.GetService(typeof(IHostContext)) as IHostContext).GetOptions());
@@ -662,11 +672,11 @@ AssemblyImage RecProjectCom(
           af = project.AssemblyList[i];
 
           AssemblyImage ic;
-          ic = AssemblyImage.Load(project.GetAbsolutePath(af.Name));
+          ic = AssembliesCollector.LoadAssembly(project.GetAbsolutePath(af.Name));
 
           // The first entry of the line is matched against the assembly name of each project
           // assembly.
-          if (ic != null && ((IMemberInfo)ic).GetAssemblyName() == obj) {
+          if (ic != null && ((IMemberInfo)ic).AssemblyName() == obj) {
             return ic;
           }
         }
@@ -685,15 +695,15 @@ AssemblyImage RecSolCom(
           af = project.AssemblyList[i];
 
           AssemblyImage ic;
-          ic = AssemblyImage.Load(project.GetAbsolutePath(af.Name));
+          ic = AssembliesCollector.LoadAssembly(project.GetAbsolutePath(af.Name));
 
           if (ic != null) {
-            if (((IMemberInfo)ic).GetAssemblyName() == obj) {
+            if (((IMemberInfo)ic).AssemblyName() == obj) {
               return ic;
             }
 
             IAssemblyReference[] cis;
-            cis = ic.GetReferences();
+            cis = ic.GetAssemblyReferences();
 
             if (cis != null && cis.Length > 0) {
               for (int j = 0; j < cis.Length; j++) {
@@ -702,9 +712,9 @@ AssemblyImage RecSolCom(
 
                 // When no project assembly matches, its references are searched by name. A match
                 // found this way is marked bold by the caller.
-                if (((IMemberInfo)cv).GetName() == obj) {
+                if (((IMemberInfo)cv).Name() == obj) {
                   AssemblyImage acv;
-                  acv = AssemblyImage.FromReference(cv);
+                  acv = AssemblyImage.LoadReferencedAssembly(cv);
 
                   if (acv != null) {
                     return acv;
@@ -777,10 +787,10 @@ BrowserNode RootExplore(
             int zs;
             zs = us.Length > 1 ? GetIntValue(us[1]) : -1;
 
-            if (zs != -1) {
-              IMemberEntry ic;
-              ic = ici.ResolveToken(zs) as IMemberEntry;
+            IMemberEntry ic;
+            ic = zs != -1 ? ici.ResolveToken(zs) as IMemberEntry : null;
 
+            if (ic != null) {
               bn = new MethodNode(ic, brw);
 
               if (fx) {

@@ -194,7 +194,7 @@ namespace JalveVex.Windows.Forms.Grids.Drawing
 				sf.Alignment = DrawManager.TranslateAlignment(column.TextAlign);
 				sf.LineAlignment = StringAlignment.Center;
 				sf.Trimming = StringTrimming.EllipsisCharacter;
-				Font font = node is ISeparatorNode ? new Font(info.Font, FontStyle.Bold) : info.Font;
+				Font font = node is ISeparatorNode || (node != null && node.IsBold) ? new Font(info.Font, FontStyle.Bold) : info.Font;
 				g.DrawString(info.Text, font, brush, new Rectangle(text.X + 2, text.Y, text.Width - 4, text.Height), sf);
 				if (font != info.Font)
 				{
