@@ -12,7 +12,7 @@ namespace App.Shared
 
 		/// <summary>
 		/// Lets the user pick one of the files found for a reference; null when the dialog is
-		/// cancelled. "Do not ask again" tells senior not to ask next time.
+		/// cancelled. "Do not ask again" tells senior not to ask again.
 		/// </summary>
 		public static string SelectFile(List<string> paths, IAssemblyInfo senior)
 		{
@@ -28,6 +28,8 @@ namespace App.Shared
 				{
 					senior.Mode |= AssemblyOptions.DoNotAsk;
 				}
+				// The caller keeps the pick in the cache, which is saved with it.
+				AssemblyNameCache.HasChanges = true;
 				return dialog.lstClass.SelectedItems[0].SubItems[dialog.slow ? 2 : 3].Text;
 			}
 		}

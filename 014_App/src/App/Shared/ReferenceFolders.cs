@@ -7,7 +7,7 @@ namespace App.Shared
 {
 	/// <summary>
 	/// What the assembly locator asks of the program: the folders to search (those of the open
-	/// assemblies), what a file is, and whether the user may be asked.
+	/// assemblies and their subfolders), what a file is, and whether the user may be asked.
 	/// </summary>
 	public class ReferenceFolders : IAssemblyInfo
 	{
@@ -34,9 +34,10 @@ namespace App.Shared
 			return AssemblyName.GetAssemblyName(name);
 		}
 
+		/// <summary>The folders of the open assemblies, each with its subfolders (a trailing *).</summary>
 		public string[] ListEntries()
 		{
-			return ValueBoxer.GetResolveContext();
+			return Array.ConvertAll(ValueBoxer.GetResolveContext(), folder => folder + "*");
 		}
 	}
 }
