@@ -71,8 +71,15 @@ namespace App.Resources
 		public static BoxedValue box(string assemblyName)
 		{
 			string file = DiagnosticsHost.AssemblyNameResolver.Resolve(assemblyName, (string[])null, GetResolveContext(), false);
-			if (file == null && Locator != null)
-				file = App.Shared.AssemblyLocator.ResolveWithPrompt(assemblyName, GetResolveContext(), Locator, (Locator.Mode & App.Shared.AssemblyOptions.DoNotAsk) != 0);
+			try
+			{
+				if (file == null && Locator != null)
+					file = App.Shared.AssemblyLocator.ResolveWithPrompt(assemblyName, GetResolveContext(), Locator, (Locator.Mode & App.Shared.AssemblyOptions.DoNotAsk) != 0);
+			}
+			catch (Exception e) when (e is UnauthorizedAccessException || e is IOException)
+			{
+				// A subfolder that can't be read ends the search; the reference stays unresolved.
+			}
 			return Load(file, false);
 		}
 
