@@ -6,5 +6,6 @@ namespace App.Resources {
         Tree = 1,
         List = 2,
         Grid = 3,
+        Class = 4,
     }
 }
