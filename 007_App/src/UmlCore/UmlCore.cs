@@ -34,9 +34,5 @@ namespace UmlCore
 		{
 			this.BackColor=Color.LightYellow;
 		}
-		public override bool ShouldSerializeBackColor()
-		{
-			return this.BackColor!=Color.LightYellow;
-		}
 	}
 }

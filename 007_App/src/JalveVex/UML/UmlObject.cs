@@ -21,7 +21,7 @@ namespace JalveVex.UML
 
 		public UmlObject()
 		{
-			this.links=new UmlConnectorsCollection(this);
+			this.links=new UmlConnectorsCollection();
 			this.BackColor=Color.White;
 			this.ForeColor=Color.Black;
 		}
@@ -199,15 +199,9 @@ namespace JalveVex.UML
 		}
 	}
 
-	/// <summary>The links leaving one object; each added link gets that object as its owner.</summary>
+	/// <summary>The links leaving one object.</summary>
 	public class UmlConnectorsCollection : CollectionBase
 	{
-		private UmlObject owner;
-
-		public UmlConnectorsCollection(UmlObject owner)
-		{
-			this.owner=owner;
-		}
 		public UmlConnector this[int index]
 		{
 			get { return (UmlConnector)List[index]; }
@@ -218,28 +212,22 @@ namespace JalveVex.UML
 		}
 		public int Add(UmlConnector c)
 		{
-			c.owner=owner;
 			return List.Add(c);
 		}
 	}
 
 	/// <summary>
-	/// A link from its owner (the object whose links hold it) to another object. The subclasses'
-	/// constructors take that other object and keep it in fromObject: the flow comes from the owner
-	/// into it. The link is drawn by the renderer that CreateRenderer makes.
+	/// A link from the object whose links hold it to another object. The subclasses' constructors
+	/// take that other object and keep it in fromObject: the flow comes from the holder into it.
+	/// The link is drawn by the renderer that CreateRenderer makes.
 	/// </summary>
 	public class UmlConnector
 	{
 		protected UmlObject fromObject;
-		internal UmlObject owner;
 		private ConnectorRenderer renderer;
 
 		public UmlConnector()
 		{
-		}
-		public UmlObject From()
-		{
-			return owner;
 		}
 		public UmlObject To()
 		{
