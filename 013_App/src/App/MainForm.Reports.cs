@@ -97,10 +97,7 @@ namespace App
 		/// <summary>The project, named by its assemblies' files.</summary>
 		JalveVex.ILOMD.Options.Project IProjectNodeService.GetProject()
 		{
-			ArrayList names = new ArrayList();
-			foreach (ProjectItemNode node in ((IProjectNodeService)this).GetAllNodes())
-				names.Add(node.GetSourceName());
-			return new JalveVex.ILOMD.Options.Project(string.Join(", ", (string[])names.ToArray(typeof(string))));
+			return ((IProjectProvider)this).GetProject();
 		}
 
 		/// <summary>The document tab of that name and uid, added when asked to create it.</summary>

@@ -9,7 +9,10 @@ namespace JalveVex.ILOGUI
 		InsertDecompilerSyntaxScheme = 1
 	}
 
-	/// <summary>The host's settings that the plug-ins read.</summary>
+	/// <summary>
+	/// The settings of the program's window, which the host hands to its parts
+	/// (IHostContext.GetSettings, IUserInterface.GetSettings).
+	/// </summary>
 	public class Settings
 	{
 		private InsertDecompilationOptions insertDecompilationOptions = InsertDecompilationOptions.InsertDecompilerSyntaxScheme;
