@@ -82,6 +82,14 @@ namespace Sample
         public T Item = new T();
         public List<T> Items = new List<T>();
     }
+
+    // A second IWidget (explicitly implemented) and a generic method: for the reports and XML-doc ids.
+    public class Gadget : IWidget
+    {
+        string IWidget.Name { get { return "g"; } }
+        int IWidget.Run(int count) { return count; }
+        public void Put<T>(T item, List<T> items, int[] values, ref int count) { count++; }
+    }
 }
 
 namespace Sample.Extra
