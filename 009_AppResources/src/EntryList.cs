@@ -10,7 +10,7 @@ namespace App.Resources
     /// by the caller; the arrays are stored as given, not copied here.
     /// </summary>
     [ComVisible(false), DefaultMember("Item")]
-    public class EntryList : IEnumerable
+    public partial class EntryList : IEnumerable
     {
         private int count;
         private ushort elementType;
@@ -55,6 +55,11 @@ namespace App.Resources
         {
             return this.count;
         }
+
+        public EntryRecord[] GetRecords() { return this.records; }
+        public PairBase[] GetHandlers() { return this.pairs; }
+        public MethodEntity GetMethod() { return this.owner; }
+        public int GetMaxStack() { return this.elementType; }
 
         [SpecialName]
         public MetadataType[] GetKeys()

@@ -18,6 +18,12 @@ namespace JalveVex.ILOMD.Options
 			this.folder = folder;
 		}
 
+		/// <summary>The project's name: its assemblies' file names.</summary>
+		public string GetName()
+		{
+			return string.Join(", ", AssemblyList.ConvertAll(assembly => Path.GetFileName(assembly.Name)));
+		}
+
 		/// <summary>The path relative to the project's folder as a full path.</summary>
 		public string GetAbsolutePath(string path)
 		{
