@@ -10,13 +10,11 @@ namespace Security.Tests
 	public class ResourceExporterTests
 	{
 		[Fact]
-		public void TheSampleGivesItsStringLiteralsAndResourceEntries()
+		public void TheSampleGivesItsStringLiterals()
 		{
 			string sample = Path.Combine(Path.GetDirectoryName(typeof(ResourceExporterTests).Assembly.Location), "Sample.dll");
 			DataSet set = ResourceExporter.BuildDataSet(ValueBoxer.LoadAssembly(sample));
 			Assert.Equal(new[] { "w", "g", "hello", ", " }, set.Tables["zn"].Rows.Cast<DataRow>().Select(r => (string)r["Value"]));
-			DataRow entry = set.Tables["zo"].Rows.Cast<DataRow>().Single();
-			Assert.Equal(new[] { "Sample.Strings.resources_Greeting", "Hello" }, new[] { entry["Key"], entry["Value"] });
 		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using App.Resources;
+using Diagnostics.Tasks;
 using JalveVex.ILOMD.Options;
 using JalveVex.Windows.Forms;
 using JalveVex.Windows.Forms.Data;
@@ -31,6 +32,25 @@ namespace App
 			}
 			methodTree.Show();
 			methodTree.Activate();
+		}
+
+		/// <summary>Saves the selected assembly's string literals and resources for translation (ResourceExporter).</summary>
+		private void OnExportResources(object sender, EventArgs e)
+		{
+			ProjectNode node = ((IProjectNodeService)this).GetActiveNode();
+			if (node == null)
+			{
+				messages.AddLine("Select an assembly to export.");
+				return;
+			}
+			using (var dialog = new SaveFileDialog { Filter = "XML files (*.xml)|*.xml", FileName = Path.GetFileNameWithoutExtension(node.GetAssembly().Location()) + ".strings.xml" })
+			{
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+				{
+					ResourceExporter.BuildDataSet(node.GetAssembly()).WriteXml(dialog.FileName);
+					messages.AddLine(dialog.FileName + ": strings and resources of " + node.GetAssembly().AssemblyName());
+				}
+			}
 		}
 
 		/// <summary>The open assemblies, in the folder of the first one.</summary>

@@ -38,6 +38,7 @@ namespace App
 			menu.Items.Add(ReportsMenu());
 			var tools = new ToolStripMenuItem("&Tools");
 			tools.DropDownItems.Add(new ToolStripMenuItem("&Call Tree from Stack Trace...", null, OnMethodTree));
+			tools.DropDownItems.Add(new ToolStripMenuItem("&Export Strings and Resources...", null, OnExportResources));
 			menu.Items.Add(tools);
 
 			var right = new SplitContainer { Dock = DockStyle.Fill, Orientation = System.Windows.Forms.Orientation.Horizontal };

@@ -10,6 +10,6 @@ namespace App
 
 		internal static object zo() { return "zo"; }
 
-		internal static object xv() { return ".RESOURCES"; }
+		internal static object xv() { return "xv"; }
 	}
 }
