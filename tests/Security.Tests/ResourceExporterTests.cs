@@ -1,0 +1,20 @@
+using System.Data;
+using System.IO;
+using System.Linq;
+using App;
+using App.Resources;
+using Xunit;
+
+namespace Security.Tests
+{
+	public class ResourceExporterTests
+	{
+		[Fact]
+		public void TheSampleGivesItsStringLiterals()
+		{
+			string sample = Path.Combine(Path.GetDirectoryName(typeof(ResourceExporterTests).Assembly.Location), "Sample.dll");
+			DataSet set = ResourceExporter.BuildDataSet(ValueBoxer.LoadAssembly(sample));
+			Assert.Equal(new[] { "w", "g", "hello", ", " }, set.Tables["zn"].Rows.Cast<DataRow>().Select(r => (string)r["Value"]));
+		}
+	}
+}
