@@ -37,7 +37,14 @@ namespace App.Resources
 		{
 			TryBlock block = a[i] as TryBlock;
 			if(block!=null)
-				return this.ConvertTryBlock(block);
+			{
+				// a jump to the region's first instruction enters the whole try statement
+				UmlObject t = this.ConvertTryBlock(block);
+				EntryRecord first = FirstRecord(block.TryBlocks);
+				if(first!=null)
+					labelTargets[IdFactory.Create(first.Position)] = t;
+				return t;
+			}
 			EntryRecord record = (EntryRecord)a[i];
 			expressionEmitter.text = string.Empty;
 			methodCollector.WriteInstruction(record);
@@ -86,6 +93,13 @@ namespace App.Resources
 				AddHolder(t, fn);
 			}
 			return t;
+		}
+		private static EntryRecord FirstRecord(ArrayList blocks)
+		{
+			if(blocks==null || blocks.Count==0)
+				return null;
+			TryBlock block = blocks[0] as TryBlock;
+			return block!=null ? FirstRecord(block.TryBlocks) : (EntryRecord)blocks[0];
 		}
 		private static void AddHolder(TryCatchFinallyStatement t, FlowchartExtensions.CollectionContainer holder)
 		{

@@ -171,20 +171,14 @@ namespace App.Resources{
 				JalveVex.UML.TryCatchFinallyStatement tfs = m as JalveVex.UML.TryCatchFinallyStatement;
 				for(int i=0;i<tfs.GetStatements().Count;i++)
 				{
-					if(tfs.GetStatements().GetItem(i) is JalveVex.UML.FinallyStatementsHolder)
+					// The end of each block (try, catch, finally) goes on after the try statement,
+					// unless it is a goto, which leaves by its jump only.
+					if(tfs.GetStatements().GetItem(i) is FlowchartExtensions.CollectionContainer)
 					{
-						JalveVex.UML.FinallyStatementsHolder fs = tfs.GetStatements().GetItem(i) as JalveVex.UML.FinallyStatementsHolder;
-						if(fs.GetStatements().Count>0)
+						FlowchartExtensions.CollectionContainer fs = tfs.GetStatements().GetItem(i) as FlowchartExtensions.CollectionContainer;
+						if(fs.GetStatements().Count>0 && !(fs.GetStatements().GetItem(fs.GetStatements().Count-1) is JalveVex.UML.FlowGotoStatement))
 						{
 							this.AddJumpLink(fs.GetStatements().GetItem(fs.GetStatements().Count-1), l);
-						}
-					}
-					else if(tfs.GetStatements().GetItem(i) is JalveVex.UML.CatchClauseHolder)
-					{
-						JalveVex.UML.CatchClauseHolder cs = tfs.GetStatements().GetItem(i) as JalveVex.UML.CatchClauseHolder;
-						if(cs.GetStatements().Count>0)
-						{
-							this.AddJumpLink(cs.GetStatements().GetItem(cs.GetStatements().Count-1), l);
 						}
 					}
 				}
@@ -218,7 +212,7 @@ namespace App.Resources{
 						codeGenerator = new CSharpWriter(null);
 						break;
 				}
-				codeGenerator.Initialize(messageSink);
+				codeGenerator.SetWriter(messageSink);
 			}
 			return codeGenerator;
 		}
@@ -245,9 +239,9 @@ namespace App.Resources{
 			StatementNode ocm = a[i] as StatementNode;
 			JalveVex.UML.UmlObject ret = null;
 			// ocm is not null-checked, so an element that is not a StatementNode throws here.
-			switch(ocm.GetKind())
+			switch(ocm.Kind())
 			{
-				case StatementKind.TryCatchFinallyStatement:
+				case StatementKind.Try:
 				{
 					TryStatementSource tfs = ocm as TryStatementSource;
 					JalveVex.UML.TryCatchFinallyStatement t = new JalveVex.UML.TryCatchFinallyStatement();
@@ -280,13 +274,13 @@ namespace App.Resources{
 					ret = t;
 					break;
 				}
-				case StatementKind.VariableDeclarationStatement:
+				case StatementKind.VariableDeclaration:
 				{
 					DeclarationStatementSource vd = ocm as DeclarationStatementSource;
 					ret = new JalveVex.UML.DataDeclarationStatement(StatementToText(vd));
 					break;
 				}
-				case StatementKind.MethodReturnStatement:
+				case StatementKind.Return:
 				{
 					ReturnStatementSource mr = ocm as ReturnStatementSource;
 					// A return without an expression gets empty text, which
@@ -294,7 +288,7 @@ namespace App.Resources{
 					ret = new JalveVex.UML.ReturnStatement(mr.GetExpression()!=null?ExpressionToText(mr.GetExpression()):string.Empty);
 					break;
 				}
-				case StatementKind.GotoStatement:
+				case StatementKind.Goto:
 				{
 					GotoStatementSource gt = ocm as GotoStatementSource;
 					JalveVex.UML.FlowGotoStatement gto = new JalveVex.UML.FlowGotoStatement(gt.GetLabel());
@@ -302,13 +296,13 @@ namespace App.Resources{
 					ret = gto;
 					break;
 				}
-				case StatementKind.LabeledStatement:
+				case StatementKind.Label:
 				{
 					ExpressionStatementSource lb = ocm as ExpressionStatementSource;
 					ret = FindOrAddLabel(lb.GetLabel());
 					break;
 				}
-				case StatementKind.ConditionStatement:
+				case StatementKind.If:
 				{
 					IfStatementSource cnd = ocm as IfStatementSource;
 					JalveVex.UML.FlowConditionStatement ifStmt = new JalveVex.UML.FlowConditionStatement(ExpressionToText(cnd.GetCondition()));
