@@ -300,10 +300,10 @@ namespace App
 			}
 			if (grid.Rows.Items.Count > 0)
 			{
-				bool redo = true;
-				// With no selection, the search starts at the last node when searching up and at
-				// the first node otherwise. A selected node itself is skipped, so repeated clicks
-				// move on to the next match.
+				// A selected start node is reached only once, after all others (so repeated clicks
+				// move on to the next match); with no selection the search starts at the last node
+				// when searching up and at the first node otherwise, and reaches it twice.
+				bool redo = grid.Selected == null;
 				NodeBase cur = grid.Selected != null ?
 					grid.Selected : _up.Checked ?
 					(((NodeBase)grid.Rows.RootNode).GetLast() as NodeBase) :
@@ -311,7 +311,7 @@ namespace App
 				NodeBase org = cur;
 				if (grid.Selected != null)
 				{
-					cur = _up.Checked ? (cur.GetPrev() as NodeBase) : (cur.GetNext() as NodeBase);
+					cur = Step(grid, cur);
 				}
 				// Only visible columns are searched. With whole words checked, a cell must equal
 				// the pattern exactly; otherwise a substring match is enough.
@@ -343,8 +343,6 @@ namespace App
 						}
 					}
 
-					// The starting node must be reached twice before "not found" is shown. The
-					// first visit only clears redo.
 					if (cur == org)
 					{
 						if (redo)
@@ -358,9 +356,16 @@ namespace App
 						}
 					}
 
-					cur = _up.Checked ? (cur.GetPrev() as NodeBase) : (cur.GetNext() as NodeBase);
+					cur = Step(grid, cur);
 				}
 			}
+		}
+
+		/// <summary>The next node in the search direction; past the end it wraps to the other end.</summary>
+		private NodeBase Step(AdvGrid grid, NodeBase node)
+		{
+			NodeBase next = _up.Checked ? node.GetPrev() : node.GetNext();
+			return next ?? (_up.Checked ? ((NodeBase)grid.Rows.RootNode).GetLast() : ((NodeBase)grid.Rows.RootNode).GetFirst());
 		}
 
 		/// <summary>

@@ -33,6 +33,7 @@ namespace App
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => Close()));
 			menu.Items.Add(file);
 			var search = new ToolStripMenuItem("&Search");
+			search.DropDownItems.Add(new ToolStripMenuItem("&Find...", null, OnFind, Keys.Control | Keys.F));
 			search.DropDownItems.Add(new ToolStripMenuItem("&Search assemblies...", null, OnSearchAssemblies, Keys.Control | Keys.Shift | Keys.F));
 			menu.Items.Add(search);
 			menu.Items.Add(ReportsMenu());
@@ -41,6 +42,7 @@ namespace App
 			documents.Dock = DockStyle.Fill;
 			messages.Dock = DockStyle.Fill;
 			right.Panel1.Controls.Add(documents);
+			documentArea = right.Panel1;
 			right.Panel2.Controls.Add(messages);
 
 			var main = new SplitContainer { Dock = DockStyle.Fill };
@@ -121,9 +123,39 @@ namespace App
 			}
 		}
 
-		// Search (jobs 10, 11): the assembly search panel below the browser; Hide(Id) hides a panel.
-		private Control browserArea;
+		// Search (jobs 10, 11): the find panel above the documents works on the active view (the
+		// browser, or the editor, grid or list of the document tab); the assembly search panel
+		// below the browser; Hide(Id) hides a panel.
+		private Control browserArea, documentArea, findView;
+		private FindDialog findPanel;
 		private Search.AssemblySearchPanel searchPanel;
+
+		private void OnFind(object sender, EventArgs e)
+		{
+			if (findPanel == null || !findPanel.ContainsFocus)
+			{
+				findView = documents.ContainsFocus ? FindView(documents.SelectedTab) ?? browser : browser;
+				if (findPanel != null)
+					findPanel.Dispose();
+				findPanel = new FindDialog(this, findView) { Dock = DockStyle.Top };
+				documentArea.Controls.Add(findPanel);
+			}
+			findPanel.SelectNextControl(findPanel, true, true, true, false);
+		}
+
+		/// <summary>The first editor, grid or list of a document tab.</summary>
+		private static Control FindView(Control parent)
+		{
+			if (parent == null || parent is SyntaxDocument || parent is RichTextBox || parent is ListView || parent is AdvGrid)
+				return parent;
+			foreach (Control child in parent.Controls)
+			{
+				Control view = FindView(child);
+				if (view != null)
+					return view;
+			}
+			return null;
+		}
 
 		private void OnSearchAssemblies(object sender, EventArgs e)
 		{
@@ -142,6 +174,12 @@ namespace App
 			{
 				searchPanel.Visible = false;
 				browser.Focus();
+			}
+			if (findPanel != null && findPanel.Id == id)
+			{
+				findPanel.Dispose();
+				findPanel = null;
+				findView.Focus();
 			}
 		}
 
