@@ -89,7 +89,7 @@ namespace Search
 			this.fGrid.Options = GridOptions.ShowHorzLines | GridOptions.ShowVertLines | GridOptions.RowSelect;
 			foreach (string field in GridUtils.GetEditors())
 			{
-				this.fGrid.Columns.Items.Add(new Column(field, field) { Width = field == "Name" ? 120 : 150, ReadOnly = true });
+				this.fGrid.Columns.Items.Add(new Column(field, field) { Width = field == "Name" ? 120 : 150 });
 			}
 			this.Controls.Add(this.fGrid);
 			this.Controls.Add(top);
