@@ -42,7 +42,7 @@ namespace App.Resources
 		AttributesLast, ChainedConstructor, ConvertedMethod, Definition, DelegateMethod, HiddenType, IsPartial,
 		LambdaMarker, LambdaMethod, MarshalFlag, MarshalTarget, Member, MemberAccess, MemberCategory, Method,
 		Namespace, NamespaceHeader, ReplacedMemberName, Source, Symbol, SyntheticStatement, Type, TypeDefinition,
-		Unsafe, keyLane
+		Unsafe, keyLane, TypeItem, Metadata, IsDesigner
 	}
 
 	/// <summary>A statement list or a statement: each knows the node that holds it.</summary>

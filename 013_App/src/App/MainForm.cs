@@ -112,6 +112,11 @@ namespace App
 			return (TableEntry[])items.ToArray(typeof(TableEntry));
 		}
 
+		public JalveVex.ILOMD.Options.Project GetProject()
+		{
+			return ((IProjectProvider)this).GetProject();
+		}
+
 		private static void CollectSelected(JalveVex.Collections.NodeCollection nodes, ArrayList items)
 		{
 			foreach (NodeBase node in nodes)

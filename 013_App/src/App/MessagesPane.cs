@@ -25,7 +25,10 @@ namespace App
 
 		public void Add(string msg)
 		{
-			AppendText(msg);
+			if (InvokeRequired)
+				Invoke((MethodInvoker)delegate { Add(msg); });
+			else
+				AppendText(msg);
 		}
 
 		public void Activate()
@@ -40,6 +43,11 @@ namespace App
 
 		public void AddFormatted(string msg, Color color)
 		{
+			if (InvokeRequired)
+			{
+				Invoke((MethodInvoker)delegate { AddFormatted(msg, color); });
+				return;
+			}
 			SelectionStart = TextLength;
 			SelectionColor = color;
 			AppendText(msg);

@@ -1,5 +1,5 @@
 using LanguageType = JalveVex.ILOMD.LanguageType;
-using __ne77b9a9ae9e30b0dbdb6f510;
+using NodeBase = JalveVex.ILOMD.ProgressTask;
 
 namespace App.Resources
 {

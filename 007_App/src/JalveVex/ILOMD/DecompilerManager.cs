@@ -20,6 +20,7 @@ using CodeModel;
 using Core;
 using Diagramming;
 using Dialogs;
+using NodeBase = JalveVex.ILOMD.ProgressTask;
 
 namespace JalveVex.ILOMD
 {
@@ -67,7 +68,7 @@ namespace JalveVex.ILOMD
 			hotKey = Shortcut.F6;
 			visualDecompilerLanguage = LanguageType.CSharp;
 			EnsureRegistered();
-			currentLanguage = this.DefaultLanguage;
+			currentLanguage = this.DefaultLanguage != LanguageType.None ? this.DefaultLanguage : LanguageType.IL;
 		}
 
 		public int Version
@@ -111,6 +112,7 @@ namespace JalveVex.ILOMD
 					string name = Enum.GetName(typeof(DecompilerOptions), val);
 					DecompilerMenuItem subMenuItem = new DecompilerMenuItem(this, name, MenuType.Item, OptionNames.GetText(val), new EventHandler(this.ToggleOption));
 					subMenuItem.CheckOnClick = true;
+					subMenuItem.Checked = (this.Options & val) != 0;
 					subMenu.Add(subMenuItem);
 				}
 			}
@@ -315,6 +317,7 @@ namespace JalveVex.ILOMD
 			switch (currentLanguage)
 			{
 				case LanguageType.IL:
+				default:
 					DecompileAsIl(sender, e);
 					break;
 				case LanguageType.CSharp:
@@ -337,7 +340,6 @@ namespace JalveVex.ILOMD
 			ButtonItem tb = sender as ButtonItem;
 			if (tb != null) 
 			{	
-				tb.Checked = !tb.Checked;
 				DecompilerOptions decompilerOption = (DecompilerOptions)Enum.Parse(typeof(DecompilerOptions), tb.ToolTipText);
 				if (tb.Checked) 
 				{
@@ -345,7 +347,7 @@ namespace JalveVex.ILOMD
 				}
 				else 
 				{
-					this.Options ^= decompilerOption;
+					this.Options &= ~decompilerOption;
 				}
 				RefreshToolbar();
 				IUserInterface ui = (IUserInterface)serviceProvider.GetService(typeof(IUserInterface));
@@ -483,7 +485,7 @@ namespace JalveVex.ILOMD
 				folderName = Composer.PathFormat(language.ToString() + StringTable.SegmentAt1560Len2() + folderName);
 
 			if (item != null)
-				tmpPath = Path.Combine(Path.GetDirectoryName(item.GetLocation()), folderName);
+				tmpPath = Path.Combine(Path.GetDirectoryName(item.Location()), folderName);
 			else {
 				// With no assembly, the folder goes into the parent of the directory that holds
 				// this add-in's assembly.
@@ -545,7 +547,7 @@ namespace JalveVex.ILOMD
 							// while the resource and AssemblyInfo stages dereference item.
 							for (int i = 0; i < project.AssemblyList.Count; i++)
 							{
-								LoadedAssembly fn = AssemblyCache.Load(project.GetAbsoluteFileName(project.AssemblyList[i].Name));
+								LoadedAssembly fn = AssemblyCache.Load(project.GetAbsolutePath(project.AssemblyList[i].Name));
 								if (fn.GetName() == fileKey)
 								{
 									item = fn;
@@ -782,7 +784,7 @@ namespace JalveVex.ILOMD
 		{
 			try
 			{
-				string[] resourceNames = item.GetResourceNames();
+				string[] resourceNames = item.ManifestResourceNames();
 				decPath = Composer.PathFormat(decPath);
 				string assemblyFolder = Composer.PathFormat(item.GetName());
 				string resourcePath = Path.Combine(decPath, assemblyFolder);
@@ -818,7 +820,7 @@ namespace JalveVex.ILOMD
 								file = Path.ChangeExtension(file, StringTable.SegmentAt16110Len10());
 								// The resource has to come back as a MemoryStream. With any other
 								// stream type the as-cast gives null.
-								MemoryStream stream = item.GetResource(resourceName) as MemoryStream;
+								MemoryStream stream = item.GetManifestResource(resourceName) as MemoryStream;
 								FileWriter.WriteResources(file, stream);
 								output.AddLine(string.Format(StringTable.SegmentAt23344Len76(), resourceName, file));
 								resultList.Add(new OutputEntry(file, true));
@@ -828,7 +830,7 @@ namespace JalveVex.ILOMD
 								BinaryWriter writer = new BinaryWriter(new FileStream(file, FileMode.Create, FileAccess.Write));
 								try
 								{
-									MemoryStream stream = item.GetResource(resourceName) as MemoryStream;
+									MemoryStream stream = item.GetManifestResource(resourceName) as MemoryStream;
 									writer.Write(stream.ToArray());
 									resultList.Add(new OutputEntry(file, true));
 								}
@@ -913,7 +915,7 @@ namespace JalveVex.ILOMD
 						LoadedAssembly assembly = type.GetAssembly();
 						if (assembly != null)
 						{
-							string[] names = assembly.GetResourceNames();
+							string[] names = assembly.ManifestResourceNames();
 							if (names != null && names.Length != 0)
 							{
 								string resName = type.GetName() + StringTable.SegmentAt24548Len20();
@@ -1001,13 +1003,13 @@ namespace JalveVex.ILOMD
 											for (int j = 0; j < attributes.Length; j++)
 											{
 												AttributeInfo attribute = attributes[j];
-												TypeDefinition constructor = attribute.GetConstructor() as TypeDefinition;
+												TypeDefinition constructor = attribute.Constructor() as TypeDefinition;
 												if (constructor != null && ((SymbolSource)constructor).GetDeclaringType().GetName() == StringTable.SegmentAt19642Len128())
 												{
 													type.Members.RemoveAt(i);
 													i--;
 													fields.Add(field);
-													AttributeInfo.Argument[] arguments = attribute.GetArguments();
+													AttributeInfo.CustomAttributeArgument[] arguments = attribute.Arguments();
 													// With zero or several arguments, the field is still
 													// moved to the designer type, but it keeps its name
 													// and no property is removed for it.
@@ -1159,7 +1161,7 @@ namespace JalveVex.ILOMD
 						TypeItem typeItem = item as TypeItem;
 						if (typeItem != null)
 						{
-							string[] r = typeItem.GetAssembly().GetResourceNames();
+							string[] r = typeItem.GetAssembly().ManifestResourceNames();
 							if (r != null && r.Length != 0)
 							{
 								// The resource name is built the same way as in HasTypeResources,
@@ -1175,7 +1177,7 @@ namespace JalveVex.ILOMD
 											string decPath = Path.GetDirectoryName(fileName);
 											string resName1 = Composer.StringsReplace(typeItem.GetShortName(), Path.GetInvalidFileNameChars());
 											string resFile = Path.Combine(decPath, resName1 + StringTable.SegmentAt16110Len10());
-											FileWriter.WriteResources(resFile, typeItem.GetAssembly().GetResource(resName));
+											FileWriter.WriteResources(resFile, typeItem.GetAssembly().GetManifestResource(resName));
 											if (this.writtenFilesByAssembly == null)
 												this.writtenFilesByAssembly = new Hashtable();
 											ArrayList resItems = null;
@@ -1420,7 +1422,7 @@ namespace JalveVex.ILOMD
 				{
 					TypeItem first = (sender as NamedItem[])[0] as TypeItem;
 					first.GetOwnerAssembly();
-					className = first.GetDisplayName();
+					className = first.DisplayName();
 				}
 				className = MakeSafeName(className);
 				target.SetCaption(className);
@@ -1455,7 +1457,7 @@ namespace JalveVex.ILOMD
 								TypeDefinition definition = sender as TypeDefinition;
 								// The IL path needs the sender to be a TypeDefinition. Any other
 								// sender reaches the catch below as an error message.
-								MethodDefinition method = definition.GetAssembly().GetModule().FindMethod(definition);
+								TypeDefinition method = definition;
 								if (method != null)
 								{
 									ArrayList blocks = MethodCollector.CollectBlocks(method);
@@ -1510,7 +1512,7 @@ namespace JalveVex.ILOMD
 				{
 					TypeItem first = (sender as NamedItem[])[0] as TypeItem;
 					fileItem = first.GetOwnerAssembly();
-					className = first.GetDisplayName();
+					className = first.DisplayName();
 				}
 				className = MakeSafeName(className);
 				if (target != null)
@@ -1934,12 +1936,12 @@ namespace JalveVex.ILOMD
 				JalveVex.ILOMD.Options.AssemblyFileName fileName = project.AssemblyList[i];
 				if (fileName != null)
 				{
-					string path = project.GetAbsoluteFileName(fileName.Name);
+					string path = project.GetAbsolutePath(fileName.Name);
 					if (PathAliases.IsAlias(path))
 						path = PathAliases.Expand(path);
 					if (File.Exists(path))
 					{
-						LoadedAssembly assembly = LoadedAssembly.Open(path);
+						LoadedAssembly assembly = AssemblyCache.Load(path);
 						if (assembly != null)
 						{
 							ResourceEntry[] entries = assembly.GetReferences();
@@ -1999,10 +2001,10 @@ namespace JalveVex.ILOMD
 							item = new Hashtable();
 							Hashtable sub = new Hashtable();
 							item[assemblyName] = sub;
-							string[] namespaces = assembly.GetNamespaces();
+							string[] namespaces = assembly.GetTypeNames();
 							for (int i = 0; i < namespaces.Length; i++)
 							{
-								ArrayList types = new ArrayList(assembly.GetTypes(namespaces[i], false));
+								ArrayList types = new ArrayList(assembly.GetNestedTypes(namespaces[i], false));
 								// Hashtable keys cannot be null, so the global namespace is stored
 								// under an empty string.
 								string nameSpace = namespaces[i] != null ? namespaces[i] : string.Empty;

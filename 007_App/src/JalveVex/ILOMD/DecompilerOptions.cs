@@ -94,13 +94,12 @@ namespace JalveVex.ILOMD
 	}
 
 	/// <summary>
-	/// The names the decompiler gives to what the metadata leaves unnamed: locals (prefix and
-	/// slot number) and parameters (prefix and position). Stored under their type's name.
+	/// The names the decompiler gives to what the metadata leaves unnamed: locals are named a
+	/// prefix and their slot number. Stored under their type's name.
 	/// </summary>
 	public class NamingConventions
 	{
 		private string localVariablePrefix = "V_";
-		private string parameterPrefix = "A_";
 		private bool modified;
 
 		[DefaultValue("V_")]
@@ -109,14 +108,6 @@ namespace JalveVex.ILOMD
 		{
 			get { return localVariablePrefix; }
 			set { modified |= value != localVariablePrefix; localVariablePrefix = value; }
-		}
-
-		[DefaultValue("A_")]
-		[Description("Parameters without a name are named this prefix and their position")]
-		public string ParameterPrefix
-		{
-			get { return parameterPrefix; }
-			set { modified |= value != parameterPrefix; parameterPrefix = value; }
 		}
 
 		/// <summary>The built-in names with the stored ones over them.</summary>

@@ -15,5 +15,8 @@ namespace JalveVex.ILOMD
 
 		/// <summary>The items of all selected nodes.</summary>
 		TableEntry[] GetSelectedItems();
+
+		/// <summary>The project: the assemblies open in the browser.</summary>
+		JalveVex.ILOMD.Options.Project GetProject();
 	}
 }

@@ -15,6 +15,7 @@ namespace JalveVex.ILOMD
 		void SetServiceProvider(IServiceProvider provider);
 		DecompilerMenuItem[] GetMenuItems();
 		string[] Extensions { get; }
+		Image GetFileImage(string name);
 		Control OpenFileView(string name);
 	}
 
@@ -49,7 +50,6 @@ namespace JalveVex.ILOMD
 	/// </summary>
 	internal class DecompilerMenuItem
 	{
-		private readonly DecompilerBase owner;
 		private readonly string text;
 		private readonly string toolTipText;
 		private readonly MenuType type;
@@ -66,7 +66,6 @@ namespace JalveVex.ILOMD
 
 		public DecompilerMenuItem(DecompilerBase owner, string text, MenuType type, Image image, DecompilerMenuItem[] items, EventHandler click)
 		{
-			this.owner = owner;
 			this.text = text;
 			this.toolTipText = text;
 			this.type = type;
@@ -82,7 +81,6 @@ namespace JalveVex.ILOMD
 			this.toolTipText = name;
 		}
 
-		public DecompilerBase Owner { get { return owner; } }
 		public string Text { get { return text; } }
 		public string ToolTipText { get { return toolTipText; } }
 		public MenuType Type { get { return type; } }

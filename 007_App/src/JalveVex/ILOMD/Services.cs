@@ -34,6 +34,7 @@ namespace JalveVex.ILOMD
 	{
 		void BeginUpdate();
 		void EndUpdate();
+		JalveVex.ILOMD.Options.Project GetActiveProject();
 	}
 
 	/// <summary>

@@ -14,6 +14,7 @@ namespace JalveVex.Windows.Forms
 	{
 		bool ReadOnly { get; set; }
 		string Text { get; set; }
+		void AppendText(string text);
 		void LoadFile(string path, RichTextBoxStreamType fileType);
 	}
 
@@ -44,6 +45,7 @@ namespace JalveVex.Windows.Forms
 		public SyntaxDocument(IServiceProvider serviceProvider)
 		{
 			this.serviceProvider = serviceProvider;
+			ReadOnly = true;
 		}
 
 		public object AssociatedMember
@@ -64,6 +66,11 @@ namespace JalveVex.Windows.Forms
 			set { OnOwnThread(delegate { base.ReadOnly = value; }); }
 		}
 
+		public new void AppendText(string text)
+		{
+			OnOwnThread(delegate { base.AppendText(text); });
+		}
+
 		public void LoadFile(string path, RichTextBoxStreamType fileType)
 		{
 			Text = File.ReadAllText(path);
@@ -74,18 +81,24 @@ namespace JalveVex.Windows.Forms
 			Lexer = lexer;
 		}
 
-		/// <summary>The colour of text of a syntax kind.</summary>
+		/// <summary>
+		/// The colour text of the given syntax kind is shown in.
+		/// </summary>
 		public static Color LexColor(SyntaxId id)
 		{
 			switch (id)
 			{
-				case SyntaxId.Keyword:
+				case SyntaxId.reswords:
+				case SyntaxId.directives:
 					return Color.Blue;
-				case SyntaxId.Comment:
-					return Color.Green;
-				case SyntaxId.String:
+				case SyntaxId.strings:
+				case SyntaxId.XmlValue:
 					return Color.Maroon;
+				case SyntaxId.comments:
+					return Color.Green;
+				case SyntaxId.numbers:
 				case SyntaxId.Type:
+				case SyntaxId.XmlAttribute:
 					return Color.Teal;
 				default:
 					return Color.Black;
@@ -107,7 +120,7 @@ namespace JalveVex.Windows.Forms
 
 		public void Add(string msg)
 		{
-			OnOwnThread(delegate { AppendText(msg); });
+			AppendText(msg);
 		}
 
 		public void AddFormatted(string msg, SyntaxId id)
