@@ -137,7 +137,7 @@ namespace Security.Tests
 				Get<TextBox>(form, "mBrowserResult").Text = "Run";
 				Get<Button>(form, "mFindNext").PerformClick();
 				AdvGrid hits = Get<AdvGrid>(form, "fGrid");
-				Assert.Equal(new[] { "Run|IWidget", "Run|Widget" }, hits.Rows.Items.Cast<NodeBase>().Select(n => n[0] + "|" + n[1].ToString().Split(new[] { "Separator" }, StringSplitOptions.None).Last()).OrderBy(s => s));
+				Assert.Equal(new[] { "Run|IWidget", "Run|Widget", "Sample.IWidget.Run|Gadget" }, hits.Rows.Items.Cast<NodeBase>().Select(n => n[0] + "|" + n[1].ToString().Split(new[] { "Separator" }, StringSplitOptions.None).Last()).OrderBy(s => s));
 
 				hits.Selected = hits.Rows.Items.Cast<NodeBase>().First(n => n[1].ToString().EndsWith("SeparatorWidget"));
 				typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hits, new object[] { new KeyEventArgs(Keys.Return) });
@@ -147,14 +147,14 @@ namespace Security.Tests
 
 				Get<TextBox>(form, "mBrowserResult").Text = "";
 				Get<Button>(form, "mFindNext").PerformClick();
-				Assert.Equal(2, hits.Rows.Items.Count);
+				Assert.Equal(3, hits.Rows.Items.Count);
 			}
 		}
 
 		[Theory]
 		[InlineData("widget", false, false, "IWidget Widget")] // types only, part of the name, any case
 		[InlineData("widget", true, false, "Widget")] // the whole name
-		[InlineData("Name", false, true, "get_Name Name get_Name Name")] // members too
+		[InlineData("Name", false, true, "get_Name Name get_Name Name Sample.IWidget.get_Name Sample.IWidget.Name")] // members too
 		[InlineData("Run", true, false, "")] // members left out
 		public void BrowserSearchRules(string text, bool wholeName, bool inNames, string expected)
 		{
