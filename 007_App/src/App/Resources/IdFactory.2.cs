@@ -8,6 +8,10 @@ namespace App.Resources
 	{
 		private CodeStatementList statements;
 
+		/// <summary>
+		/// The converter's factory: types named as the converter names them. Locals keep their
+		/// V_n names: the PDB reader (009 c.cs) is COM, which Mono does not run.
+		/// </summary>
 		internal IdFactory(CodeStatementList statements, TypeDefinition method, EntryList body, CodeConverter converter, CodeGeneratorBase generator, NamingConventions conventions, bool optimize, bool extractNames)
 			: this(statements, method, body, type => converter.ConvertTypeReference(type, method))
 		{
