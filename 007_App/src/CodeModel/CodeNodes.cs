@@ -36,13 +36,17 @@ namespace App.Resources
 		Method, TryStart, CatchStart
 	}
 
-	/// <summary>The keys the converter and the generators store in a node's UserData.</summary>
+	/// <summary>
+	/// The keys the converter and the generators store in a node's UserData. Source is the item a
+	/// node stands for or refers to (the generators link and mark it); Symbol and Type are the type
+	/// symbol of a declaration, a type reference or an expression.
+	/// </summary>
 	public enum UserDataKey
 	{
-		AttributesLast, ChainedConstructor, ConvertedMethod, Definition, DelegateMethod, HiddenType, IsPartial,
+		AttributesLast, ChainedConstructor, ConvertedMethod, DelegateMethod, HiddenType, IsPartial,
 		LambdaMarker, LambdaMethod, MarshalFlag, MarshalTarget, Member, MemberAccess, MemberCategory, Method,
 		Namespace, NamespaceHeader, ReplacedMemberName, Source, Symbol, SyntheticStatement, Type, TypeDefinition,
-		Unsafe, keyLane
+		Unsafe
 	}
 
 	/// <summary>A statement list or a statement: each knows the node that holds it.</summary>
@@ -90,6 +94,7 @@ namespace App.Resources
 		internal void InsertStatement(int index, StatementNode statement) { InnerList.Insert(index, statement); statement.SetParent(this); }
 		internal void AddStatements(CodeStatementList list) { foreach (StatementNode s in list) AddStatement(s); }
 		internal int IndexOf(StatementNode statement) { return InnerList.IndexOf(statement); }
+		internal void RemoveStatementAt(int index) { InnerList.RemoveAt(index); }
 	}
 
 	public class CodeExpressionList : IEnumerable
@@ -141,8 +146,12 @@ namespace App.Resources
 		internal override ExpressionKind Kind() { return ExpressionKind.ThisReference; }
 	}
 
-	public class BaseReference : ExpressionNode
+	/// <summary>"base": the base type's members reached from the current type.</summary>
+	public class CodeBaseReference : ExpressionNode
 	{
+		private readonly CodeTypeReference typeReference;
+		internal CodeBaseReference(CodeTypeReference typeReference) { this.typeReference = typeReference; }
+		internal CodeTypeReference GetTypeReference() { return typeReference; }
 		internal override ExpressionKind Kind() { return ExpressionKind.BaseReference; }
 	}
 
@@ -463,13 +472,21 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.Throw; }
 	}
 
-	/// <summary>Statements that hold statement lists; each list knows the statement.</summary>
-	public abstract class BlockStatement : StatementNode, StatementOwner
+	/// <summary>Statements that hold statement lists (blocks); each list knows the statement.</summary>
+	public abstract class CompoundStatement : StatementNode, StatementOwner
 	{
-		protected CodeStatementList NewList() { return new CodeStatementList(this); }
+		private readonly List<CodeStatementList> blocks = new List<CodeStatementList>();
+		protected CodeStatementList NewList()
+		{
+			CodeStatementList list = new CodeStatementList(this);
+			blocks.Add(list);
+			return list;
+		}
+		internal int BlockCount() { return blocks.Count; }
+		internal CodeStatementList BlockAt(int index) { return blocks[index]; }
 	}
 
-	public class IfStatementSource : BlockStatement
+	public class IfStatementSource : CompoundStatement
 	{
 		private readonly ExpressionNode condition;
 		private readonly CodeStatementList trueStatements;
@@ -487,7 +504,7 @@ namespace App.Resources
 	}
 
 	/// <summary>The loops: do-while (condition after the body), while, for and foreach.</summary>
-	public class DoWhileStatement : BlockStatement
+	public class DoWhileStatement : CompoundStatement
 	{
 		private readonly ExpressionNode condition;
 		private readonly CodeStatementList statements;
@@ -501,7 +518,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.DoWhile; }
 	}
 
-	public class CatchClauseSource : BlockStatement
+	public class CatchClauseSource : CompoundStatement
 	{
 		private readonly CodeTypeReference catchType;
 		private readonly string variableName;
@@ -519,7 +536,7 @@ namespace App.Resources
 		internal override StatementKind Kind() { return StatementKind.Nested; }
 	}
 
-	public class TryStatementSource : BlockStatement
+	public class TryStatementSource : CompoundStatement
 	{
 		private readonly CodeStatementList tryStatements;
 		private readonly StatementBlock catchClauses = new StatementBlock();
@@ -537,7 +554,7 @@ namespace App.Resources
 	}
 
 	/// <summary>using (resource) { statements }.</summary>
-	public class CodeUsingStatement : BlockStatement
+	public class CodeUsingStatement : CompoundStatement
 	{
 		private readonly ExpressionNode resource;
 		private readonly CodeStatementList statements;
@@ -552,7 +569,7 @@ namespace App.Resources
 	}
 
 	/// <summary>A block of statements inside statements (also a nested array initializer).</summary>
-	public class NestedStatement : BlockStatement
+	public class NestedStatement : CompoundStatement
 	{
 		private readonly CodeStatementList statements;
 		internal NestedStatement() { statements = NewList(); }
@@ -643,12 +660,26 @@ namespace App.Resources
 		internal string JoinNames(string separator) { return string.Join(separator, items.ConvertAll(p => p.Name).ToArray()); }
 	}
 
+	/// <summary>A pointer type: its element's name, whether it points at a pointer, the element's size.</summary>
+	public class PointerTypeReference : CodeTypeReference
+	{
+		private bool doublePointer;
+		private int elementSize;
+		internal PointerTypeReference(string elementTypeName) : base(elementTypeName) { }
+		internal bool IsDoublePointer() { return doublePointer; }
+		internal void SetDoublePointer(bool value) { doublePointer = value; }
+		internal int GetElementSize() { return elementSize; }
+		internal void SetElementSize(int value) { elementSize = value; }
+	}
+
 	public class CodeTypeDeclaration2 : CodeTypeDeclaration
 	{
 		private readonly TypeParameterList typeParameters = new TypeParameterList();
 		internal CodeTypeDeclaration2(string name) : base(name) { }
 		internal TypeParameterList TypeParameters() { return typeParameters; }
-		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Symbol] as CodeModel.NamedItem; }
+		internal void SetSource(CodeModel.NamedItem item) { UserData[UserDataKey.Source] = item; }
+		internal CodeModel.NamedItem GetSource() { return UserData[UserDataKey.Source] as CodeModel.NamedItem; }
+		internal CodeModel.NamedItem GetSymbol() { return GetSource(); }
 	}
 
 	/// <summary>A delegate type: its return type and parameters.</summary>
@@ -665,8 +696,16 @@ namespace App.Resources
 	public class CodeMethodDeclaration : CodeMemberMethod
 	{
 		private readonly TypeParameterList typeParameters = new TypeParameterList();
+		private bool isExtern;
 		internal TypeParameterList TypeParameters() { return typeParameters; }
-		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+		internal void SetSource(CodeModel.NamedItem item) { UserData[UserDataKey.Source] = item; }
+		internal CodeModel.NamedItem GetSource() { return UserData[UserDataKey.Source] as CodeModel.NamedItem; }
+		internal CodeModel.NamedItem GetSymbol() { return GetSource(); }
+		/// <summary>Whether the declaration was made for this method.</summary>
+		internal bool Represents(CodeModel.TypeDefinition method) { return method != null && GetSource() == method; }
+		/// <summary>An extern method: declared here, its body elsewhere.</summary>
+		internal bool IsExtern() { return isExtern; }
+		internal void SetExtern(bool value) { isExtern = value; }
 		/// <summary>True when the body starts with statements the VB generator writes before the rest.</summary>
 		internal bool HasProlog() { return UserData.Contains(UserDataKey.LambdaMarker); }
 	}
@@ -690,7 +729,8 @@ namespace App.Resources
 	public class CodeFieldDeclaration : CodeMemberField
 	{
 		internal CodeFieldDeclaration(CodeTypeReference type, string name) : base(type, name) { }
-		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+		internal void SetSource(CodeModel.NamedItem item) { UserData[UserDataKey.Source] = item; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Source] as CodeModel.NamedItem; }
 	}
 
 	/// <summary>A property: the bodies of its get and set, and its accessor methods in order.</summary>
@@ -711,11 +751,13 @@ namespace App.Resources
 		internal CodeStatementList GetSetStatements() { return setStatements; }
 		internal List<CodeMethodDeclaration> GetAccessors() { return accessors; }
 		internal CodeParameterDeclarationExpressionCollection GetParameters() { return Parameters; }
-		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+		internal void SetSource(CodeModel.NamedItem item) { UserData[UserDataKey.Source] = item; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Source] as CodeModel.NamedItem; }
 	}
 
 	public class CodeEventDeclaration : CodeMemberEvent
 	{
-		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Definition] as CodeModel.NamedItem; }
+		internal void SetSource(CodeModel.NamedItem item) { UserData[UserDataKey.Source] = item; }
+		internal CodeModel.NamedItem GetSymbol() { return UserData[UserDataKey.Source] as CodeModel.NamedItem; }
 	}
 }

@@ -206,11 +206,11 @@ namespace App.Resources
 						Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.Source],false);
 		}
 		protected override void GenerateVariableReference(CodeVariableReference a)
 		{
-			OutputIdentifier(a.GetVariableName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetVariableName(),a.UserData[UserDataKey.Source],false);
 		}
 
 		protected override void GenerateMethodInvoke(ConstructorInvoke a)
@@ -318,14 +318,14 @@ namespace App.Resources
 					else
 						Output.Write(StringTable.DecodeSegment11());
 				}
-				OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
+				OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.Source],false);
 				return;
 			}
 			// Without a target, the member name is written as a reference after replacing every
 			// value-type separator in it with the type-path separator.
 			StringBuilder name = new StringBuilder(a.GetMemberName());
 			name.Replace(StringTable.SegmentAt106Len2(), StringTable.LookupString986Of4());
-			Output.WriteReference(name.ToString(), a.UserData[UserDataKey.keyLane]);
+			Output.WriteReference(name.ToString(), a.UserData[UserDataKey.Source]);
 		}
 
 		protected override void GenerateCatch(CodeIndexerReference a)
@@ -478,7 +478,7 @@ namespace App.Resources
 					Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			OutputIdentifier(a.GetTarget().GetMemberName(),a.GetTarget().UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetTarget().GetMemberName(),a.GetTarget().UserData[UserDataKey.Source],false);
 			Output.Write(StringTable.DecodeAt21982Len8());
 			GenerateExpression(a.GetValue());
 			Output.WriteLine(StringTable.ExtraString01());
@@ -507,7 +507,7 @@ namespace App.Resources
 
 		protected override void GenerateTypeParameter(DeclarationStatementSource a)
 		{
-			OutputTypeNamePair(a.GetVariableType(),a.GetVariableName(),a.UserData[UserDataKey.keyLane]);
+			OutputTypeNamePair(a.GetVariableType(),a.GetVariableName(),a.UserData[UserDataKey.Source]);
 			if (a.GetInitExpression() != null)
 			{
 				Output.Write(StringTable.DecodeAt20914Len6());
@@ -533,7 +533,7 @@ namespace App.Resources
 			// Events are skipped inside delegates and enums, and on the second pass, so each event
 			// is written once.
 			if (IsCurrentDelegate() || IsCurrentEnum() || currentPass == 2) return;
-			Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.PrivateImplementationType == null)
 				OutputMemberAccess(a.Attributes, a.GetSymbol());
 			if (a.CustomAttributes.Count > 0)
@@ -564,7 +564,7 @@ namespace App.Resources
 		/// </summary>
 		protected override void GenerateMemberSignature(CodeMethodDeclaration a, CodeTypeDeclaration2 b, CodeGeneratorBase.GeneratorFlags g = default(CodeGeneratorBase.GeneratorFlags))
 		{
-			Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			// Reset per member so nesting state from the previous member does not carry over.
 			memberLevel = 0;
 			if (a.CustomAttributes.Count > 0 && currentPass == 1)
@@ -693,7 +693,7 @@ namespace App.Resources
 					Output.Write(StringTable.DecodeSegment11());
 				}
 			}
-			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.GetMemberName(),a.UserData[UserDataKey.Source],false);
 		}
 
 		protected override void GenerateMethod(CodeConstructorDeclaration a, CodeTypeDeclaration2 b)
@@ -709,7 +709,7 @@ namespace App.Resources
 				{
 					OutputAttributes(a.CustomAttributes, false);
 				}
-				OutputIdentifier(b.Name,b.UserData[UserDataKey.keyLane],false);
+				OutputIdentifier(b.Name,b.UserData[UserDataKey.Source],false);
 				Output.Write(StringTable.DecodeTextAt380Len2());
 				OutputParameters(a.Parameters);
 				Output.WriteLine(StringTable.ExtraString08());
@@ -791,7 +791,7 @@ namespace App.Resources
 			typeTrailer = "";
 			if (currentPass == 1)
 			{
-				Output.MarkDeclaration(a.UserData[UserDataKey.keyLane]);
+				Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 				// Access modifiers go before or after the attribute block depending on
 				// ModifiersFirst, and are written exactly once.
 				if (ModifiersFirst()) WriteTypeAccess(a.TypeAttributes);
@@ -820,7 +820,7 @@ namespace App.Resources
 							Output.Write(StringTable.SegmentAt416Len4());
 						}
 						Output.WriteKeyword(StringTable.ExtraString10());
-						Output.WriteReference(GetBaseTypeName(type), type.UserData[UserDataKey.keyLane]);
+						Output.WriteReference(GetBaseTypeName(type), type.UserData[UserDataKey.Source]);
 					}	
 				}
 
@@ -1117,7 +1117,7 @@ namespace App.Resources
 		{
 			WriteTypeAccess(a.TypeAttributes);
 			WriteTypeKind(a.TypeAttributes,a.IsStruct,a.IsEnum);
-			OutputIdentifier(a.Name,a.UserData[UserDataKey.keyLane],false);
+			OutputIdentifier(a.Name,a.UserData[UserDataKey.Source],false);
 			Output.WriteLine(StringTable.ExtraString01());
 		}
 

@@ -174,7 +174,7 @@ namespace App.Resources
 
 		protected override void GenerateTypeStart(CodeTypeDeclaration2 type)
 		{
-			Output.MarkDeclaration(type.UserData[UserDataKey.Definition]);
+			Output.MarkDeclaration(type.UserData[UserDataKey.Source]);
 			Output.WriteLine();
 
 			// A nested type is written qualified by the single outerType. Only one level of
@@ -203,11 +203,11 @@ namespace App.Resources
 			if (isNested)
 			{
 				OutputIdentifier(outerType.Name + StringTable.SegmentAt106Len2() + type.Name,
-					outerType.UserData[UserDataKey.Definition], false);
+					outerType.UserData[UserDataKey.Source], false);
 			}
 			else
 			{
-				OutputIdentifier(type.Name, type.UserData[UserDataKey.Definition], false);
+				OutputIdentifier(type.Name, type.UserData[UserDataKey.Source], false);
 			}
 
 			Output.Write(StringTable.DecodeAt20914Len6());
@@ -297,7 +297,7 @@ namespace App.Resources
 					}
 
 					Output.WriteReference(mbr.Name,
-						mbr.UserData[UserDataKey.Definition]);
+						mbr.UserData[UserDataKey.Source]);
 				}
 
 				Output.WriteLine(StringTable.LookupString8980Of6());
@@ -344,7 +344,7 @@ namespace App.Resources
 		{
 			CodeModel.TypeDefinition definition =
 				(CodeModel.TypeDefinition)
-					method.UserData[UserDataKey.Definition];
+					method.UserData[UserDataKey.Source];
 			// A method the converter made no definition for (a lambda's) has no modifiers.
 			if (definition == null)
 			{
@@ -467,7 +467,7 @@ namespace App.Resources
 				method.GetSymbol() as CodeModel.TypeDefinition;
 
 			Output.WriteLine();
-			Output.MarkDeclaration(method.UserData[UserDataKey.Definition]);
+			Output.MarkDeclaration(method.UserData[UserDataKey.Source]);
 			// Without a definition (a lambda's method) the CodeDom return type picks the keyword.
 			if (definition != null)
 			{
@@ -745,7 +745,7 @@ namespace App.Resources
 
 			CodeModel.TypeDefinition msig =
 				(CodeModel.TypeDefinition)
-					constructor.UserData[UserDataKey.Definition];
+					constructor.UserData[UserDataKey.Source];
 
 			Output.WriteLine();
 
@@ -802,16 +802,16 @@ namespace App.Resources
 				if (isNested)
 				{
 					OutputIdentifier(outerType.Name + StringTable.SegmentAt106Len2() +
-						GetCurrentType().Name, constructor.UserData[UserDataKey.Definition], false);
+						GetCurrentType().Name, constructor.UserData[UserDataKey.Source], false);
 				}
 				else
 				{
 					Output.WriteReference
-						(GetCurrentType().Name, constructor.UserData[UserDataKey.Definition]);
+						(GetCurrentType().Name, constructor.UserData[UserDataKey.Source]);
 				}
 				Output.Write(StringTable.SegmentAt106Len2());
 			}
-			Output.WriteReference(StringTable.czw(), constructor.UserData[UserDataKey.Definition]);
+			Output.WriteReference(StringTable.czw(), constructor.UserData[UserDataKey.Source]);
 
 			if (constructor.Parameters.Count > 0)
 			{
@@ -967,7 +967,7 @@ namespace App.Resources
 			OutputType(creation.GetCreateType());
 			Output.Write(StringTable.SegmentAt106Len2());
 			Output.WriteReference
-				(StringTable.czw(), creation.UserData[UserDataKey.Definition]);
+				(StringTable.czw(), creation.UserData[UserDataKey.Source]);
 			Output.Write(StringTable.DecodeTextAt380Len2());
 			GenerateExpression((CD.CodeExpression)creation.GetTargetObject());
 			Output.Write(StringTable.SegmentAt106Len2());
@@ -986,7 +986,7 @@ namespace App.Resources
 					Output.Write(StringTable.SegmentAt106Len2());
 				}
 			}
-			OutputIdentifier(invoke.GetMemberName(), invoke.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(invoke.GetMemberName(), invoke.UserData[UserDataKey.Source], false);
 		}
 
 		protected override void GenerateVariableReference(
@@ -1096,11 +1096,11 @@ namespace App.Resources
 			if (argument.GetMemberName() == R.ConstructorInfo.ConstructorName
 				|| argument.GetMemberName() == R.ConstructorInfo.TypeConstructorName)
 			{
-				OutputIdentifier(StringTable.czw(), argument.UserData[UserDataKey.Definition], false);
+				OutputIdentifier(StringTable.czw(), argument.UserData[UserDataKey.Source], false);
 				return;
 			}
 
-			OutputIdentifier(argument.GetMemberName(), argument.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(argument.GetMemberName(), argument.UserData[UserDataKey.Source], false);
 		}
 
 		protected override void GenerateCatch(
@@ -1475,7 +1475,7 @@ namespace App.Resources
 					Output.Write(StringTable.SegmentAt106Len2());
 				}
 			}
-			OutputIdentifier(reference.GetMemberName(), reference.UserData[UserDataKey.Definition], false);
+			OutputIdentifier(reference.GetMemberName(), reference.UserData[UserDataKey.Source], false);
 		}
 
 		protected override void GenerateAttributes(CD.CodeAttributeDeclarationCollection attributes)

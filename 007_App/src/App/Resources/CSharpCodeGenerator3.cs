@@ -504,7 +504,7 @@ namespace App.Resources
 				if(cgr.GetAccessors().Count > 0)
 				{
                     TypeDefinition at
-                      = (cgr.UserData[UserDataKey.Definition] as
+                      = (cgr.UserData[UserDataKey.Source] as
                       TypeDefinition);
 					string nCtorAssign = null;
                     if (at != null)

@@ -241,18 +241,18 @@ namespace App.Resources
 			Output.WriteKeyword(StringTable.ExtraString02());
 			OutputType(a.GetCreateType());
 			Output.Write(StringTable.DecodeTextAt380Len2());
-			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Definition]);
+			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Source]);
 			Output.Write(StringTable.DecodeTextAt394Len2());
 		}
 
 		protected override void GenerateAssignment(CodeDelegateInvokeExpression a)
 		{
-			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Definition]);
+			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Source]);
 		}
 
 		protected override void GenerateLabel(VariableReference a)
 		{
-			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Definition]);
+			WriteMemberAccess(a.GetTargetObject(), a.GetMemberName(), a.UserData[UserDataKey.Source]);
 		}
 
 		protected override void GenerateOperatorExpression(AttributeArgument a)
@@ -266,7 +266,7 @@ namespace App.Resources
 				Output.Write(StringTable.DecodeTextAt394Len2() + StringTable.SegmentAt106Len2());
 				target = null;
 			}
-			WriteMemberAccess(target, a.GetMemberName(), a.UserData[UserDataKey.Definition]);
+			WriteMemberAccess(target, a.GetMemberName(), a.UserData[UserDataKey.Source]);
 			if (a.GetTypeArguments().Count > 0)
 			{
 				Output.Write("<");
@@ -282,7 +282,7 @@ namespace App.Resources
 
 		protected override void GenerateVariableReference(CodeVariableReference a)
 		{
-			OutputIdentifier(a.GetVariableName(), a.UserData[UserDataKey.Definition], true);
+			OutputIdentifier(a.GetVariableName(), a.UserData[UserDataKey.Source], true);
 		}
 
 		protected override void GenerateCallExpression(AttributeList a)
@@ -459,7 +459,7 @@ namespace App.Resources
 		/// <summary>T name [= init];</summary>
 		protected override void GenerateTypeParameter(DeclarationStatementSource a)
 		{
-			OutputTypeNamePair(a.GetVariableType(), a.GetVariableName(), a.UserData[UserDataKey.Definition]);
+			OutputTypeNamePair(a.GetVariableType(), a.GetVariableName(), a.UserData[UserDataKey.Source]);
 			if (a.GetInitExpression() != null)
 			{
 				Output.Write(StringTable.DecodeAt20914Len6());
@@ -535,7 +535,7 @@ namespace App.Resources
 		/// <summary>A method: attributes, modifiers, return type, name, parameters, then its body or ;.</summary>
 		protected override void GenerateMemberSignature(CodeMethodDeclaration a, CodeTypeDeclaration2 b, GeneratorFlags c = GeneratorFlags.Full)
 		{
-			Output.MarkDeclaration(a.UserData[UserDataKey.Definition]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.CustomAttributes.Count > 0)
 				OutputAttributes(a.CustomAttributes, false);
 			if (a.ReturnTypeCustomAttributes.Count > 0)
@@ -545,6 +545,8 @@ namespace App.Resources
 				OutputMemberAccess(a.Attributes, a.GetSymbol());
 				GenerateMemberAttributes(a.Attributes, a.GetSymbol());
 			}
+			if (a.IsExtern())
+				Output.WriteKeyword("extern ");
 			OutputType(a.ReturnType);
 			Output.Write(StringTable.DecodeTextAt36Len2());
 			if (a.PrivateImplementationType != null)
@@ -558,7 +560,7 @@ namespace App.Resources
 			Output.Write(StringTable.DecodeTextAt380Len2());
 			OutputParameters(a.Parameters);
 			Output.Write(StringTable.DecodeTextAt394Len2());
-			if (IsCurrentInterface() || (a.Attributes & MemberAttributes.ScopeMask) == MemberAttributes.Abstract)
+			if (IsCurrentInterface() || a.IsExtern() || (a.Attributes & MemberAttributes.ScopeMask) == MemberAttributes.Abstract)
 			{
 				Output.WriteLine(StringTable.ExtraString01());
 				return;
@@ -573,7 +575,7 @@ namespace App.Resources
 		{
 			if (!IsCurrentClass() && !IsCurrentStruct())
 				return;
-			Output.MarkDeclaration(a.UserData[UserDataKey.Definition]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.CustomAttributes.Count > 0)
 				OutputAttributes(a.CustomAttributes, false);
 			OutputMemberAccess(a.Attributes, a.GetSymbol());
@@ -643,7 +645,7 @@ namespace App.Resources
 		/// <summary>Attributes, access, modifiers, kind and name, then the base types; a delegate is one line.</summary>
 		protected override void GenerateTypeStart(CodeTypeDeclaration2 a)
 		{
-			Output.MarkDeclaration(a.UserData[UserDataKey.Definition]);
+			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.CustomAttributes.Count > 0)
 				OutputAttributes(a.CustomAttributes, false);
 			TypeAttributes visibility = a.TypeAttributes & TypeAttributes.VisibilityMask;

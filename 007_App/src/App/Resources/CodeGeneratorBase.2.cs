@@ -275,7 +275,7 @@ namespace App.Resources
         /// <summary>A field (an enum member inside an enum): modifiers, type and name, initial value.</summary>
         protected virtual void GenerateFieldDeclaration(CodeMemberField field)
         {
-            object item = field.UserData[UserDataKey.Definition];
+            object item = field.UserData[UserDataKey.Source];
             if (field.CustomAttributes.Count > 0)
             {
                 this.OutputAttributes(field.CustomAttributes, false);
@@ -301,7 +301,7 @@ namespace App.Resources
         /// <summary>A property: modifiers, type and name, then its get and set bodies in a block.</summary>
         protected virtual void GeneratePropertyDeclaration(CodeMemberProperty property, CodeTypeDeclaration2 type)
         {
-            NamedItem item = property.UserData[UserDataKey.Definition] as NamedItem;
+            NamedItem item = property.UserData[UserDataKey.Source] as NamedItem;
             if (property.CustomAttributes.Count > 0)
             {
                 this.OutputAttributes(property.CustomAttributes, false);
@@ -536,7 +536,7 @@ namespace App.Resources
             if (e is CodePrimitiveExpression) this.GeneratePrimitive(((CodePrimitiveExpression) e).GetValue());
             else if (e is SnippetExpression) this.GenerateThrow((SnippetExpression) e);
             else if (e is EventMember) this.Output.WriteKeyword(this.ThisToken());
-            else if (e is BaseReference) this.Output.WriteKeyword(this.BaseToken());
+            else if (e is CodeBaseReference) this.Output.WriteKeyword(this.BaseToken());
             else if (e is TypeReferenceExpression) this.OutputType(((TypeReferenceExpression) e).GetReferencedType());
             else if (e is CodeDefaultValueExpression) this.OutputType(((CodeDefaultValueExpression) e).GetReferencedType());
             else if (e is TypeOfExpression) this.GenerateTypeOf((TypeOfExpression) e);
