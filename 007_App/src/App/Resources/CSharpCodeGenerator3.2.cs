@@ -23,6 +23,62 @@ namespace App.Resources
 			return string.Empty;
 		}
 
+		/// <summary>[ReadOnly] Property Name() As Type, then Get ... End Get, Set(Value) ... End Set, End Property.</summary>
+		protected override void GeneratePropertyDeclaration(CodeMemberProperty property, CodeTypeDeclaration2 type)
+		{
+			CodePropertyDeclaration model = property as CodePropertyDeclaration;
+			IEnumerable getter = model != null && model.GetGetStatements().Count > 0 ? (IEnumerable)model.GetGetStatements() : property.GetStatements;
+			IEnumerable setter = model != null && model.GetSetStatements().Count > 0 ? (IEnumerable)model.GetSetStatements() : property.SetStatements;
+			bool hasGet = property.HasGet || (model != null && model.GetGetStatements().Count > 0);
+			bool hasSet = property.HasSet || (model != null && model.GetSetStatements().Count > 0);
+			if (property.CustomAttributes.Count > 0)
+				OutputAttributes(property.CustomAttributes, false);
+			if (!IsCurrentInterface())
+			{
+				OutputMemberAccess(property.Attributes, property.UserData[UserDataKey.Source] as NamedItem);
+				GenerateMemberAttributes(property.Attributes, property.UserData[UserDataKey.Source] as NamedItem);
+			}
+			if (hasGet && !hasSet)
+				Output.WriteKeyword((string)StringTable.ReadOnlyModifierText());
+			Output.WriteKeyword((string)StringTable.PropertyKeywordText());
+			OutputIdentifier(property.Name, property.UserData[UserDataKey.Source], false);
+			Output.Write((string)StringTable.DecodeTextAt380Len2());
+			OutputParameters(property.Parameters);
+			Output.Write((string)StringTable.DecodeTextAt394Len2());
+			Output.WriteKeyword((string)StringTable.DecodeAt3616Len8());
+			OutputType(property.Type);
+			Output.WriteLine();
+			if (IsCurrentInterface())
+				return;
+			SetIndent(GetIndent() + 1);
+			if (hasGet)
+				GeneratePropertyAccessor((string)StringTable.PropertyGetKeyword(), getter, (string)StringTable.EndGetText());
+			if (hasSet)
+				GeneratePropertyAccessor((string)StringTable.PropertySetKeyword(), setter, (string)StringTable.EndSetText());
+			SetIndent(GetIndent() - 1);
+			Output.WriteKeyword((string)StringTable.EndPropertyText());
+			Output.WriteLine();
+		}
+
+		private void GeneratePropertyAccessor(string keyword, IEnumerable statements, string end)
+		{
+			Output.WriteKeyword(keyword);
+			Output.WriteLine();
+			SetIndent(GetIndent() + 1);
+			IsInsideProperty = true;
+			try
+			{
+				GenerateStatements(statements);
+			}
+			finally
+			{
+				IsInsideProperty = false;
+			}
+			SetIndent(GetIndent() - 1);
+			Output.WriteKeyword(end);
+			Output.WriteLine();
+		}
+
 		/// <summary>name As Type.</summary>
 		protected override void OutputTypeNamePairCore(CodeTypeReference type, string name, object item)
 		{

@@ -1867,5 +1867,10 @@ namespace App.Resources
 		internal static string ClassKeywordText() { return "ClassKeywordText"; }
 		internal static string PropertyValueKeywordText() { return "PropertyValueKeywordText"; }
 		internal static string BeginKeywordText() { return "BeginKeywordText"; }
+		internal static string ReadOnlyModifierText() { return "ReadOnlyModifierText"; }
+		internal static string PropertyKeywordText() { return "PropertyKeywordText"; }
+		internal static string EndGetText() { return "EndGetText"; }
+		internal static string EndSetText() { return "EndSetText"; }
+		internal static string EndPropertyText() { return "EndPropertyText"; }
 	}
 }
