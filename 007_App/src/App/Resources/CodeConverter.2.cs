@@ -15,22 +15,6 @@ namespace App.Resources
 		RedirectedBody = 2
 	}
 
-	/// <summary>A pointer type: the pointee's name, one or two levels, the pointee's size.</summary>
-	internal class PointerTypeReference : CodeTypeReference
-	{
-		private bool doublePointer;
-		private int elementSize;
-
-		internal PointerTypeReference(string elementTypeName) : base(elementTypeName)
-		{
-		}
-
-		internal bool IsDoublePointer() { return doublePointer; }
-		internal void SetDoublePointer(bool value) { doublePointer = value; }
-		internal int GetElementSize() { return elementSize; }
-		internal void SetElementSize(int value) { elementSize = value; }
-	}
-
 	/// <summary>
 	/// CodeConverter's entry for the decompiler manager, and the property, event and attribute
 	/// conversions its type conversion calls.
@@ -85,7 +69,7 @@ namespace App.Resources
 			declaration.Type = ConvertTypeReference(property.GetDeclaringType(), (SymbolSource)property);
 			declaration.Attributes = GetMemberAttributes((SymbolSource)property);
 			declaration.UserData[UserDataKey.Symbol] = property;
-			declaration.UserData[UserDataKey.Definition] = property;
+			declaration.SetSource((NamedItem)property);
 			AddCustomAttributes(declaration.CustomAttributes, (NamedItem)property);
 			TypeSymbol owner = ((SymbolSource)property).GetDeclaringType();
 			foreach (AttributeSource accessor in property.GetMethodSemantics())
@@ -126,7 +110,7 @@ namespace App.Resources
 			declaration.Type = ConvertTypeReference(eventSymbol.GetEventType(), eventSymbol);
 			declaration.Attributes = GetMemberAttributes(eventSymbol);
 			declaration.UserData[UserDataKey.Symbol] = eventSymbol;
-			declaration.UserData[UserDataKey.Definition] = eventSymbol;
+			declaration.SetSource((NamedItem)eventSymbol);
 			AddCustomAttributes(declaration.CustomAttributes, eventSymbol);
 			return declaration;
 		}
@@ -182,45 +166,6 @@ namespace App.Resources
 		internal static MemberAccessNode GetAccessor(this CodePropertyAssignment assignment) { return assignment.GetTarget(); }
 		internal static void SetInstance(this MemberAccessNode accessor, ExpressionNode instance) { accessor.SetTargetObject(instance); }
 
-		/// <summary>The statement lists a block statement holds, in order.</summary>
-		internal static int BlockCount(this BlockStatement block) { return Blocks(block).Count; }
-		internal static CodeStatementList BlockAt(this BlockStatement block, int index) { return (CodeStatementList)Blocks(block)[index]; }
-
-		private static ArrayList Blocks(BlockStatement block)
-		{
-			ArrayList lists = new ArrayList();
-			if (block is IfStatementSource)
-			{
-				lists.Add(((IfStatementSource)block).GetTrueStatements());
-				lists.Add(((IfStatementSource)block).GetFalseStatements());
-			}
-			else if (block is TryStatementSource)
-			{
-				lists.Add(((TryStatementSource)block).GetTryStatements());
-				foreach (CatchClauseSource clause in ((TryStatementSource)block).GetCatchClauses())
-				{
-					lists.Add(clause.GetStatements());
-				}
-				lists.Add(((TryStatementSource)block).GetFinallyStatements());
-			}
-			else if (block is DoWhileStatement)
-			{
-				lists.Add(((DoWhileStatement)block).GetStatements());
-			}
-			else if (block is CodeUsingStatement)
-			{
-				lists.Add(((CodeUsingStatement)block).GetStatements());
-			}
-			else if (block is NestedStatement)
-			{
-				lists.Add(((NestedStatement)block).GetStatements());
-			}
-			else if (block is CatchClauseSource)
-			{
-				lists.Add(((CatchClauseSource)block).GetStatements());
-			}
-			return lists;
-		}
 	}
 
 	public partial class BoxedValue

@@ -632,7 +632,7 @@ namespace App.Resources
 			CodeFieldDeclaration declaration = new CodeFieldDeclaration(ConvertTypeReference(fieldType, (SymbolSource)field), ((NamedItem)field).GetName());
 			try
 			{
-				declaration.UserData[UserDataKey.Definition] = field;
+				declaration.SetSource((NamedItem)field);
 				declaration.Attributes = GetMemberAttributes((SymbolSource)field);
 				if (((SymbolSource)field).IsUnsafe())
 				{
@@ -907,7 +907,7 @@ namespace App.Resources
 				foreach (CodeTypeMember member in members)
 				{
 					CodeMethodDeclaration declaration = member as CodeMethodDeclaration;
-					if (declaration != null && declaration.GetSymbol() == (NamedItem)method)
+					if (declaration != null && declaration.Represents(method))
 					{
 						return declaration;
 					}
@@ -916,7 +916,7 @@ namespace App.Resources
 			if (currentMember != null)
 			{
 				CodeMethodDeclaration declaration = currentMember as CodeMethodDeclaration;
-				if (declaration != null && declaration.GetSymbol() == (NamedItem)method)
+				if (declaration != null && declaration.Represents(method))
 				{
 					return declaration;
 				}
@@ -955,7 +955,7 @@ namespace App.Resources
 			}
 			try
 			{
-				declaration.UserData[UserDataKey.Definition] = method;
+				declaration.SetSource((NamedItem)method);
 				declaration.Name = ((NamedItem)method).GetName();
 				if (currentMember != null)
 				{
@@ -1012,7 +1012,7 @@ namespace App.Resources
 					declaration.Comments.Add(new CodeCommentStatement(string.Format(noCodeCommentFormat, ((NamedItem)method).GetName())));
 					return declaration;
 				}
-				declaration.UserData[UserDataKey.Definition] = method;
+				declaration.SetSource((NamedItem)method);
 				if (method.IsGeneric())
 				{
 					AddMethodTypeParameters(declaration);
@@ -1021,6 +1021,10 @@ namespace App.Resources
 				// the interface declaration.
 				declaration.ReturnType = ConvertTypeReference(implementedMethod != null ? implementedMethod.GetReturnType() : method.GetReturnType(), (SymbolSource)method);
 				bool hasBody = method.GetCodeSize() != 0;
+				if (method.IsExtern() && !hasBody)
+				{
+					declaration.SetExtern(true);
+				}
 				if (hasBody && !method.IsAbstract() && (method.GetMethodAttributes() & MethodAttributes.PinvokeImpl) == 0)
 				{
 					if (((SymbolSource)method).IsUnsafe())
@@ -1119,7 +1123,7 @@ namespace App.Resources
 													// is neither the owner nor its base; index is
 													// stepped back so the statement that slides into
 													// this slot is not skipped.
-													statements.RemoveAt(index);
+													statements.RemoveStatementAt(index);
 													index--;
 												}
 												else if (target is CodeDefaultValueExpression)
@@ -1136,16 +1140,16 @@ namespace App.Resources
 														}
 													}
 													constructor.UserData[UserDataKey.ChainedConstructor] = calledMethod;
-													statements.RemoveAt(index);
+													statements.RemoveStatementAt(index);
 													index--;
 												}
-												else if (target is BaseReference)
+												else if (target is CodeBaseReference)
 												{
-													BaseReference baseReference = target as BaseReference;
+													CodeBaseReference baseReference = target as CodeBaseReference;
 													// Only a base reference whose type name matches the
 													// owner's base type is moved into the chain;
 													// otherwise the statement stays in the body.
-													if (baseReference != null)
+													if (baseReference != null && baseReference.GetTypeReference().BaseType == ((NamedItem)owner.GetBaseType()).GetName())
 													{
 														if (arguments.Count == 0)
 														{
@@ -1159,7 +1163,7 @@ namespace App.Resources
 															}
 														}
 														constructor.UserData[UserDataKey.ChainedConstructor] = calledMethod;
-														statements.RemoveAt(index);
+														statements.RemoveStatementAt(index);
 														index--;
 													}
 												}
@@ -1206,7 +1210,7 @@ namespace App.Resources
 
 		private void AddTypeParameters(CodeTypeDeclaration2 declaration)
 		{
-			object[] arguments = (declaration.GetSymbol() as TypeSymbol).GetGenericArguments();
+			object[] arguments = (declaration.GetSource() as TypeSymbol).GetGenericArguments();
 			for (int index = 0; index < arguments.Length; index++)
 			{
 				GenericParameter parameter = arguments[index] as GenericParameter;
@@ -1226,7 +1230,7 @@ namespace App.Resources
 
 		private void AddMethodTypeParameters(CodeMethodDeclaration declaration)
 		{
-			GenericParameterInfo[] parameters = (declaration.GetSymbol() as TypeDefinition).GetGenericParameters();
+			GenericParameterInfo[] parameters = (declaration.GetSource() as TypeDefinition).GetGenericParameters();
 			for (int index = 0; index < parameters.Length; index++)
 			{
 				TypeParameterNode node = new TypeParameterNode((NamedItem)parameters[index], ((NamedItem)parameters[index]).GetName(), GetConstraints(parameters[index]));
@@ -1363,7 +1367,7 @@ namespace App.Resources
 				}
 				else
 				{
-					BlockStatement compound = statements[index] as BlockStatement;
+					CompoundStatement compound = statements[index] as CompoundStatement;
 					if (compound != null)
 					{
 						for (int block = 0; block < compound.BlockCount(); block++)
@@ -1484,6 +1488,7 @@ namespace App.Resources
 			}
 			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(type.GetDeclarationName());
 			declaration.UserData[UserDataKey.Symbol] = type;
+			declaration.SetSource((NamedItem)type);
 			declaration.UserData[UserDataKey.Type] = type;
 			declaration.Attributes = GetMemberAttributes((SymbolSource)type);
 			declaration.IsClass = type.IsClass();

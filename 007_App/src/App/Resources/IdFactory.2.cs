@@ -107,11 +107,11 @@ namespace App.Resources
 				{
 					statements.RemoveAt(i);
 				}
-				else if (statement is BlockStatement)
+				else if (statement is CompoundStatement)
 				{
-					for (int block = 0; block < ((BlockStatement)statement).BlockCount(); block++)
+					for (int block = 0; block < ((CompoundStatement)statement).BlockCount(); block++)
 					{
-						Walk(((BlockStatement)statement).BlockAt(block), targets, remove);
+						Walk(((CompoundStatement)statement).BlockAt(block), targets, remove);
 					}
 				}
 			}
