@@ -46,7 +46,7 @@ namespace App.Resources
 		AttributesLast, ChainedConstructor, ConvertedMethod, DelegateMethod, HiddenType, IsPartial,
 		LambdaMarker, LambdaMethod, MarshalFlag, MarshalTarget, Member, MemberAccess, MemberCategory, Method,
 		Namespace, NamespaceHeader, ReplacedMemberName, Source, Symbol, SyntheticStatement, Type, TypeDefinition,
-		Unsafe, keyLane, TypeItem, Metadata, IsDesigner
+		Unsafe, TypeItem, Metadata, IsDesigner
 	}
 
 	/// <summary>A statement list or a statement: each knows the node that holds it.</summary>
