@@ -1,4 +1,11 @@
+using System.CodeDom;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using App.Resources;
+using CodeModel;
+using Diagramming;
+using JalveVex.ILOMD;
 using FlowchartExtensions;
 using JalveVex.UML;
 using UmlCore;
@@ -6,7 +13,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-	/// <summary>Method flowcharts: FlowchartLayout's placement rules.</summary>
+	/// <summary>Method flowcharts: FlowBuilder's graph of a method, FlowchartLayout's placement rules.</summary>
 	public class FlowchartTests
 	{
 		private static void Arrange(UmlObjectsCollection items, int gridSize)
@@ -14,6 +21,74 @@ namespace Security.Tests
 			using (var bmp = new Bitmap(1, 1))
 			using (var g = Graphics.FromImage(bmp))
 				new FlowchartLayout().Arrange(items, gridSize, g);
+		}
+
+		private static MethodEntity Run()
+		{
+			return ValueBoxer.LoadAssembly(PeFileTests.SamplePath).GetTypeDefinitions(true).Single(t => t.Name() == "Widget").Methods().Single(m => m.Name() == "Run");
+		}
+
+		/// <summary>The objects of a flow as the diagram view holds them, those in arms and blocks included.</summary>
+		private static List<UmlObject> AllOf(UmlObjectsCollection flow)
+		{
+			var view = new SyntaxView();
+			view.GetItems().AddRange(flow);
+			return view.GetAllObjects().Cast<UmlObject>().ToList();
+		}
+
+		/// <summary>Run's try/finally holds its try/catch, and the catch names its type.</summary>
+		private static void AssertTryBlocks(UmlObjectsCollection flow)
+		{
+			var outer = flow.OfType<TryCatchFinallyStatement>().Single();
+			Assert.Equal(new[] { typeof(TryStatementsHolder), typeof(FinallyStatementsHolder) }, outer.GetStatements().Cast<object>().Select(o => o.GetType()));
+			var inner = ((TryStatementsHolder)outer.GetStatements()[0]).GetStatements().OfType<TryCatchFinallyStatement>().Single();
+			Assert.IsType<CatchClauseHolder>(inner.GetStatements()[1]);
+			Assert.EndsWith("InvalidOperationException", inner.GetStatements()[1].GetText());
+		}
+
+		[Fact]
+		public void MethodFlowLinksBranchesAndGotosToTheirLabels()
+		{
+			var method = (CodeMemberMethod)new CodeConverter(DecompilerOptions.None, NamingConventions.CreateDefault(), false).Convert(Run(), LanguageType.CSharp);
+			UmlObjectsCollection flow = new FlowBuilder().BuildMethodFlow(method, LanguageType.CSharp);
+			Assert.IsType<EntryPoint>(flow[0]);
+			Assert.IsType<ReturnStatement>(flow[flow.Count - 1]);
+			var all = AllOf(flow);
+			// each branch leaves by a True and a False link; each goto by one jump to its label
+			foreach (var c in all.OfType<FlowConditionStatement>())
+			{
+				var branches = c.GetLinks().OfType<ConnectorLabel>().ToList();
+				Assert.Equal(2, branches.Count);
+				Assert.Same(c.GetTrueStatements()[0], branches[0].To());
+			}
+			var gotos = all.OfType<FlowGotoStatement>().ToList();
+			foreach (var g in gotos)
+				Assert.Equal(g.GetLabel(), Assert.IsType<FlowLabelStatement>(g.GetLinks().Cast<UmlConnector>().Single().To()).GetText());
+			// the loop jumps back up
+			Assert.Contains(gotos, g => all.IndexOf(g.GetLinks()[0].To()) < all.IndexOf(g));
+			AssertTryBlocks(flow);
+		}
+
+		[Fact]
+		public void BlockFlowLinksBranchesLoopsAndJumpsToTheirTargets()
+		{
+			UmlObjectsCollection flow = new FlowBuilder().BuildBlockFlow(MethodCollector.CollectBlocks(Run()));
+			Assert.IsType<EntryPoint>(flow[0]);
+			Assert.EndsWith(": ret", Assert.IsType<ReturnStatement>(flow[flow.Count - 1]).GetText());
+			var all = AllOf(flow);
+			// a condition's True link goes to the instruction at its target: forward for the if, back for the loop
+			var conditions = all.OfType<FlowConditionStatement>().ToList();
+			foreach (var c in conditions)
+				Assert.StartsWith(IdFactory.Create((int)c.GetTag()) + ":", c.GetLinks().OfType<ConnectorLabel>().Single().To().GetText());
+			Assert.Contains(conditions, c => string.CompareOrdinal(c.GetLinks().OfType<ConnectorLabel>().Single().To().GetText(), c.GetText()) > 0);
+			Assert.Contains(conditions, c => string.CompareOrdinal(c.GetLinks().OfType<ConnectorLabel>().Single().To().GetText(), c.GetText()) < 0);
+			// a goto has no way on but its jump (to an instruction, or to another goto)
+			foreach (var g in all.OfType<FlowGotoStatement>())
+			{
+				UmlObject target = g.GetLinks().Cast<UmlConnector>().Single().To();
+				Assert.True(target is FlowGotoStatement || target.GetText().StartsWith(g.GetLabel() + ":"), g.GetLabel());
+			}
+			AssertTryBlocks(flow);
 		}
 
 		[Fact]
