@@ -56,6 +56,7 @@ namespace App
 			main.Panel2.Controls.Add(right);
 
 			Controls.Add(main);
+			AddPlugins(menu);
 			Controls.Add(menu);
 			MainMenuStrip = menu;
 			BoxedValue.RuntimeSettings.Messages = messages;
@@ -88,6 +89,8 @@ namespace App
 			{
 				try
 				{
+					if (OpenFileView(path))
+						continue;
 					browser.AddAssembly(path);
 				}
 				catch (Exception ex)
@@ -112,7 +115,7 @@ namespace App
 		{
 			ArrayList items = new ArrayList();
 			CollectSelected(browser.Rows.Items, items);
-			return (TableEntry[])items.ToArray(typeof(TableEntry));
+			return items.Count != 0 ? (TableEntry[])items.ToArray(typeof(TableEntry)) : null;
 		}
 
 		public JalveVex.ILOMD.Options.Project GetProject()
@@ -201,7 +204,7 @@ namespace App
 
 		public object GetService(Type serviceType)
 		{
-			return serviceType.IsInstanceOfType(this) ? this : null;
+			return serviceType.IsInstanceOfType(this) ? this : serviceType.IsInstanceOfType(scheduler) ? scheduler : null;
 		}
 	}
 }

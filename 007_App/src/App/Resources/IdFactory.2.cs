@@ -13,7 +13,7 @@ namespace App.Resources
 		/// V_n names: the PDB reader (009 c.cs) is COM, which Mono does not run.
 		/// </summary>
 		internal IdFactory(CodeStatementList statements, TypeDefinition method, EntryList body, CodeConverter converter, CodeGeneratorBase generator, NamingConventions conventions, bool optimize, bool extractNames)
-			: this(statements, method, body, type => converter.ConvertTypeReference(type, method))
+			: this(statements, method, body, type => converter.ConvertTypeReference(type, method), conventions.LocalVariablePrefix)
 		{
 			this.statements = statements;
 		}

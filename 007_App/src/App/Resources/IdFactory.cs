@@ -29,8 +29,9 @@ namespace App.Resources
 			return ILTextWriter.Label(offset);
 		}
 
-		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference)
+		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference, string localPrefix = "V_")
 		{
+			this.localPrefix = localPrefix;
 			this.method = method;
 			this.body = body;
 			this.typeReference = typeReference ?? DefaultTypeReference;
@@ -66,9 +67,12 @@ namespace App.Resources
 			return reference;
 		}
 
-		private static string LocalName(int index)
+		/// <summary>A local is named the naming conventions' prefix and its slot number.</summary>
+		private readonly string localPrefix;
+
+		private string LocalName(int index)
 		{
-			return "V_" + index;
+			return localPrefix + index;
 		}
 
 		private void Translate(ArrayList blocks, CodeStatementList statements)

@@ -347,7 +347,7 @@ namespace JalveVex.ILOMD
 				}
 				else 
 				{
-					this.Options &= ~decompilerOption;
+					this.Options ^= decompilerOption;
 				}
 				RefreshToolbar();
 				IUserInterface ui = (IUserInterface)serviceProvider.GetService(typeof(IUserInterface));

@@ -13,7 +13,7 @@ namespace JalveVex.ILOMD
 		/// <summary>The item of the focused node; null where it shows no metadata item.</summary>
 		TableEntry GetSelectedItem();
 
-		/// <summary>The items of all selected nodes.</summary>
+		/// <summary>The items of all selected nodes; null when none is selected.</summary>
 		TableEntry[] GetSelectedItems();
 
 		/// <summary>The project: the assemblies open in the browser.</summary>
