@@ -28,6 +28,12 @@ namespace App.Resources
 
 	public partial class BoxedValue
 	{
+		/// <summary>The decompiler names an assembly by its assembly name (the row of the item gives none).</summary>
+		public new string GetName()
+		{
+			return AssemblyName();
+		}
+
 		/// <summary>The referenced assemblies that resolve to a file.</summary>
 		internal ResourceEntry[] GetReferences()
 		{
