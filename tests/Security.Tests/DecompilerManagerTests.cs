@@ -133,7 +133,7 @@ namespace Security.Tests
 					Application.DoEvents();
 					Thread.Sleep(20);
 				}
-				Assert.Equal("Run.cs", documents.TabPages[0].Text);
+				Assert.Equal("Run" + JalveVex.ILOMD.DecompilerManager.GetExtension(JalveVex.ILOMD.LanguageType.CSharp, true), documents.TabPages[0].Text);
 				SyntaxDocument document = (SyntaxDocument)documents.TabPages[0].Controls[0];
 				Assert.True(document.ReadOnly);
 				Assert.Contains("loc0", document.Text);

@@ -1526,7 +1526,7 @@ namespace App.Resources
 		internal static string SectionRawSizeNotAligned() { return "SectionRawSizeNotAligned"; }
 		internal static string SegmentAt10618Len72() { return "SegmentAt10618Len72"; }
 		internal static string SegmentAt1062Len8() { return "SegmentAt1062Len8"; }
-		internal static string SegmentAt106Len2() { return "."; }
+		internal static string SegmentAt106Len2() { return "SegmentAt106Len2"; }
 		internal static string SegmentAt11972Len10() { return "SegmentAt11972Len10"; }
 		internal static string SegmentAt12066Len90() { return "SegmentAt12066Len90"; }
 		internal static string SegmentAt1214Len4() { return "SegmentAt1214Len4"; }
@@ -1553,7 +1553,7 @@ namespace App.Resources
 		internal static string SegmentAt20452Len64() { return "SegmentAt20452Len64"; }
 		internal static string SegmentAt21392Len14() { return "SegmentAt21392Len14"; }
 		internal static string SegmentAt22150Len74() { return "SegmentAt22150Len74"; }
-		internal static string SegmentAt224Len4() { return "il"; }
+		internal static string SegmentAt224Len4() { return "SegmentAt224Len4"; }
 		internal static string SegmentAt2276Len44() { return "SegmentAt2276Len44"; }
 		internal static string SegmentAt2288Len18() { return "SegmentAt2288Len18"; }
 		internal static string SegmentAt23344Len76() { return "SegmentAt23344Len76"; }
@@ -1587,12 +1587,12 @@ namespace App.Resources
 		internal static string SegmentAt5872Len8() { return "SegmentAt5872Len8"; }
 		internal static string SegmentAt6032Len4() { return "SegmentAt6032Len4"; }
 		internal static string SegmentAt6500Len14() { return "SegmentAt6500Len14"; }
-		internal static string SegmentAt6586Len4() { return "vb"; }
+		internal static string SegmentAt6586Len4() { return "SegmentAt6586Len4"; }
 		internal static string SegmentAt6638Len24() { return "SegmentAt6638Len24"; }
-		internal static string SegmentAt6746Len6() { return "pas"; }
-		internal static string SegmentAt6842Len6() { return "cpp"; }
-		internal static string SegmentAt7050Len4() { return "cs"; }
-		internal static string SegmentAt7228Len6() { return "txt"; }
+		internal static string SegmentAt6746Len6() { return "SegmentAt6746Len6"; }
+		internal static string SegmentAt6842Len6() { return "SegmentAt6842Len6"; }
+		internal static string SegmentAt7050Len4() { return "SegmentAt7050Len4"; }
+		internal static string SegmentAt7228Len6() { return "SegmentAt7228Len6"; }
 		internal static string SegmentAt7338Len22() { return "SegmentAt7338Len22"; }
 		internal static string SegmentAt7668Len16() { return "SegmentAt7668Len16"; }
 		internal static string SegmentAt7876Len38() { return "SegmentAt7876Len38"; }
