@@ -13,12 +13,14 @@ using System.Windows.Forms;
 namespace App.Resources;
 
 /// <summary>
-/// Holds only a name and signature; every address and offset reports zero with IL-offset kind.
+/// Holds only a name, signature and slot (AddressField1); every other address and offset reports
+/// zero with IL-offset kind.
 /// </summary>
 internal class SymbolVariable : ISymbolVariable
 {
 	internal byte[] Signature;
 	internal string VariableName;
+	internal int Slot;
 
 	internal SymbolVariable(byte[] signature)
 	{
@@ -38,7 +40,7 @@ internal class SymbolVariable : ISymbolVariable
 		return Signature;
 	}
 
-	public int AddressField1 => 0;
+	public int AddressField1 => Slot;
 
 	public int StartOffset => 0;
 
@@ -91,6 +93,7 @@ internal class LocalSymbolReader
 					{
 						result[i] = new SymbolVariable(signature, new string(name));
 					}
+					((SymbolVariable)result[i]).Slot = iSymUnmanagedVariable.GetAddressField1();
 				}
 			}
 			if (result != null && result.Length != 0)
@@ -135,8 +138,11 @@ internal class LocalSymbolReader
 					finally
 					{
 						// Only the method object is released here; the reader stays cached for
-						// later calls.
-						Marshal.ReleaseComObject(ppRetVal);
+						// later calls. The stand-in's objects (stubs/SymReader) are no COM objects.
+						if (Marshal.IsComObject(ppRetVal))
+						{
+							Marshal.ReleaseComObject(ppRetVal);
+						}
 					}
 				}
 			}
@@ -215,7 +221,10 @@ internal class LocalSymbolReader
 				// The entry is removed before the COM object is released, so the cache never hands
 				// out a released reader.
 				readers.Remove(store);
-				Marshal.ReleaseComObject(iSymUnmanagedReader);
+				if (Marshal.IsComObject(iSymUnmanagedReader))
+				{
+					Marshal.ReleaseComObject(iSymUnmanagedReader);
+				}
 			}
 		}
 	}

@@ -118,5 +118,21 @@ namespace Security.Tests
 			string text = output.Text.ToString();
 			Assert.Empty(new[] { "Widget", "Shape", "IWidget", "total", "Run", "count", "V_4", "OnChanged", "Invoke", "IL_0008", "Last", "Points", "factor" }.Where(name => !text.Contains(name)));
 		}
+
+		[Fact]
+		public void LocalsTakeTheirPdbNamesOnlyWithTheOption()
+		{
+			foreach (bool extract in new[] { true, false })
+			{
+				var converter = new CodeConverter(extract ? DecompilerOptions.ExtractVariablesFromPDB : DecompilerOptions.None, NamingConventions.CreateDefault(), false);
+				var run = (CodeMethodDeclaration)converter.Convert(Method("Widget", "Run"), LanguageType.CSharp);
+				var output = new TextOutput();
+				converter.WriteCodeOf(run, null, new CodeGeneratorOptions(), false, output, LanguageType.CSharp);
+				// the PDB names the source's locals by slot (i in the loop's scope); the compiler's own keep V_n
+				Assert.Equal(extract ? new[] { "sum", "i", "V_2" } : new[] { "V_0", "V_1", "V_2" }, run.Statements.OfType<DeclarationStatementSource>().Take(3).Select(d => d.GetVariableName()));
+				Assert.Equal(extract, output.Text.ToString().Contains("sum"));
+				Assert.Equal(!extract, output.Text.ToString().Contains("V_0"));
+			}
+		}
 	}
 }

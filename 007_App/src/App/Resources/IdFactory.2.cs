@@ -9,11 +9,11 @@ namespace App.Resources
 		private CodeStatementList statements;
 
 		/// <summary>
-		/// The converter's factory: types named as the converter names them. Locals keep their
-		/// V_n names: the PDB reader (009 c.cs) is COM, which Mono does not run.
+		/// The converter's factory: types named as the converter names them; with extractNames,
+		/// locals named from the method's PDB (009 c.cs, over the stand-in stubs/SymReader).
 		/// </summary>
 		internal IdFactory(CodeStatementList statements, TypeDefinition method, EntryList body, CodeConverter converter, CodeGeneratorBase generator, NamingConventions conventions, bool optimize, bool extractNames)
-			: this(statements, method, body, type => converter.ConvertTypeReference(type, method))
+			: this(statements, method, body, type => converter.ConvertTypeReference(type, method), extractNames ? LocalSymbolReader.GetMethodVariables(method) : null)
 		{
 			this.statements = statements;
 		}

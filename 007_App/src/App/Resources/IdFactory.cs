@@ -2,6 +2,7 @@ using System;
 using System.CodeDom;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics.SymbolStore;
 
 namespace App.Resources
 {
@@ -20,6 +21,7 @@ namespace App.Resources
 		private readonly Stack<ExpressionNode> stack = new Stack<ExpressionNode>();
 		private readonly Hashtable branchDepths = new Hashtable();
 		private readonly CodeStatementList declarations = new CodeStatementList();
+		private readonly Hashtable names = new Hashtable();
 		private int spills;
 		private int catches;
 
@@ -29,8 +31,16 @@ namespace App.Resources
 			return ILTextWriter.Label(offset);
 		}
 
-		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference)
+		/// <summary>Locals take the names of variables (a PDB's, by slot); the others, and a name already given, are V_n.</summary>
+		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference, ISymbolVariable[] variables = null)
 		{
+			foreach (ISymbolVariable variable in variables ?? new ISymbolVariable[0])
+			{
+				if (variable != null && !string.IsNullOrEmpty(variable.Name) && !names.ContainsKey(variable.AddressField1) && !names.ContainsValue(variable.Name))
+				{
+					names[variable.AddressField1] = variable.Name;
+				}
+			}
 			this.method = method;
 			this.body = body;
 			this.typeReference = typeReference ?? DefaultTypeReference;
@@ -66,9 +76,9 @@ namespace App.Resources
 			return reference;
 		}
 
-		private static string LocalName(int index)
+		private string LocalName(int index)
 		{
-			return "V_" + index;
+			return names[index] as string ?? "V_" + index;
 		}
 
 		private void Translate(ArrayList blocks, CodeStatementList statements)
