@@ -13,7 +13,7 @@ namespace App.Resources
 		/// locals named from the method's PDB (009 c.cs, over the stand-in stubs/SymReader).
 		/// </summary>
 		internal IdFactory(CodeStatementList statements, TypeDefinition method, EntryList body, CodeConverter converter, CodeGeneratorBase generator, NamingConventions conventions, bool optimize, bool extractNames)
-			: this(statements, method, body, type => converter.ConvertTypeReference(type, method), extractNames ? LocalSymbolReader.GetMethodVariables(method) : null)
+			: this(statements, method, body, type => converter.ConvertTypeReference(type, method), conventions.LocalVariablePrefix, extractNames ? LocalSymbolReader.GetMethodVariables(method) : null)
 		{
 			this.statements = statements;
 		}

@@ -31,9 +31,10 @@ namespace App.Resources
 			return ILTextWriter.Label(offset);
 		}
 
-		/// <summary>Locals take the names of variables (a PDB's, by slot); the others, and a name already given, are V_n.</summary>
-		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference, ISymbolVariable[] variables = null)
+		/// <summary>Locals take the names of variables (a PDB's, by slot); the others, and a name already given, are the prefix and their slot.</summary>
+		internal IdFactory(CodeStatementList statements, MethodEntity method, EntryList body, Func<MetadataType, CodeTypeReference> typeReference, string localPrefix = "V_", ISymbolVariable[] variables = null)
 		{
+			this.localPrefix = localPrefix;
 			foreach (ISymbolVariable variable in variables ?? new ISymbolVariable[0])
 			{
 				if (variable != null && !string.IsNullOrEmpty(variable.Name) && !names.ContainsKey(variable.AddressField1) && !names.ContainsValue(variable.Name))
@@ -76,9 +77,12 @@ namespace App.Resources
 			return reference;
 		}
 
+		/// <summary>A local is named the naming conventions' prefix and its slot number.</summary>
+		private readonly string localPrefix;
+
 		private string LocalName(int index)
 		{
-			return names[index] as string ?? "V_" + index;
+			return names[index] as string ?? localPrefix + index;
 		}
 
 		private void Translate(ArrayList blocks, CodeStatementList statements)
