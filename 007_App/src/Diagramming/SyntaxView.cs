@@ -27,7 +27,7 @@ namespace Diagramming
 
 		public SyntaxView()
 		{
-			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+			this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
 			this.AutoScroll=true;
 			this.items.Changed+=delegate { this.Arrange(); };
 		}
@@ -135,6 +135,9 @@ namespace Diagramming
 			}
 			legend.Location=new Point((int)right+4*UmlMetrics.GridSize, indent+UmlMetrics.GridSize);
 			this.AutoScrollMinSize=new Size((int)legend.GetBounds().Right+UmlMetrics.GridSize, (int)Math.Max(bottom, legend.GetBounds().Bottom)+UmlMetrics.GridSize);
+			// the start of the flow in the middle of the view
+			if(items.Count>0)
+				this.AutoScrollPosition=new Point(Math.Max(0, items[0].Location.X-this.ClientSize.Width/2), 0);
 			this.Invalidate();
 		}
 
