@@ -113,9 +113,17 @@ namespace Diagramming
 			}
 		}
 
-		/// <summary>Lays the items out and sizes the scrolled area to them; the title goes top right.</summary>
+		/// <summary>
+		/// Lays the items out and sizes the scrolled area to them; the title goes top right. Items
+		/// filled on a task's thread are laid out on the view's own.
+		/// </summary>
 		public void Arrange()
 		{
+			if(this.InvokeRequired)
+			{
+				this.BeginInvoke((MethodInvoker)this.Arrange);
+				return;
+			}
 			if(arranger==null)
 				arranger=new FlowchartLayout();
 			ArrayList all=this.GetAllObjects();
