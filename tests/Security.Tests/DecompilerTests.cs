@@ -105,6 +105,27 @@ namespace Security.Tests
 			}
 		}
 
+		[Fact]
+		public void RewriterTurnsTheIteratorsStateMachineIntoAYield()
+		{
+			var machine = Sample.GetTypeDefinitions(true).Single(t => t.Name().StartsWith("<Points>"));
+			var moveNext = machine.Methods().Single(m => m.Name() == "MoveNext");
+			var points = Method("Widget", "Points");
+			var converter = new CodeConverter(DecompilerOptions.OptimizeCode, NamingConventions.CreateDefault(), false);
+			converter.Convert(points, LanguageType.CSharp);
+			// as the converter does for a body the compiler moved into a state machine
+			var statements = new CodeStatementList();
+			Reporting.Current = new IdFactory(statements, moveNext, moveNext.GetBody(), converter, null, NamingConventions.CreateDefault(), true, false);
+			ExpressionRewriter.Contexts.RewriteBlock(converter, points, machine, moveNext, points.GetReturnType(), statements);
+			// current = value; state = 1; return true becomes yield return value; the state's writes
+			// and the return false go; the loop's field <i>5__1 is a local i, declared first
+			var yield = statements.OfType<YieldStatement>().Single();
+			Assert.Equal("V_1", ((CodeVariableReference)yield.GetExpression()).GetVariableName());
+			Assert.Empty(statements.OfType<ReturnStatementSource>());
+			Assert.Empty(statements.OfType<CodeAssignmentStatement>().Where(a => a.GetLeft() is CodeDelegateInvokeExpression field && field.GetTargetObject() is EventMember));
+			Assert.Equal("i", ((DeclarationStatementSource)statements.StatementAt(0)).GetVariableName());
+		}
+
 		[Theory]
 		[InlineData(LanguageType.CSharp)]
 		[InlineData(LanguageType.VB)]

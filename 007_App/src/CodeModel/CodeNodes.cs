@@ -13,7 +13,7 @@ namespace App.Resources
 		Primitive, Snippet, ThisReference, BaseReference, TypeReference, DefaultValue, ArgumentReference,
 		VariableReference, DelegateInvoke, MethodReference, MethodInvoke, PropertyReference, Indexer,
 		ArrayIndexer, ArrayCreate, ObjectCreate, DelegateCreate, Cast, TypeOf, BinaryOperator, Lambda,
-		AnonymousMethod, Query
+		AnonymousMethod, Query, Conditional
 	}
 
 	public enum StatementKind

@@ -63,26 +63,26 @@ namespace App.Resources
         {
             internal static void RewriteBlock(CodeConverter decompiler, TypeDefinition td, TypeSymbol md, TypeDefinition memberData, TypeSymbol typeData, CodeStatementList coll)
             {
-                // Every statement in coll is visited through RewriteStatementAt. bhi collects the
+                // Every statement in coll is visited through RewriteStatementAt. aliases collects the
                 // compiler-name-to-id mappings made while rewriting.
                 TypeContext h = new TypeContext(decompiler, td, md, memberData, coll, new ContextVisitor(RewriteStatementAt), null);
 
-                ki(h, true);
+                Walk(h, true);
 
                 // Each mapped id whose declaration has not yet been placed in a statement list
                 // (aim() is null) is inserted at position 0. Locals introduced by the rewrite are
                 // therefore declared before any use.
-                if (h.bhi.Count > 0)
+                if (h.aliases.Count > 0)
                 {
-                    foreach (KeyValuePair<string, string> kvp in h.bhi)
+                    foreach (KeyValuePair<string, string> kvp in h.aliases)
                     {
-                        DeclarationStatementSource declaration = Reporting.oj.nv.axl(kvp.Value);
-                        if (declaration != null && declaration.aim() == null)
-                            coll.pc(0, declaration);
+                        DeclarationStatementSource declaration = Reporting.Current.FindVariable(kvp.Value);
+                        if (declaration != null && declaration.GetOwnerList() == null)
+                            coll.InsertStatement(0, declaration);
                     }
                 }
-                // Reporting.ot runs last, after the declarations have been inserted.
-                Reporting.ot();
+                // Reporting.Complete runs last, after the declarations have been inserted.
+                Reporting.Complete();
             }
 
             /// <summary>
@@ -91,8 +91,8 @@ namespace App.Resources
             /// </summary>
             private static void ProcessRewriteLists(IfStatementSource body)
             {
-                ScanDeclarations(body.ajx());
-                ScanDeclarations(body.ajy());
+                ScanDeclarations(body.GetTrueStatements());
+                ScanDeclarations(body.GetFalseStatements());
             }
 
             /// <summary>
@@ -104,54 +104,54 @@ namespace App.Resources
             /// </summary>
             internal static void RewriteStatementAt(ContextBase walker)
             {
-                StatementNode s = walker.Statements.pa(walker.Index);
-                if (s != null && s.aik() != StatementKind.Empty)
+                StatementNode s = walker.Statements.StatementAt(walker.Index);
+                if (s != null && s.Kind() != StatementKind.Empty)
                 {
-                    switch (s.aik())
+                    switch (s.Kind())
                     {
                         case StatementKind.Try:
-                            CodeWhileStatement tc = (CodeWhileStatement)s;
-                            foreach (dy current in tc.ant())
+                            TryStatementSource tc = (TryStatementSource)s;
+                            foreach (CatchClauseSource clause in tc.GetCatchClauses())
                             {
-                                walker.Statements.pb(current.anz());
+                                walker.Statements.AddStatements(clause.GetStatements());
                             }
-                            if (tc.anq().Count > 0)
-                                walker.Statements.pb(tc.anq());
+                            if (tc.GetFinallyStatements().Count > 0)
+                                walker.Statements.AddStatements(tc.GetFinallyStatements());
                             // The statement is replaced with an empty statement instead of being
                             // removed. This keeps walker.Index and later positions valid while the
                             // list is being walked.
-                            walker.Statements.pa(walker.Index, new dz());
+                            walker.Statements.SetStatement(walker.Index, new EmptyStatement());
                             return;
                         case StatementKind.Assign:
                             CodeAssignmentStatement assignment = (CodeAssignmentStatement)s;
-                            ExpressionNode t = assignment.aiq();
-                            if (t.rd() == ExpressionKind.DelegateInvoke)
+                            ExpressionNode t = assignment.GetLeft();
+                            if (t.Kind() == ExpressionKind.DelegateInvoke)
                             {
                                 CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)t;
                                 TypeContext context = (TypeContext)walker;
-                                // Writing to the field named by bhg marks a state assignment that
+                                // Writing to the field named by StateField marks a state assignment that
                                 // has no counterpart in source, so the statement is blanked. A
-                                // null bhg disables this match.
-                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                // null StateField disables this match.
+                                if (context.StateField != null && invoke.GetMemberName() == ((NamedItem)context.StateField).GetName())
                                 {
-                                    walker.Statements.pa(walker.Index, new dz());
+                                    walker.Statements.SetStatement(walker.Index, new EmptyStatement());
                                     return;
                                 }
                             }
-                            t = assignment.ais();
-                            if (t.rd() == ExpressionKind.DelegateInvoke)
+                            t = assignment.GetRight();
+                            if (t.Kind() == ExpressionKind.DelegateInvoke)
                             {
                                 CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)t;
                                 TypeContext context = (TypeContext)walker;
-                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                if (context.StateField != null && invoke.GetMemberName() == ((NamedItem)context.StateField).GetName())
                                 {
-                                    walker.Statements.pa(walker.Index, new dz());
+                                    walker.Statements.SetStatement(walker.Index, new EmptyStatement());
                                     // When the assigned target is an argument reference, it is
                                     // reported through axt once its assignment has been dropped.
-                                    if (assignment.aiq() != null && assignment.aiq().rd() == ExpressionKind.ArgumentReference)
+                                    if (assignment.GetLeft() != null && assignment.GetLeft().Kind() == ExpressionKind.ArgumentReference)
                                     {
-                                        CodeArgumentReference argument = (CodeArgumentReference)assignment.aiq();
-                                        Reporting.oj.nv.axt(argument.xp());
+                                        CodeArgumentReference argument = (CodeArgumentReference)assignment.GetLeft();
+                                        Reporting.Current.DropVariable(argument.GetName());
                                     }
 
                                     //statement below happens in a case when yield return isn't written on same lines as conditional expression
@@ -161,21 +161,21 @@ namespace App.Resources
                                     //}
                                     if (walker.Index + 1 < walker.Statements.Count)
                                     {
-                                        IfStatementSource nextIf = walker.Statements.pa(walker.Index + 1) as IfStatementSource;
-                                        if (nextIf != null && nextIf.ajw() != null && nextIf.ajw().rd() == ExpressionKind.BinaryOperator)
+                                        IfStatementSource nextIf = walker.Statements.StatementAt(walker.Index + 1) as IfStatementSource;
+                                        if (nextIf != null && nextIf.GetCondition() != null && nextIf.GetCondition().Kind() == ExpressionKind.BinaryOperator)
                                         {
-                                            ag condition = (ag)nextIf.ajw();
+                                            ag condition = (ag)nextIf.GetCondition();
                                             // The match applies only when the next if-condition's
                                             // left operand equals the target of this assignment.
                                             // In that case the if body belongs to the yield and is
                                             // folded into it.
-                                            if (ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(assignment.aiq(), condition.su()))
+                                            if (RewriterModel.SameExpression(assignment.GetLeft(), condition.GetLeft()))
                                             {
                                                 // delay all statements - in fact they are fitted to predicate as condition is part 
                                                 // of source expression
                                                 ProcessRewriteLists(nextIf);
                                                 //delete yield statement
-                                                walker.Statements.pa(walker.Index + 1, new dz());
+                                                walker.Statements.SetStatement(walker.Index + 1, new EmptyStatement());
                                                 return;
                                             }
                                         }
@@ -187,14 +187,14 @@ namespace App.Resources
                         case StatementKind.VariableDeclaration:
                             #region yield break;
                             DeclarationStatementSource declaration = (DeclarationStatementSource)s;
-                            if (declaration.anh() != null && declaration.anh().rd() == ExpressionKind.DelegateInvoke)
+                            if (declaration.GetInitExpression() != null && declaration.GetInitExpression().Kind() == ExpressionKind.DelegateInvoke)
                             {
-                                CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)declaration.anh();
+                                CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)declaration.GetInitExpression();
                                 TypeContext context = (TypeContext)walker;
-                                if (context.bhg != null && invoke.vb() == ((NamedItem)context.bhg).__nc555eab45d08845ae9f10d45())
+                                if (context.StateField != null && invoke.GetMemberName() == ((NamedItem)context.StateField).GetName())
                                 {
-                                    walker.Statements.pa(walker.Index, new dz());
-                                    Reporting.oj.nv.axt(declaration.anj());
+                                    walker.Statements.SetStatement(walker.Index, new EmptyStatement());
+                                    Reporting.Current.DropVariable(declaration.GetVariableName());
                                     //statement below happens in a case when yield return isn't written on same lines as conditional expression
                                     //e.g. 
                                     //if(x > 4) {
@@ -202,21 +202,21 @@ namespace App.Resources
                                     //}
                                     if (walker.Index + 1 < walker.Statements.Count)
                                     {
-                                        IfStatementSource nextIf = walker.Statements.pa(walker.Index + 1) as IfStatementSource;
-                                        if (nextIf != null && nextIf.ajw() != null && nextIf.ajw().rd() == ExpressionKind.BinaryOperator)
+                                        IfStatementSource nextIf = walker.Statements.StatementAt(walker.Index + 1) as IfStatementSource;
+                                        if (nextIf != null && nextIf.GetCondition() != null && nextIf.GetCondition().Kind() == ExpressionKind.BinaryOperator)
                                         {
-                                            var condition = nextIf.ajw() as ag;
-                                            var argument = condition != null ? condition.su() as CodeArgumentReference : null;
+                                            var condition = nextIf.GetCondition() as ag;
+                                            var argument = condition != null ? condition.GetLeft() as CodeArgumentReference : null;
                                             // The variable declared here is matched by reference
                                             // against the argument on the left side of the next
                                             // condition. No structural comparison is made.
-                                            if (argument != null && argument.xp() == declaration.anj())
+                                            if (argument != null && argument.GetName() == declaration.GetVariableName())
                                             {
                                                 // delay all statements - in fact they are fitted to predicate as condition is part 
                                                 // of source expression
                                                 ProcessRewriteLists(nextIf);
                                                 //delete yield statement
-                                                walker.Statements.pa(walker.Index + 1, new dz());
+                                                walker.Statements.SetStatement(walker.Index + 1, new EmptyStatement());
                                                 return;
                                             }
                                         }
@@ -228,30 +228,30 @@ namespace App.Resources
                             break;
                         case StatementKind.Return:
                             ReturnStatementSource returnStatement = (ReturnStatementSource)s;
-                            if (returnStatement.amo() != null && returnStatement.amo().rd() == ExpressionKind.Primitive)
+                            if (returnStatement.GetExpression() != null && returnStatement.GetExpression().Kind() == ExpressionKind.Primitive)
                             {
                                 #region yield return false; 
-                                CodePrimitiveExpression value = (CodePrimitiveExpression)returnStatement.amo();
+                                CodePrimitiveExpression value = (CodePrimitiveExpression)returnStatement.GetExpression();
                                 // Both false and the integer 0 count as "stop". Generated iterator
                                 // methods may return either a bool or an int.
-                                if (value.wb() is bool && ((bool)value.wb()) == false ||
-                                    value.wb() is Int32 && ((int)value.wb()) == 0)
+                                if (value.GetValue() is bool && ((bool)value.GetValue()) == false ||
+                                    value.GetValue() is Int32 && ((int)value.GetValue()) == 0)
                                 {
                                     // Inside a loop, the return has to stay as a yield break to
                                     // end iteration. Outside any loop it is the normal end of the
                                     // method and can be dropped.
                                     if (ContainsJump(s))
                                     {
-                                        returnStatement.amn(dr.YieldBreak);
+                                        walker.Statements.SetStatement(walker.Index, new YieldStatement(null));
                                     }
                                     else
-                                        walker.Statements.pa(walker.Index, new dz());
+                                        walker.Statements.SetStatement(walker.Index, new EmptyStatement());
                                     return;
                                 }
                                 #endregion
                                 //yield return true;
-                                else if (value.wb() is Boolean && ((bool)value.wb()) == true ||
-                                    value.wb() is Int32 && ((int)value.wb()) == 1)
+                                else if (value.GetValue() is Boolean && ((bool)value.GetValue()) == true ||
+                                    value.GetValue() is Int32 && ((int)value.GetValue()) == 1)
                                 {
                                     //find yield condition
                                     if (walker.Index > 0)
@@ -262,10 +262,9 @@ namespace App.Resources
                                         CodeAssignmentStatement condition = FindPrecedingAssignment((TypeContext)walker, walker.Statements, walker.Index - 1);
                                         if (condition != null)
                                         {
-                                            returnStatement.amp(condition.ais());
-                                            returnStatement.amn(dr.YieldReturn);
+                                            walker.Statements.SetStatement(walker.Index, new YieldStatement(condition.GetRight()));
                                             //remove condition statement - it will be fitted to predicate
-                                            walker.Statements.pa(condition.__nd5405f4c6d4bc4d774deb62a(), new dz());
+                                            walker.Statements.SetStatement(condition.GetIndex(), new EmptyStatement());
                                         }
                                     }
                                 }
@@ -274,12 +273,12 @@ namespace App.Resources
                     }
                     // The slot is read again because the switch above may have replaced it with an
                     // empty statement.
-                    cw current = walker.Statements.pa(walker.Index);
+                    StatementNode current = walker.Statements.StatementAt(walker.Index);
                     if (current != null)
                     {
-                        for (int count = current.__n556ead8825057ccd717b37f6(), i = 0; i < count; i++)
+                        for (int count = current.BlockStatementCount(), i = 0; i < count; i++)
                         {
-                            StatementNode child = current.__n9c0684ecb805751dd49b4048(i) as StatementNode;
+                            StatementNode child = current.BlockStatementAt(i) as StatementNode;
                             if (child != null)
                                 RewriteChildStatements(walker, child);
                         }
@@ -294,9 +293,9 @@ namespace App.Resources
             static void RewriteChildStatements(ContextBase walker, StatementNode stmt)
             {
                 ExpressionNode parent = null;
-                for (int s1 = stmt.__n6ff637ddee4d581332d4cd13(), s2 = 0; s2 < s1; s2++)
+                for (int s1 = stmt.ExpressionCount(), s2 = 0; s2 < s1; s2++)
                 {
-                    ExpressionNode s3 = stmt.__n05e17ac4f68e284d61b690f5(s2);
+                    ExpressionNode s3 = stmt.ExpressionAt(s2);
                     if (s3 != null)
                     {
                         // Only a changed or non-null top-level result is written back. Its
@@ -305,7 +304,7 @@ namespace App.Resources
                         if (parent != null)
                         {
                             RewriteChildExpressions(parent, walker);
-                            stmt.__n15213c1d129d59b4b76a68b4(s2, parent);
+                            stmt.SetExpressionAt(s2, parent);
                             parent = null;
                         }
                     }
@@ -313,9 +312,9 @@ namespace App.Resources
             }
             static void RewriteChildExpressions(ExpressionNode exp, ContextBase walker)
             {
-                for (int s1 = exp.__n6ff637ddee4d581332d4cd13(), s2 = 0; s2 < s1; s2++)
+                for (int s1 = exp.ExpressionCount(), s2 = 0; s2 < s1; s2++)
                 {
-                    ExpressionNode s3 = exp.__n05e17ac4f68e284d61b690f5(s2);
+                    ExpressionNode s3 = exp.ExpressionAt(s2);
                     if (s3 != null)
                     {
                         // Children are rewritten before their parent slot is replaced. Every level
@@ -323,7 +322,7 @@ namespace App.Resources
                         // same node.
                         RewriteChildExpressions(s3, walker);
                         ExpressionNode s4 = RewriteTypeReference(walker, s3);
-                        exp.__n15213c1d129d59b4b76a68b4(s2, s4);
+                        exp.SetExpressionAt(s2, s4);
                     }
                 }
             }
@@ -335,25 +334,25 @@ namespace App.Resources
             /// </summary>
             static ExpressionNode RewriteTypeReference(ContextBase walker, ExpressionNode exp)
             {
-                if (exp != null && exp.rd() == ExpressionKind.DelegateInvoke)
+                if (exp != null && exp.Kind() == ExpressionKind.DelegateInvoke)
                 {
                     TypeContext context = (TypeContext)walker;
                     CodeDelegateInvokeExpression invoke = (CodeDelegateInvokeExpression)exp;
-                    string name = invoke.vb();
+                    string name = invoke.GetMemberName();
 
-                    // The names in bhf are checked before the bhi map and bracket parsing. A match
+                    // The names in CapturedFields are checked before the aliases map and bracket parsing. A match
                     // becomes a plain variable reference, not an argument reference tied to a
                     // declaration.
-                    if (context.bhf != null)
-                        foreach (CustomAttribute attribute in context.bhf)
+                    if (context.CapturedFields != null)
+                        foreach (NamedItem attribute in context.CapturedFields)
                         {
-                            if (name == ((NamedItem)attribute).__nc555eab45d08845ae9f10d45())
-                                return new CodeVariableReference(((NamedItem)attribute).__nc555eab45d08845ae9f10d45());
+                            if (name == ((NamedItem)attribute).GetName())
+                                return new CodeVariableReference(((NamedItem)attribute).GetName());
                         }
-                    string mapped = context.bhi.ContainsKey(name) ? context.bhi[name] : null;
+                    string mapped = context.aliases.ContainsKey(name) ? context.aliases[name] : null;
                     if (mapped != null)
                     {
-                        return new CodeArgumentReference(Reporting.oj.nv.axl(mapped), true);
+                        return new CodeArgumentReference(Reporting.Current.FindVariable(mapped), true);
                     }
 
                     int open = name.IndexOf('<');
@@ -365,19 +364,19 @@ namespace App.Resources
                     if (open != -1 && close != -1 && close - open > 1)
                     {
                         string id = name.Substring(open + 1, close - (open + 1));
-                        if (Reporting.oj.nv.axo(id) && !context.bhi.ContainsKey(name))
+                        if (Reporting.Current.HasVariable(id) && !context.aliases.ContainsKey(name))
                             id = string.Concat(StringTable.DecodeTextAt6086Len4(), id);
-                        DeclarationStatementSource declaration = Reporting.oj.nv.axl(id);
+                        DeclarationStatementSource declaration = Reporting.Current.FindVariable(id);
                         if (declaration == null)
                         {
                             TypeSymbol type = invoke.UserData[UserDataKey.Type] as TypeSymbol;
-                            declaration = Reporting.oj.nv.axl(type, id);
+                            declaration = Reporting.Current.DeclareVariable(type, id);
                         }
                         // The first mapping recorded for a name wins. Later calls find it through
                         // the lookup above and return before reaching this point, so every use of
                         // one generated name resolves to the same declaration.
-                        if (!context.bhi.ContainsKey(name))
-                            context.bhi[name] = id;
+                        if (!context.aliases.ContainsKey(name))
+                            context.aliases[name] = id;
                         return new CodeArgumentReference(declaration, true);
                     }
                 }
@@ -394,12 +393,12 @@ namespace App.Resources
                 TypeSymbol type = FindTargetBinding(coll);
                 if (type != null)
                 {
-                    TypeDefinition[] members = type.__n084fed08b978af4d7d196a74();
+                    TypeDefinition[] members = type.GetMethods();
                     if (members != null && members.Length != 0)
                     {
                         foreach (TypeDefinition member in members)
                         {
-                            if (((NamedItem)member).__nc555eab45d08845ae9f10d45() == StringTable.DecodeTextAt19626Len16())
+                            if (((NamedItem)member).GetName() == StringTable.DecodeTextAt19626Len16())
                                 return member;
                         }
                     }
@@ -416,22 +415,22 @@ namespace App.Resources
                     // Earlier returns are ignored.
                     for (int i = coll.Count - 1; i >= 0; i--)
                     {
-                        if (coll.pa(i).aik() == StatementKind.Return)
+                        if (coll.StatementAt(i).Kind() == StatementKind.Return)
                         {
-                            returned = ((ReturnStatementSource)coll.pa(i)).amo();
+                            returned = ((ReturnStatementSource)coll.StatementAt(i)).GetExpression();
                             break;
                         }
                     }
                     if (returned != null)
                     {
                         TypeSymbol type = null;
-                        switch (returned.rd())
+                        switch (returned.Kind())
                         {
                             case ExpressionKind.ArrayCreate:
                                 type = ((ArrayCreate)returned).UserData[UserDataKey.Type] as TypeSymbol;
                                 break;
                             case ExpressionKind.ArgumentReference:
-                                DeclarationStatementSource declaration = ((CodeArgumentReference)returned).xo();
+                                DeclarationStatementSource declaration = ((CodeArgumentReference)returned).GetDeclaration();
                                 if (declaration != null)
                                     type = declaration.UserData[UserDataKey.Type] as TypeSymbol;
                                 break;
@@ -444,22 +443,22 @@ namespace App.Resources
 
             /// <summary>
             /// Recurses into every nested block and reports each goto target through
-            /// Reporting.oj.oe, so labels referenced inside the folded bodies are tracked.
+            /// Reporting.KeepLabel, so labels referenced inside the folded bodies are tracked.
             /// </summary>
             internal static void ScanDeclarations(CodeStatementList cs)
             {
                 for (int i = 0; i < cs.Count; i++)
                 {
-                    cv block = cs.pa(i) as cv;
+                    CompoundStatement block = cs.StatementAt(i) as CompoundStatement;
                     if (block != null)
                     {
-                        for (int count = block.__n5c7f804bdca21c4c3baa64e9(), j = 0; j < count; j++)
-                            ScanDeclarations(block.__nfe9faf011cabd3826886f6e8(j));
+                        for (int count = block.BlockCount(), j = 0; j < count; j++)
+                            ScanDeclarations(block.BlockAt(j));
                     }
-                    if (cs.pa(i).aik() == StatementKind.Goto)
+                    if (cs.StatementAt(i).Kind() == StatementKind.Goto)
                     {
-                        GotoStatementSource jump = (GotoStatementSource)cs.pa(i);
-                        Reporting.oj.oe(jump.akf());
+                        GotoStatementSource jump = (GotoStatementSource)cs.StatementAt(i);
+                        Reporting.KeepLabel(jump.GetLabel());
                     }
                 }
             }
@@ -470,13 +469,13 @@ namespace App.Resources
             /// </summary>
             internal static bool ContainsJump(StatementNode stmt)
             {
-                for (cw parent = stmt.aim(); parent != null; parent = parent.__naa3c4974f4190d978a8e2914())
+                for (IModelNode parent = stmt.GetOwnerList(); parent != null; parent = parent.GetParent())
                 {
                     StatementNode statement = parent as StatementNode;
                     if (statement != null)
                     {
-                        if (statement.aik() == StatementKind.For || statement.aik() == StatementKind.ForEach ||
-                            statement.aik() == StatementKind.While || statement.aik() == StatementKind.DoWhile)
+                        if (statement.Kind() == StatementKind.For || statement.Kind() == StatementKind.ForEach ||
+                            statement.Kind() == StatementKind.While || statement.Kind() == StatementKind.DoWhile)
                             return true;
                     }
                 }
@@ -485,19 +484,19 @@ namespace App.Resources
 
             /// <summary>
             /// Searches backward from start down to index 0 inclusive for an assignment to the
-            /// field named by bhh. It returns null when start is negative or when bhh is null.
+            /// field named by CurrentField. It returns null when start is negative or when CurrentField is null.
             /// </summary>
             internal static CodeAssignmentStatement FindPrecedingAssignment(TypeContext yc, CodeStatementList coll, int start)
             {
-                if (start >= 0 && yc != null && yc.bhh != null)
+                if (start >= 0 && yc != null && yc.CurrentField != null)
                 {
                     for (int i = start; i >= 0; i--)
                     {
-                        if (coll.pa(i).aik() == StatementKind.Assign)
+                        if (coll.StatementAt(i).Kind() == StatementKind.Assign)
                         {
-                            CodeAssignmentStatement assignment = (CodeAssignmentStatement)coll.pa(i);
-                            if (assignment.aiq() != null && assignment.aiq().rd() == ExpressionKind.DelegateInvoke &&
-                                ((CodeDelegateInvokeExpression)assignment.aiq()).vb() == ((NamedItem)yc.bhh).__nc555eab45d08845ae9f10d45())
+                            CodeAssignmentStatement assignment = (CodeAssignmentStatement)coll.StatementAt(i);
+                            if (assignment.GetLeft() != null && assignment.GetLeft().Kind() == ExpressionKind.DelegateInvoke &&
+                                ((CodeDelegateInvokeExpression)assignment.GetLeft()).GetMemberName() == ((NamedItem)yc.CurrentField).GetName())
                                 return assignment;
                         }
                     }
@@ -520,34 +519,34 @@ namespace App.Resources
             /// </summary>
             private static ExpressionNode TryBuildAggregate(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call.vg().Count >= 2)
+                if (call.GetArguments().Count >= 2)
                 {
-                    ExpressionNode seed = blf(context, call.vg().pe(0), items);
+                    ExpressionNode seed = BuildNode(context, call.GetArguments().ItemAt(0), items);
                     if (seed != null)
                     {
                         CodePrimitiveExpression primitive = seed as CodePrimitiveExpression;
-                        if (primitive != null && primitive.wb() == null)
+                        if (primitive != null && primitive.GetValue() == null)
                             seed = null;
                     }
-                    if (call.vg().pe(1).rd() == ExpressionKind.Cast)
+                    if (call.GetArguments().ItemAt(1).Kind() == ExpressionKind.Cast)
                     {
-                        CodeCastExpression cast = (CodeCastExpression)call.vg().pe(1);
-                        if (cast.tv() != null)
+                        CodeCastExpression cast = (CodeCastExpression)call.GetArguments().ItemAt(1);
+                        if (cast.GetExpression() != null)
                         {
-                            switch (cast.tv().rd())
+                            switch (cast.GetExpression().Kind())
                             {
                                 case ExpressionKind.Lambda:
-                                    bs lambda = (bs)cast.tv();
-                                    if (lambda != null && lambda.xc() != null)
-                                        return avi(context, lambda.xc(), seed);
+                                    AnonymousMethodExpression lambda = (AnonymousMethodExpression)cast.GetExpression();
+                                    if (lambda != null && lambda.GetBodyExpression() != null)
+                                        return BuildMemberAccess(context, lambda.GetBodyExpression(), seed);
                                     break;
                                 case ExpressionKind.MethodInvoke:
                                     {
-                                        AttributeList inner = (AttributeList)cast.tv();
-                                        if (inner != null && inner.vf().vk() == StringTable.DecodeTextAt17366Len38() && inner.vg().Count > 0)
+                                        AttributeList inner = (AttributeList)cast.GetExpression();
+                                        if (inner != null && inner.GetMethod().GetMemberName() == StringTable.DecodeTextAt17366Len38() && inner.GetArguments().Count > 0)
                                         {
-                                            AttributeArgument argument = inner.vg().pe(0) as AttributeArgument;
-                                            return avi(context, argument, seed);
+                                            AttributeArgument argument = inner.GetArguments().ItemAt(0) as AttributeArgument;
+                                            return BuildMemberAccess(context, argument, seed);
                                         }
                                     }
                                     break;
@@ -566,11 +565,11 @@ namespace App.Resources
 
                 // The lambda is read from the first argument of the call in state, not from par.
                 // par is used only to check that the first argument is a cast.
-                var first = TryBuildMemberAccess(state.Call.vg().pe(0), ref state);
+                var first = TryBuildMemberAccess(state.Call.GetArguments().ItemAt(0), ref state);
                 if (first != null)
                 {
-                    var second = avu(state.Context, state.Call.vg().pe(1) as AttributeList, items);
-                    return new ah(first, second);
+                    var second = BuildCall(state.Context, state.Call.GetArguments().ItemAt(1) as AttributeList, items);
+                    return new ag(first, BinaryOperatorType.Assign, second);
                 }
 
                 return null;
@@ -581,56 +580,56 @@ namespace App.Resources
                 // The result stays null unless the first argument is a matching cast or a typeof.
                 // In that case a second argument with elements would call vx() on null.
                 ArrayCreate creation = null;
-                switch (call.vg().pe(0).rd())
+                switch (call.GetArguments().ItemAt(0).Kind())
                 {
                     case ExpressionKind.Cast:
-                        var inner = ((CodeCastExpression)call.vg().pe(0)).tv() as AttributeList;
-                        if (inner != null && inner.vf().vk() == StringTable.DecodeTextAt17366Len38() && inner.vg().pe(0) is AttributeArgument)
+                        var inner = ((CodeCastExpression)call.GetArguments().ItemAt(0)).GetExpression() as AttributeList;
+                        if (inner != null && inner.GetMethod().GetMemberName() == StringTable.DecodeTextAt17366Len38() && inner.GetArguments().ItemAt(0) is AttributeArgument)
                         {
-                            bv typeReference = inner.vg().pe(1) as bv;
+                            TypeReferenceExpression typeReference = inner.GetArguments().ItemAt(1) as TypeReferenceExpression;
                             if (typeReference != null)
-                                creation = new ArrayCreate(typeReference.xl(), new ExpressionNode[0]);
+                                creation = new ArrayCreate(typeReference.GetReferencedType(), new ExpressionNode[0]);
                         }
                         break;
                     case ExpressionKind.TypeOf:
-                        creation = new ArrayCreate(((bt)call.vg().pe(0)).xe(), new ExpressionNode[0]);
+                        creation = new ArrayCreate(((TypeOfExpression)call.GetArguments().ItemAt(0)).GetReferencedType(), new ExpressionNode[0]);
                         break;
                 }
 
-                if (call.vg().Count >= 2)
+                if (call.GetArguments().Count >= 2)
                 {
-                    List<ExpressionNode> elements = ble(context, call.vg().pe(1), null);
+                    List<ExpressionNode> elements = BuildElements(context, call.GetArguments().ItemAt(1), null);
                     if (elements != null && elements.Count > 0)
                         foreach (ExpressionNode element in elements)
-                            creation.vx().pe(element);
+                            creation.GetArguments().AddItem(element);
                 }
                 return creation;
             }
             private static ExpressionNode ProcessPairArgument(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call != null && call.vg().Count == 2 && call.vg().pe(0).rd() == ExpressionKind.MethodInvoke)
+                if (call != null && call.GetArguments().Count == 2 && call.GetArguments().ItemAt(0).Kind() == ExpressionKind.MethodInvoke)
                 {
-                    avu(context, (AttributeList)call.vg().pe(0), items);
+                    BuildCall(context, (AttributeList)call.GetArguments().ItemAt(0), items);
                 }
                 return null;
             }
             private static ExpressionNode BuildArrayCreation(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call != null && call.vg().Count == 2)
+                if (call != null && call.GetArguments().Count == 2)
                 {
                     ExpressionNode source = null;
-                    if (call.vg().pe(0).rd() == ExpressionKind.MethodInvoke)
+                    if (call.GetArguments().ItemAt(0).Kind() == ExpressionKind.MethodInvoke)
                     {
-                        source = avu(context, (AttributeList)(call.vg().pe(0)), items);
+                        source = BuildCall(context, (AttributeList)(call.GetArguments().ItemAt(0)), items);
                     }
                     if (source != null)
                     {
-                        System.CodeDom.CodeTypeReference type = avi(context, call.vg().pe(1), items);
+                        System.CodeDom.CodeTypeReference type = BuildTypeReference(context, call.GetArguments().ItemAt(1), items);
                         if (type != null)
                         {
                             // The call is rewritten as a cast of the source compared with 0 by
                             // identity inequality.
-                            return new ag(new CodeCastExpression(type, source), CodeBinaryOperatorType.IdentityInequality, new CodePrimitiveExpression(0));
+                            return new ag(new CodeCastExpression(type, source), BinaryOperatorType.IdentityInequality, new CodePrimitiveExpression(0));
                         }
                     }
                 }
@@ -639,10 +638,10 @@ namespace App.Resources
 
             private static ExpressionNode BuildBinaryNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call != null && call.vg().Count == 2)
+                if (call != null && call.GetArguments().Count == 2)
                 {
-                    ExpressionNode left = blf(context, call.vg().pe(0), items);
-                    ExpressionNode right = blf(context, call.vg().pe(1), items);
+                    ExpressionNode left = BuildNode(context, call.GetArguments().ItemAt(0), items);
+                    ExpressionNode right = BuildNode(context, call.GetArguments().ItemAt(1), items);
                     if (left != null && right != null)
                     {
                         // The second argument becomes the single index applied to the first
@@ -656,32 +655,32 @@ namespace App.Resources
 
             private static ExpressionNode BuildTernaryNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call == null || call.vg().Count != 3)
+                if (call == null || call.GetArguments().Count != 3)
                     return null;
 
                 // Every part is built even when it comes back null, so the ternary may hold null
                 // operands.
-                return new ai(blf(context, call.vg().pe(0), items), blf(context, call.vg().pe(1), items), blf(context, call.vg().pe(2), items));
+                return new ConditionalExpression(BuildNode(context, call.GetArguments().ItemAt(0), items), BuildNode(context, call.GetArguments().ItemAt(1), items), BuildNode(context, call.GetArguments().ItemAt(2), items));
             }
 
             private static ExpressionNode BuildAssignmentNode(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                if (call != null && call.vg().Count == 2)
+                if (call != null && call.GetArguments().Count == 2)
                 {
                     // Argument 1 is the target and argument 0 is the value, the reverse of source
                     // order. A value that is a null literal is not attached, which leaves the
                     // target without an assigned value.
-                    CodeDelegateInvokeExpression target = blf(context, call.vg().pe(1), items) as CodeDelegateInvokeExpression;
+                    CodeDelegateInvokeExpression target = BuildNode(context, call.GetArguments().ItemAt(1), items) as CodeDelegateInvokeExpression;
                     if (target != null)
                     {
-                        ExpressionNode value = blf(context, call.vg().pe(0), items);
+                        ExpressionNode value = BuildNode(context, call.GetArguments().ItemAt(0), items);
                         if (value != null)
                         {
                             CodePrimitiveExpression primitive = value as CodePrimitiveExpression;
-                            if (primitive == null || primitive.wb() != null)
-                                target.__n091de35d8ce487aa7eceff46(value);
+                            if (primitive == null || primitive.GetValue() != null)
+                                target.SetTargetObject(value);
                         }
-                        QueryRewriter.awo(context, target);
+                        QueryRewriter.RewriteQueries(context, target);
                         return target;
                     }
                 }
@@ -690,36 +689,36 @@ namespace App.Resources
 
             internal static void RewriteStatementTree(ContextBase context)
             {
-                StatementNode statement = context.Statements.pa(context.Index);
-                if (statement != null && statement.aik() != StatementKind.Empty)
+                StatementNode statement = context.Statements.StatementAt(context.Index);
+                if (statement != null && statement.Kind() != StatementKind.Empty)
                 {
                     ExpressionNode replacement = null;
-                    for (int count = statement.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                    for (int count = statement.ExpressionCount(), i = 0; i < count; i++)
                     {
-                        ExpressionNode element = statement.__n05e17ac4f68e284d61b690f5(i);
+                        ExpressionNode element = statement.ExpressionAt(i);
                         if (element != null)
                         {
-                            replacement = avi(context, element);
+                            replacement = RewriteExpression(context, element);
                             if (replacement != null)
                             {
-                                avi(replacement, context);
-                                statement.__n15213c1d129d59b4b76a68b4(i, replacement);
+                                RewriteNested(replacement, context);
+                                statement.SetExpressionAt(i, replacement);
                                 replacement = null;
                             }
                         }
                     }
 
-                    // Statements queued while rewriting are handed to bkg. Index is then reset to
+                    // Statements queued while rewriting are handed to RemoveStatement. Index is then reset to
                     // wherever the current statement ended up, falling back to the last position
                     // if it is gone, so the walk continues after the current statement.
                     if (context.GetPendingStatements().Count > 0)
                     {
                         foreach (StatementNode pending in context.GetPendingStatements())
                         {
-                            context.Statements.bkg(pending);
+                            context.Statements.RemoveStatement(pending);
                         }
                         context.GetPendingStatements().Clear();
-                        context.Index = context.Statements.pc(statement);
+                        context.Index = context.Statements.IndexOf(statement);
                         if (context.Index == -1) context.Index = context.Statements.Count - 1;
                     }
                 }
@@ -736,11 +735,11 @@ namespace App.Resources
 
             internal static ExpressionNode TryBuildMemberAccess(ExpressionNode par, ref ExpressionContext state)
             {
-                if (par != null && par.rd() == ExpressionKind.Cast)
+                if (par != null && par.Kind() == ExpressionKind.Cast)
                 {
-                    bs lambda = ((CodeCastExpression)state.Call.vg().pe(0)).tv() as bs;
-                    if (lambda != null && lambda.xc() != null)
-                        return avi(state.Context, lambda.xc(), lambda.xc().__n21281585af3a0258ae81cfb2());
+                    AnonymousMethodExpression lambda = ((CodeCastExpression)state.Call.GetArguments().ItemAt(0)).GetExpression() as AnonymousMethodExpression;
+                    if (lambda != null && lambda.GetBodyExpression() != null)
+                        return BuildMemberAccess(state.Context, lambda.GetBodyExpression(), lambda.GetBodyExpression().GetTargetObject());
                 }
                 return null;
             }
@@ -760,8 +759,8 @@ namespace App.Resources
                 else
                     reference.ArrayElementType = elType;
                 CodePrimitiveExpression rank = dims[curdim] as CodePrimitiveExpression;
-                if (rank != null && rank.wb() is int)
-                    reference.ArrayRank = (int)rank.wb();
+                if (rank != null && rank.GetValue() is int)
+                    reference.ArrayRank = (int)rank.GetValue();
                 return reference;
             }
 
@@ -773,11 +772,11 @@ namespace App.Resources
             internal static TypeSymbol ResolveBoundTypeArgument(TypeSymbol td)
             {
                 EnumSymbol symbol = td as EnumSymbol;
-                if (symbol != null && ((TypeSymbol)symbol).__n31489056e0916d59fe3add79())
-                    return symbol.__n4b227777d4dd1fc61c6f884f() as TypeSymbol;
-                if (td.__nf5ca38f748a1d6eaf726b8a4() == StringTable.DecodeTextAt1084Len52() && td.__n9781f95ff13548ddbe068ec3())
+                if (symbol != null && ((TypeSymbol)symbol).IsByRef())
+                    return symbol.WrappedType() as TypeSymbol;
+                if (td.GetShortName() == StringTable.DecodeTextAt1084Len52() && td.IsGenericInstance())
                 {
-                    object[] arguments = td.__nc555eab45d08845ae9f10d45();
+                    object[] arguments = td.GetGenericArguments();
                     if (arguments != null && arguments.Length == 1)
                         return arguments[0] as TypeSymbol;
                 }
@@ -820,34 +819,34 @@ namespace App.Resources
         {
             private static void RewriteNestedExpressions(ExpressionNode expression, ContextBase context)
             {
-                for (int count = expression.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                for (int count = expression.ExpressionCount(), i = 0; i < count; i++)
                 {
-                    ExpressionNode element = expression.__n05e17ac4f68e284d61b690f5(i);
+                    ExpressionNode element = expression.ExpressionAt(i);
                     if (element != null)
                     {
                         RewriteNestedExpressions(element, context);
                         ExpressionNode replacement = RewriteExpressionNode(context, element);
-                        expression.__n15213c1d129d59b4b76a68b4(i, replacement);
+                        expression.SetExpressionAt(i, replacement);
                     }
                 }
             }
 
             internal static void RewriteStatementChildren(ContextBase context)
             {
-                var statement = context.Statements.pa(context.Index);
-                if (statement != null && statement.aik() != StatementKind.Empty)
+                var statement = context.Statements.StatementAt(context.Index);
+                if (statement != null && statement.Kind() != StatementKind.Empty)
                 {
                     ExpressionNode replacement = null;
-                    for (int count = statement.__n6ff637ddee4d581332d4cd13(), i = 0; i < count; i++)
+                    for (int count = statement.ExpressionCount(), i = 0; i < count; i++)
                     {
-                        ExpressionNode element = statement.__n05e17ac4f68e284d61b690f5(i);
+                        ExpressionNode element = statement.ExpressionAt(i);
                         if (element != null)
                         {
                             replacement = RewriteExpressionNode(context, element);
                             if (replacement != null)
                             {
                                 RewriteNestedExpressions(replacement, context);
-                                statement.__n15213c1d129d59b4b76a68b4(i, replacement);
+                                statement.SetExpressionAt(i, replacement);
                                 replacement = null;
                             }
                         }
@@ -857,13 +856,13 @@ namespace App.Resources
                     {
                         foreach (var t in context.GetPendingStatements())
                         {
-                            context.Statements.bkg(t);
+                            context.Statements.RemoveStatement(t);
                         }
                         context.GetPendingStatements().Clear();
                         // As with RewriteStatementTree, the cursor follows the original statement
                         // after pending items are inserted, so already processed statements are
                         // not visited again.
-                        context.Index = context.Statements.pc(statement);
+                        context.Index = context.Statements.IndexOf(statement);
                         if (context.Index == -1) context.Index = context.Statements.Count - 1;
                     }
                 }
@@ -871,41 +870,41 @@ namespace App.Resources
 
             /// <summary>
             /// Runs only while a member is being converted. Nested methods of a marked declaring
-            /// type are passed to bfn first, and bfm then runs once on the whole list.
+            /// type are passed to RemoveClosures first, and it then runs once on the whole list.
             /// </summary>
             internal static void RegisterCapturedMethods(CodeConverter converter, CodeStatementList statements)
             {
                 if (converter.currentMember != null)
                 {
                     CodeMethodDeclaration current = converter.currentMember as CodeMethodDeclaration;
-                    if (current != null && current.adr())
+                    if (current != null && current.HasNestedMethods())
                     {
-                        foreach (CodeMethodDeclaration method in current.adq().adg())
+                        foreach (CodeMethodDeclaration method in current.GetNestedMethods().GetMethods())
                         {
                             TypeDefinition member = method.UserData[UserDataKey.Member] as TypeDefinition;
                             if (member != null)
                             {
-                                TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
-                                if (declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0())
-                                    Reporting.Adapters.bfn(statements, declaringType);
+                                TypeSymbol declaringType = ((SymbolSource)member).GetDeclaringType();
+                                if (declaringType != null && ((NamedItem)declaringType).IsHidden())
+                                    Reporting.Adapters.RemoveClosures(statements, declaringType);
                             }
                         }
                     }
-                    Reporting.Adapters.bfm(statements);
+                    Reporting.Adapters.RemoveClosures(statements);
                 }
             }
 
             private static bool HasSpecialOpcode(TypeDefinition member)
             {
-                MethodDefinition method = member.__nc555eab45d08845ae9f10d45();
-                if (method != null && method.__nc555eab45d08845ae9f10d45() != null && method.__nc555eab45d08845ae9f10d45().Length != 0)
+                EntryList method = member.GetBody();
+                if (method != null && method.GetRecords() != null && method.GetRecords().Length != 0)
                 {
                     // The member counts as special when any instruction code of its body appears
                     // in this set. Only then are its parameters kept.
                     ushort[] codes = { 2, 3, 4, 5, 14, 15, 16, 65035 };
-                    foreach (__nfe09cbf95619345cde91e0de item in method.__nc555eab45d08845ae9f10d45())
+                    foreach (EntryRecord item in method.GetRecords())
                     {
-                        if (Array.IndexOf<ushort>(codes, (ushort)item.__nc555eab45d08845ae9f10d45.__n4b227777d4dd1fc61c6f884f()) != -1)
+                        if (Array.IndexOf<ushort>(codes, (ushort)item.Kind.Code) != -1)
                             return true;
                     }
                 }
@@ -918,12 +917,12 @@ namespace App.Resources
             /// </summary>
             private static void CleanMethodName(CodeMethodDeclaration a, CodeMethodDeclaration b)
             {
-                var owner = a != null ? a.adq() as TypeDefinition : null;
+                var owner = a != null ? a.GetSource() as TypeDefinition : null;
                 string name = b.Name;
                 if (owner != null)
                 {
-                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).__nc555eab45d08845ae9f10d45(), StringTable.DecodeTextAt29756Len8()), string.Empty);
-                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).__nc555eab45d08845ae9f10d45(), StringTable.DecodeTextAt3828Len2()), string.Empty);
+                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).GetName(), StringTable.DecodeTextAt29756Len8()), string.Empty);
+                    name = name.Replace(string.Concat(StringTable.DecodeTextAt3304Len2(), ((NamedItem)owner).GetName(), StringTable.DecodeTextAt3828Len2()), string.Empty);
                     int index = name.IndexOf('|');
                     if (index != -1)
                         name = name.Substring(0, index);
@@ -951,17 +950,17 @@ namespace App.Resources
                 if (argument != null)
                 {
                     var member = argument.UserData[UserDataKey.LambdaMethod] as TypeDefinition;
-                    if (member != null && member.__n15a0a278f5e015f33f6b783f())
+                    if (member != null && member.IsStatic())
                     {
                         var owner = context.Host.FindMethodFor(member);
-                        if (owner != null && owner.adr())
+                        if (owner != null && owner.HasNestedMethods())
                         {
-                            var existing = owner.adq().bkr(member);
+                            var existing = owner.GetNestedMethods().Find(member);
                             if (existing != null) return existing;
                         }
-                        TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
-                        var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
-                        var handler = new CodeConverter.StatementHandler(statements => Reporting.Adapters.bfl(statements, declaringType));
+                        TypeSymbol declaringType = ((SymbolSource)member).GetDeclaringType();
+                        var hasHandler = declaringType != null && ((NamedItem)declaringType).IsHidden();
+                        var handler = new CodeConverter.StatementHandler(statements => Reporting.Adapters.ReadFieldsAsVariables(statements, declaringType));
                         var method = context.Host.ConvertMember(null, member, false, hasHandler ? handler : null) as CodeMethodDeclaration;
                         // Parameters are dropped unless the body uses one of the opcodes from
                         // HasSpecialOpcode.
@@ -972,8 +971,8 @@ namespace App.Resources
                             CleanMethodName(context.Host.GetCurrentMethod(), method);
                             // The new method is attached to the owner's nested list and linked
                             // back to it. Without an owner the method stays detached.
-                            owner.adq().adg().Add(method);
-                            method.ParentMethod = owner;
+                            owner.GetNestedMethods().GetMethods().Add(method);
+                            method.SetParentMethod(owner);
                         }
                         return method;
                     }
@@ -985,17 +984,17 @@ namespace App.Resources
             {
                 if (creation != null)
                 {
-                    var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                    var member = creation.UserData[UserDataKey.Method] as TypeDefinition;
                     if (member != null)
                     {
-                        TypeSymbol declaringType = ((SymbolSource)member).__n2f0fd1e89b8de1d57292742e();
-                        var hasHandler = declaringType != null && ((NamedItem)declaringType).__n67586e98fad27da0b9968bc0();
-                        // The handler runs bfl and then os on the converted body. It is passed
+                        TypeSymbol declaringType = ((SymbolSource)member).GetDeclaringType();
+                        var hasHandler = declaringType != null && ((NamedItem)declaringType).IsHidden();
+                        // The handler runs ReadFieldsAsVariables and then Report on the converted body. It is passed
                         // only when the declaring type is marked.
                         var handler = new CodeConverter.StatementHandler(statements =>
                         {
-                            Reporting.Adapters.bfl(statements, declaringType);
-                            Reporting.os(statements);
+                            Reporting.Adapters.ReadFieldsAsVariables(statements, declaringType);
+                            Reporting.Report(statements);
                         });
 
                         var method = context.Host.ConvertMember(null, member, false, hasHandler ? handler : null) as CodeMethodDeclaration;
@@ -1012,26 +1011,26 @@ namespace App.Resources
             {
                 for (int i = context.Index; i >= 0; i--)
                 {
-                    IfStatementSource check = context.Statements.pa(i) as IfStatementSource;
+                    IfStatementSource check = context.Statements.StatementAt(i) as IfStatementSource;
                     if (check != null)
                     {
-                        var condition = check.ajw() as ag;
+                        var condition = check.GetCondition() as ag;
                         // The search matches the pattern "if (field == call) field = new
                         // Delegate(...)", a cached delegate initialised once. The if must contain
                         // exactly that one assignment.
-                        if (condition != null && condition.su().__nd76b075ca4b70814817e8076(call) && check.ajx().Count == 1)
+                        if (condition != null && condition.GetLeft().SameAs(call) && check.GetTrueStatements().Count == 1)
                         {
-                            CodeAssignmentStatement assignment = check.ajx().pa(0) as CodeAssignmentStatement;
-                            if (assignment != null && assignment.aiq().__nd76b075ca4b70814817e8076(call))
+                            CodeAssignmentStatement assignment = check.GetTrueStatements().StatementAt(0) as CodeAssignmentStatement;
+                            if (assignment != null && assignment.GetLeft().SameAs(call))
                             {
-                                CodeObjectCreateExpression creation = assignment.ais() as CodeObjectCreateExpression;
+                                CodeObjectCreateExpression creation = assignment.GetRight() as CodeObjectCreateExpression;
                                 if (creation != null)
                                 {
                                     CodeMethodDeclaration method = CreateAnonymousMethod(context, creation);
                                     if (method != null)
                                     {
                                         // The cache check is queued as pending. After rewriting,
-                                        // it is moved out of its position through bkg.
+                                        // it is moved out of its position through RemoveStatement.
                                         context.GetPendingStatements().Add(check);
                                         return method;
                                     }
@@ -1047,17 +1046,17 @@ namespace App.Resources
             {
                 if (expression != null)
                 {
-                    switch (expression.rd())
+                    switch (expression.Kind())
                     {
-                        case ExpressionKind.ObjectCreate:
+                        case ExpressionKind.DelegateCreate:
                             CodeObjectCreateExpression creation = (CodeObjectCreateExpression)expression;
-                            if (creation != null && creation.__n21281585af3a0258ae81cfb2() != null)
+                            if (creation != null && creation.GetTargetObject() != null)
                             {
-                                var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                                var member = creation.UserData[UserDataKey.Method] as TypeDefinition;
                                 if (member != null)
                                 {
-                                    if (((NamedItem)((SymbolSource)member).__n2f0fd1e89b8de1d57292742e()).__n67586e98fad27da0b9968bc0() ||
-                                        ((NamedItem)member).__n67586e98fad27da0b9968bc0())
+                                    if (((NamedItem)((SymbolSource)member).GetDeclaringType()).IsHidden() ||
+                                        ((NamedItem)member).IsHidden())
                                     {
                                         var method = CreateAnonymousMethod(context, creation);
                                         if (method != null)
@@ -1069,13 +1068,9 @@ namespace App.Resources
                                             {
                                                 ReturnStatementSource single = method.Statements[0] as ReturnStatementSource;
                                                 if (single != null)
-                                                    return new ax
-                                                    {
-                                                        Left = new al(method),
-                                                        Right = single.amo()
-                                                    };
+                                                    return new AnonymousMethodExpression(method, true);
                                             }
-                                            return new am(method);
+                                            return new AnonymousMethodExpression(method, false);
                                         }
                                     }
                                 }
@@ -1091,8 +1086,8 @@ namespace App.Resources
                                     argument.UserData[UserDataKey.ConvertedMethod] = lambda;
                                     // The argument's target is cleared and its name set to the
                                     // nested method's name, which is stored under ConvertedMethod.
-                                    argument.__n091de35d8ce487aa7eceff46(null);
-                                    argument.vl(lambda.Name);
+                                    argument.SetTargetObject(null);
+                                    expression = argument.Renamed(lambda.Name);
                                 }
                             }
                             break;
@@ -1107,13 +1102,9 @@ namespace App.Resources
                                     {
                                         ReturnStatementSource single = method.Statements[0] as ReturnStatementSource;
                                         if (single != null)
-                                            return new ax
-                                            {
-                                                Left = new al(method),
-                                                Right = single.amo()
-                                            };
+                                            return new AnonymousMethodExpression(method, true);
                                     }
-                                    return new am(method);
+                                    return new AnonymousMethodExpression(method, false);
                                 }
                             }
                             break;
@@ -1127,72 +1118,72 @@ namespace App.Resources
                 if (creation != null)
                 {
                     TypeSymbol targetType = null;
-                    if (creation.__n21281585af3a0258ae81cfb2() != null)
+                    if (creation.GetTargetObject() != null)
                     {
-                        switch (creation.__n21281585af3a0258ae81cfb2().rd())
+                        switch (creation.GetTargetObject().Kind())
                         {
                             case ExpressionKind.TypeReference:
-                                bv typeReference = (bv)creation.__n21281585af3a0258ae81cfb2();
-                                targetType = typeReference != null && typeReference.xl() != null
-                                    ? typeReference.xl().UserData[UserDataKey.Type] as TypeSymbol
+                                TypeReferenceExpression typeReference = (TypeReferenceExpression)creation.GetTargetObject();
+                                targetType = typeReference != null && typeReference.GetReferencedType() != null
+                                    ? typeReference.GetReferencedType().UserData[UserDataKey.Type] as TypeSymbol
                                     : null;
                                 break;
                             case ExpressionKind.ArgumentReference:
-                                CodeArgumentReference reference = (CodeArgumentReference)creation.__n21281585af3a0258ae81cfb2();
+                                CodeArgumentReference reference = (CodeArgumentReference)creation.GetTargetObject();
                                 targetType = reference != null ? reference.UserData[UserDataKey.Type] as TypeSymbol : null;
                                 break;
                         }
                     }
-                    if (targetType != null && ((NamedItem)targetType).__n67586e98fad27da0b9968bc0())
+                    if (targetType != null && ((NamedItem)targetType).IsHidden())
                     {
-                        var member = creation.UserData[UserDataKey.DelegateMethod] as TypeDefinition;
+                        var member = creation.UserData[UserDataKey.Method] as TypeDefinition;
                         if (member != null)
                         {
                             CodeStatementList body = context.Host.DecompileMethodBody(member, context.Host.namingConventions);
                             if (body.Count == 1)
                             {
-                                ReturnStatementSource single = body.pa(0) as ReturnStatementSource;
+                                ReturnStatementSource single = body.StatementAt(0) as ReturnStatementSource;
                                 if (single != null)
                                 {
                                     // The body must consist of a single return of a delegate
                                     // invoke. The assignment to the same member on the same owner
                                     // is then searched for, going backward from the current
                                     // statement.
-                                    CodeDelegateInvokeExpression call = QueryRewriter.blh(single.amo());
+                                    CodeDelegateInvokeExpression call = QueryRewriter.FindFieldAccess(single.GetExpression());
                                     for (int i = context.Index; i >= 0; i--)
                                     {
-                                        CodeAssignmentStatement assignment = context.Statements.pa(i) as CodeAssignmentStatement;
+                                        CodeAssignmentStatement assignment = context.Statements.StatementAt(i) as CodeAssignmentStatement;
                                         if (assignment != null)
                                         {
-                                            CodeDelegateInvokeExpression target = assignment.aiq() as CodeDelegateInvokeExpression;
-                                            if (target != null && call != null && target.vb() == call.vb() &&
-                                                target.__n21281585af3a0258ae81cfb2() != null && call.__n21281585af3a0258ae81cfb2() != null)
+                                            CodeDelegateInvokeExpression target = assignment.GetLeft() as CodeDelegateInvokeExpression;
+                                            if (target != null && call != null && target.GetMemberName() == call.GetMemberName() &&
+                                                target.GetTargetObject() != null && call.GetTargetObject() != null)
                                             {
-                                                var targetOwner = target.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as TypeSymbol;
-                                                var callOwner = call.__n21281585af3a0258ae81cfb2().UserData[UserDataKey.Type] as TypeSymbol;
+                                                var targetOwner = target.GetTargetObject().UserData[UserDataKey.Type] as TypeSymbol;
+                                                var callOwner = call.GetTargetObject().UserData[UserDataKey.Type] as TypeSymbol;
                                                 // Owners are compared by
-                                                // __n256a2d446617520b51321ac4. Both are cast without
+                                                // GetToken. Both are cast without
                                                 // a null check, so both must carry a type.
-                                                if (((NamedItem)targetOwner).__n256a2d446617520b51321ac4() == ((NamedItem)callOwner).__n256a2d446617520b51321ac4())
+                                                if (((NamedItem)targetOwner).GetToken() == ((NamedItem)callOwner).GetToken())
                                                 {
-                                                    CodeArgumentReference argument = target.__n21281585af3a0258ae81cfb2() as CodeArgumentReference;
+                                                    CodeArgumentReference argument = target.GetTargetObject() as CodeArgumentReference;
                                                     if (argument != null)
                                                     {
-                                                        DeclarationStatementSource declaration = argument.xo();
-                                                        if (declaration != null && (object)declaration.aim() == context.Statements)
+                                                        DeclarationStatementSource declaration = argument.GetDeclaration();
+                                                        if (declaration != null && (object)declaration.GetOwnerList() == context.Statements)
                                                         {
                                                             // With one use or fewer, the assignment and its
                                                             // declaration are queued as pending and the value is
                                                             // inlined. With more uses, the call is redirected to
                                                             // the local and the declaration is kept.
-                                                            if (Reporting.gr.bdc(context.Statements, declaration.anj(), context.Index, -1) <= 1)
+                                                            if (Reporting.CountUses(context.Statements, declaration.GetVariableName(), context.Index, -1) <= 1)
                                                             {
                                                                 context.GetPendingStatements().Add(assignment);
                                                                 context.GetPendingStatements().Add(declaration);
-                                                                return QueryRewriter.awo(single.amo(), call, assignment.ais());
+                                                                return QueryRewriter.ReplaceIn(single.GetExpression(), call, assignment.GetRight());
                                                             }
-                                                            call.__n091de35d8ce487aa7eceff46(target.__n21281585af3a0258ae81cfb2());
-                                                            return single.amo();
+                                                            call.SetTargetObject(target.GetTargetObject());
+                                                            return single.GetExpression();
                                                         }
                                                     }
                                                 }
@@ -1215,58 +1206,58 @@ namespace App.Resources
             private static string[] QueryTypeNames;
 
             /// <summary>
-            /// After awo runs, pending statements go to bkg. The cursor returns to the original
+            /// After RewriteQueries runs, pending statements go to RemoveStatement. The cursor returns to the original
             /// statement, and unlike the other passes it has no -1 fallback.
             /// </summary>
             internal static void RewriteQueryStatement(ContextBase replacerParameters)
             {
-                var s = replacerParameters.Statements.pa(replacerParameters.Index);
-                awo((NestedRewriteContext)replacerParameters);
+                var s = replacerParameters.Statements.StatementAt(replacerParameters.Index);
+                RewriteQueries((NestedRewriteContext)replacerParameters);
                 if (replacerParameters.GetPendingStatements().Count > 0)
                 {
                     foreach (var t in replacerParameters.GetPendingStatements())
                     {
-                        replacerParameters.Statements.bkg(t);
+                        replacerParameters.Statements.RemoveStatement(t);
                     }
                     replacerParameters.GetPendingStatements().Clear();
-                    replacerParameters.Index = replacerParameters.Statements.pc(s);
+                    replacerParameters.Index = replacerParameters.Statements.IndexOf(s);
                 }
             }
 
             private static void AppendQueryClause(AttributeList callToBeProcessed, NestedRewriteContext replacerParameters, QueryBuilderState qItem)
             {
-                awo(replacerParameters, qItem, callToBeProcessed.vg().pe(0));
+                CollectClauses(replacerParameters, qItem, callToBeProcessed.GetArguments().ItemAt(0));
                 // Argument 0 is processed first as the source, and argument 1 is appended to the
                 // clause arguments in call order.
-                qItem.GetArguments().Add(callToBeProcessed.vg().pe(1));
+                qItem.GetArguments().Add(callToBeProcessed.GetArguments().ItemAt(1));
             }
 
             #region Overloads
             /// <summary>
-            /// Returns the single item collected by awo. With zero or several items, the original
+            /// Returns the single item collected by CollectItems. With zero or several items, the original
             /// expression is returned.
             /// </summary>
             private static ExpressionNode SimplifyQueryExpression(ExpressionNode statement)
             {
                 List<ExpressionNode> t = new List<ExpressionNode>();
-                awo(statement, t);
+                CollectItems(statement, t);
                 if (t.Count == 1)
                     return t[0];
                 return statement;
             }
 
             /// <summary>
-            /// Follows the target chain of cg calls until a call whose target is query-marked. It
-            /// returns null as soon as a link is not a cg call.
+            /// Follows the target chain of AttributeList calls until a call whose target is query-marked. It
+            /// returns null as soon as a link is not a AttributeList call.
             /// </summary>
             internal static ExpressionNode FindQueryRoot(ExpressionNode stmt)
             {
                 while (stmt != null)
                 {
-                    cg call = stmt as cg;
+                    AttributeList call = stmt as AttributeList;
                     if (call == null) return null;
-                    if (IsQueryMarked(call.__n21281585af3a0258ae81cfb2())) return stmt;
-                    stmt = call.__n21281585af3a0258ae81cfb2();
+                    if (IsQueryMarked(call.GetMethod().GetTargetObject())) return stmt;
+                    stmt = call.GetMethod().GetTargetObject();
                 }
                 return null;
             }
@@ -1283,7 +1274,7 @@ namespace App.Resources
             {
                 var type = atexp != null ? atexp.UserData[UserDataKey.Type] as TypeSymbol : null;
 
-                return type != null && ((NamedItem)type).__n67586e98fad27da0b9968bc0();
+                return type != null && ((NamedItem)type).IsHidden();
             }
 
             /// <summary>
@@ -1294,9 +1285,9 @@ namespace App.Resources
             {
                 foreach (FromClauseInfo h in fromClauses)
                 {
-                    if (h.IsJoined && h.FromItem != null && h.FromItem.rd() == ExpressionKind.Snippet &&
-                        ((SnippetExpression)h.FromItem).wk() == fromItemClause &&
-                        ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(h.FromSource, fromCollectionClause))
+                    if (h.IsJoined && h.FromItem != null && h.FromItem.Kind() == ExpressionKind.Snippet &&
+                        ((SnippetExpression)h.FromItem).GetText() == fromItemClause &&
+                        RewriterModel.SameExpression(h.FromSource, fromCollectionClause))
                         return true;
                 }
                 return false;
@@ -1305,15 +1296,15 @@ namespace App.Resources
             //returns -1 if fromClause with fromCollectionClause isn't found
             internal static int FindFromClauseIndex(List<FromClauseInfo> fromClauses, ExpressionNode fromCollectionClause)
             {
-                AttributeList fromCollectionAsAssignment = fromCollectionClause.rd() == ExpressionKind.MethodInvoke ? fromCollectionClause as AttributeList : null;
+                AttributeList fromCollectionAsAssignment = fromCollectionClause.Kind() == ExpressionKind.MethodInvoke ? fromCollectionClause as AttributeList : null;
                 // For a method call, only its target is used to resolve the source. Joined clauses
                 // are skipped when searching.
-                var source = Reporting.om(fromCollectionAsAssignment != null ? fromCollectionAsAssignment.vf() : fromCollectionClause);
+                var source = Reporting.GetSource(fromCollectionAsAssignment != null ? fromCollectionAsAssignment.GetMethod() : fromCollectionClause);
                 if (source != null)
                     for (int i = 0; i < fromClauses.Count; i++)
                     {
                         FromClauseInfo clause = fromClauses[i];
-                        if (clause != null && !clause.IsJoined && ExpressionNode.__ne77b9a9ae9e30b0dbdb6f510(source, clause.FromItem))
+                        if (clause != null && !clause.IsJoined && RewriterModel.SameExpression(source, clause.FromItem))
                             return i;
                     }
                 return -1;

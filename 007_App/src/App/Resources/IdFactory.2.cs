@@ -59,6 +59,11 @@ namespace App.Resources
 				used.Add(((CodeVariableReference)node).GetVariableName());
 				return;
 			}
+			if (node is CodeArgumentReference)
+			{
+				used.Add(((CodeArgumentReference)node).GetName());
+				return;
+			}
 			if (node is IEnumerable)
 			{
 				foreach (object item in (IEnumerable)node)
@@ -86,10 +91,10 @@ namespace App.Resources
 		/// <summary>The factory of the body being converted, which the rewriter asks about its variables.</summary>
 		internal static IdFactory Current;
 
-		/// <summary>Drops the labels that no goto of the body names any more.</summary>
+		/// <summary>Drops the labels that no goto of the body names any more and the rewriter did not keep.</summary>
 		internal static void Report(CodeStatementList statements)
 		{
-			ArrayList targets = new ArrayList();
+			ArrayList targets = new ArrayList(Current != null ? Current.KeptLabels() : new ArrayList());
 			Walk(statements, targets, false);
 			Walk(statements, targets, true);
 		}

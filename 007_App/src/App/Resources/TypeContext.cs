@@ -21,7 +21,7 @@ namespace App.Resources
 					aliases=new Dictionary<string, string>();
 					if(definition!=null)
 					{
-						namespaceName=definition.GetNamespace();
+						namespaceName=definition.GetDeclaringType()!=null ? definition.GetDeclaringType().GetNamespace() : null;
 						// An empty namespace becomes null, so both mean "no namespace".
 						if(namespaceName!=null && namespaceName.Length==0)
 						{
@@ -30,7 +30,7 @@ namespace App.Resources
 					}
 					if(memberSet!=null)
 					{
-						TypeDefinition[] types=memberSet.GetTypes();
+						TypeDefinition[] types=memberSet.GetMethods();
 						// An attribute is taken only when there is exactly one type carrying
 						// exactly one custom attribute; otherwise it stays unset.
 						if(types!=null && types.Length==1)
