@@ -9,9 +9,12 @@ namespace App.Resources
 {
 	/// <summary>
 	/// The rewriter's entry half, run by CodeConverter on each converted body: with OptimizeCode
-	/// on, the closures' fields become the variables they captured, ExpressionRewriter.cs's passes
-	/// run (a delegate of a compiler-made method becomes a lambda, expression trees become code),
-	/// a goto to the very next label goes, and a method's closing bare return goes.
+	/// on, the closures' fields become the variables they captured, ExpressionRewriter.cs's
+	/// MethodRewriter runs (a delegate of a compiler-made method becomes a lambda), a goto to the
+	/// very next label goes, and a method's closing bare return goes. ExpressionBuilder and
+	/// QueryRewriter are not run: the first commit holds neither the rebuild of an expression
+	/// tree's constants, parameters and lambdas nor the query clauses, and a half rebuild leaves
+	/// nodes no generator prints.
 	/// </summary>
 	internal partial class ExpressionRewriter
 	{
@@ -25,18 +28,12 @@ namespace App.Resources
 			IdFactory current = Reporting.Current;
 			MethodRewriter.RegisterCapturedMethods(converter, statements);
 			Contexts.Walk(new NestedRewriteContext(converter, statements, MethodRewriter.RewriteStatementChildren), true);
-			Contexts.Walk(new NestedRewriteContext(converter, statements, ExpressionBuilder.RewriteStatementTree), true);
 			Reporting.Current = current;
 			RemoveJumpsToNext(statements);
 			if (statements.Count != 0 && statements.StatementAt(statements.Count - 1) is ReturnStatementSource && ((ReturnStatementSource)statements.StatementAt(statements.Count - 1)).GetExpression() == null)
 			{
 				statements.RemoveAt(statements.Count - 1);
 			}
-		}
-
-		private static bool IsCompilerMade(TableEntry item)
-		{
-			return item != null && item.IsHidden();
 		}
 
 		private static void RemoveJumpsToNext(CodeStatementList statements)
@@ -201,9 +198,10 @@ namespace App.Resources
 
 			internal static ExpressionNode BuildCall(ContextBase context, AttributeList call, List<ExpressionNode> items)
 			{
-				TypeReferenceExpression target = call != null ? call.GetMethod().GetTargetObject() as TypeReferenceExpression : null;
+				MemberItem method = call != null ? call.UserData[UserDataKey.Method] as MemberItem : null;
+				MetadataType type = method != null ? method.OuterType() : null;
 				CallBuilder builder;
-				if (target == null || target.GetReferencedType().BaseType != "System.Linq.Expressions.Expression" || !Builders.TryGetValue(call.GetMethod().GetMemberName(), out builder))
+				if (type == null || type.GetNamespace() != "System.Linq.Expressions" || type.GetName() != "Expression" || !Builders.TryGetValue(call.GetMethod().GetMemberName(), out builder))
 				{
 					return null;
 				}
