@@ -12,34 +12,34 @@ namespace App.Resources
             PairBase firstMemberDef = x as PairBase;
             PairBase secondMemberDef = y as PairBase;
 
-            // Orders by the first pair: ewm ascending, then ewn descending, then the second pair
+            // Orders by the protected range: offset ascending, then length descending, then the handler range
             // in the same way. Inputs that are not PairBase throw a null reference.
-            if (firstMemberDef.ewa().ewm < secondMemberDef.ewa().ewm)
+            if (firstMemberDef.TrySpan().Low < secondMemberDef.TrySpan().Low)
             {
                 return -1;
             }
-            else if (firstMemberDef.ewa().ewn > secondMemberDef.ewa().ewn)
+            else if (firstMemberDef.TrySpan().High > secondMemberDef.TrySpan().High)
             {
                 return -1;
             }
-            else if (firstMemberDef.ewa().ewm == secondMemberDef.ewa().ewm && firstMemberDef.ewa().ewn == secondMemberDef.ewa().ewn)
+            else if (firstMemberDef.TrySpan().Low == secondMemberDef.TrySpan().Low && firstMemberDef.TrySpan().High == secondMemberDef.TrySpan().High)
             {
-                if (firstMemberDef.ewb().ewm < secondMemberDef.ewb().ewm)
+                if (firstMemberDef.HandlerSpan().Low < secondMemberDef.HandlerSpan().Low)
                 {
                     return -1;
                 }
-                else if (firstMemberDef.ewb().ewm > secondMemberDef.ewb().ewm)
+                else if (firstMemberDef.HandlerSpan().Low > secondMemberDef.HandlerSpan().Low)
                 {
                     return 1;
                 }
-                else if (firstMemberDef.ewb().ewn > secondMemberDef.ewb().ewn)
+                else if (firstMemberDef.HandlerSpan().High > secondMemberDef.HandlerSpan().High)
                 {
                     return -1;
                 }
             }
             else
                 return 1;
-            // Equal keys, and pairs that differ only by a larger second ewn on the right, return
+            // Equal keys, and pairs that differ only by a longer handler range on the right, return
             // 0.
             return 0;
         }
@@ -63,13 +63,13 @@ namespace App.Resources
             TableEntry firstEntry = x as TableEntry;
             TableEntry secondEntry = y as TableEntry;
 
-            // Sorts by name first and uses bpd only to break ties.
-            int result = firstEntry.bpc().CompareTo(secondEntry.bpc());
+            // Sorts by name first and uses the token only to break ties.
+            int result = firstEntry.Name().CompareTo(secondEntry.Name());
             if (result != 0)
             {
                 return result;
             }
-            return firstEntry.bpd().CompareTo(secondEntry.bpd());
+            return firstEntry.MetadataToken().CompareTo(secondEntry.MetadataToken());
         }
 
         #endregion
