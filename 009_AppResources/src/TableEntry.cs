@@ -93,7 +93,7 @@ namespace App.Resources
         /// </summary>
         public CustomAttribute[] GetCustomAttributes()
         {
-            return Module() != null ? Module().GetCustomAttributesFor(this) : new CustomAttribute[0];
+            return AsAssembly() != null ? AsAssembly().GetCustomAttributesFor(this) : new CustomAttribute[0];
         }
     }
 }

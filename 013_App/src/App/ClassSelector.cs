@@ -37,7 +37,9 @@ namespace Dialogs
 			foreach (BrowserNode node in nodes)
 			{
 				MetadataType type = node.Item as MetadataType;
-				if (type != null && node.Checked)
+				// A nested type ticked with its outer type is written within it, not on its own.
+				TypeNode outer = node.Parent as TypeNode;
+				if (type != null && node.Checked && (outer == null || !outer.Checked))
 				{
 					string assemblyName = type.GetOwnerAssembly().GetName();
 					Hashtable namespaces = classes[assemblyName] as Hashtable;

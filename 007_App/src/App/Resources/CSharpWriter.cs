@@ -726,6 +726,13 @@ namespace App.Resources
 			Output.WriteLine(StringTable.ExtraString01());
 		}
 
+		/// <summary>The file's header, then each of the assembly's attributes on a line of its own: [assembly: A(…)].</summary>
+		protected override void GenerateCompileUnit(CodeCompileUnit a)
+		{
+			base.GenerateCompileUnit(a);
+			OutputAttributes(a.AssemblyCustomAttributes, false, "assembly: ");
+		}
+
 		/// <summary>Starts an attribute: [.</summary>
 		protected override void GenerateAttributes(CodeAttributeDeclarationCollection a)
 		{
