@@ -163,8 +163,22 @@ namespace App
 				using (SaveFileDialog dialog = new SaveFileDialog())
 				{
 					dialog.Title = title;
-					dialog.Filter = filter;
-					dialog.FileName = name;
+					// The plug-in's filter is made of hidden texts, which are no "name|pattern" list
+					// here; the dialog then lists all files.
+					try
+					{
+						dialog.Filter = filter;
+					}
+					catch (ArgumentException)
+					{
+					}
+					// The dialog opens in the folder the file goes to (made now: Mono's dialog
+					// opens a folder that does not exist yet in the last one it showed).
+					string folder = Path.GetDirectoryName(name);
+					if (folder.Length != 0)
+						Directory.CreateDirectory(folder);
+					dialog.InitialDirectory = folder;
+					dialog.FileName = Path.GetFileName(name);
 					ok = dialog.ShowDialog(this) == DialogResult.OK;
 					name = dialog.FileName;
 				}
