@@ -60,7 +60,8 @@ namespace Security.Tests
 		public void TheAssemblyGoesToItsCodeFilesResourcesAssemblyInfoAndAProjectNamingThem(ClassesSeparationOptions separation, LanguageType language, string[] picked, string[] codeFiles)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-			string project = Path.Combine(folder, "Sample", "Sample" + (language == LanguageType.CSharp ? ".csproj" : ".vbproj"));
+			string projectFolder = Path.Combine(folder, "Sample");
+			string project = Path.Combine(projectFolder, "Sample" + (language == LanguageType.CSharp ? ".csproj" : ".vbproj"));
 			string extension = DecompilerManager.GetExtension(language, true);
 			using (var form = new MainForm(new[] { SamplePath }))
 			{
@@ -91,11 +92,11 @@ namespace Security.Tests
 			string[] compiled = items.Where(item => item.Name == "Compile").Select(item => (string)item.Attribute("Include")).ToArray();
 			string assemblyInfo = compiled.Except(codeFiles.Select(name => name + extension)).Single();
 			Assert.Equal(codeFiles.Select(name => name + extension).OrderBy(name => name), compiled.Except(new[] { assemblyInfo }).OrderBy(name => name));
-			Assert.Contains("AssemblyTitleAttribute", File.ReadAllText(Path.Combine(folder, "Sample", assemblyInfo)));
+			Assert.Contains("AssemblyTitleAttribute", File.ReadAllText(Path.Combine(projectFolder, assemblyInfo)));
 			string resource = (string)items.Single(item => item.Name == "EmbeddedResource").Attribute("Include");
-			Assert.Equal(SampleResource(), File.ReadAllBytes(Path.Combine(folder, "Sample", resource)));
+			Assert.Equal(SampleResource(), File.ReadAllBytes(Path.Combine(projectFolder, resource)));
 			Assert.Equal(new[] { "mscorlib", "SampleRef" }, items.Where(item => item.Name == "Reference").Select(item => (string)item.Attribute("Include")));
-			Assert.Equal(compiled.Concat(new[] { resource, Path.GetFileName(project) }).OrderBy(name => name), Directory.GetFiles(Path.Combine(folder, "Sample"), "*", SearchOption.AllDirectories).Select(file => file.Substring(folder.Length + 8)).OrderBy(name => name));
+			Assert.Equal(compiled.Concat(new[] { resource, Path.GetFileName(project) }).OrderBy(name => name), Directory.GetFiles(projectFolder, "*", SearchOption.AllDirectories).Select(file => file.Substring(projectFolder.Length + 1)).OrderBy(name => name));
 			Directory.Delete(folder, true);
 		}
 
