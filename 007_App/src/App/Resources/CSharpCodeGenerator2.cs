@@ -495,7 +495,7 @@ namespace App.Resources
 					name += StringTable.SegmentAt106Len2();
 				}
 			}
-			else
+			else if (type != null)
 			{
 				if (isNested)
 				{
@@ -509,7 +509,11 @@ namespace App.Resources
 				name += StringTable.SegmentAt106Len2();
 			}
 
-			name += method.Name;
+			// A lambda (written inline, with no type) is an anonymous method: no name.
+			if (flags != CodeGeneratorBase.GeneratorFlags.Inline)
+			{
+				name += method.Name;
+			}
 			OutputIdentifier(name, method.GetSymbol(), false);
 
 			if (method.TypeParameters().Count > 0)

@@ -160,6 +160,12 @@ namespace App.Resources
 			Output.Write((string)StringTable.DecodeTextAt394Len2());
 		}
 
+		/// <summary>(Of T, U) after a generic instance's name.</summary>
+		protected override string FormatTypeArguments(string[] arguments)
+		{
+			return (string)StringTable.DecodeTextAt380Len2() + (string)StringTable.OfKeywordText() + string.Join((string)StringTable.SegmentAt416Len4(), arguments) + (string)StringTable.DecodeTextAt394Len2();
+		}
+
 		/// <summary>The type after New: with the size of an array, or the arguments of a creation.</summary>
 		private void OutputCreateType(CodeTypeReference type, object sizeOrArguments)
 		{

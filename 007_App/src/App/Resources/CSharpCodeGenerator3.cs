@@ -1072,6 +1072,9 @@ namespace App.Resources
 				&& !IsCurrentStruct()
 				&& !IsCurrentInterface())
 				return;
+			// A lambda (written inline) is written as an anonymous method's body: Function(x) ...
+			if(c==GeneratorFlags.Inline)
+				c=GeneratorFlags.Body;
 			if(c==GeneratorFlags.Full && a.CustomAttributes.Count > 0) 
 			{
 				OutputAttributes(a.CustomAttributes, false);

@@ -535,6 +535,15 @@ namespace App.Resources
 		/// <summary>A method: attributes, modifiers, return type, name, parameters, then its body or ;.</summary>
 		protected override void GenerateMemberSignature(CodeMethodDeclaration a, CodeTypeDeclaration2 b, GeneratorFlags c = GeneratorFlags.Full)
 		{
+			// A lambda (written inline): (parameters) => its body.
+			if (c == GeneratorFlags.Inline)
+			{
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(a.Parameters);
+				Output.Write(StringTable.DecodeTextAt394Len2() + " =>");
+				WriteBlock(a.Statements);
+				return;
+			}
 			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.CustomAttributes.Count > 0)
 				OutputAttributes(a.CustomAttributes, false);

@@ -573,6 +573,14 @@ namespace App.Resources
 			ns = type.GetOuterNamespace();
 			AddImport(ns);
 			reference = new CodeTypeReference(generator.GetTypeName(type, context));
+			// A generic instance carries its arguments (a definition's parameters are no types).
+			foreach (object argument in type.GetGenericArguments())
+			{
+				if (argument is TypeSymbol)
+				{
+					reference.TypeArguments.Add(ConvertTypeReference((TypeSymbol)argument, context));
+				}
+			}
 			reference.UserData[UserDataKey.Namespace] = ns;
 			reference.UserData[UserDataKey.Type] = type;
 			reference.UserData[UserDataKey.Symbol] = type;

@@ -681,14 +681,30 @@ namespace App.Resources
             }
         }
 
-        /// <summary>The type's name, then one bracket pair per array rank.</summary>
+        /// <summary>The type's name, then one bracket pair per array rank; a generic instance's name without its arity, then its arguments.</summary>
         protected virtual string GetTypeOutput(CodeTypeReference type)
         {
             if (type.ArrayElementType != null)
             {
                 return this.GetTypeOutput(type.ArrayElementType) + StringTable.DecodeAt4024Len2() + new string(',', Math.Max(0, type.ArrayRank - 1)) + StringTable.DecodeAt4030Len2();
             }
+            if (type.TypeArguments.Count > 0)
+            {
+                string[] arguments = new string[type.TypeArguments.Count];
+                for (int i = 0; i < arguments.Length; i++)
+                {
+                    arguments[i] = this.GetTypeOutput(type.TypeArguments[i]);
+                }
+                int tick = type.BaseType.IndexOf('`');
+                return this.QuoteIdentifier(tick < 0 ? type.BaseType : type.BaseType.Substring(0, tick)) + this.FormatTypeArguments(arguments);
+            }
             return this.QuoteIdentifier(type.BaseType);
+        }
+
+        /// <summary>A generic instance's arguments as the browser lists them.</summary>
+        protected virtual string FormatTypeArguments(string[] arguments)
+        {
+            return StringTable.GenericListOpen() + string.Join(StringTable.GenericListSeparator(), arguments) + StringTable.GenericListClose();
         }
 
         internal string GetTypeName(TypeSymbol type, SymbolSource context)
