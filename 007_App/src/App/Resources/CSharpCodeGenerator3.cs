@@ -1082,6 +1082,9 @@ namespace App.Resources
 			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			string mName = a.Name;
             string retType = a.GetSymbol() != null ? a.GetSymbol().GetName() : null;
+            // Implements writes the interface itself; an explicit implementation's metadata name holds it too.
+            if (retType != null)
+                retType = retType.Substring(retType.LastIndexOf('.') + 1);
             TypeDefinition nRef = a.GetSymbol() != null
                   ? a.GetSymbol() as TypeDefinition : null;
 			

@@ -526,7 +526,8 @@ namespace App.Resources
 				case MemberAttributes.Override: Output.WriteKeyword("override "); break;
 				case MemberAttributes.Final: break;
 				default:
-					if (CurrentMember is CodeMemberMethod && (a & MemberAttributes.AccessMask) != MemberAttributes.Private)
+					// A virtual final method (an interface's, implicitly) is no virtual one in C#.
+					if (CurrentMember is CodeMemberMethod && (a & MemberAttributes.AccessMask) != MemberAttributes.Private && !(b is TypeDefinition && ((TypeDefinition)b).IsFinal()))
 						Output.WriteKeyword("virtual ");
 					break;
 			}

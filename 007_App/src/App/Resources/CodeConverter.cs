@@ -238,7 +238,8 @@ namespace App.Resources
 					{
 						attributes |= MemberAttributes.Abstract;
 					}
-					else if (method.IsFinal() && !method.IsNewSlot())
+					// A method that is not virtual can't be overridden either: final too.
+					else if (method.IsFinal() && !method.IsNewSlot() || !method.IsVirtual() && !method.IsStatic())
 					{
 						attributes |= MemberAttributes.Final;
 					}
@@ -1012,6 +1013,9 @@ namespace App.Resources
 				if (declaration.ImplementationTypes.Count == 1)
 				{
 					declaration.PrivateImplementationType = declaration.ImplementationTypes[0];
+					// The generators put the interface before the name; the metadata name of an
+					// explicit implementation (Sample.IWidget.Run) already holds it.
+					declaration.Name = declaration.Name.Substring(declaration.Name.LastIndexOf('.') + 1);
 				}
 				// In comment-only mode the member keeps its signature but gets a placeholder
 				// comment in place of a body.
