@@ -172,6 +172,12 @@ namespace App.Resources
 			}
 		}
 
+		protected override void OutputDirection(FieldDirection a)
+		{
+			if (a != FieldDirection.In)
+				Output.WriteKeyword(a == FieldDirection.Ref ? "ref " : "out ");
+		}
+
 		protected override string ThisToken()
 		{
 			return "this";

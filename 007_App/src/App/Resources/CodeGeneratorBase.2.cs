@@ -709,6 +709,13 @@ namespace App.Resources
 
         internal string GetTypeName(TypeSymbol type, SymbolSource context)
         {
+            // A method's type parameter, read by its position, is named as its method declares it (T).
+            GenericMethodParameter parameter = type as GenericMethodParameter;
+            object[] parameters = parameter != null && parameter.OwnerMethod() != null ? parameter.OwnerMethod().GenericArguments() : null;
+            if (parameters != null && parameter.Position() < parameters.Length && parameters[parameter.Position()] is GenericParameter)
+            {
+                return ((NamedItem)parameters[parameter.Position()]).GetName();
+            }
             return type == null ? string.Empty : type.GetName();
         }
 
@@ -764,8 +771,14 @@ namespace App.Resources
                     this.Output.Write(StringTable.SegmentAt416Len4());
                 }
                 first = false;
+                this.OutputDirection(parameter.Direction);
                 this.OutputTypeNamePair(parameter.Type, parameter.Name, parameter.UserData[UserDataKey.Source]);
             }
+        }
+
+        /// <summary>A ref or out parameter's mark; a language with one writes it.</summary>
+        protected virtual void OutputDirection(FieldDirection direction)
+        {
         }
 
         /// <summary>Each attribute between the language's brackets, with its arguments.</summary>
