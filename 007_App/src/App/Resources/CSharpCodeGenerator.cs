@@ -546,7 +546,7 @@ namespace App.Resources
 			{
 				// An explicit interface implementation prefixes the name with the implemented type
 				// and takes no access modifiers.
-				str = a.PrivateImplementationType.BaseType + StringTable.SegmentAt106Len2() + str;
+				str = GetTypeOutput(a.PrivateImplementationType) + StringTable.SegmentAt106Len2() + str;
 			}
 			OutputTypeNamePair(a.Type, str, null);
 			Output.WriteLine(StringTable.ExtraString01());
@@ -595,7 +595,7 @@ namespace App.Resources
 			Output.Write(StringTable.DecodeTextAt36Len2());
 			if (a.PrivateImplementationType != null)
 			{
-				Output.WriteReference(a.PrivateImplementationType.BaseType, null);
+				Output.WriteReference(GetTypeOutput(a.PrivateImplementationType), null);
 				Output.Write(StringTable.SegmentAt106Len2());
 			}
 			else if (currentPass == 2 && GetTypePath()!= "" )

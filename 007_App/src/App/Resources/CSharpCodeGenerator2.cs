@@ -491,7 +491,7 @@ namespace App.Resources
 				//
 				if (method.PrivateImplementationType != null)
 				{
-					name += EscapeString(method.PrivateImplementationType.BaseType);
+					name += GetTypeOutput(method.PrivateImplementationType);
 					name += StringTable.SegmentAt106Len2();
 				}
 			}

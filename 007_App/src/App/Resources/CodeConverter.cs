@@ -1643,7 +1643,7 @@ namespace App.Resources
 			TypeSymbol type = ((SymbolSource)method).GetDeclaringType();
 			CodeNamespace codeNamespace = new CodeNamespace(type.GetNamespace());
 			unit.Namespaces.Add(codeNamespace);
-			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(((SymbolSource)type).GetMemberName());
+			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(type.GetDeclarationName());
 			declaration.UserData[UserDataKey.Symbol] = type;
 			declaration.Members.Add(ConvertMethodOf(type, method));
 			codeNamespace.Types.Add(declaration);
@@ -1837,7 +1837,7 @@ namespace App.Resources
 						// context, so the generator can resolve names relative to that type.
 						if (ownerType != null)
 						{
-							CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(((SymbolSource)ownerType).GetMemberName());
+							CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(ownerType.GetDeclarationName());
 							declaration.UserData[UserDataKey.Type] = ownerType;
 							generator.SetCurrentType(declaration);
 							if (generator is CSharpCodeGenerator)

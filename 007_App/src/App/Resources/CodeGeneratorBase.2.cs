@@ -716,7 +716,9 @@ namespace App.Resources
             {
                 return ((NamedItem)parameters[parameter.Position()]).GetName();
             }
-            return type == null ? string.Empty : type.GetName();
+            // A generic type is named without its arity (Box, not Box`1): its parameters or arguments follow.
+            string name = type == null ? string.Empty : type.GetName();
+            return name.IndexOf('`') < 0 ? name : name.Substring(0, name.IndexOf('`'));
         }
 
         /// <summary>The symbol a type reference or an expression stands for, when the converter recorded one.</summary>
