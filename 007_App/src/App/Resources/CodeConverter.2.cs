@@ -137,8 +137,10 @@ namespace App.Resources
 				}
 				foreach (CustomAttribute.CustomAttributeArgument argument in arguments ?? new CustomAttribute.CustomAttributeArgument[0])
 				{
-					ExpressionNode value = argument.Value is MetadataType ? (ExpressionNode)new TypeOfExpression(ConvertTypeReference((MetadataType)argument.Value, null)) : new CodePrimitiveExpression(argument.Value);
-					declaration.Arguments.Add(argument.IsNamedArgument ? new CodeAttributeArgument(argument.FieldName, value) : new CodeAttributeArgument(value));
+					// A System.Type argument is read as the type's name; IsNamed (not IsNamedArgument, a boxed value's own header) marks a field or property set by name.
+					ExpressionNode value = argument.Value is MetadataType ? (ExpressionNode)new TypeOfExpression(ConvertTypeReference((MetadataType)argument.Value, null))
+						: argument.ElementType == CustomAttribute.CustomAttributeElementType.Type && argument.Value is string ? new TypeOfExpression(new CodeTypeReference((string)argument.Value)) : new CodePrimitiveExpression(argument.Value);
+					declaration.Arguments.Add(argument.IsNamed() ? new CodeAttributeArgument(argument.FieldName, value) : new CodeAttributeArgument(value));
 				}
 				attributes.Add(declaration);
 			}
