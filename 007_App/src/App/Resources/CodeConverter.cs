@@ -333,6 +333,12 @@ namespace App.Resources
 		private void AddBaseTypes(CodeTypeDeclaration2 declaration, TypeSymbol type)
 		{
 			TypeSymbol baseType = type.GetBaseType();
+			// An enum's base is its underlying type: that of its value field.
+			SourceMetadata valueField = type.IsEnum() ? Array.Find(type.GetFields(), field => field.IsRuntimeSpecialName()) : null;
+			if (valueField != null)
+			{
+				baseType = valueField.GetFieldType();
+			}
 			if (baseType != null)
 			{
 				declaration.BaseTypes.Add(ConvertTypeReference(baseType, (SymbolSource)type));
