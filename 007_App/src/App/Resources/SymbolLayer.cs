@@ -154,7 +154,8 @@ namespace App.Resources
 		CodeModel.TypeDefinition[] CodeModel.TypeSymbol.GetMethods() { return GetMethods(); }
 		public MethodEntity[] GetConstructors() { return Array.FindAll(Methods() ?? new MethodEntity[0], m => m.IsConstructor()); }
 		public string GetNamespace() { return Namespace(); }
-		public string GetOuterNamespace() { return EffectiveNamespace(); }
+		/// <summary>A nested type is in its outer type's namespace (its own row holds an empty one).</summary>
+		public string GetOuterNamespace() { return IsNested() && OuterType() != null ? OuterType().GetOuterNamespace() : EffectiveNamespace(); }
 		public string GetTypeName() { return Name(); }
 
 		/// <summary>The name without the generic arity suffix (Box`1 is Box).</summary>
