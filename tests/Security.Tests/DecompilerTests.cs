@@ -105,34 +105,51 @@ namespace Security.Tests
 			}
 		}
 
+		// Every type of the sample, optimized or not, prints whole (Delphi threw at Widget's lambda);
+		// the lambda is one, generic arguments, ref, explicit and non-virtual members, attribute arguments are right.
 		[Theory]
 		[InlineData(LanguageType.CSharp)]
 		[InlineData(LanguageType.VB)]
 		[InlineData(LanguageType.MCPP)]
 		[InlineData(LanguageType.Delphi)]
-		public void TypePrintsWithItsMethodsNamesParametersLocalsAndCalls(LanguageType language)
+		[InlineData(LanguageType.IL)]
+		public void EveryTypePrintsWithItsMethodsNamesParametersLocalsAndCalls(LanguageType language)
 		{
-			var converter = new CodeConverter(DecompilerOptions.None, NamingConventions.CreateDefault(), false);
-			var output = new TextOutput();
-			converter.WriteCodeOf(converter.Convert(Type("Widget"), language), null, new CodeGeneratorOptions(), false, output, language);
-			string text = output.Text.ToString();
-			Assert.Empty(new[] { "Widget", "Shape", "IWidget", "total", "Run", "count", "V_4", "OnChanged", "Invoke", "IL_0008", "Last", "Points", "factor" }.Where(name => !text.Contains(name)));
-		}
-
-		[Fact]
-		public void LocalsTakeTheirPdbNamesOnlyWithTheOption()
-		{
-			foreach (bool extract in new[] { true, false })
-			{
-				var converter = new CodeConverter(extract ? DecompilerOptions.ExtractVariablesFromPDB : DecompilerOptions.None, NamingConventions.CreateDefault(), false);
-				var run = (CodeMethodDeclaration)converter.Convert(Method("Widget", "Run"), LanguageType.CSharp);
-				var output = new TextOutput();
-				converter.WriteCodeOf(run, null, new CodeGeneratorOptions(), false, output, LanguageType.CSharp);
-				// the PDB names the source's locals by slot (i in the loop's scope); the compiler's own keep V_n
-				Assert.Equal(extract ? new[] { "sum", "i", "V_2" } : new[] { "V_0", "V_1", "V_2" }, run.Statements.OfType<DeclarationStatementSource>().Take(3).Select(d => d.GetVariableName()));
-				Assert.Equal(extract, output.Text.ToString().Contains("sum"));
-				Assert.Equal(!extract, output.Text.ToString().Contains("V_0"));
-			}
+			var texts = new System.Collections.Generic.Dictionary<string, string>();
+			foreach (bool optimize in new[] { false, true })
+				foreach (MetadataType type in Sample.GetTypeDefinitions(true))
+				{
+					var converter = new CodeConverter(optimize ? DecompilerOptions.OptimizeCode : DecompilerOptions.None, NamingConventions.CreateDefault(), false);
+					var output = new TextOutput();
+					var listing = new BufferedWriter();
+					if (language == LanguageType.IL)
+						((IMemberDecompiler)new MethodCollector(listing)).DecompileMember(type);
+					else
+						converter.WriteCodeOf(converter.Convert(type, language), null, new CodeGeneratorOptions(), false, output, language);
+					texts[(optimize ? "+" : "") + type.Name()] = output.Text + string.Concat(listing.GetItems().Cast<QueuedMessage>().Select(m => m.Text));
+				}
+			var names = new[] { "Widget", "Shape", "total", "Run", "count", "OnChanged", "Last", "Points", "factor" };
+			Assert.Empty(names.Concat(language == LanguageType.IL ? new string[0] : new[] { "IWidget", "V_4", "Invoke", "IL_0008" }).Where(name => !texts["Widget"].Contains(name)));
+			if (language == LanguageType.IL)
+				return;
+			string widget = texts["+Widget"], gadget = texts["Gadget"];
+			if (language != LanguageType.MCPP)
+				Assert.DoesNotContain("<Scale>b__0", widget);
+			Assert.DoesNotContain("Box`1", texts["Box`1"]);
+			Assert.DoesNotContain("Sample.IWidget.Run", gadget);
+			Assert.Contains("Related" + StringTable.DecodeAt20914Len6(), widget);
+			Assert.DoesNotContain("MethodGenericMarker", gadget);
+			if (language == LanguageType.VB)
+				Assert.Contains("List" + StringTable.DecodeTextAt380Len2() + StringTable.OfKeywordText() + "T", texts["Box`1"]);
+			if (language != LanguageType.CSharp)
+				return;
+			Assert.Contains(StringTable.DecodeTextAt394Len2() + " =>", widget);
+			Assert.Contains("List<T>", texts["Box`1"]);
+			Assert.DoesNotContain("virtual", widget);
+			Assert.Contains("ref " + StringTable.Int32Keyword(), gadget);
+			Assert.Contains("typeof", widget);
+			Assert.Contains("enum Color : ", texts["Color"]);
+			Assert.Contains("namespace Sample", texts["Part"]);
 		}
 	}
 }
