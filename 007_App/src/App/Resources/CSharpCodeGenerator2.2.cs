@@ -105,10 +105,10 @@ namespace App.Resources
 			GenerateMembersWhere(type, m => !(m is CodeTypeDeclaration));
 		}
 
-		/// <summary>The implementation part: the bodies of constructors and methods, then nested types.</summary>
+		/// <summary>The implementation part: the bodies of constructors and methods (an interface's and abstract ones have none), then nested types.</summary>
 		private void GenerateMemberBodies(CodeTypeDeclaration2 type)
 		{
-			GenerateMembersWhere(type, m => m is CodeMemberMethod);
+			GenerateMembersWhere(type, m => m is CodeMemberMethod && !type.IsInterface && (m.Attributes & MemberAttributes.ScopeMask) != MemberAttributes.Abstract);
 			GenerateNestedTypes(type);
 		}
 
