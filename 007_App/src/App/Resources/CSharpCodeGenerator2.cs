@@ -1440,7 +1440,6 @@ namespace App.Resources
 		protected override void GenerateTypeParameter(
 			DeclarationStatementSource statement)
 		{
-			Output.WriteLine();
 			OutputIdentifier(statement.GetVariableName(), null, false);
 
 			Output.Write(StringTable.cyp());
@@ -1453,7 +1452,8 @@ namespace App.Resources
 				GenerateExpression((CD.CodeExpression)statement.GetInitExpression());
 			}
 
-			Output.Write(StringTable.ctz());
+			// On its own line: the statement after it starts where it ends.
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateSnippetMember(
