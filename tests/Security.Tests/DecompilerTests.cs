@@ -168,6 +168,7 @@ namespace Security.Tests
 			Assert.Contains("List<T>", texts["Box`1"]);
 			Assert.DoesNotContain("virtual", widget);
 			Assert.Contains("ref " + StringTable.Int32Keyword(), gadget);
+			Assert.DoesNotContain("private", gadget);
 			Assert.Contains("typeof", widget);
 			Assert.Contains("enum Color : ", texts["Color"]);
 			Assert.Contains("namespace Sample", texts["Part"]);

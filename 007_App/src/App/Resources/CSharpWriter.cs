@@ -505,7 +505,8 @@ namespace App.Resources
 
 		protected override void OutputMemberAccess(MemberAttributes a, CodeModel.NamedItem b)
 		{
-			if (IsCurrentInterface() || IsCurrentEnum())
+			// An explicit implementation (a property's name holds its interface's: Sample.IWidget.Name) takes none.
+			if (IsCurrentInterface() || IsCurrentEnum() || CurrentMember is CodeMemberProperty && CurrentMember.Name.IndexOf('.') > 0)
 				return;
 			switch (a & MemberAttributes.AccessMask)
 			{
