@@ -491,11 +491,11 @@ namespace App.Resources
 				//
 				if (method.PrivateImplementationType != null)
 				{
-					name += EscapeString(method.PrivateImplementationType.BaseType);
+					name += GetTypeOutput(method.PrivateImplementationType);
 					name += StringTable.SegmentAt106Len2();
 				}
 			}
-			else
+			else if (type != null)
 			{
 				if (isNested)
 				{
@@ -509,7 +509,11 @@ namespace App.Resources
 				name += StringTable.SegmentAt106Len2();
 			}
 
-			name += method.Name;
+			// A lambda (written inline, with no type) is an anonymous method: no name.
+			if (flags != CodeGeneratorBase.GeneratorFlags.Inline)
+			{
+				name += method.Name;
+			}
 			OutputIdentifier(name, method.GetSymbol(), false);
 
 			if (method.TypeParameters().Count > 0)
@@ -1436,7 +1440,6 @@ namespace App.Resources
 		protected override void GenerateTypeParameter(
 			DeclarationStatementSource statement)
 		{
-			Output.WriteLine();
 			OutputIdentifier(statement.GetVariableName(), null, false);
 
 			Output.Write(StringTable.cyp());
@@ -1449,7 +1452,8 @@ namespace App.Resources
 				GenerateExpression((CD.CodeExpression)statement.GetInitExpression());
 			}
 
-			Output.Write(StringTable.ctz());
+			// On its own line: the statement after it starts where it ends.
+			Output.WriteLine(StringTable.ctz());
 		}
 
 		protected override void GenerateSnippetMember(

@@ -172,6 +172,12 @@ namespace App.Resources
 			}
 		}
 
+		protected override void OutputDirection(FieldDirection a)
+		{
+			if (a != FieldDirection.In)
+				Output.WriteKeyword(a == FieldDirection.Ref ? "ref " : "out ");
+		}
+
 		protected override string ThisToken()
 		{
 			return "this";
@@ -499,7 +505,8 @@ namespace App.Resources
 
 		protected override void OutputMemberAccess(MemberAttributes a, CodeModel.NamedItem b)
 		{
-			if (IsCurrentInterface() || IsCurrentEnum())
+			// An explicit implementation (a property's name holds its interface's: Sample.IWidget.Name) takes none.
+			if (IsCurrentInterface() || IsCurrentEnum() || CurrentMember is CodeMemberProperty && CurrentMember.Name.IndexOf('.') > 0)
 				return;
 			switch (a & MemberAttributes.AccessMask)
 			{
@@ -526,7 +533,8 @@ namespace App.Resources
 				case MemberAttributes.Override: Output.WriteKeyword("override "); break;
 				case MemberAttributes.Final: break;
 				default:
-					if (CurrentMember is CodeMemberMethod && (a & MemberAttributes.AccessMask) != MemberAttributes.Private)
+					// A virtual final method (an interface's, implicitly) is no virtual one in C#.
+					if (CurrentMember is CodeMemberMethod && (a & MemberAttributes.AccessMask) != MemberAttributes.Private && !(b is TypeDefinition && ((TypeDefinition)b).IsFinal()))
 						Output.WriteKeyword("virtual ");
 					break;
 			}
@@ -535,6 +543,15 @@ namespace App.Resources
 		/// <summary>A method: attributes, modifiers, return type, name, parameters, then its body or ;.</summary>
 		protected override void GenerateMemberSignature(CodeMethodDeclaration a, CodeTypeDeclaration2 b, GeneratorFlags c = GeneratorFlags.Full)
 		{
+			// A lambda (written inline): (parameters) => its body.
+			if (c == GeneratorFlags.Inline)
+			{
+				Output.Write(StringTable.DecodeTextAt380Len2());
+				OutputParameters(a.Parameters);
+				Output.Write(StringTable.DecodeTextAt394Len2() + " =>");
+				WriteBlock(a.Statements);
+				return;
+			}
 			Output.MarkDeclaration(a.UserData[UserDataKey.Source]);
 			if (a.CustomAttributes.Count > 0)
 				OutputAttributes(a.CustomAttributes, false);

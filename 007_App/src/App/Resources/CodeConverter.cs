@@ -238,7 +238,8 @@ namespace App.Resources
 					{
 						attributes |= MemberAttributes.Abstract;
 					}
-					else if (method.IsFinal() && !method.IsNewSlot())
+					// A method that is not virtual can't be overridden either: final too.
+					else if (method.IsFinal() && !method.IsNewSlot() || !method.IsVirtual() && !method.IsStatic())
 					{
 						attributes |= MemberAttributes.Final;
 					}
@@ -332,6 +333,12 @@ namespace App.Resources
 		private void AddBaseTypes(CodeTypeDeclaration2 declaration, TypeSymbol type)
 		{
 			TypeSymbol baseType = type.GetBaseType();
+			// An enum's base is its underlying type: that of its value field.
+			SourceMetadata valueField = type.IsEnum() ? Array.Find(type.GetFields(), field => field.IsRuntimeSpecialName()) : null;
+			if (valueField != null)
+			{
+				baseType = valueField.GetFieldType();
+			}
 			if (baseType != null)
 			{
 				declaration.BaseTypes.Add(ConvertTypeReference(baseType, (SymbolSource)type));
@@ -573,6 +580,14 @@ namespace App.Resources
 			ns = type.GetOuterNamespace();
 			AddImport(ns);
 			reference = new CodeTypeReference(generator.GetTypeName(type, context));
+			// A generic instance carries its arguments (a definition's parameters are no types).
+			foreach (object argument in type.GetGenericArguments())
+			{
+				if (argument is TypeSymbol)
+				{
+					reference.TypeArguments.Add(ConvertTypeReference((TypeSymbol)argument, context));
+				}
+			}
 			reference.UserData[UserDataKey.Namespace] = ns;
 			reference.UserData[UserDataKey.Type] = type;
 			reference.UserData[UserDataKey.Symbol] = type;
@@ -1004,6 +1019,9 @@ namespace App.Resources
 				if (declaration.ImplementationTypes.Count == 1)
 				{
 					declaration.PrivateImplementationType = declaration.ImplementationTypes[0];
+					// The generators put the interface before the name; the metadata name of an
+					// explicit implementation (Sample.IWidget.Run) already holds it.
+					declaration.Name = declaration.Name.Substring(declaration.Name.LastIndexOf('.') + 1);
 				}
 				// In comment-only mode the member keeps its signature but gets a placeholder
 				// comment in place of a body.
@@ -1631,7 +1649,7 @@ namespace App.Resources
 			TypeSymbol type = ((SymbolSource)method).GetDeclaringType();
 			CodeNamespace codeNamespace = new CodeNamespace(type.GetNamespace());
 			unit.Namespaces.Add(codeNamespace);
-			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(((SymbolSource)type).GetMemberName());
+			CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(type.GetDeclarationName());
 			declaration.UserData[UserDataKey.Symbol] = type;
 			declaration.Members.Add(ConvertMethodOf(type, method));
 			codeNamespace.Types.Add(declaration);
@@ -1825,7 +1843,7 @@ namespace App.Resources
 						// context, so the generator can resolve names relative to that type.
 						if (ownerType != null)
 						{
-							CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(((SymbolSource)ownerType).GetMemberName());
+							CodeTypeDeclaration2 declaration = new CodeTypeDeclaration2(ownerType.GetDeclarationName());
 							declaration.UserData[UserDataKey.Type] = ownerType;
 							generator.SetCurrentType(declaration);
 							if (generator is CSharpCodeGenerator)

@@ -681,19 +681,44 @@ namespace App.Resources
             }
         }
 
-        /// <summary>The type's name, then one bracket pair per array rank.</summary>
+        /// <summary>The type's name, then one bracket pair per array rank; a generic instance's name without its arity, then its arguments.</summary>
         protected virtual string GetTypeOutput(CodeTypeReference type)
         {
             if (type.ArrayElementType != null)
             {
                 return this.GetTypeOutput(type.ArrayElementType) + StringTable.DecodeAt4024Len2() + new string(',', Math.Max(0, type.ArrayRank - 1)) + StringTable.DecodeAt4030Len2();
             }
+            if (type.TypeArguments.Count > 0)
+            {
+                string[] arguments = new string[type.TypeArguments.Count];
+                for (int i = 0; i < arguments.Length; i++)
+                {
+                    arguments[i] = this.GetTypeOutput(type.TypeArguments[i]);
+                }
+                int tick = type.BaseType.IndexOf('`');
+                return this.QuoteIdentifier(tick < 0 ? type.BaseType : type.BaseType.Substring(0, tick)) + this.FormatTypeArguments(arguments);
+            }
             return this.QuoteIdentifier(type.BaseType);
+        }
+
+        /// <summary>A generic instance's arguments as the browser lists them.</summary>
+        protected virtual string FormatTypeArguments(string[] arguments)
+        {
+            return StringTable.GenericListOpen() + string.Join(StringTable.GenericListSeparator(), arguments) + StringTable.GenericListClose();
         }
 
         internal string GetTypeName(TypeSymbol type, SymbolSource context)
         {
-            return type == null ? string.Empty : type.GetName();
+            // A method's type parameter, read by its position, is named as its method declares it (T).
+            GenericMethodParameter parameter = type as GenericMethodParameter;
+            object[] parameters = parameter != null && parameter.OwnerMethod() != null ? parameter.OwnerMethod().GenericArguments() : null;
+            if (parameters != null && parameter.Position() < parameters.Length && parameters[parameter.Position()] is GenericParameter)
+            {
+                return ((NamedItem)parameters[parameter.Position()]).GetName();
+            }
+            // A generic type is named without its arity (Box, not Box`1): its parameters or arguments follow.
+            string name = type == null ? string.Empty : type.GetName();
+            return name.IndexOf('`') < 0 ? name : name.Substring(0, name.IndexOf('`'));
         }
 
         /// <summary>The symbol a type reference or an expression stands for, when the converter recorded one.</summary>
@@ -748,8 +773,14 @@ namespace App.Resources
                     this.Output.Write(StringTable.SegmentAt416Len4());
                 }
                 first = false;
+                this.OutputDirection(parameter.Direction);
                 this.OutputTypeNamePair(parameter.Type, parameter.Name, parameter.UserData[UserDataKey.Source]);
             }
+        }
+
+        /// <summary>A ref or out parameter's mark; a language with one writes it.</summary>
+        protected virtual void OutputDirection(FieldDirection direction)
+        {
         }
 
         /// <summary>Each attribute between the language's brackets, with its arguments.</summary>
