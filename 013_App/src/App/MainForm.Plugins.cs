@@ -106,6 +106,9 @@ namespace App
 
 		private void OnOwnThread(MethodInvoker action)
 		{
+			// A task still running when the window closes has nothing left to show its output in.
+			if (IsDisposed || Disposing)
+				return;
 			if (InvokeRequired)
 				Invoke(action);
 			else

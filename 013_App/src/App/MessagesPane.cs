@@ -25,6 +25,9 @@ namespace App
 
 		public void Add(string msg)
 		{
+			// Lines from a task that ends after the window closed go nowhere.
+			if (IsDisposed)
+				return;
 			if (InvokeRequired)
 				Invoke((MethodInvoker)delegate { Add(msg); });
 			else
@@ -43,6 +46,8 @@ namespace App
 
 		public void AddFormatted(string msg, Color color)
 		{
+			if (IsDisposed)
+				return;
 			if (InvokeRequired)
 			{
 				Invoke((MethodInvoker)delegate { AddFormatted(msg, color); });
