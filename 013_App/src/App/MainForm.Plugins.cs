@@ -38,10 +38,10 @@ namespace App
 			RefreshMenus();
 		}
 
-		/// <summary>The plug-in's view of a file whose name ends with one of its extensions, in a document window; false for other files.</summary>
+		/// <summary>The plug-in's view of a file with one of its extensions, in a document window; false for other files.</summary>
 		private bool OpenFileView(string path)
 		{
-			if (!Array.Exists(plugin.Extensions, extension => path.EndsWith(extension, StringComparison.Ordinal)))
+			if (Array.IndexOf(plugin.Extensions, Path.GetExtension(path)) < 0)
 				return false;
 			ShowDocument(Path.GetFileName(path), plugin.GetFileImage(path), plugin.OpenFileView(path), true);
 			return true;
