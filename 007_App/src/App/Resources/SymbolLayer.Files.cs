@@ -29,7 +29,7 @@ namespace App.Resources
 	public partial class BoxedValue
 	{
 		/// <summary>The decompiler names an assembly by its assembly name (the row of the item gives none).</summary>
-		public new string GetName()
+		public override string GetName()
 		{
 			return AssemblyName();
 		}

@@ -64,7 +64,7 @@ namespace App.Resources
 
 	public partial class TableEntry : CodeModel.NamedItem
 	{
-		public string GetName() { return Name(); }
+		public virtual string GetName() { return Name(); }
 		public int GetToken() { return MetadataToken(); }
 		public BoxedValue GetAssembly() { return Module(); }
 		public BoxedValue GetOwnerAssembly() { return Module(); }
