@@ -1,24 +1,23 @@
 namespace JalveVex.ILOMD
 {
 	/// <summary>
-	/// A job the host's scheduler runs off the UI thread: a name, a caption and a description for
-	/// the status line, a progress value out of a maximum, and its one overridden run.
+	/// A job the host's scheduler runs off the UI thread: the tasks' shared shape (a name, a
+	/// caption, its one overridden run), with a caption and a description for the status line and
+	/// a progress value out of a maximum.
 	/// </summary>
-	internal abstract class ProgressTask
+	internal abstract class ProgressTask : Diagnostics.Tasks.ReportTaskBase
 	{
-		private readonly string name;
 		private string caption;
 		private string description;
 		private int maximum;
 		private int value;
 
 		protected ProgressTask(string name, string caption)
+			: base(name, caption)
 		{
-			this.name = name;
 			this.caption = caption;
 		}
 
-		public string Name { get { return name; } }
 		public string Caption { get { return caption; } }
 		public string Description { get { return description; } }
 
@@ -28,12 +27,5 @@ namespace JalveVex.ILOMD
 		public int GetMaximum() { return maximum; }
 		public void SetValue(int position) { value = position; }
 		public int GetValue() { return value; }
-
-		public void Run()
-		{
-			Execute();
-		}
-
-		protected abstract void Execute();
 	}
 }
