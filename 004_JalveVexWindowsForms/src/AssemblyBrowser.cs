@@ -82,5 +82,20 @@ namespace JalveVex.Windows.Forms
 			Rows.Items.Add(added);
 			return added;
 		}
+
+		/// <summary>The assemblies open in the tree, in their order.</summary>
+		public BoxedValue[] GetAssemblies()
+		{
+			ArrayList assemblies = new ArrayList();
+			foreach (NodeBase node in Rows.Items)
+			{
+				BrowserNode open = node as BrowserNode;
+				if (open != null && open.Item is BoxedValue)
+				{
+					assemblies.Add(open.Item);
+				}
+			}
+			return (BoxedValue[])assemblies.ToArray(typeof(BoxedValue));
+		}
 	}
 }

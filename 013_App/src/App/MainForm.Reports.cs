@@ -84,14 +84,7 @@ namespace App
 
 		ProjectNode[] IProjectNodeService.GetAllNodes()
 		{
-			ArrayList nodes = new ArrayList();
-			foreach (NodeBase n in browser.Rows.Items)
-			{
-				BrowserNode node = n as BrowserNode;
-				if (node != null && node.Item is BoxedValue)
-					nodes.Add(new ProjectItemNode((BoxedValue)node.Item));
-			}
-			return (ProjectNode[])nodes.ToArray(typeof(ProjectNode));
+			return Array.ConvertAll(browser.GetAssemblies(), assembly => (ProjectNode)new ProjectItemNode(assembly));
 		}
 
 		/// <summary>The project, named by its assemblies' files.</summary>

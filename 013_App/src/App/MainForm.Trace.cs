@@ -57,14 +57,10 @@ namespace App
 		Project IProjectProvider.GetProject()
 		{
 			Project project = null;
-			foreach (NodeBase node in browser.Rows.Items)
+			foreach (BoxedValue assembly in browser.GetAssemblies())
 			{
-				BoxedValue assembly = ((BrowserNode)node).Item as BoxedValue;
-				if (assembly != null)
-				{
-					project = project ?? new Project(Path.GetDirectoryName(assembly.Location()));
-					project.AssemblyList.Add(new AssemblyFileName(assembly.Location()));
-				}
+				project = project ?? new Project(Path.GetDirectoryName(assembly.Location()));
+				project.AssemblyList.Add(new AssemblyFileName(assembly.Location()));
 			}
 			return project ?? new Project(Environment.CurrentDirectory);
 		}
