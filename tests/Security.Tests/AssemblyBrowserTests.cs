@@ -10,7 +10,6 @@ namespace Security.Tests
 {
 	public class AssemblyBrowserTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(AssemblyBrowserTests).Assembly.Location), "Sample.dll");
 
 		private static T Child<T>(NodeBase node, string name) where T : BrowserNode
 		{
@@ -28,7 +27,7 @@ namespace Security.Tests
 		{
 			string notAssembly = Path.GetTempFileName();
 			File.WriteAllText(notAssembly, "not an assembly");
-			using (var form = new MainForm(new[] { SamplePath, notAssembly }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath, notAssembly }))
 			{
 				form.OpenFiles(form.FilesToOpen);
 				BrowserNode assembly = (BrowserNode)form.Browser.Rows.Items.Cast<NodeBase>().Single();
@@ -58,7 +57,7 @@ namespace Security.Tests
 			{
 				var browser = new AssemblyBrowser();
 				dialog.Browser = browser;
-				BrowserNode assembly = browser.AddAssembly(SamplePath);
+				BrowserNode assembly = browser.AddAssembly(PeFileTests.SamplePath);
 				BrowserNode widget = Child(Child(assembly, "Sample"), "Widget");
 				BrowserNode helper = Child(Child(assembly, "Sample.Extra"), "Helper");
 				widget.Checked = true;

@@ -10,11 +10,10 @@ namespace Security.Tests
 {
 	public class CallTreeTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(CallTreeTests).Assembly.Location), "Sample.dll");
 
 		private static NodeBase[] Paste(string text)
 		{
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.OpenFiles(form.FilesToOpen);
 				var control = new MethodTreeControl(form);

@@ -19,7 +19,6 @@ namespace Security.Tests
 	/// <summary>Decompile to files from the main window: the files of each separation option, the types picked in the selector, the resources.</summary>
 	public class DecompileToFileTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(DecompileToFileTests).Assembly.Location), "Sample.dll");
 
 		private static byte[] SampleResource()
 		{
@@ -63,7 +62,7 @@ namespace Security.Tests
 			string projectFolder = Path.Combine(folder, "Sample");
 			string project = Path.Combine(projectFolder, "Sample" + (language == LanguageType.CSharp ? ".csproj" : ".vbproj"));
 			string extension = DecompilerManager.GetExtension(language, true);
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.Show();
 				form.OpenFiles(form.FilesToOpen);

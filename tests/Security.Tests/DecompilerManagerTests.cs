@@ -16,7 +16,6 @@ namespace Security.Tests
 	/// <summary>The decompiler plug-in in the main window: its menu, its options, its settings, a decompiled document.</summary>
 	public class DecompilerManagerTests : IDisposable
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(DecompilerManagerTests).Assembly.Location), "Sample.dll");
 
 		// The settings live in the user's registry; each test starts and ends without them.
 		public DecompilerManagerTests()
@@ -113,7 +112,7 @@ namespace Security.Tests
 			NamingConventions conventions = NamingConventions.CreateDefault();
 			conventions.LocalVariablePrefix = "loc";
 			conventions.Save();
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.Show();
 				form.OpenFiles(form.FilesToOpen);

@@ -16,7 +16,6 @@ namespace Security.Tests
 {
 	public class ReportTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(ReportTests).Assembly.Location), "Sample.dll");
 
 		private static ViewNode Report(MainForm form, ReportTaskBase task, Guid uid)
 		{
@@ -33,7 +32,7 @@ namespace Security.Tests
 		[Fact]
 		public void ReportsGroupInterfacesFlagTypesAndSumUpTheOpenAssemblies()
 		{
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				var informer = new Informer();
 				Assert.Empty(Report(form, new ProjectReportTask("p", form, informer, true), informer.GetProjectReportBrowserUid()).Rows.Items);
@@ -60,7 +59,7 @@ namespace Security.Tests
 		[Fact]
 		public void XmlDocExportWritesEachTypeAndMemberIdAndRefusesAnInvalidPath()
 		{
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.OpenFiles(form.FilesToOpen);
 				var assembly = (App.Resources.BoxedValue)((BrowserNode)form.Browser.Rows.Items[0]).Item;

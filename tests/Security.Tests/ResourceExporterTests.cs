@@ -12,8 +12,7 @@ namespace Security.Tests
 		[Fact]
 		public void TheSampleGivesItsStringLiterals()
 		{
-			string sample = Path.Combine(Path.GetDirectoryName(typeof(ResourceExporterTests).Assembly.Location), "Sample.dll");
-			DataSet set = ResourceExporter.BuildDataSet(ValueBoxer.LoadAssembly(sample));
+			DataSet set = ResourceExporter.BuildDataSet(ValueBoxer.LoadAssembly(PeFileTests.SamplePath));
 			Assert.Equal(new[] { "w", "g", "hello", ", " }, set.Tables["zn"].Rows.Cast<DataRow>().Select(r => (string)r["Value"]));
 		}
 	}

@@ -16,7 +16,6 @@ namespace Security.Tests
 	/// <summary>Find in the active view (FindDialog) and the assembly search (AssemblySearchPanel).</summary>
 	public class SearchTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(SearchTests).Assembly.Location), "Sample.dll");
 
 		private static T Get<T>(Control parent, string name) where T : Control
 		{
@@ -52,7 +51,7 @@ namespace Security.Tests
 		[Fact]
 		public void FindInTheBrowserGoesDownUpAndWrapsAndSaysWhenThereIsNone()
 		{
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.Show();
 				form.Browser.Rows.Items[0].Expanded = true;
@@ -130,7 +129,7 @@ namespace Security.Tests
 		[Fact]
 		public void AssemblySearchListsEachHitAndAHitSelectsItsNodeInTheBrowser()
 		{
-			using (var form = new MainForm(new[] { SamplePath }))
+			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.Show();
 				Click(form, "&Search", "&Search assemblies...");
@@ -159,7 +158,7 @@ namespace Security.Tests
 		public void BrowserSearchRules(string text, bool wholeName, bool inNames, string expected)
 		{
 			var browser = new AssemblyBrowser();
-			browser.AddAssembly(SamplePath);
+			browser.AddAssembly(PeFileTests.SamplePath);
 			BrowserNode[] found = NodeSearcher.SearchForNodes(browser, text, wholeName, inNames);
 			Assert.Equal(expected, string.Join(" ", found.Select(n => n.Item.Name())));
 		}

@@ -9,12 +9,11 @@ namespace Security.Tests
 {
 	public class ValidationTests
 	{
-		private static readonly string SamplePath = Path.Combine(Path.GetDirectoryName(typeof(ValidationTests).Assembly.Location), "Sample.dll");
 
 		/// <summary>The sample with one patch; pe is the offset of the NT headers.</summary>
 		private static byte[] Patched(Action<byte[], int> patch)
 		{
-			byte[] bytes = File.ReadAllBytes(SamplePath);
+			byte[] bytes = File.ReadAllBytes(PeFileTests.SamplePath);
 			patch(bytes, BitConverter.ToInt32(bytes, 60));
 			return bytes;
 		}
@@ -50,7 +49,7 @@ namespace Security.Tests
 		{
 			// Every header, section and runtime-header check passes on the sample; the import
 			// check compares the library name with a hidden text, so it reports its name.
-			Assert.Equal(new[] { "MessagePrefixUnexpectedImportLibrary" }, Validate(File.ReadAllBytes(SamplePath)));
+			Assert.Equal(new[] { "MessagePrefixUnexpectedImportLibrary" }, Validate(File.ReadAllBytes(PeFileTests.SamplePath)));
 			Assert.Equal(new[] { "MessagePrefixInvalidDosSignature" }, Validate(Patched((b, pe) => b[0] = (byte)'X')));
 			Assert.Equal(new[] { "MessagePrefixInvalidPeSignature" }, Validate(Patched((b, pe) => b[pe] = (byte)'X')));
 			Assert.Equal(new[] { "MessagePrefixInvalidOptionalHeaderMagic" }, Validate(Patched((b, pe) => b[pe + 24 + 1] = 2)));
