@@ -163,11 +163,6 @@ namespace App.Resources
 		/// initializers: nothing to attach.
 		/// </summary>
 		internal static void AttachInitializer(this CodeGeneratorBase generator, TypeSymbol type, CodeTypeReference createType, MemberAccessNode accessor) { }
-
-		/// <summary>The property reference a setter's assignment writes to.</summary>
-		internal static MemberAccessNode GetAccessor(this CodePropertyAssignment assignment) { return assignment.GetTarget(); }
-		internal static void SetInstance(this MemberAccessNode accessor, ExpressionNode instance) { accessor.SetTargetObject(instance); }
-
 	}
 
 	public partial class BoxedValue

@@ -1437,10 +1437,10 @@ namespace App.Resources
 						{
 							creation = (CodeObjectCreateExpression)assignment.GetValue();
 						}
-						if (creation != null && assignment != null && assignment.GetAccessor() != null)
+						if (creation != null && assignment != null && assignment.GetTarget() != null)
 						{
-							assignment.GetAccessor().SetInstance(new VariableReference(new EventMember(), property.Name));
-							generator.AttachInitializer(type, creation.GetCreateType(), assignment.GetAccessor());
+							assignment.GetTarget().SetTargetObject(new VariableReference(new EventMember(), property.Name));
+							generator.AttachInitializer(type, creation.GetCreateType(), assignment.GetTarget());
 						}
 					}
 				}
