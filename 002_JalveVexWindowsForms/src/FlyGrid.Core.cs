@@ -670,6 +670,8 @@ namespace JalveVex.Windows.Forms
 			{
 				rows.ResetNodes();
 				Refresh(true);
+				// Refresh leaves a grid that had and has no rows unpainted, though it may show old ones
+				OnRowsChanged();
 			}
 		}
 

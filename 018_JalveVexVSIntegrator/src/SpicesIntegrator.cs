@@ -1,4 +1,6 @@
 using System.Collections;
+using System.ComponentModel.Design;
+using JalveVex.Services;
 using Microsoft.VisualStudio.Shell;
 using JalveVex.Windows.Forms;
 using JalveVex.Windows.Forms.Data;
@@ -6,11 +8,17 @@ using JalveVex.Windows.Forms.Data;
 namespace JalveVex.VSIntegrator
 {
 	/// <summary>
-	/// The Visual Studio package: it owns the assembly browser that its tool window shows.
+	/// The Visual Studio package: it owns the assembly browser that its tool window shows, and offers
+	/// F1 help for its controls.
 	/// </summary>
 	public class SpicesIntegrator : Package
 	{
 		private readonly AsmBrowserFactory asmBrowserFactory = new AsmBrowserFactory();
+
+		public SpicesIntegrator()
+		{
+			((IServiceContainer)this).AddService(typeof(SVsHelpService), new SVsHelpService(this));
+		}
 
 		public AsmBrowserFactory AsmBrowserFactory
 		{

@@ -3,14 +3,14 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 using JalveVex.ILOMD;
-using SVsHelpService = JalveVex.Services.SVsHelpService;
 using JalveVex.VSIntegrator;
 using Microsoft.VisualStudio.Shell.Interop;
 
 /// <summary>
 /// Visual Studio's part for the package's tool window (018) and output pane (017), which can't run
 /// here: it creates the tool window as Visual Studio does, with the package as its service provider,
-/// shows the window in a Form and gives VSILOMessages an output pane that prints.
+/// shows the window in a Form, gives VSILOMessages an output pane that prints and answers F1 with
+/// a help service that prints the keyword.
 /// VsHost.exe [assembly…] opens the assemblies in the window's browser.
 /// </summary>
 static class Program
@@ -22,7 +22,7 @@ static class Program
 		VSILOMessages messages = new VSILOMessages(new OutputPane(output));
 
 		SpicesIntegrator package = new SpicesIntegrator();
-		((IServiceContainer)package).AddService(typeof(SVsHelpService), new SVsHelpService(keyword => messages.AddLine("F1 help: " + keyword)));
+		((IServiceContainer)package).AddService(typeof(Microsoft.VisualStudio.Shell.Interop.SVsHelpService), new HelpSystem(messages));
 		BrowserToolWindow window = new BrowserToolWindow();
 		window.Package = package;
 		window.OnToolWindowCreated();
@@ -39,6 +39,24 @@ static class Program
 		}
 		messages.AddFormatted("Assembly Browser ready\r\n", JalveVex.Common.SyntaxId.reswords);
 		Application.Run(frame);
+	}
+
+	/// <summary>Visual Studio's help service: prints the keyword asked for.</summary>
+	class HelpSystem : IVsHelpSystem
+	{
+		private const int S_OK = 0, E_NOTIMPL = unchecked((int)0x80004001);
+		private readonly VSILOMessages messages;
+
+		public HelpSystem(VSILOMessages messages) { this.messages = messages; }
+		public int KeywordSearch(string keyword, IntPtr flags, IntPtr reserved) { messages.AddLine("F1 help: " + keyword); return S_OK; }
+		public int ActivateHelpSystem(IntPtr flags) { return E_NOTIMPL; }
+		public int ALinkSearch(string aLink, IntPtr flags, IntPtr reserved) { return E_NOTIMPL; }
+		public int DisplayTopicFromIdentifier(string file, IntPtr id, IntPtr command) { return E_NOTIMPL; }
+		public int DisplayTopicFromURL(string url, IntPtr command) { return E_NOTIMPL; }
+		public int FullTextSearchDlg(string query, IntPtr flags, IntPtr reserved) { return E_NOTIMPL; }
+		public int GetCurrentURL(out string url) { url = null; return E_NOTIMPL; }
+		public int KeywordSearchDlg(string keyword, IntPtr flags, IntPtr reserved) { return E_NOTIMPL; }
+		public int Reserved(VHS_COMMAND command, VsHelpErrors error) { return E_NOTIMPL; }
 	}
 
 	/// <summary>The output window's pane: writes to the text box and to standard output.</summary>

@@ -10,6 +10,7 @@ namespace Sample
         public string Text { get; }
         public int Level { get; }
         public Type Related { get; set; }
+        public object Value { get; set; }
     }
 
     public interface IWidget
@@ -28,7 +29,7 @@ namespace Sample
 
     public delegate void Changed(object sender, int value);
 
-    [Note("widget", 3, Related = typeof(Point))]
+    [Note("widget", 3, Related = typeof(Point), Value = 5)]
     public class Widget : SampleRef.Shape, IWidget
     {
         private int total;

@@ -11,12 +11,13 @@ namespace Security.Tests
 	public class CallTreeTests
 	{
 
-		private static NodeBase[] Paste(string text)
+		private static NodeBase[] Paste(string text, params string[] openedLater)
 		{
 			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
 			{
 				form.OpenFiles(form.FilesToOpen);
 				var control = new MethodTreeControl(form);
+				form.OpenFiles(openedLater);
 				var tree = (AssemblyBrowser)control.Controls["panel1"].Controls[0];
 				// The focused node is reported to the host through the grid's window.
 				tree.Handle.ToInt64();
@@ -40,6 +41,13 @@ namespace Security.Tests
 			BrowserNode[] calls = greet.Items.Cast<BrowserNode>().ToArray();
 			Assert.Equal(new[] { "Helper --> Sample.Extra.Helper.Hello()", "String --> System.String.Concat(StringKeyword, StringKeyword, StringKeyword)" }, calls.Select(n => n.Text));
 			Assert.Equal(new[] { true, false }, calls.Select(n => n.IsBold));
+		}
+
+		[Fact]
+		public void ATraceLineOfAnAssemblyOpenedAfterTheWindowWasMadeGetsItsTree()
+		{
+			NodeBase area = Paste("Shape --> SampleRef.dll\\SampleRef.Shape.Area()", Path.Combine(Path.GetDirectoryName(PeFileTests.SamplePath), "SampleRef.dll")).Single();
+			Assert.Equal("Shape --> SampleRef.Shape.Area()", area.Text);
 		}
 
 		[Fact]

@@ -5,10 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using App;
+using App.Resources;
 using JalveVex.ILOMD;
 using JalveVex.Windows.Forms;
 using JalveVex.Windows.Forms.Data;
@@ -30,7 +32,7 @@ namespace Security.Tests
 			}
 		}
 
-		/// <summary>Ticks the named types of the Sample namespace in the selector once it is open, then closes it with OK.</summary>
+		/// <summary>Ticks the named types of the Sample namespace (a nested one as Outer+Nested) in the selector once it is open, then closes it with OK.</summary>
 		private static System.Windows.Forms.Timer PickInSelector(string[] names)
 		{
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -43,8 +45,16 @@ namespace Security.Tests
 				assembly.Expanded = true;
 				BrowserNode space = assembly.Items.OfType<BrowserNode>().Single(node => node.Text == "Sample");
 				space.Expanded = true;
-				foreach (BrowserNode type in space.Items.OfType<BrowserNode>().Where(node => node.Item != null && names.Contains(node.Item.Name())))
+				foreach (string name in names)
+				{
+					BrowserNode type = space;
+					foreach (string part in name.Split('+'))
+					{
+						type.Expanded = true;
+						type = type.Items.OfType<BrowserNode>().Single(node => node.Item != null && node.Item.Name() == part);
+					}
 					type.Checked = true;
+				}
 				dialog.DialogResult = DialogResult.OK;
 			};
 			timer.Start();
@@ -52,11 +62,12 @@ namespace Security.Tests
 		}
 
 		[Theory]
-		[InlineData(ClassesSeparationOptions.SeparatedByClass, LanguageType.CSharp, null, new[] { "Sample/NoteAttribute", "Sample/IWidget", "Sample/Color", "Sample/Point", "Sample/Changed", "Sample/Widget", "Sample/Box", "Sample/Gadget", "Sample.Extra/Helper" })]
-		[InlineData(ClassesSeparationOptions.SeparatedByNameSpace, LanguageType.VB, null, new[] { "Sample", "Sample.Extra" })]
-		[InlineData(ClassesSeparationOptions.SingleFile, LanguageType.VB, null, new[] { "Sample" })]
-		[InlineData(ClassesSeparationOptions.SeparatedByClass, LanguageType.VB, new[] { "Widget", "Color" }, new[] { "Sample/Widget", "Sample/Color" })]
-		public void TheAssemblyGoesToItsCodeFilesResourcesAssemblyInfoAndAProjectNamingThem(ClassesSeparationOptions separation, LanguageType language, string[] picked, string[] codeFiles)
+		[InlineData(ClassesSeparationOptions.SeparatedByClass, LanguageType.CSharp, null, new[] { "Sample/NoteAttribute", "Sample/IWidget", "Sample/Color", "Sample/Point", "Sample/Changed", "Sample/Widget", "Sample/Box", "Sample/Gadget", "Sample.Extra/Helper" }, new[] { "Sample", "Sample.Extra" })]
+		[InlineData(ClassesSeparationOptions.SeparatedByNameSpace, LanguageType.VB, null, new[] { "Sample", "Sample.Extra" }, new[] { "Sample", "Sample.Extra" })]
+		[InlineData(ClassesSeparationOptions.SingleFile, LanguageType.CSharp, null, new[] { "Sample" }, new[] { "Sample", "Sample.Extra" })]
+		[InlineData(ClassesSeparationOptions.SeparatedByClass, LanguageType.VB, new[] { "Widget", "Color" }, new[] { "Sample/Widget", "Sample/Color" }, new[] { "Sample" })]
+		[InlineData(ClassesSeparationOptions.SeparatedByClass, LanguageType.CSharp, new[] { "Widget+Part" }, new[] { "Sample/Part" }, new[] { "Sample" })]
+		public void TheAssemblyGoesToItsCodeFilesResourcesAssemblyInfoAndAProjectNamingThem(ClassesSeparationOptions separation, LanguageType language, string[] picked, string[] codeFiles, string[] namespaces)
 		{
 			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 			string projectFolder = Path.Combine(folder, "Sample");
@@ -92,6 +103,9 @@ namespace Security.Tests
 			string assemblyInfo = compiled.Except(codeFiles.Select(name => name + extension)).Single();
 			Assert.Equal(codeFiles.Select(name => name + extension).OrderBy(name => name), compiled.Except(new[] { assemblyInfo }).OrderBy(name => name));
 			Assert.Contains("AssemblyTitleAttribute", File.ReadAllText(Path.Combine(projectFolder, assemblyInfo)));
+			// each type within its own namespace, however many files they share
+			string code = string.Concat(codeFiles.Select(name => File.ReadAllText(Path.Combine(projectFolder, name + extension))));
+			Assert.Equal(namespaces, new[] { "Sample", "Sample.Extra" }.Where(name => Regex.IsMatch(code, "(namespace |" + StringTable.NamespaceKeywordText() + ")" + Regex.Escape(name) + @"(?!\.)")));
 			string resource = (string)items.Single(item => item.Name == "EmbeddedResource").Attribute("Include");
 			Assert.Equal(SampleResource(), File.ReadAllBytes(Path.Combine(projectFolder, resource)));
 			Assert.Equal(new[] { "mscorlib", "SampleRef" }, items.Where(item => item.Name == "Reference").Select(item => (string)item.Attribute("Include")));

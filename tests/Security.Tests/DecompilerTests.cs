@@ -170,6 +170,7 @@ namespace Security.Tests
 			Assert.Contains("ref " + StringTable.Int32Keyword(), gadget);
 			Assert.DoesNotContain("private", gadget);
 			Assert.Contains("typeof", widget);
+			Assert.Contains("Value" + StringTable.DecodeAt20914Len6() + "5", widget);
 			Assert.Contains("enum Color : ", texts["Color"]);
 			Assert.Contains("namespace Sample", texts["Part"]);
 		}

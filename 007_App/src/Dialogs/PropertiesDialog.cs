@@ -3,16 +3,19 @@ using System.Windows.Forms;
 
 namespace Dialogs
 {
-	/// <summary>Edits an object's properties in a property grid; the edits apply as they are made.</summary>
+	/// <summary>
+	/// Edits an object's properties in a property grid; the edits apply as they are made. With
+	/// cancellable, the caller undoes them on Cancel; else one Close button (and Esc) closes it.
+	/// </summary>
 	internal class PropertiesDialog : Form
 	{
-		public PropertiesDialog(object target)
+		public PropertiesDialog(object target, bool cancellable)
 		{
 			PropertyGrid grid = new PropertyGrid();
 			grid.Dock = DockStyle.Fill;
 			grid.SelectedObject = target;
 			Button ok = new Button();
-			ok.Text = "OK";
+			ok.Text = cancellable ? "OK" : "Close";
 			ok.DialogResult = DialogResult.OK;
 			Button cancel = new Button();
 			cancel.Text = "Cancel";
@@ -21,12 +24,13 @@ namespace Dialogs
 			buttons.Dock = DockStyle.Bottom;
 			buttons.FlowDirection = FlowDirection.RightToLeft;
 			buttons.Height = ok.Height + 8;
-			buttons.Controls.Add(cancel);
+			if (cancellable)
+				buttons.Controls.Add(cancel);
 			buttons.Controls.Add(ok);
 			Controls.Add(grid);
 			Controls.Add(buttons);
 			AcceptButton = ok;
-			CancelButton = cancel;
+			CancelButton = cancellable ? cancel : ok;
 			Size = new System.Drawing.Size(420, 460);
 			StartPosition = FormStartPosition.CenterParent;
 		}

@@ -18,6 +18,7 @@ namespace App
 	public partial class MainForm : IProjectProvider, IHostContext
 	{
 		private Form methodTree;
+		private Project project;
 		private readonly JalveVex.ILOGUI.Settings settings = new JalveVex.ILOGUI.Settings();
 
 		private void OnMethodTree(object sender, EventArgs e)
@@ -53,16 +54,20 @@ namespace App
 			}
 		}
 
-		/// <summary>The open assemblies, in the folder of the first one.</summary>
+		/// <summary>
+		/// The open assemblies, in the folder of the first one: one project, which each assembly
+		/// opened later joins (OpenFiles), so a window that read it once finds them too.
+		/// </summary>
 		Project IProjectProvider.GetProject()
 		{
-			Project project = null;
-			foreach (BoxedValue assembly in browser.GetAssemblies())
+			BoxedValue[] assemblies = browser.GetAssemblies();
+			project = project ?? new Project(assemblies.Length != 0 ? Path.GetDirectoryName(assemblies[0].Location()) : Environment.CurrentDirectory);
+			foreach (BoxedValue assembly in assemblies)
 			{
-				project = project ?? new Project(Path.GetDirectoryName(assembly.Location()));
-				project.AssemblyList.Add(new AssemblyFileName(assembly.Location()));
+				if (!project.AssemblyList.Exists(known => known.Name == assembly.Location()))
+					project.AssemblyList.Add(new AssemblyFileName(assembly.Location()));
 			}
-			return project ?? new Project(Environment.CurrentDirectory);
+			return project;
 		}
 
 		/// <summary>Selects the member's node in the browser: its assembly, namespace, outer types, type, member.</summary>

@@ -92,6 +92,7 @@ namespace App
 					if (OpenFileView(path))
 						continue;
 					browser.AddAssembly(path);
+					((IProjectProvider)this).GetProject();
 				}
 				catch (Exception ex)
 				{

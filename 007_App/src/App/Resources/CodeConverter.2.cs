@@ -1,6 +1,7 @@
 using System;
 using System.CodeDom;
 using System.Collections;
+using System.Linq;
 using JalveVex.ILOMD;
 using CodeModel;
 
@@ -33,7 +34,13 @@ namespace App.Resources
 			}
 			if (item is NamedItem[])
 			{
-				return ConvertTypes(Array.ConvertAll((NamedItem[])item, t => (TypeSymbol)t), language);
+				// one namespace a group, a nested type in its outer type's
+				CodeCompileUnit unit = new CodeCompileUnit();
+				foreach (IGrouping<string, TypeSymbol> types in ((NamedItem[])item).Cast<TypeSymbol>().GroupBy(t => t.IsNested() ? t.GetOuterNamespace() : t.GetNamespace()))
+				{
+					AddNamespaceTypes(unit, types.Key, types.ToArray());
+				}
+				return unit;
 			}
 			if (item is LoadedAssembly)
 			{
@@ -138,8 +145,10 @@ namespace App.Resources
 				foreach (CustomAttribute.CustomAttributeArgument argument in arguments ?? new CustomAttribute.CustomAttributeArgument[0])
 				{
 					// A System.Type argument is read as the type's name; IsNamed (not IsNamedArgument, a boxed value's own header) marks a field or property set by name.
-					ExpressionNode value = argument.Value is MetadataType ? (ExpressionNode)new TypeOfExpression(ConvertTypeReference((MetadataType)argument.Value, null))
-						: argument.ElementType == CustomAttribute.CustomAttributeElementType.Type && argument.Value is string ? new TypeOfExpression(new CodeTypeReference((string)argument.Value)) : new CodePrimitiveExpression(argument.Value);
+					// an object-typed argument holds its value boxed in an argument of its own
+					CustomAttribute.CustomAttributeArgument boxed = argument.Value as CustomAttribute.CustomAttributeArgument ?? argument;
+					ExpressionNode value = boxed.Value is MetadataType ? (ExpressionNode)new TypeOfExpression(ConvertTypeReference((MetadataType)boxed.Value, null))
+						: boxed.ElementType == CustomAttribute.CustomAttributeElementType.Type && boxed.Value is string ? new TypeOfExpression(new CodeTypeReference((string)boxed.Value)) : new CodePrimitiveExpression(boxed.Value);
 					declaration.Arguments.Add(argument.IsNamed() ? new CodeAttributeArgument(argument.FieldName, value) : new CodeAttributeArgument(value));
 				}
 				attributes.Add(declaration);

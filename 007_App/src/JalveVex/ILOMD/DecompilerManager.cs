@@ -296,7 +296,7 @@ namespace JalveVex.ILOMD
 		/// </summary>
 		internal void ShowNamingConventions(object sender, EventArgs e)
 		{
-			PropertiesDialog dialog = new PropertiesDialog(this.Conventions);
+			PropertiesDialog dialog = new PropertiesDialog(this.Conventions, true);
 			dialog.Text = StringTable.SegmentAt3862Len10() + typeof(NamingConventions).Name;
 			IWin32Window owner = serviceProvider.GetService(typeof(IWin32Window)) as IWin32Window;
 			if (dialog.ShowDialog(owner) == DialogResult.OK)
@@ -2092,7 +2092,7 @@ namespace JalveVex.ILOMD
 
 		public void Configure() 
 		{
-			PropertiesDialog dialog = new PropertiesDialog(this);
+			PropertiesDialog dialog = new PropertiesDialog(this, false);
 			dialog.Text = string.Format(configureTitleFormat, this.PluginName);
 			IWin32Window owner = serviceProvider.GetService(typeof(IWin32Window)) as IWin32Window;
 			dialog.ShowDialog(owner);
