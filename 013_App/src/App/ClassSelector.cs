@@ -45,7 +45,7 @@ namespace Dialogs
 					Hashtable namespaces = classes[assemblyName] as Hashtable;
 					if (namespaces == null)
 						classes[assemblyName] = namespaces = new Hashtable();
-					string nameSpace = (type.IsNested() ? type.GetOuterNamespace() : type.GetNamespace()) ?? string.Empty;
+					string nameSpace = type.GetOuterNamespace() ?? string.Empty;
 					ArrayList types = namespaces[nameSpace] as ArrayList;
 					if (types == null)
 						namespaces[nameSpace] = types = new ArrayList();

@@ -36,7 +36,7 @@ namespace App.Resources
 			{
 				// one namespace a group, a nested type in its outer type's
 				CodeCompileUnit unit = new CodeCompileUnit();
-				foreach (IGrouping<string, TypeSymbol> types in ((NamedItem[])item).Cast<TypeSymbol>().GroupBy(t => t.IsNested() ? t.GetOuterNamespace() : t.GetNamespace()))
+				foreach (IGrouping<string, TypeSymbol> types in ((NamedItem[])item).Cast<TypeSymbol>().GroupBy(t => t.GetOuterNamespace()))
 				{
 					AddNamespaceTypes(unit, types.Key, types.ToArray());
 				}
