@@ -17,20 +17,23 @@ namespace Dialogs
 			Button ok = new Button();
 			ok.Text = cancellable ? "OK" : "Close";
 			ok.DialogResult = DialogResult.OK;
-			Button cancel = new Button();
-			cancel.Text = "Cancel";
-			cancel.DialogResult = DialogResult.Cancel;
 			FlowLayoutPanel buttons = new FlowLayoutPanel();
 			buttons.Dock = DockStyle.Bottom;
 			buttons.FlowDirection = FlowDirection.RightToLeft;
 			buttons.Height = ok.Height + 8;
+			CancelButton = ok;
 			if (cancellable)
+			{
+				Button cancel = new Button();
+				cancel.Text = "Cancel";
+				cancel.DialogResult = DialogResult.Cancel;
 				buttons.Controls.Add(cancel);
+				CancelButton = cancel;
+			}
 			buttons.Controls.Add(ok);
 			Controls.Add(grid);
 			Controls.Add(buttons);
 			AcceptButton = ok;
-			CancelButton = cancellable ? cancel : ok;
 			Size = new System.Drawing.Size(420, 460);
 			StartPosition = FormStartPosition.CenterParent;
 		}
