@@ -1165,7 +1165,9 @@ namespace JalveVex.Windows.Forms.Grids {
                 // rectangle. For a 20x80 row rectangle the bitmap is 80x20.
                 Rectangle smallRect = new Rectangle(0, 0, rect.Height, rect.Width);
                 Bitmap bitmap = new Bitmap(smallRect.Width, smallRect.Height);
-                PaintColumnXPBackground(Graphics.FromImage(bitmap), l.handle, smallRect, paintAs, l.state);
+                using (Graphics bitmapGraphics = Graphics.FromImage(bitmap)) {
+                    PaintColumnXPBackground(bitmapGraphics, l.handle, smallRect, paintAs, l.state);
+                }
                 Matrix mat = new Matrix();
                 // Right-to-left turns the bitmap clockwise and shifts it right by its height.
                 // Left-to-right turns it counter-clockwise and shifts it down by its width, so its
@@ -1187,6 +1189,8 @@ namespace JalveVex.Windows.Forms.Grids {
                     g.DrawImageUnscaled(bitmap, smallRect);
                 } finally {
                     g.Transform = oldMatrix;
+                    mat.Dispose();
+                    bitmap.Dispose();
                 }
             }
 
