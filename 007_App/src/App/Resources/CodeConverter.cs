@@ -132,10 +132,10 @@ namespace App.Resources
 					if ((type.GetAttributes() & TypeAttributes.Sealed) != 0) attributes |= MemberAttributes.Final;
 
 					// Type visibility is set from the outer visibility checks first; the nested
-					// family checks below can add a second access flag on top of it.
+					// family checks below set the family access flag when none was set here.
 					if (type.IsPublic() || type.IsNestedPublic()) attributes |= MemberAttributes.Public;
-					else if (!type.IsNotPublic()) attributes |= MemberAttributes.Private;
 					else if (type.IsNestedAssembly()) attributes |= MemberAttributes.Assembly;
+					else if (!type.IsNotPublic() && !type.IsNestedFamily() && !type.IsNestedFamilyAndAssembly() && !type.IsNestedFamilyOrAssembly()) attributes |= MemberAttributes.Private;
 
 					if (type.IsNestedFamily()) attributes |= MemberAttributes.Family;
 					else if (type.IsNestedFamilyAndAssembly()) attributes |= MemberAttributes.FamilyAndAssembly;
@@ -261,7 +261,7 @@ namespace App.Resources
 						{
 							if (!method.IsNewSlot() && (methodAttributes & MethodAttributes.HideBySig) != 0)
 							{
-								attributes |= MemberAttributes.Override;
+								attributes = (attributes & ~MemberAttributes.New) | MemberAttributes.Override;
 							}
 							else if (method.IsNewSlot() && (methodAttributes & MethodAttributes.HideBySig) != 0)
 							{
