@@ -221,7 +221,7 @@ namespace App.Scheduling
                 // occurs.
                 if ((i > 0) && ((i % 80) == 0))
                 {
-                    sb.Append("\" + \r\n\"");
+                    sb.Append("\"\r\nS\"");
                 }
             }
             sb.Append("\"");
@@ -294,7 +294,8 @@ namespace App.Scheduling
                     Output.Write("[" + i + "] = ");
                     GenerateElementValue(descriptor, (CodeExpression)initializers[i]);
                     Output.Write(";");
-                    preWriter.GetLines().AddRange(PopWriters());
+                    ArrayList elementLines = PopWriters();
+                    preWriter.GetLines().AddRange(elementLines);
                     preWriter.WriteLine();
                 }
             
@@ -1221,6 +1222,8 @@ namespace App.Scheduling
         }     
         protected override void GenerateEntryPoint(CodeEntryPointMethod codeentrypointmethod, CodeTypeDeclaration codetypedeclaration)
         {
+            if (generationPass == 2)
+                return;
             Output.WriteKeyword("public static void ");
             Output.WriteName("Main");
             Output.Write("()");
@@ -1241,6 +1244,8 @@ namespace App.Scheduling
             // Temporary names restart for every method, so each method body numbers its __mcTemp__
             // variables from 0.
             tempCounter = 0;
+            if ((generationPass == 2) && (IsCurrentInterface || (codemethod.Attributes & MemberAttributes.ScopeMask) == MemberAttributes.Abstract))
+                return;
             // The scope opened here holds the parameters and locals so that member access and
             // boxing decisions inside the body can look up their types. It must be popped at the
             // end of the method on every path.
@@ -1298,8 +1303,7 @@ namespace App.Scheduling
             }
             else
             {
-                // Abstract methods and interface members have no body, so in pass 2 they end with
-                // ";" instead of a block.
+                // Abstract methods and interface members have no body and are skipped in pass 2.
                 if ((!IsCurrentInterface) && (codemethod.Attributes & MemberAttributes.ScopeMask) != MemberAttributes.Abstract)
                 {
                     WriteOpeningBrace();
@@ -2114,6 +2118,8 @@ namespace App.Scheduling
 
         private void GenerateSnippetMembers(CodeTypeDeclaration codetypedeclaration)
         {
+            if (generationPass == 2)
+                return;
             System.Collections.IEnumerator enumerator = codetypedeclaration.Members.GetEnumerator();
             while (enumerator.MoveNext())
             {
@@ -3438,6 +3444,8 @@ namespace App.Scheduling
 					foreach(CodeTypeReference t in declaration.BaseTypes)
 					{
 						TypeDescriptor bt=TypeContextStack.Current.ResolveTypeReference(t);
+						if(bt==null)
+							continue;
 
 						if(bt.FullName==type.FullName)
 						{
@@ -3655,7 +3663,7 @@ namespace App.Scheduling
 					descriptor=ResolveTypeReference(typeref.ArrayElementType,context);
 					if(descriptor==null)
 						return null;
-					descriptor.ArrayRank += typeref.ArrayRank;
+					descriptor=new TypeDescriptor(descriptor, descriptor.ArrayRank + typeref.ArrayRank);
 				}
 				else if(typeref.BaseType.Length>0)
 				{
@@ -3925,7 +3933,7 @@ namespace App.Scheduling
 				{
 					if(st.ContainsKey(name))
 						return (TypeDescriptor)st[name];
-					if (currentScope.TypeDeclaration != null)
+					if (st.TypeDeclaration != null)
 					{
 						if ((found = ResolveFieldType(null, name)) != null)
 							return found;
@@ -4091,6 +4099,7 @@ namespace App.Scheduling
 				// Entry 0 holds the return type, entry n+1 tells whether
 				// parameter n has to be boxed.
 
+				bool matched=false;
 				foreach(MethodCandidate mi in gac)
 				{
 					bool found=true;
@@ -4117,15 +4126,20 @@ namespace App.Scheduling
 					{
 						// use the correct return type
 						rc[0]= mi.ParameterTypes[0];
+						matched=true;
+						break;
 					}
 
 
 				}
-				rc[0] =(( (gac[0] as MethodCandidate).ParameterTypes[0]));
-
-				for(int x=0 ;x<length;x++)
+				if(!matched)
 				{
-					rc[x+1]=null;
+					rc[0] =(( (gac[0] as MethodCandidate).ParameterTypes[0]));
+
+					for(int x=0 ;x<length;x++)
+					{
+						rc[x+1]=null;
+					}
 				}
 
 				return rc;
