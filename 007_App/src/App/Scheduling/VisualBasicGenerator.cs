@@ -101,10 +101,10 @@ namespace App.Scheduling
 						str.Append (chars[i]);
 						break;
 				}
-				// Once a character at index 80, 160, 240 and so on has been written, the output is
-				// split onto a new source line with " + ". This keeps very long literals from
-				// producing one unbounded line.
-				if (i > 0 && i % 80 == 0) 
+				// Once a character at index 80, 160, 240 and so on has been written inside quotes,
+				// the output is split onto a new source line with " + ". This keeps very long
+				// literals from producing one unbounded line.
+				if (i > 0 && i % 80 == 0 && newline) 
 				{
 					str.Append ("\" + \r\n\"");
 				}
@@ -285,7 +285,7 @@ namespace App.Scheduling
 
 		/// <summary>
 		/// Visual Basic has no keyword here for the intersection of Protected and Friend, so
-		/// FamilyAndAssembly is written as Friend. FamilyOrAssembly is written as Protected.
+		/// FamilyAndAssembly is written as Friend. FamilyOrAssembly is written as Protected Friend.
 		/// </summary>
 		protected override void GenerateAccessModifier(MemberAttributes attributes)
 		{
@@ -307,7 +307,7 @@ namespace App.Scheduling
 					Output.WriteKeyword ("Private ");
 					break;
 				case MemberAttributes.FamilyOrAssembly:
-					Output.WriteKeyword ("Protected ");
+					Output.WriteKeyword ("Protected Friend ");
 					break;
 			}
 		}
@@ -633,7 +633,7 @@ namespace App.Scheduling
 		/// </summary>
 		protected override void GenerateSingle(float value)
 		{
-			Output.WriteLiteral (value.ToString () + "!");
+			Output.WriteLiteral (value.ToString (CultureInfo.InvariantCulture) + "!");
 		}
 
 		protected override void GenerateIdentifierExpression(IdentifierExpression e)
@@ -1129,8 +1129,9 @@ namespace App.Scheduling
 
 		protected override void GenerateSelect(SelectStatement e) 
 		{ 
-			Output.WriteKeyword ("Select ");
+			Output.WriteKeyword ("Select Case ");
 			GenerateExpression (e.e_refers);
+			Output.WriteLine ();
 			++Indent;
 			GenerateStatements (e.cases);
 			if (e.clause.Count > 0) 
@@ -1150,6 +1151,7 @@ namespace App.Scheduling
 		{
 			Output.WriteKeyword ("Case ");
 			GenerateExpression (e.new_case);
+			Output.WriteLine ();
 			++Indent;
 			GenerateStatements (e.stms);
 			--Indent;
@@ -1225,7 +1227,7 @@ namespace App.Scheduling
 			if (be != null) 
 			{
 				// Try to determine which is our listener by comparing other side:
-				if (be.op2.Generated_from (e.event_target_object)) 
+				if (be.op != BinaryOperatorType.Subtract && be.op != BinaryOperatorType.Divide && be.op2.Generated_from (e.event_target_object)) 
 				{
 					listener = be.op1;
 				} 
@@ -1241,11 +1243,11 @@ namespace App.Scheduling
 					case BinaryOperatorType.Add:
 					{
 						PrimitiveExpression pe = listener as PrimitiveExpression;
-						// An operand of exactly 1 under Add or Subtract is written as ++ or --,
-						// with no space and no operand.
+						// An operand of exactly 1 under Add or Subtract is written as += 1 or -= 1,
+						// with the literal written directly.
 						if (pe != null && pe.val.Equals(1)) 
 						{ 
-							Output.Write ("++");
+							Output.Write (" += 1");
 						} 
 						else 
 						{
@@ -1259,7 +1261,7 @@ namespace App.Scheduling
 						PrimitiveExpression pe = listener as PrimitiveExpression;
 						if (pe != null && pe.val.Equals(1)) 
 						{ 
-							Output.Write ("--");
+							Output.Write (" -= 1");
 						} 
 						else 
 						{ 
@@ -1269,15 +1271,21 @@ namespace App.Scheduling
 						break;
 					}
 					case BinaryOperatorType.BitwiseAnd:
-						Output.Write (" &= "); 
+						Output.Write (" = ");
+						GenerateExpression (e.event_target_object);
+						Output.Write (" And ");
 						GenerateExpression (listener);
 						break;	
 					case BinaryOperatorType.BitwiseXor:
-						Output.Write (" ^= ");    
+						Output.Write (" = ");
+						GenerateExpression (e.event_target_object);
+						Output.Write (" Xor ");
 						GenerateExpression (listener);
 						break;	
 					case BinaryOperatorType.BitwiseOr:
-						Output.Write (" |= ");	  
+						Output.Write (" = ");
+						GenerateExpression (e.event_target_object);
+						Output.Write (" Or ");
 						GenerateExpression (listener);
 						break;	
 					case BinaryOperatorType.Multiply:
@@ -1812,7 +1820,8 @@ namespace App.Scheduling
 			} 
 			else 
 			{
-				Output.WriteKeyword ("MyNew");
+				Output.WriteKeyword ("MyBase");
+				Output.Write (".New()");
 				Output.WriteLine ();
 			}
 			GenerateStatements (e.Statements);
