@@ -1844,27 +1844,8 @@ namespace App.Resources
                         value = a.ReadBoolean();
                         break;
                     case 3:
-                        {
-                            // ReadChar decodes with the reader's own encoding and may consume a
-                            // different number of bytes. If it throws, the position is restored
-                            // and the next two bytes are read as one UTF-16 unit.
-                            long position = a.BaseStream.Position;
-                            bool read = false;
-                            try
-                            {
-                                value = a.ReadChar();
-                                read = true;
-                            }
-                            catch
-                            {
-                                read = false;
-                            }
-                            if (!read)
-                            {
-                                a.BaseStream.Position = position;
-                                value = (char)a.ReadUInt16();
-                            }
-                        }
+                        // The next two bytes are one UTF-16 unit, whatever the reader's encoding.
+                        value = (char)a.ReadUInt16();
                         break;
                     case 4:
                         value = a.ReadSByte();
@@ -2446,8 +2427,8 @@ namespace App.Resources
             {
                 byte header = b.ReadByte();
                 // The low four bits hold the calling convention and bit 16 is the generic flag.
-                // high keeps the upper four bits, including that generic bit, and is compared for
-                // equality with 64 and 32 below.
+                // high keeps the upper four bits, including that generic bit. It is compared for
+                // equality with 64, and bit 32 is tested on its own below.
                 int convention = header & 15;
                 bool generic = (header & 16) != 0;
                 if (generic)
@@ -2473,7 +2454,7 @@ namespace App.Resources
                 {
                     flags |= OptionFlags.ExplicitThis;
                 }
-                if (high == 32)
+                if ((high & 32) != 0)
                 {
                     flags |= OptionFlags.HasThis;
                 }
@@ -3323,7 +3304,7 @@ namespace App.Resources
                             MethodEntity owner = FindOwningMethod(b);
                             if (owner != null)
                             {
-                                item = owner.GetParameters()[sequence - 1];
+                                item = sequence > 0 ? owner.GetParameters()[sequence - 1] : new ParameterItem(this, owner, row, 0, b, owner.ReturnType());
                             }
                         }
                         break;
