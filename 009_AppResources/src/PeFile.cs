@@ -15,6 +15,7 @@ namespace App.Resources
     internal PeFile.PeImage ImageHeaders;
     private PeFile.MetadataReader metadata;
     private string fileName;
+    private MemoryMappedFile mappedFile;
     public static bool CopyToMemory;
 
     public BinaryReader GetReader()
@@ -53,7 +54,8 @@ namespace App.Resources
         // The view covers the whole file read-only, and the map name comes from the path's hash.
         // An empty file, or a second open of the same path while the first map is alive, makes
         // this call throw, and the catch falls back to reading the FileStream directly.
-        stream = MemoryMappedFile.CreateFromFile(fileStream, this.fileName.GetHashCode().ToString(), fileStream.Length, MemoryMappedFileAccess.Read, (MemoryMappedFileSecurity) null, HandleInheritability.None, false).CreateViewStream(0L, fileStream.Length, MemoryMappedFileAccess.Read);
+        this.mappedFile = MemoryMappedFile.CreateFromFile(fileStream, this.fileName.GetHashCode().ToString(), fileStream.Length, MemoryMappedFileAccess.Read, (MemoryMappedFileSecurity) null, HandleInheritability.None, false);
+        stream = this.mappedFile.CreateViewStream(0L, fileStream.Length, MemoryMappedFileAccess.Read);
       }
       catch (Exception)
       {
@@ -140,6 +142,11 @@ namespace App.Resources
     {
       // Headers() sees this null and reloads on its next call.
       this.ImageHeaders = (PeFile.PeImage) null;
+      if (this.mappedFile != null)
+      {
+        this.mappedFile.Dispose();
+        this.mappedFile = (MemoryMappedFile) null;
+      }
       if (this.metadata != null)
       {
         this.metadata.Dispose();
