@@ -90,7 +90,7 @@ namespace App.Resources
         }
 
         /// <summary>
-        /// Returns the resolved type's enclosing type, not its declared base. Resolution is cached
+        /// Returns the resolved type's declared base type. Resolution is cached
         /// just as in ResolvedType.
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName]
@@ -102,7 +102,7 @@ namespace App.Resources
             }
             if (resolvedType != null)
             {
-                return resolvedType.EnclosingType();
+                return resolvedType.BaseType();
             }
             return null;
         }
