@@ -125,8 +125,11 @@ internal class AssemblyModelBuilder {
 	/// anything else.
 	/// </summary>
 	internal static __n4e07408562bedb8b60ce05c1.__n2f0fd1e89b8de1d57292742e CreateTypeContainer(__nc555eab45d08845ae9f10d45.__n67df21b268fabeed13b2f2e4 type, bool withoutBases) {
-		if (type is __nc555eab45d08845ae9f10d45.__n02ab4793403bb75453296b57)
-			type = (type as __nc555eab45d08845ae9f10d45.__n02ab4793403bb75453296b57).__nef2d127de37b942baad06145();
+		if (type is __nc555eab45d08845ae9f10d45.__n02ab4793403bb75453296b57) {
+			var resolved = (type as __nc555eab45d08845ae9f10d45.__n02ab4793403bb75453296b57).__nef2d127de37b942baad06145();
+			if (resolved != null)
+				type = resolved;
+		}
 
 		string declaration = GetTypeDeclaration(type, withoutBases);
 		if (type.__n90a7b3b525076dc48b30c8d5())
@@ -265,9 +268,9 @@ internal class AssemblyModelBuilder {
 	internal static void AddMethods(__nc555eab45d08845ae9f10d45.__n67df21b268fabeed13b2f2e4 type, __n4e07408562bedb8b60ce05c1.__n2f0fd1e89b8de1d57292742e container, bool includeSpecial) {
 		__n4e07408562bedb8b60ce05c1.__n084fed08b978af4d7d196a74 methods = new __n4e07408562bedb8b60ce05c1.__n084fed08b978af4d7d196a74();
 		foreach (__nc555eab45d08845ae9f10d45.__n9a83fe2a670a4ee8ead85b12 method in type.__n084fed08b978af4d7d196a74()) {
-			// Any nonzero value counts as special. Such methods are dropped unless includeSpecial
-			// is true.
-			bool isSpecial = method.__nc555eab45d08845ae9f10d45() != 0;
+			// Methods carrying the SpecialName flag count as special. Such methods are dropped
+			// unless includeSpecial is true.
+			bool isSpecial = (method.__nc555eab45d08845ae9f10d45() & MethodAttributes.SpecialName) != 0;
 			if (!includeSpecial & isSpecial)
 				continue;
 			JalveVex.UML.Method item = new JalveVex.UML.Method(GetMethodSignature(method));
@@ -313,7 +316,7 @@ internal class AssemblyModelBuilder {
 			foreach (__nc555eab45d08845ae9f10d45.__nb54c26f3f5dd6a451639c64c accessor in evt.__nc555eab45d08845ae9f10d45()) {
 				var accessorItem = new JalveVex.UML.Method(GetMethodSignature(accessor.__nc555eab45d08845ae9f10d45));
 				if (!visibilitySet) {
-					accessorItem.__nc9b335b7117a7020bf479c9b(GetMethodVisibility(accessor.__nc555eab45d08845ae9f10d45) + accessorItem.__n0ba78da300ddba81a445864b());
+					item.__nc9b335b7117a7020bf479c9b(GetMethodVisibility(accessor.__nc555eab45d08845ae9f10d45) + item.__n0ba78da300ddba81a445864b());
 					visibilitySet = true;
 				}
 				((item).__nf299791cddd3d6664f667084()).Add(accessorItem);
