@@ -57,7 +57,7 @@ namespace Search
                        // points to. When that lookup returns null, nothing is selected.
                        target = NodeSearcher.SearchNode(target.AssemblyBrowser, (MemberDescriptor)target.ConnectedTo);
                    }
-                   if (target != null)
+                   if (target != null && target.AssemblyBrowser != null)
                    {
                        target.AssemblyBrowser.Focus();
                        target.AssemblyBrowser.Selected = target;
