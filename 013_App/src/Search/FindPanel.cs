@@ -211,6 +211,7 @@ namespace Search
                       if (isPossibleSearch)
                       {
                           isPossibleSearch = false;
+                          curItem = rbUp.Checked ? curItem.GetPrev() as NodeBase : curItem.GetNext() as NodeBase;
                       }
                       else
                       {
