@@ -167,12 +167,20 @@ namespace App.Shared
 				// Subfolders are tried only after the folder itself gives no result.
 				if( arg.SearchRecursively ) // Recurse into subfolder ?
 				{
-					string[] directories = Directory.GetDirectories( arg.SearchDirectory ); // then get all of its direcotries
+					string[] directories;
+					try
+					{
+						directories = Directory.GetDirectories( arg.SearchDirectory ); // then get all of its direcotries
+					}
+					catch( UnauthorizedAccessException )
+					{
+						directories = new string[ 0 ];
+					}
 					foreach( string dir in directories )
 					{
 						// SearchDirectory is shared state in arg and is left changed after the
 						// call.
-						arg.SearchDirectory = Path.Combine( arg.SearchDirectory, dir ); // Call the method recursively
+						arg.SearchDirectory = dir; // Call the method recursively
 						assLocation = firstMatchAssemblyTokenName( arg );
 						if( assLocation != null && !string.IsNullOrEmpty( assLocation.Path ) )
 						{
