@@ -72,9 +72,17 @@ namespace Sample
             for (int i = 0; i < n; i++) yield return new Point { X = i, Y = -i };
         }
 
+        public override double Area() { return Put(total); }
+
+        private int Put<T>(T item) { return total; }
+
         public class Part
         {
             public Color Tint = Color.Green;
+        }
+
+        internal class Tally
+        {
         }
     }
 

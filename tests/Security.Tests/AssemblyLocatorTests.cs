@@ -45,6 +45,17 @@ namespace Security.Tests
 				Assert.Null(AssemblyLocator.ResolveAssemblyPath(SampleRef, new[] { root }, null));
 				Assert.Equal(Path.Combine(root, "lib", "SampleRef.dll"), AssemblyLocator.ResolveAssemblyPath(SampleRef, new[] { root + "*" }, null));
 				Assert.Null(AssemblyLocator.ResolveAssemblyPath(SampleRef.Replace("1.0.0.0", "2.0.0.0"), new[] { root + "*" }, null));
+				// a folder named relative to the current one
+				string current = Environment.CurrentDirectory;
+				Environment.CurrentDirectory = Path.GetDirectoryName(root);
+				try
+				{
+					Assert.Equal(Path.Combine(Path.GetFileName(root), "lib", "SampleRef.dll"), AssemblyLocator.ResolveAssemblyPath(SampleRef, new[] { Path.GetFileName(root) + "*" }, null));
+				}
+				finally
+				{
+					Environment.CurrentDirectory = current;
+				}
 			}
 			finally
 			{

@@ -171,6 +171,9 @@ namespace Security.Tests
 			Assert.DoesNotContain("private", gadget);
 			Assert.Contains("typeof", widget);
 			Assert.Contains("Value" + StringTable.DecodeAt20914Len6() + "5", widget);
+			// a generic instance method is called on this, not on its type
+			Assert.Contains("this" + StringTable.SegmentAt106Len2() + "Put", widget);
+			Assert.Equal(System.CodeDom.MemberAttributes.Assembly, new CodeConverter(DecompilerOptions.None, NamingConventions.CreateDefault(), false).GetMemberAttributes((MemberItem)Type("Tally")) & System.CodeDom.MemberAttributes.AccessMask);
 			Assert.Contains("enum Color : ", texts["Color"]);
 			Assert.Contains("namespace Sample", texts["Part"]);
 		}
