@@ -1,7 +1,7 @@
 namespace XmlDocExport
 {
 	/// <summary>
-	/// An export command: the program's task shape (ReportTaskBase, PLAN.md) run by OnExecute.
+	/// An export command: the program's task shape (ReportTaskBase) run by OnExecute.
 	/// </summary>
 	internal abstract class ExportCommandBase : Diagnostics.Tasks.ReportTaskBase
 	{

@@ -1,8 +1,7 @@
 namespace App.Resources
 {
 	/// <summary>
-	/// The validator's message texts. Their block is not here, so each holds its own name
-	/// (shared/PLAN.md, Hidden strings).
+	/// The validator's message texts. Their block is not here, so each holds its own name.
 	/// </summary>
 	internal sealed class StringConstants
 	{

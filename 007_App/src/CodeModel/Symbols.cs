@@ -1,9 +1,8 @@
 using System;
 
 // The symbol layer as the code generators read it: what a model node's Symbol/Definition user
-// data points at. These are interfaces so the metadata reader's items (009: MetadataType,
-// TableEntry, ...) can stand behind them (issue 12 joins them); each holds only what the
-// generators ask.
+// data points at. These are interfaces so the metadata reader's items (MetadataType,
+// TableEntry, ...) can stand behind them; each holds only what the generators ask.
 namespace CodeModel
 {
 	public enum SymbolKind

@@ -1,7 +1,7 @@
 using System.Collections;
 using JalveVex.ILOMD.Options;
 
-// What the decompiler manager's decompile-to-file path (issue 14) reads of the assemblies, only
+// What the decompiler manager's decompile-to-file path reads of the assemblies, only
 // as far as it takes the manager to compile.
 namespace App.Resources
 {

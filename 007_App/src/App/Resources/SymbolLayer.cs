@@ -1,6 +1,6 @@
-// The decompiler's names for the metadata items are 009's classes (PLAN.md): each name below is
-// the 009 class it means, and the partial classes after it hold the members the decompiler reads
-// that 009 lacks, written on 009's own.
+// The decompiler's names for the metadata items are the metadata reader's classes: each name below
+// is the reader's class it means, and the partial classes after it hold the members the decompiler
+// reads that the reader lacks, written on the reader's own.
 global using TypeSymbol = App.Resources.MetadataType;
 global using TypeItem = App.Resources.MetadataType;
 global using TypeDefinition = App.Resources.MethodEntity;

@@ -1,8 +1,8 @@
 namespace Diagnostics.Tasks
 {
 	/// <summary>
-	/// The shape the program's tasks share (PLAN.md): a name, a caption, one overridden run, a
-	/// status line and progress steps. 008's ExportCommandBase is this class under its own run.
+	/// The shape the program's tasks share: a name, a caption, one overridden run, a status line
+	/// and progress steps. XmlDocExport's ExportCommandBase is this class under its own run.
 	/// </summary>
 	internal abstract class ReportTaskBase
 	{

@@ -1,5 +1,5 @@
 /// <summary>
-/// Texts the parts reach by descriptive names; each holds the words its name says (PLAN.md).
+/// Texts the parts reach by descriptive names; each holds the words its name says.
 /// </summary>
 internal static partial class ResourceStrings
 {
