@@ -7,7 +7,7 @@ using JalveVex.VSIntegrator;
 using Microsoft.VisualStudio.Shell.Interop;
 
 /// <summary>
-/// Visual Studio's part for the package's tool window (018) and output pane (017), which can't run
+/// Visual Studio's part for the package's tool window and output pane, which can't run
 /// here: it creates the tool window as Visual Studio does, with the package as its service provider,
 /// shows the window in a Form, gives VSILOMessages an output pane that prints and answers F1 with
 /// a help service that prints the keyword.

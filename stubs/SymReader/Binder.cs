@@ -1,7 +1,7 @@
 // Stand-in for the CLR's metadata dispenser and symbol binder (COM, which Mono does not run):
 // OpenScope opens an assembly file as the scope, and GetReaderForFile2 finds its portable PDB
 // (the path its debug directory names, the .pdb beside it, or the PDB embedded in it) and
-// returns a reader over it. Only the members that 009's LocalSymbolReader calls do work.
+// returns a reader over it. Only the members that the metadata reader's LocalSymbolReader calls do work.
 using System;
 using System.IO;
 using System.Reflection.Metadata;

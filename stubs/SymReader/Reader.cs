@@ -2,8 +2,8 @@
 // their locals, read from a portable PDB by System.Reflection.Metadata. Scopes nest by their IL
 // ranges; a local is its name and slot (GetAddressField1); locals the compiler marks hidden are
 // left out. A portable PDB holds no local signatures, so GetSignature gives none. Scopes and
-// locals are handed out as interface pointers, as the COM reader does. Only the members that 009's
-// LocalSymbolReader calls do work.
+// locals are handed out as interface pointers, as the COM reader does. Only the members that the
+// metadata reader's LocalSymbolReader calls do work.
 using System;
 using System.Collections;
 using System.Reflection.Metadata;
