@@ -10,7 +10,7 @@ namespace App.Resources
 
 		/// <summary>
 		/// The converter's factory: types named as the converter names them; with extractNames,
-		/// locals named from the method's PDB (c.cs, over the stand-in stubs/SymReader).
+		/// locals named from the method's PDB (LocalSymbolReader.cs, over the stand-in stubs/SymReader).
 		/// </summary>
 		internal IdFactory(CodeStatementList statements, TypeDefinition method, EntryList body, CodeConverter converter, CodeGeneratorBase generator, NamingConventions conventions, bool optimize, bool extractNames)
 			: this(statements, method, body, type => converter.ConvertTypeReference(type, method), conventions.LocalVariablePrefix, extractNames ? LocalSymbolReader.GetMethodVariables(method) : null)

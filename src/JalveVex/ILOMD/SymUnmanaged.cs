@@ -1,4 +1,4 @@
-// The symbol reader's COM declarations, moved here unchanged from ivr.cs so that the stand-in
+// The symbol reader's COM declarations, moved here unchanged from InteropDeclarations.cs so that the stand-in
 // stubs/SymReader compiles them and implements them (Security.csproj leaves this file to it).
 // CorMetaDataDispenser and CorSymBinder2 lose ComImport: their other half in the stand-in creates them.
 namespace JalveVex.ILOMD {
