@@ -21,11 +21,11 @@ namespace Security.Tests
 			type.Members.Add(property);
 			CodeMethodDeclaration method = new CodeMethodDeclaration { Name = "Run", ReturnType = new CodeTypeReference(typeof(void)), Attributes = MemberAttributes.Public | MemberAttributes.Final };
 			method.Parameters.Add(new CodeParameterDeclarationExpression(typeof(int), "limit"));
-			IfStatementSource test = new IfStatementSource(new ag(new CodeArgumentReference("limit"), BinaryOperatorType.GreaterThan, new CodePrimitiveExpression(0)));
+			IfStatementSource test = new IfStatementSource(new BinaryOperatorExpression(new CodeArgumentReference("limit"), BinaryOperatorType.GreaterThan, new CodePrimitiveExpression(0)));
 			test.GetTrueStatements().AddStatement(new CodeAssignmentStatement(Count(), new CodeArgumentReference("limit")));
 			test.GetFalseStatements().AddStatement(new CodeAssignmentStatement(Count(), new CodePrimitiveExpression(0)));
-			DoWhileStatement loop = new DoWhileStatement(new ag(Count(), BinaryOperatorType.LessThan, new CodePrimitiveExpression(10)));
-			loop.GetStatements().AddStatement(new CodeAssignmentStatement(Count(), new ag(Count(), BinaryOperatorType.Add, new CodePrimitiveExpression(1))));
+			DoWhileStatement loop = new DoWhileStatement(new BinaryOperatorExpression(Count(), BinaryOperatorType.LessThan, new CodePrimitiveExpression(10)));
+			loop.GetStatements().AddStatement(new CodeAssignmentStatement(Count(), new BinaryOperatorExpression(Count(), BinaryOperatorType.Add, new CodePrimitiveExpression(1))));
 			TryStatementSource guarded = new TryStatementSource();
 			guarded.GetTryStatements().AddStatement(new CodeExpressionStatement(new AttributeList(new AttributeArgument(new TypeReferenceExpression(new CodeTypeReference("System.Console")), "WriteLine"), Count())));
 			CatchClauseSource handler = new CatchClauseSource(new CodeTypeReference(typeof(Exception)), "e");
@@ -109,7 +109,7 @@ namespace Security.Tests
 				{ new ExpressionStatementSource("done", new EmptyStatement()), "done" + StringTable.DecodeAt396Len2() },
 				{ new DeclarationStatementSource(new CodeTypeReference(typeof(string)), "name", new CodePrimitiveExpression("a\"b")), "string" + StringTable.DecodeTextAt36Len2() + "name" + StringTable.DecodeAt20914Len6() + "\"a\\\"b\"" },
 				{ new CodePropertyAssignment(new CodeDelegateInvokeExpression(null, "Click"), new CodeVariableReference("handler")), "Click += handler" },
-				{ new CodeAssignmentStatement(new CodeVariableReference("x"), new ag(new CodeVariableReference("x"), BinaryOperatorType.ShiftLeft, new CodePrimitiveExpression(2))), "x" + StringTable.DecodeAt20914Len6() + StringTable.DecodeTextAt380Len2() + "x" },
+				{ new CodeAssignmentStatement(new CodeVariableReference("x"), new BinaryOperatorExpression(new CodeVariableReference("x"), BinaryOperatorType.ShiftLeft, new CodePrimitiveExpression(2))), "x" + StringTable.DecodeAt20914Len6() + StringTable.DecodeTextAt380Len2() + "x" },
 				{ guarded, "using" },
 				{ new CommentNode("note"), StringTable.ExtraString03() + "note" },
 				{ nested, "inner" },

@@ -63,7 +63,7 @@ namespace Security.Tests
 			var outer = run.OfType<TryStatementSource>().Single();
 			var total = (CodeAssignmentStatement)outer.GetFinallyStatements().Cast<StatementNode>().Single();
 			Assert.Equal("total", ((CodeDelegateInvokeExpression)total.GetLeft()).GetMemberName());
-			Assert.Equal(BinaryOperatorType.Add, ((ag)total.GetRight()).GetOperator());
+			Assert.Equal(BinaryOperatorType.Add, ((BinaryOperatorExpression)total.GetRight()).GetOperator());
 			var inner = outer.GetTryStatements().OfType<TryStatementSource>().Single();
 			Assert.Equal("InvalidOperationException", ((MetadataType)inner.GetCatchClauses().GetItem(0).GetCatchType().UserData[UserDataKey.Type]).Name());
 			// the loop's test jumps back to its body's label
@@ -100,7 +100,7 @@ namespace Security.Tests
 				}
 				var lambda = ((AnonymousMethodExpression)value).Method;
 				Assert.Equal("x", lambda.Parameters[0].Name);
-				var product = (ag)((ReturnStatementSource)lambda.Statements[lambda.Statements.Count - 1]).GetExpression();
+				var product = (BinaryOperatorExpression)((ReturnStatementSource)lambda.Statements[lambda.Statements.Count - 1]).GetExpression();
 				Assert.Equal("factor", ((CodeVariableReference)product.GetRight()).GetVariableName());
 			}
 		}

@@ -298,7 +298,7 @@ namespace App.Resources
 				}
 				else
 				{
-					if(a.GetTargetObject() is ag)
+					if(a.GetTargetObject() is BinaryOperatorExpression)
 					{
 						Output.Write(StringTable.DecodeTextAt380Len2());
 						GenerateExpression(a.GetTargetObject());

@@ -1077,7 +1077,7 @@ namespace App.Resources
 				}
 				else
 				{
-					if (argument.GetTargetObject() is ag)
+					if (argument.GetTargetObject() is BinaryOperatorExpression)
 					{
 						Output.Write(StringTable.DecodeTextAt380Len2());
 						GenerateExpression((CD.CodeExpression)argument.GetTargetObject());

@@ -265,7 +265,7 @@ namespace App.Resources
 		{
 			// A target that is an operator or a cast is bracketed so the member binds to all of it.
 			ExpressionNode target = a.GetTargetObject();
-			if (target is ag || target is CodeCastExpression)
+			if (target is BinaryOperatorExpression || target is CodeCastExpression)
 			{
 				Output.Write(StringTable.DecodeTextAt380Len2());
 				GenerateExpression(target);

@@ -553,7 +553,7 @@ namespace App.Resources
             else if (e is CodeArrayCreateExpression) this.GenerateBlock((CodeArrayCreateExpression) e);
             else if (e is ArrayCreate) this.GenerateGoto((ArrayCreate) e);
             else if (e is CodeCastExpression) this.GenerateCastExpression((CodeCastExpression) e);
-            else if (e is ag) this.GenerateBinaryOperator((ag) e);
+            else if (e is BinaryOperatorExpression) this.GenerateBinaryOperator((BinaryOperatorExpression) e);
             else if (e is AnonymousMethodExpression) this.GenerateMethodReturn((AnonymousMethodExpression) e);
             else if (e is CodeSnippetExpression) this.Output.Write(((CodeSnippetExpression) e).Value);
             else if (e is System.CodeDom.CodePrimitiveExpression) this.GeneratePrimitive(((System.CodeDom.CodePrimitiveExpression) e).Value);
@@ -622,7 +622,7 @@ namespace App.Resources
         }
 
         /// <summary>left op right in brackets; a unary operator goes before its operand.</summary>
-        protected virtual void GenerateBinaryOperator(ag expression)
+        protected virtual void GenerateBinaryOperator(BinaryOperatorExpression expression)
         {
             this.Output.Write(StringTable.DecodeTextAt380Len2());
             if (expression.GetRight() == null)

@@ -22,7 +22,7 @@ namespace App.Resources
 		Label, VariableDeclaration, AttachEvent, Using, Yield, Nested
 	}
 
-	/// <summary>The operators of <see cref="ag"/>: CodeDom's binary operators and the unary ones it lacks.</summary>
+	/// <summary>The operators of <see cref="BinaryOperatorExpression"/>: CodeDom's binary operators and the unary ones it lacks.</summary>
 	public enum BinaryOperatorType
 	{
 		Add, Subtract, Multiply, Divide, Modulus, Assign, IdentityInequality, IdentityEquality, ValueEquality,
@@ -382,18 +382,18 @@ namespace App.Resources
 	}
 
 	/// <summary>An operator: left op right, or op left for the unary ones (right is null).</summary>
-	public class ag : ExpressionNode
+	public class BinaryOperatorExpression : ExpressionNode
 	{
 		private readonly ExpressionNode left;
 		private readonly BinaryOperatorType op;
 		private readonly ExpressionNode right;
-		internal ag(ExpressionNode left, BinaryOperatorType op, ExpressionNode right)
+		internal BinaryOperatorExpression(ExpressionNode left, BinaryOperatorType op, ExpressionNode right)
 		{
 			this.left = left;
 			this.op = op;
 			this.right = right;
 		}
-		internal ag(ExpressionNode left, CodeBinaryOperatorType op, ExpressionNode right) : this(left, (BinaryOperatorType)(int)op, right) { }
+		internal BinaryOperatorExpression(ExpressionNode left, CodeBinaryOperatorType op, ExpressionNode right) : this(left, (BinaryOperatorType)(int)op, right) { }
 		internal ExpressionNode GetLeft() { return left; }
 		internal BinaryOperatorType GetOperator() { return op; }
 		internal ExpressionNode GetRight() { return right; }

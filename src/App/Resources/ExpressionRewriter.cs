@@ -164,7 +164,7 @@ namespace App.Resources
                                         IfStatementSource nextIf = walker.Statements.StatementAt(walker.Index + 1) as IfStatementSource;
                                         if (nextIf != null && nextIf.GetCondition() != null && nextIf.GetCondition().Kind() == ExpressionKind.BinaryOperator)
                                         {
-                                            ag condition = (ag)nextIf.GetCondition();
+                                            BinaryOperatorExpression condition = (BinaryOperatorExpression)nextIf.GetCondition();
                                             // The match applies only when the next if-condition's
                                             // left operand equals the target of this assignment.
                                             // In that case the if body belongs to the yield and is
@@ -205,7 +205,7 @@ namespace App.Resources
                                         IfStatementSource nextIf = walker.Statements.StatementAt(walker.Index + 1) as IfStatementSource;
                                         if (nextIf != null && nextIf.GetCondition() != null && nextIf.GetCondition().Kind() == ExpressionKind.BinaryOperator)
                                         {
-                                            var condition = nextIf.GetCondition() as ag;
+                                            var condition = nextIf.GetCondition() as BinaryOperatorExpression;
                                             var argument = condition != null ? condition.GetLeft() as CodeArgumentReference : null;
                                             // The variable declared here is matched by reference
                                             // against the argument on the left side of the next
@@ -569,7 +569,7 @@ namespace App.Resources
                 if (first != null)
                 {
                     var second = BuildCall(state.Context, state.Call.GetArguments().ItemAt(1) as AttributeList, items);
-                    return new ag(first, BinaryOperatorType.Assign, second);
+                    return new BinaryOperatorExpression(first, BinaryOperatorType.Assign, second);
                 }
 
                 return null;
@@ -629,7 +629,7 @@ namespace App.Resources
                         {
                             // The call is rewritten as a cast of the source compared with 0 by
                             // identity inequality.
-                            return new ag(new CodeCastExpression(type, source), BinaryOperatorType.IdentityInequality, new CodePrimitiveExpression(0));
+                            return new BinaryOperatorExpression(new CodeCastExpression(type, source), BinaryOperatorType.IdentityInequality, new CodePrimitiveExpression(0));
                         }
                     }
                 }
@@ -1014,7 +1014,7 @@ namespace App.Resources
                     IfStatementSource check = context.Statements.StatementAt(i) as IfStatementSource;
                     if (check != null)
                     {
-                        var condition = check.GetCondition() as ag;
+                        var condition = check.GetCondition() as BinaryOperatorExpression;
                         // The search matches the pattern "if (field == call) field = new
                         // Delegate(...)", a cached delegate initialised once. The if must contain
                         // exactly that one assignment.

@@ -201,7 +201,7 @@ namespace App.Resources
 		{
 			ExpressionNode right = Pop();
 			ExpressionNode left = Pop();
-			stack.Push(new ag(left, op, right));
+			stack.Push(new BinaryOperatorExpression(left, op, right));
 		}
 
 		private static readonly Hashtable operators = new Hashtable
@@ -362,10 +362,10 @@ namespace App.Resources
 					return;
 				}
 				case "neg":
-					stack.Push(new ag(Pop(), BinaryOperatorType.Negate, null));
+					stack.Push(new BinaryOperatorExpression(Pop(), BinaryOperatorType.Negate, null));
 					return;
 				case "not":
-					stack.Push(new ag(Pop(), BinaryOperatorType.BitwiseNot, null));
+					stack.Push(new BinaryOperatorExpression(Pop(), BinaryOperatorType.BitwiseNot, null));
 					return;
 				case "ldtoken":
 				{
@@ -431,7 +431,7 @@ namespace App.Resources
 				case "brfalse":
 				case "brnull":
 				case "brzero":
-					Branch((int)value, statements, new ag(PopCondition(), BinaryOperatorType.Not, null));
+					Branch((int)value, statements, new BinaryOperatorExpression(PopCondition(), BinaryOperatorType.Not, null));
 					return;
 				case "switch":
 				{
@@ -439,7 +439,7 @@ namespace App.Resources
 					int[] targets = (int[])value;
 					for (int i = 0; i < targets.Length; i++)
 					{
-						Branch(targets[i], statements, new ag(selector, BinaryOperatorType.ValueEquality, new CodePrimitiveExpression(i)));
+						Branch(targets[i], statements, new BinaryOperatorExpression(selector, BinaryOperatorType.ValueEquality, new CodePrimitiveExpression(i)));
 					}
 					return;
 				}
@@ -451,7 +451,7 @@ namespace App.Resources
 				{
 					ExpressionNode right = Pop();
 					ExpressionNode left = Pop();
-					Branch((int)value, statements, new ag(left, op, right));
+					Branch((int)value, statements, new BinaryOperatorExpression(left, op, right));
 					return;
 				}
 				Binary(op);

@@ -119,7 +119,7 @@ namespace App.Resources
 				|| first is CodeVariableReference && ((CodeVariableReference)first).GetVariableName() != ((CodeVariableReference)second).GetVariableName()
 				|| first is CodeArgumentReference && ((CodeArgumentReference)first).GetName() != ((CodeArgumentReference)second).GetName()
 				|| first is CodePrimitiveExpression && !Equals(((CodePrimitiveExpression)first).GetValue(), ((CodePrimitiveExpression)second).GetValue())
-				|| first is ag && ((ag)first).GetOperator() != ((ag)second).GetOperator()
+				|| first is BinaryOperatorExpression && ((BinaryOperatorExpression)first).GetOperator() != ((BinaryOperatorExpression)second).GetOperator()
 				|| first.ExpressionCount() != second.ExpressionCount())
 			{
 				return false;
