@@ -48,7 +48,7 @@ namespace App.Resources
     {
       bool flag = false;
       FileStream fileStream = File.OpenRead(this.fileName);
-      Stream stream = (Stream) null;
+      Stream stream = null;
       try
       {
         // The view covers the whole file read-only, and the map name comes from the path's hash.
@@ -141,16 +141,16 @@ namespace App.Resources
     public void Dispose()
     {
       // Headers() sees this null and reloads on its next call.
-      this.ImageHeaders = (PeFile.PeImage) null;
+      this.ImageHeaders = null;
       if (this.mappedFile != null)
       {
         this.mappedFile.Dispose();
-        this.mappedFile = (MemoryMappedFile) null;
+        this.mappedFile = null;
       }
       if (this.metadata != null)
       {
         this.metadata.Dispose();
-        this.metadata = (PeFile.MetadataReader) null;
+        this.metadata = null;
       }
       if (this.reader == null)
         return;
@@ -162,7 +162,7 @@ namespace App.Resources
       {
         baseStream.Close();
         this.reader.Close();
-        this.reader = (BinaryReader) null;
+        this.reader = null;
       }
       catch
       {
@@ -363,7 +363,7 @@ namespace App.Resources
         handlers = new PairBase[clauses.Length];
         for (int index = 0; index < clauses.Length; ++index)
         {
-          handlers[index] = (PairBase) null;
+          handlers[index] = null;
           Span2 start = new Span2();
           // Both spans store an offset in Low and a length in High, not a start and an end.
           start.Low = clauses[index].TryOffset;
@@ -1374,11 +1374,11 @@ namespace App.Resources
 
       public void Dispose()
       {
-        this.reader = (BinaryReader) null;
+        this.reader = null;
         if (this.cache == null)
           return;
         this.cache.Clear();
-        this.cache = (Hashtable) null;
+        this.cache = null;
       }
     }
 
@@ -1498,8 +1498,8 @@ namespace App.Resources
       internal string Path = string.Empty;
       internal MetadataCache ColumnCache = new MetadataCache();
       private Hashtable lookupCache = new Hashtable();
-      private static Hashtable schemaCache = (Hashtable) null;
-      internal static Hashtable OpCodeTable = (Hashtable) null;
+      private static Hashtable schemaCache = null;
+      internal static Hashtable OpCodeTable = null;
       private long firstOffset = -1L;
       private long secondOffset = -1L;
       private long thirdOffset = -1L;
@@ -1801,14 +1801,14 @@ namespace App.Resources
         if (this.stringHeap != null)
         {
           this.stringHeap.Dispose();
-          this.stringHeap = (PeFile.StringHeap) null;
+          this.stringHeap = null;
         }
         if (this.Tables != null)
         {
           this.Tables.Dispose();
-          this.Tables = (PeFile.TableSet) null;
+          this.Tables = null;
         }
-        this.Root = (PeFile.MetadataRoot) null;
+        this.Root = null;
       }
 
       public class SeededRandom : Random
