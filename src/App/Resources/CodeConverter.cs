@@ -131,15 +131,13 @@ namespace App.Resources
 					if ((type.GetAttributes() & TypeAttributes.Abstract) != 0) attributes |= MemberAttributes.Abstract;
 					if ((type.GetAttributes() & TypeAttributes.Sealed) != 0) attributes |= MemberAttributes.Final;
 
-					// Type visibility is set from the outer visibility checks first; the nested
-					// family checks below set the family access flag when none was set here.
+					// Type visibility gives exactly one access flag; a top-level internal type gets none.
 					if (type.IsPublic() || type.IsNestedPublic()) attributes |= MemberAttributes.Public;
 					else if (type.IsNestedAssembly()) attributes |= MemberAttributes.Assembly;
-					else if (!type.IsNotPublic() && !type.IsNestedFamily() && !type.IsNestedFamilyAndAssembly() && !type.IsNestedFamilyOrAssembly()) attributes |= MemberAttributes.Private;
-
-					if (type.IsNestedFamily()) attributes |= MemberAttributes.Family;
+					else if (type.IsNestedFamily()) attributes |= MemberAttributes.Family;
 					else if (type.IsNestedFamilyAndAssembly()) attributes |= MemberAttributes.FamilyAndAssembly;
 					else if (type.IsNestedFamilyOrAssembly()) attributes |= MemberAttributes.FamilyOrAssembly;
+					else if (!type.IsNotPublic()) attributes |= MemberAttributes.Private;
 					break;
 				case MemberKind.Field:
 					// get access level
