@@ -1303,20 +1303,12 @@ namespace App.Scheduling
             }
             else
             {
-                // Abstract methods and interface members have no body and are skipped in pass 2.
-                if ((!IsCurrentInterface) && (codemethod.Attributes & MemberAttributes.ScopeMask) != MemberAttributes.Abstract)
-                {
-                    WriteOpeningBrace();
-                    Indent = Indent + 1;
-                    GenerateStatements(codemethod.Statements);
-                    Indent = Indent - 1;
-                    Output.WriteLine("}");
-                }
-                else
-                {
-                    Output.WriteLine(";");
-
-                }
+                // Abstract methods and interface members have no body; pass 2 returned before them.
+                WriteOpeningBrace();
+                Indent = Indent + 1;
+                GenerateStatements(codemethod.Statements);
+                Indent = Indent - 1;
+                Output.WriteLine("}");
             }
             TypeContext.PopScope();
         }
