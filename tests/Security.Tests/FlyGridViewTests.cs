@@ -16,6 +16,7 @@ namespace Security.Tests
 		private class TestGrid : FlyGrid
 		{
 			public bool Tab(bool forward) => ColumnNodeTabSelection(forward);
+			public void Click(NodeBase node, int col) => OnNodeClick(ActivePort, node, col);
 		}
 
 		private static TestGrid MakeGrid(Form form, int rows)
@@ -137,7 +138,25 @@ namespace Security.Tests
 				grid.Editor.Text = "seven";
 				Assert.False(grid.Commit());
 				Assert.Equal(7, size.GetValue(node));
+
+				// Down in the editor of a row without children goes to the next row.
+				grid.OnEscape(grid.Editor);
+				Raise(grid.Editor, "OnKeyDown", new KeyEventArgs(Keys.Down));
+				Assert.Equal(2, grid.Rows.FocusedRow);
+
+				// A click on another row, then one in its editor within the double-click time, is
+				// a double click: it spins the value.
+				grid.Options |= GridOptions.SpinCellValueOnDblClick;
+				size.EditorStyle = EditorStyle.Spin;
+				grid.Click(node, 1);
+				Raise(grid.Editor, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+				Assert.Equal(8, size.GetValue(node));
 			}
+		}
+
+		private static void Raise(Control control, string handler, System.EventArgs e)
+		{
+			typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
 		}
 
 		[Fact]

@@ -298,11 +298,12 @@ namespace JalveVex.Windows.Forms
 				if (ke.KeyCode==Keys.Up || ke.KeyCode==Keys.Down)
 				{
 					NodeBase node=ActivePort.Rows.FocusedNode;
-					// Up/Down only pass through to the grid when the node has children and is
-					// writable, and then only if the column has a value list. In every other case
-					// the key falls through to the general OnKeyDown below.
+					// Up/Down on a row without children, or a read-only one, go to the grid and
+					// move the focus. On a writable row with children they are marked handled once
+					// the column's value list is read, so the focus stays.
 					if (!node.HasChildren || OnIsReadOnly(node))
 					{
+						OnKeyDown(sender, ke);
 						return;
 					}
 					Column col=ActivePort.Columns.VisibleColumns[ActivePort.Columns.CurrentColumn];
@@ -920,7 +921,10 @@ namespace JalveVex.Windows.Forms
 							if (anchorCol < currentColumn)
 								rect.Width = (c.X - rect.X) + c.Width;
 							else
+							{
 								rect.Width = (rect.X - c.X) + rect.Width;
+								rect.X = c.X;
+							}
 						}
 					}
 				}
@@ -1014,6 +1018,7 @@ namespace JalveVex.Windows.Forms
 
 		protected virtual void OnNodeClick(FlyGridViewPort port, NodeBase node, int col)
 		{
+			NodeBase previous = port.Rows.FocusedNode;
 			lastClickedEntry = node;
 			FocusNodeBy(port, lastClickedEntry, col, ModifierKeys);
 
@@ -1047,7 +1052,7 @@ namespace JalveVex.Windows.Forms
 
 			// Store off the previous node so we can note the time between clicks, used to 
 			// determine if we have double clicked.
-			if (node != port.Rows.FocusedNode)
+			if (node != previous)
 			{
 				// The time is only recorded when the click moves focus to a new row. A click on
 				// the row that was already focused resets it, so only a select-then-click sequence
