@@ -112,13 +112,16 @@ namespace Security.Tests
 			int fields = Read(m => m.GetTable(Tables.TableKind.FieldDef).RowCount());
 			bool passed;
 			// Coded indices: HasCustomAttribute keeps its tag in 5 bits (TypeDef is 3), HasConstant
-			// in 2 (FieldDef is 0). Each points one row past its table's end.
+			// and TypeDefOrRef in 2 (FieldDef and TypeDef are 0). Each points one row past its
+			// table's end.
 			var lines = Validate(Broken(
 				(Tables.TableKind.CustomAttribute, 0, 0, (types + 1) << 5 | 3),
 				(Tables.TableKind.Constant, 0, 1, (fields + 1) << 2),
+				(Tables.TableKind.TypeDef, Row(typeof(Sample.Point)), 3, (types + 1) << 2),
 				(Tables.TableKind.Signature, 0, 0, 0)), out passed);
 			Assert.False(passed);
-			AssertReported(lines, "LookupText263", "LookupText201", "The signature of 11000001 is empty");
+			AssertReported(lines, "LookupText263", "LookupText201", "The signature of 11000001 is empty", "LookupText363");
+			Assert.DoesNotContain(lines, line => line.Contains("Object reference"));
 		}
 
 		[Fact]

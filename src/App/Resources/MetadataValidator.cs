@@ -352,8 +352,8 @@ namespace App.Resources
 						result = false;
 					}
 					// This detects only a two-step cycle, where the base type's own base points
-					// back to this type.
-					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && !this.IsNilToken(extends))
+					// back to this type; a base row that does not exist has no base.
+					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && !this.IsNilToken(extends) && this.IsValidToken(extends))
 					{
 						int baseExtends = this.store.MetadataReader().Metadata().GetRow(extends).GetCell(3).AsInt32();
 						if (baseExtends == type.MetadataToken())
@@ -432,12 +432,12 @@ namespace App.Resources
 							}
 							else
 							{
-								// Reaching this error means the base could not be resolved. The
-								// extends token was a TypeRef, because a TypeDef that fails to
-								// resolve leaves baseReference null.
+								// Reaching this error means the base could not be resolved. A
+								// TypeDef that fails to resolve leaves baseReference null and
+								// gives no name.
 								this.ReportError(StringConstants.LookupText363, new object[]
 								{
-									baseReference.GetFullName(),
+									baseReference?.GetFullName(),
 									extends
 								});
 								result = false;
@@ -1683,9 +1683,17 @@ namespace App.Resources
 				try
 				{
 					// When the custom attribute check has set the skip flag, member references
-					// that fail to resolve are passed over.
-					if (this.skipMissingMemberReferences && reference == null)
+					// that fail to resolve are passed over; else they are reported by their row.
+					if (reference == null)
 					{
+						if (!this.skipMissingMemberReferences)
+						{
+							this.ReportError(StringConstants.LookupText072, new object[]
+							{
+								PeFile.MetadataReader.MakeToken(table.Kind(), i)
+							});
+							result = false;
+						}
 						continue;
 					}
 					string name = (reference != null) ? reference.Name() : null;
