@@ -223,8 +223,7 @@ namespace App
 					// Search up
 					str_find_FLAGS |= RichTextBoxFinds.Reverse;
 					// Searching up starts just before the selection. With the selection at index 0
-					// this gives -1, which FindTextIndex rejects, so it reports "not found"
-					// without wrapping.
+					// this gives -1, which FindTextIndex rejects, so the search wraps at once.
 					start = edit.SelectionStart - 1;
 				}
 				if (_wholeWords.Checked)
@@ -244,11 +243,12 @@ namespace App
 				}
 				else
 				{
-					// Wraps only when the first search did not already start at 0. A second search
-					// from 0 would repeat the same result.
-					if (start > 0)
+					// Wraps to the top going down, to the end going up, only when the first search
+					// did not already start there. A second search from there would repeat it.
+					int wrap = _down.Checked ? 0 : edit.TextLength;
+					if (start != wrap)
 					{
-						indx = FindTextIndex(str, edit, 0, str_find_FLAGS);
+						indx = FindTextIndex(str, edit, wrap, str_find_FLAGS);
 						if (indx != -1)
 						{
 							edit.Select(indx, str.Length);

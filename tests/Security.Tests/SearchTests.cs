@@ -127,6 +127,22 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void UpInATextBoxWrapsToTheEnd()
+		{
+			using (var form = new Form())
+			{
+				var box = new RichTextBox { Dock = DockStyle.Fill, Text = "a run" };
+				var panel = new FindDialog(null, box) { Dock = DockStyle.Top };
+				form.Controls.Add(box);
+				form.Controls.Add(panel);
+				form.Show();
+
+				Assert.Empty(Find(panel, "run", up: true));
+				Assert.Equal(2, box.SelectionStart);
+			}
+		}
+
+		[Fact]
 		public void AssemblySearchListsEachHitAndAHitSelectsItsNodeInTheBrowser()
 		{
 			using (var form = new MainForm(new[] { PeFileTests.SamplePath }))
