@@ -95,6 +95,13 @@ namespace Security.Tests
 			Assert.DoesNotContain(StringTable.DecodeAt11548Len20(), text);
 		}
 
+		[Fact]
+		public void VisualBasicOpensAQuotedRunBeforeALeadingQuote()
+		{
+			string text = new CSharpCodeGenerator3(null).Generate(new ReturnStatementSource(new CodePrimitiveExpression("\"a")), null, new CodeGeneratorOptions());
+			Assert.Contains(StringTable.DecodeAt3366Len2() + "\"\"a\"", text);
+		}
+
 		public static TheoryData<System.CodeDom.CodeStatement, string> Statements()
 		{
 			NestedStatement nested = new NestedStatement();

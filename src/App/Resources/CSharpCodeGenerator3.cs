@@ -204,12 +204,10 @@ namespace App.Resources
 						sb.Append((string)StringTable.TabEscapeText());
 						requiresNewLine = true;
 						break;
-					// A double quote is written twice. That is the escape inside a quoted run that
-					// uses doubled quotes.
+					// A double quote is written twice, in a quoted run as any other character. That
+					// is the escape inside a quoted run that uses doubled quotes.
 					case '\"':
-						sb.Append(a[i]);
-						sb.Append(a[i]);
-						break;
+						goto default;
 					case '\n':
 						CloseQuotedPart(
 							ref isPrevCharNotSpecial, sb);
@@ -245,6 +243,8 @@ namespace App.Resources
 							requiresNewLine = false;
 						}
 						sb.Append(chArray[i]);
+						if (chArray[i] == '\"')
+							sb.Append(chArray[i]);
 						isPrevCharNotSpecial = true;
 						break;
 				}
