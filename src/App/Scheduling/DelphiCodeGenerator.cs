@@ -571,7 +571,7 @@ namespace App.Scheduling
                 Indent++;
                 for (int i = 0; i < locals.Count; i++)
                 {
-                    GenerateStatement((ExitStatement)locals[i]);
+                    GenerateStatement((VariableDeclarationStatement)locals[i]);
                 }
                 Indent--;
             }
@@ -719,7 +719,7 @@ namespace App.Scheduling
 						builder.Append("#9");
 						break;
 					case '\'':
-						builder.Append("''''");
+						builder.Append("''");
 						break;
 					case '\0':
 						builder.Append("#0");
@@ -1213,9 +1213,15 @@ namespace App.Scheduling
                 }
                 Output.WriteSymbol(")");
             }
+            Output.WriteKeyword(" do");
             WriteBeginKeyword();
             Indent++;
             GenerateStatements(e.Statements);
+            // The while form steps the loop itself, at the end of each pass.
+            if (!direction && e.IncrementStatement != null)
+            {
+                GenerateStatement(e.IncrementStatement);
+            }
             Indent--;
             Output.WriteKeyword("end");
             Output.WritePunctuation(";");
