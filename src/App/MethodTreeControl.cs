@@ -548,7 +548,7 @@ void Explore(
           bn = new MethodNode(methodLines[i], brw);
           bn.NodeFlags = NodeFlags.Bold;
           bn.Tag = index;
-          bn.Text = GetInfo(fln);
+          bn.Text = GetInfo(fln ?? methodLines[i]);
           // HasChildren is set without checking the call graph, so an expand arrow is always
           // shown. Real children are computed on the first expand.
           bn.HasChildren = true;

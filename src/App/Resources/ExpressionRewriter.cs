@@ -577,8 +577,8 @@ namespace App.Resources
 
             private static ExpressionNode BuildCollectionInit(ContextBase context, AttributeList call, List<ExpressionNode> items)
             {
-                // The result stays null unless the first argument is a matching cast or a typeof.
-                // In that case a second argument with elements would call vx() on null.
+                // The result stays null unless the first argument is a matching cast or a typeof;
+                // only then are the second argument's elements added.
                 ArrayCreate creation = null;
                 switch (call.GetArguments().ItemAt(0).Kind())
                 {
@@ -596,7 +596,7 @@ namespace App.Resources
                         break;
                 }
 
-                if (call.GetArguments().Count >= 2)
+                if (creation != null && call.GetArguments().Count >= 2)
                 {
                     List<ExpressionNode> elements = BuildElements(context, call.GetArguments().ItemAt(1), null);
                     if (elements != null && elements.Count > 0)

@@ -18,7 +18,7 @@ namespace App.Resources
             {
                 return -1;
             }
-            else if (firstMemberDef.TrySpan().High > secondMemberDef.TrySpan().High)
+            else if (firstMemberDef.TrySpan().Low == secondMemberDef.TrySpan().Low && firstMemberDef.TrySpan().High > secondMemberDef.TrySpan().High)
             {
                 return -1;
             }
@@ -36,11 +36,14 @@ namespace App.Resources
                 {
                     return -1;
                 }
+                else if (firstMemberDef.HandlerSpan().High < secondMemberDef.HandlerSpan().High)
+                {
+                    return 1;
+                }
             }
             else
                 return 1;
-            // Equal keys, and pairs that differ only by a longer handler range on the right, return
-            // 0.
+            // Equal keys return 0.
             return 0;
         }
 

@@ -917,12 +917,13 @@ namespace App.Resources {
                 case CustomAttributeElementType.Enum : {
                     // Enum values need the attribute type: a named field or property is looked up
                     // on it to find the enum type, and if that member's type is the one named by
-                    // StringTable.gut() the type name from the header is used instead.
-                    MetadataType ownerType = method.OuterType();
+                    // StringTable.gut(), or there is no such member or no constructor to tell the
+                    // attribute type, the type name from the header is used instead.
+                    MetadataType ownerType = method != null ? method.OuterType() : null;
                     MetadataType memberType = null;
-                    if (argument.FieldName != null && argument.FieldName != string.Empty) {
+                    if (ownerType != null && argument.FieldName != null && argument.FieldName != string.Empty) {
                         memberType = FindMemberType(argument.FieldName, ownerType, argument.Kind);
-                        if (((TableEntry)memberType).Name() == (string)StringTable.gut()) {
+                        if (memberType == null || ((TableEntry)memberType).Name() == (string)StringTable.gut()) {
                             memberType = ResolveTypeName(method, argument.TypeName);
                         }
                     } else {

@@ -29,7 +29,8 @@ namespace App.Resources {
 
 		[System.Runtime.CompilerServices.SpecialName]
 		public override bool HasHiddenAccessor() {
-			// A hidden declaring type hides the property even when every accessor is visible.
+			// A hidden type in the property's signature hides it: its own type (which
+			// GetDeclaringType decodes from the signature), then its index parameters' types.
 			if (BoxedValue.IsHidden(this.GetDeclaringType())) {
 				return true;
 			}
@@ -49,7 +50,7 @@ namespace App.Resources {
 
 		public ParameterItem[] GetAccessors() {
 			int cnt = 0;
-			ParameterItem[] set = null;
+			ParameterItem[] set = new ParameterItem[0];
 			MethodEntity getM = null;
 			MethodEntity setM = null;
 			foreach (MethodSemanticsPair the in this.GetMethodSemantics()) {
@@ -70,8 +71,8 @@ namespace App.Resources {
 				// the index parameters. If both accessors exist, the getter wins.
 				cnt = set.Length - 1;
 			}
-			// With no getter or setter, cnt stays 0 and set stays null; copying zero elements
-			// still produces an empty array here.
+			// With no getter or setter, cnt stays 0 and set stays empty, so an empty array is
+			// returned.
 			ParameterItem[] stack = new ParameterItem[cnt];
 			System.Array.Copy(set, stack, cnt);
 			return stack;
