@@ -172,8 +172,8 @@ namespace Security.Tests
 				grid.Selected = grid.Rows.Items[1];
 				grid.FocusRow(grid.ActivePort, 1, 2);
 				var click = new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0);
-				typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid.DialogButton, new object[] { click });
-				typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid.DialogButton, new object[] { click });
+				Raise(grid.DialogButton, "OnMouseDown", click);
+				Raise(grid.DialogButton, "OnMouseUp", click);
 				Assert.Equal("from dialog", note.GetValue(grid.Rows.Items[1]));
 
 				// A drop-down of numbers: the item picked is stored as a number.

@@ -352,8 +352,8 @@ namespace App.Resources
 						result = false;
 					}
 					// This detects only a two-step cycle, where the base type's own base points
-					// back to this type; a base row that does not exist has no base.
-					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && !this.IsNilToken(extends) && this.IsValidToken(extends))
+					// back to this type; a nil base, or a row that does not exist, has no base.
+					if (PeFile.MetadataReader.GetTableKind(extends) == PeFile.MetadataReader.TableKind.TypeDef && this.IsValidToken(extends))
 					{
 						int baseExtends = this.store.MetadataReader().Metadata().GetRow(extends).GetCell(3).AsInt32();
 						if (baseExtends == type.MetadataToken())
@@ -1696,7 +1696,7 @@ namespace App.Resources
 						}
 						continue;
 					}
-					string name = (reference != null) ? reference.Name() : null;
+					string name = reference.Name();
 					if (name == null || name == string.Empty)
 					{
 						this.ReportError(StringConstants.LookupText072, new object[]
