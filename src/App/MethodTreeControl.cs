@@ -116,6 +116,8 @@ MethodTreeControl(
         cps = (IProjectProvider)services.GetService(typeof(IProjectProvider));
         if (cps != null) {
           project = cps.GetProject();
+        }
+        if (project != null) {
           path = project.GetAbsolutePath(project.SaveToDirectory);
           // GetConvInProj and GetProject build paths by appending a file name to path, so path
           // must end with a separator.

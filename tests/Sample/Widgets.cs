@@ -92,7 +92,9 @@ namespace Sample
         public List<T> Items = new List<T>();
     }
 
-    // A second IWidget (explicitly implemented) and a generic method: for the reports and XML-doc ids.
+    // A second IWidget (explicitly implemented) and a generic method: for the reports and XML-doc ids;
+    // its attribute boxes a char above U+7FFF.
+    [Note("gadget", 1, Value = '\u8A9E')]
     public class Gadget : IWidget
     {
         string IWidget.Name { get { return "g"; } }

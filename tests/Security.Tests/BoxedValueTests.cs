@@ -51,6 +51,8 @@ namespace Security.Tests
 			Assert.True(arguments[2].IsNamed());
 			// A Type argument is its serialized name.
 			Assert.Equal("Sample.Point", arguments[2].Value);
+			// A boxed char above U+7FFF keeps its value.
+			Assert.Equal('\u8A9E', ((CustomAttribute.CustomAttributeArgument)((TableEntry)Type(assembly, "Gadget")).GetCustomAttributes().Single().Arguments()[2].Value).Value);
 			Assert.Equal(new[] { "mscorlib", "SampleRef" }, assembly.GetAssemblyReferences().Select(r => r.Name()).OrderBy(n => n));
 			Assert.Equal(new[] { "Sample.Strings.resources" }, assembly.ManifestResourceNames());
 			var statistics = assembly.GetStatistics();

@@ -102,6 +102,14 @@ namespace Security.Tests
 			Assert.Contains(StringTable.DecodeAt3366Len2() + "\"\"a\"", text);
 		}
 
+		[Fact]
+		public void VisualBasicKeepsTheTypeOfACatchWithAnEmptyBody()
+		{
+			TryStatementSource guarded = new TryStatementSource();
+			guarded.AddCatch(new CatchClauseSource(new CodeTypeReference(typeof(InvalidOperationException)), "e"));
+			Assert.Contains("System.InvalidOperationException", new CSharpCodeGenerator3(null).Generate(guarded, null, new CodeGeneratorOptions()));
+		}
+
 		public static TheoryData<System.CodeDom.CodeStatement, string> Statements()
 		{
 			NestedStatement nested = new NestedStatement();

@@ -860,11 +860,10 @@ namespace App.Resources
 				{
 					Output.WriteKeyword((string)StringTable.DecodeAt1490Len12());
 					// The exception type and local name are written only when the clause has both
-					// a non-empty name and a body. Otherwise only the bare keyword is written.
+					// a type and a non-empty name. Otherwise only the bare keyword is written.
 					if(cccc.GetCatchType()!=null
 							&& cccc.GetVariableName()!=null
-							&& cccc.GetVariableName()!=string.Empty
-							&&  cccc.GetStatements().Count > 0 )
+							&& cccc.GetVariableName()!=string.Empty )
 							OutputTypeNamePair(
 								cccc.GetCatchType(), cccc.GetVariableName(), null
 								);

@@ -547,7 +547,7 @@ namespace App.Resources {
                 case CustomAttributeElementType.Byte :
                     return reader.ReadByte();
                 case CustomAttributeElementType.Char :
-                    return System.Convert.ToChar(reader.ReadInt16());
+                    return System.Convert.ToChar(reader.ReadUInt16());
                 case CustomAttributeElementType.Int16 :
                 case CustomAttributeElementType.UInt16 :
                     return reader.ReadInt16();
@@ -595,7 +595,7 @@ namespace App.Resources {
                             continue;
                         case 3:
                             // BinaryReader was created with Unicode encoding, so ReadChar consumes
-                            // two bytes here, the same width as the Int16 read for Char in
+                            // two bytes here, the same width as the UInt16 read for Char in
                             // ReadPrimitiveValue.
                             result[i].Value = reader.ReadChar();
                             result[i].ElementType = CustomAttributeElementType.Char;
@@ -742,34 +742,31 @@ namespace App.Resources {
                                                 }
                                             } else if (elementType.FullName() == (string)StringTable.gut()) {
                                                 object[] objects = new object[count];
-                                                CustomAttributeElementType tag = (CustomAttributeElementType)reader.ReadByte();
-                                                if (tag == CustomAttributeElementType.Enum) {
-                                                    string enumName = ReadString(reader);
-                                                    FieldDefinition[] taggedFields = ResolveTypeName(method, enumName).Fields();
-                                                    FieldDefinition taggedValueField = null;
-                                                    for (int f = 0; f < taggedFields.Length; f++) {
-                                                        if (((TableEntry)taggedFields[f]).Name() == (string)StringTable.gus()) {
-                                                            taggedValueField = taggedFields[f];
-                                                            break;
-                                                        }
-                                                    }
-                                                    if (taggedValueField != null) {
-                                                        PrimitiveTypeSignature taggedUnderlying = taggedValueField.FieldType() as PrimitiveTypeSignature;
-                                                        if (taggedUnderlying != null) {
-                                                            result[i].ArrayElementType = (CustomAttributeElementType)taggedUnderlying.ElementTypeCode();
-                                                            for (int k = 0; k < count; k++) {
-                                                                objects[k] = ReadPrimitiveValue(reader, result[i].ArrayElementType);
+                                                // Each element of an object array carries its own type tag before its value.
+                                                for (int k = 0; k < count; k++) {
+                                                    CustomAttributeElementType tag = (CustomAttributeElementType)reader.ReadByte();
+                                                    if (tag == CustomAttributeElementType.Enum) {
+                                                        string enumName = ReadString(reader);
+                                                        FieldDefinition[] taggedFields = ResolveTypeName(method, enumName).Fields();
+                                                        FieldDefinition taggedValueField = null;
+                                                        for (int f = 0; f < taggedFields.Length; f++) {
+                                                            if (((TableEntry)taggedFields[f]).Name() == (string)StringTable.gus()) {
+                                                                taggedValueField = taggedFields[f];
+                                                                break;
                                                             }
                                                         }
-                                                    } else {
-                                                        throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.FullName()));
-                                                    }
-                                                } else if (tag >= CustomAttributeElementType.Boolean && tag <= CustomAttributeElementType.String) {
-                                                    for (int k = 0; k < count; k++) {
+                                                        if (taggedValueField != null) {
+                                                            PrimitiveTypeSignature taggedUnderlying = taggedValueField.FieldType() as PrimitiveTypeSignature;
+                                                            if (taggedUnderlying != null) {
+                                                                result[i].ArrayElementType = (CustomAttributeElementType)taggedUnderlying.ElementTypeCode();
+                                                                objects[k] = ReadPrimitiveValue(reader, result[i].ArrayElementType);
+                                                            }
+                                                        } else {
+                                                            throw new System.ApplicationException(string.Format((string)StringTable.guw(), type.FullName()));
+                                                        }
+                                                    } else if (tag >= CustomAttributeElementType.Boolean && tag <= CustomAttributeElementType.String) {
                                                         objects[k] = ReadPrimitiveValue(reader, tag);
-                                                    }
-                                                } else {
-                                                    for (int k = 0; k < count; k++) {
+                                                    } else {
                                                         objects[k] = ReadPrimitiveValue(reader, result[i].ArrayElementType);
                                                     }
                                                 }
@@ -878,7 +875,7 @@ namespace App.Resources {
                     argument.Value = reader.ReadByte();
                     break;
                 case CustomAttributeElementType.Char :
-                    argument.Value = System.Convert.ToChar(reader.ReadInt16());
+                    argument.Value = System.Convert.ToChar(reader.ReadUInt16());
                     break;
                 case CustomAttributeElementType.Int16 :
                 case CustomAttributeElementType.UInt16 :
@@ -1112,25 +1109,25 @@ namespace App.Resources {
                     break;
                 case CustomAttributeElementType.SByte :
                 case CustomAttributeElementType.Byte :
-                    // The cast requires a boxed byte; a boxed sbyte would throw an
-                    // InvalidCastException. The same holds for the other direct unboxing casts
-                    // below, where the value must box exactly short, int, long, float or double.
-                    writer.Write((byte)value);
+                    // ReadFixedArguments boxes the signed byte and the unsigned widths as sbyte,
+                    // ushort, uint and ulong, ReadArgumentValue as byte, short, int and long; each
+                    // is unboxed as what it is and written in its width.
+                    writer.Write(value is sbyte ? (byte)(sbyte)value : (byte)value);
                     break;
                 case CustomAttributeElementType.Char :
-                    writer.Write(System.Convert.ToInt16(value));
+                    writer.Write(System.Convert.ToUInt16(value));
                     break;
                 case CustomAttributeElementType.Int16 :
                 case CustomAttributeElementType.UInt16 :
-                    writer.Write((short)value);
+                    writer.Write(value is ushort ? (short)(ushort)value : (short)value);
                     break;
                 case CustomAttributeElementType.Int32 :
                 case CustomAttributeElementType.UInt32 :
-                    writer.Write((int)value);
+                    writer.Write(value is uint ? (int)(uint)value : (int)value);
                     break;
                 case CustomAttributeElementType.Int64 :
                 case CustomAttributeElementType.UInt64 :
-                    writer.Write((long)value);
+                    writer.Write(value is ulong ? (long)(ulong)value : (long)value);
                     break;
                 case CustomAttributeElementType.Single :
                     writer.Write((float)value);

@@ -106,7 +106,7 @@ namespace App.Scheduling
         /// </summary>
         protected override void GenerateNamespaceImports(CodeDOM.CodeNamespace e)
         {
-            Output.WriteKeyword("using");
+            Output.WriteKeyword("uses");
             Indent += 2;
             for (int i = 0; i < e.Imports.Count; i++)
             {
@@ -383,7 +383,7 @@ namespace App.Scheduling
 							switch (lastAccess) 
 							{
 								case DelphiAccess.Private: prp = "strict private "; break;
-								case DelphiAccess.Assembly: prp = "strict "; break;
+								case DelphiAccess.Assembly: prp = "private "; break;
 								case DelphiAccess.Family: prp = "strict protected "; break;
 								case DelphiAccess.FamilyOrAssembly: prp = "protected "; break;
 								case DelphiAccess.FamilyAndAssembly: prp = "protected internal"; break;
@@ -699,8 +699,8 @@ namespace App.Scheduling
         protected override JalveVex.ILOMD.LanguageType Language { get { return JalveVex.ILOMD.LanguageType.Delphi; } }
 
         /// <summary>
-        /// Builds a single-quoted Delphi literal and writes control characters as #nn codes. For
-        /// example, "a\tb" becomes 'a#9b'.
+        /// Builds a single-quoted Delphi literal and writes control characters as #nn codes outside
+        /// the quotes. For example, "a\tb" becomes 'a'#9'b'.
         /// </summary>
         protected string QuoteString(string st)
         {
@@ -713,19 +713,19 @@ namespace App.Scheduling
 				switch(chars[i])
 				{
 					case '\r':
-						builder.Append("#13");
+						builder.Append("'#13'");
 						break;
 					case '\t':
-						builder.Append("#9");
+						builder.Append("'#9'");
 						break;
 					case '\'':
 						builder.Append("''");
 						break;
 					case '\0':
-						builder.Append("#0");
+						builder.Append("'#0'");
 						break;
 					case '\n':
-						builder.Append("#10");
+						builder.Append("'#10'");
 						break;
 					default:
 						builder.Append(chars[i]);
@@ -1120,7 +1120,8 @@ namespace App.Scheduling
             Indent++;
             GenerateStatements(e.Statements);
             Indent--;
-            Output.WritePunctuation("end");
+            Output.WriteKeyword("end");
+            Output.WritePunctuation(";");
         }
 
         /// <summary>
@@ -1235,10 +1236,6 @@ namespace App.Scheduling
                 Output.WriteSymbol(" ");
                 GenerateExpression(e.ToThrow);
             }
-            else
-            {
-                Output.WriteIdentifier("exception.Create");
-            }
             Output.WritePunctuation(";");
         }
 
@@ -1290,6 +1287,7 @@ namespace App.Scheduling
             Output.WriteSymbol(" (");
 			GenerateExpression(e.Condition);
 			Output.WriteSymbol(")");
+            Output.WriteKeyword(" then");
             WriteBeginKeyword();
             Indent++;
             GenerateStatements(e.TrueStatements);
@@ -1552,14 +1550,15 @@ namespace App.Scheduling
     
 		protected override void GenerateEntryPointMethod(CodeDOM.CodeEntryPointMethod e, CodeDOM.CodeTypeDeclaration c)
 		{
-			Output.WriteKeyword("public static void ");
+			Output.WriteKeyword("class procedure ");
 			Output.WriteIdentifier("Main");
-			Output.WriteSymbol("()");
+			Output.WriteSymbol(";");
 			WriteBeginKeyword();
 			Indent++;
 			GenerateStatements(e.Statements);
 			Indent--;
-			Output.WritePunctuation("}");
+			Output.WriteKeyword("end");
+			Output.WritePunctuation(";");
 		}
 
 		protected override void GenerateSingleFloatValue(float s)
